@@ -1,0 +1,190 @@
+using Authenticate.Enums;
+using Authenticate.Models;
+using Authenticate.RequestHandlers;
+using Authenticate.Services;
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace ApiHelperExample
+{
+    internal class DailymotionService : ServiceBase
+    {
+        private readonly TokenService _tokenService;
+
+        private string ApiFollowingFields = "screenname%2Cviews_total";
+        private string ApiFollowingList = "https://api.dailymotion.com/me/following?fields={0}&page={1}&limit={2}&sort=alpha";
+        private string ApiAvatarUrl = "https://api.dailymotion.com/user/{0}?fields=avatar_480_url";
+        private string ApiUsernameUrl = "https://api.dailymotion.com/user/{0}?fields=username";
+        private string ApiLoginUrl = "https://api.dailymotion.com/user/me/subscription?owner={0}&fields=id%2Cscreenname%2Cviews_total";
+        private string ApiIsFollowingChannelUrl = "https://api.dailymotion.com/user/{0}/subscriptions?fields=username%2Cavatar_80_url&sort=alpha";
+        private string ApiProfileUrl = "https://api.dailymotion.com/user/me?fields=id%2Cusername%2Cscreenname%2Cavatar_480_url";
+        private string ApiIsfollowingAvatarUrl = "https://api.dailymotion.com/user/{0}/subscription/following?owner={1}&fields=owner";
+        private string ApiChannelInfoUrl = "https://api.dailymotion.com/user/{0}/subscriptions?fields=username%2Cavatar_80_url&sort=alpha";
+
+        public DailymotionService(TokenService ts)
+        {
+            _tokenService = ts;
+        }
+
+        public bool IsConnected()
+        {
+            return _tokenService.ContainsKey(DomainType.Dailymotion);
+        }
+
+
+        /// <summary>
+        /// Retrieves the user's following list with specified fields and pagination.
+        /// </summary>
+        /// <param name="page">The page number to retrieve.</param>
+        /// <param name="limit">The maximum number of items per page (at least 1).</param>
+        public async Task<DailymotionUserFollowingListModel> FollowingList(int page, ulong limit)
+        {
+            limit = Math.Max(limit, 1UL);
+
+            var url = String.Format(ApiFollowingList, ApiFollowingFields, page, limit);
+
+            return await GetAsync<DailymotionUserFollowingListModel>(url, DomainType.Dailymotion, _tokenService.Tokens[DomainType.Dailymotion]);
+        }
+
+        /// <summary>
+        /// Retrieves channel information for the specified owner ID.
+        /// </summary>
+        /// <param name="ownerId">The ID of the channel owner.</param>
+        public async Task<ChannelInfoModel> ChannelInfos(string ownerId)
+        {
+            ChannelInfoModel channel = new ChannelInfoModel
+            {
+                UserName = ownerId,
+                IsAvailable = true,
+                IsLive = false,
+                IsVerified = false
+            };
+
+            try
+            {
+                string url;
+                DailymotionVideoInfoDatum avatardata = await GetAsync<DailymotionVideoInfoDatum>(String.Format(ApiAvatarUrl, ownerId), DomainType.Dailymotion, null);
+
+                if (avatardata == null)
+                    return channel;
+
+                channel.Avatar = avatardata.Avatar480Url;
+                channel.UserName = avatardata.Username;
+                channel.ScreenName = avatardata.Screenname;
+                channel.IsVerified = avatardata.Status == "verified";
+
+                DailymotionChannelInfoDatum usernamedata = await GetAsync<DailymotionChannelInfoDatum>(String.Format(ApiUsernameUrl, channel.UserName), DomainType.Dailymotion, null);
+                if (usernamedata == null)
+                    return channel;
+
+                channel.Name = usernamedata.Username;
+                channel.Description = usernamedata.Description;
+                channel.FollowersTotal = usernamedata.FollowersTotal;
+                channel.ViewsTotal = usernamedata.ViewsTotal;
+                channel.ChannelUrl = String.Format(ApiChannelInfoUrl, usernamedata.Id);
+
+                // If the domain dosen't exist the user is not connected to dailymotion
+                if (!(_tokenService.Tokens?.ContainsKey(DomainType.Dailymotion) ?? false))
+                    return channel;
+
+                channel.IsConnected = true;
+
+                DailymotionChannelInfoDatum profiledata = await GetAsync<DailymotionChannelInfoDatum>(ApiProfileUrl, DomainType.Dailymotion, _tokenService.Tokens[DomainType.Dailymotion]);
+                if (profiledata == null)
+                    return channel;
+
+                url = String.Format(ApiIsfollowingAvatarUrl, profiledata.Id, channel.UserName);
+
+                DailymotionUserFollowing isFollowingdata = await GetAsync<DailymotionUserFollowing>(url, DomainType.Dailymotion, _tokenService.Tokens[DomainType.Dailymotion]);
+                if (isFollowingdata == null)
+                    return channel;
+
+                var existingChannel = isFollowingdata?.DailymotionUserFollowingData.FirstOrDefault();
+                channel.IsFollowing = existingChannel != null;
+
+                DailymotionRateVideo isRatingdata = await GetAsync<DailymotionRateVideo>(url, DomainType.Dailymotion, _tokenService.Tokens[DomainType.Dailymotion]);
+                if (isRatingdata == null)
+                    return channel;
+
+                var existingRating = isRatingdata?.DailymotionRateVideoData.FirstOrDefault();
+                channel.IsRated = existingRating != null;
+            }
+            catch (Exception)
+            {
+            }
+
+            return channel;
+        }
+
+        /// <summary>
+        /// Follows or unfollows the channel.
+        /// </summary>
+        /// <param name="followingUrl">The url of the channel/user to apply the operation. It is the 'owner' in the dailymotion API</param>
+        /// <param name="username">The url owner name/username</param>
+        /// <param name="follow">Whether the channel should be followed.</param>
+        public async Task<bool> ApplyFollow(string followingUrl, string username, bool follow)
+        {
+            try
+            {
+                // If the domain dosen't exist the user is not connected to dailymotion
+                if (!(_tokenService.Tokens?.ContainsKey(DomainType.Dailymotion) ?? false))
+                    return false;
+
+                var url = String.Format(ApiIsFollowingChannelUrl, followingUrl);
+
+                if (username == "follow" && follow)
+                    return await PostAsync(url, DomainType.Dailymotion, _tokenService.Tokens[DomainType.Dailymotion]);
+
+                return await DeleteAsync(url, DomainType.Dailymotion, _tokenService.Tokens[DomainType.Dailymotion]);
+            }
+            catch (Exception)
+            {
+            }
+
+            return false;
+        }
+
+        public async Task<string> Login(string followingUrl)
+        {
+            if(String.IsNullOrEmpty(followingUrl)){ return null; }
+
+            try
+            {
+                // If the domain dosen't exist the user is not connected to dailymotion
+                if (!(_tokenService.Tokens?.ContainsKey(DomainType.Dailymotion) ?? false))
+                    return null;
+
+                string url = String.Format(ApiLoginUrl, followingUrl);
+
+                await PostAsync(url, DomainType.Dailymotion, _tokenService.Tokens[DomainType.Dailymotion]);
+
+                return "Subscribed";
+            }
+            catch (Exception)
+            {
+            }
+
+            return null;
+        }
+
+        public async Task<bool> LogoutAsync(string profuleUrl)
+        {
+            try
+            {
+                // If the domain dosen't exist the user is not connected to dailymotion
+                if (!(_tokenService.Tokens?.ContainsKey(DomainType.Dailymotion) ?? false))
+                    return false;
+
+                var url = String.Format(ApiLoginUrl, profuleUrl);
+                await DeleteAsync(url, DomainType.Dailymotion, _tokenService.Tokens[DomainType.Dailymotion]);
+
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+    }
+}

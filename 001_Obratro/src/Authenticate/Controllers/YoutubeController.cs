@@ -1,0 +1,186 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Web;
+using System.Net.Http;
+using Microsoft.UI.Input;
+using Google.Apis.YouTube.v3;
+using Google.Apis.YouTube.v3.Data;
+using Authenticate.Models;
+using Authenticate.Services;
+using Authenticate.Enums;
+using Authenticate.Mappers;
+using Authenticate.Interfaces;
+
+namespace Authenticate.Controllers
+{
+    public class YoutubeController : IController
+    {
+        readonly TokenService _Youtube;
+        readonly YoutubeMapper _YoutubeMapper;
+        SubscribeModel Subscriptions { get; set; }
+        string _UserChannelId;
+        
+        public YoutubeController(TokenService tokenService)
+        {
+            _Youtube = tokenService;
+            _YoutubeMapper = new YoutubeMapper();
+        }
+
+        public void CreateSubscriptionList()
+        {
+            Subscriptions = new SubscribeModel();
+        }
+
+        #region PRIVATES
+        async Task<string> GetUserChannelIdAsync()
+        {
+            if (string.IsNullOrEmpty(_UserChannelId))
+                _UserChannelId = await _Youtube.GetUserChannelId();
+
+            return _UserChannelId;
+        }
+        IEnumerable<SubscribeDatumModel> GetItemsFromIndex(int pageIndex, int pageSize)
+        {
+            return Subscriptions.Items.Skip(pageIndex * pageSize).Take(pageSize);
+        }
+        #endregion
+        
+        public bool UserAuthenticated() => _Youtube.UserAuthenticated();
+          
+        
+        public async Task<IEnumerable<SubscribeDatumModel>> UserSubscribe(int pageIndex, int pageSize)
+        {
+            if (Subscriptions.ResultsLoaded >= Subscriptions.TotalResults)
+                return GetItemsFromIndex(pageIndex, pageSize);
+
+            if (Subscriptions.Items.Count > pageIndex * pageSize)
+                return GetItemsFromIndex(pageIndex, pageSize);
+
+            var subs = await _Youtube.GetSubscribeList(Subscriptions.NextPageToken, "");
+
+            if (subs == null)
+                return GetItemsFromIndex(pageIndex, pageSize);
+
+            Subscriptions.NextPageToken = subs.NextPageToken;
+            Subscriptions.TotalResults = subs.PageInfo.TotalResults ?? 0;
+
+            foreach (var sub in subs.Items)
+            {
+                var channelId = sub.Snippet.ResourceId.ChannelId;
+                var scopeId = await _Youtube.GetChannelScopeId(channelId);
+
+                Subscriptions.Items.Add(_YoutubeMapper.Map(sub, channelId, scopeId));
+            }
+
+            Subscriptions.ResultsLoaded += subs.PageInfo.ResultsPerPage ?? 0;
+
+            return GetItemsFromIndex(pageIndex, pageSize);
+        }
+
+        public async Task<ChannelInfoModel> GetChannelInfoAsync(string videoId) => await _Youtube.GetChannelInfo(videoId);
+
+        public async Task<string> FollowChannel(string channelId) => await _Youtube.FollowChannel(channelId);
+            
+        public async Task<bool> UnFollowChannel(SubscribeDatumModel channel)
+        {
+            if (channel != null)
+            {
+                return await _Youtube.UnFollowChannel(channel.Id);
+            }
+
+            return true; 
+        }
+
+        public async Task<bool> UnFollowChannel(string subscribeId)
+        {
+            if (subscribeId != null)
+            {
+                return await _Youtube.UnFollowChannel(subscribeId);
+            }
+
+            return true;
+        }
+
+        public async Task<bool> PostRateVideo(string videoId, string ratingTag, bool isChecked) => await _Youtube.PostRateAsync(videoId, ratingTag, isChecked);
+
+
+        public async Task<YoutubeChannelResourceModel> UserInfo(string UserId, bool CheckIsLive, bool UserName = false)
+        {
+            return null;
+        }
+
+        public async Task<YoutubeCommentModel> CommentByVideoId(YoutubeCommentModel commentList, bool orderByTime = false)
+        {
+            if (commentList.OrderByTime != orderByTime)
+            {
+                commentList.OrderByTime = orderByTime;
+                commentList.PageToken = string.Empty;
+                commentList.ItemTotal = 0;
+            }
+
+            var commentThreadListRequest = await _Youtube.GetCommentsAsync(commentList, orderByTime);
+
+            if (commentThreadListRequest == null)
+                return commentList;
+
+            commentList.PageToken = commentThreadListRequest.NextPageToken;
+
+            var pageInfo = commentThreadListRequest.PageInfo;
+            commentList.ItemTotal += (ulong) (pageInfo.ResultsPerPage ?? 0);
+
+            var total = 0;
+
+            foreach (var commentlist in commentThreadListRequest.Items)
+            {
+                var scopeId = await GetUserChannelIdAsync() ?? string.Empty;
+                var repliesComments = commentlist.Replies != null ? await CommentRepliesByIdAsync(commentlist.Replies, total) : null;
+                var commentId = commentlist.Id;
+
+                commentList.Items.Add(_YoutubeMapper.Map(commentId, commentlist, scopeId, repliesComments, total));
+                total += 1;
+            }
+
+            return commentList;
+        }
+
+        async Task<ObservableCollection<YoutubeCommentRepliesModel>> CommentRepliesByIdAsync(CommentThreadReplies commentReplies, int commentIndex)
+        {
+            ObservableCollection<YoutubeCommentRepliesModel> repliesComments = new();
+            var replyIndex = 0;
+
+            foreach (var current in Enumerable.Reverse(commentReplies.Comments))
+            {
+                var scopeRepliesId = await GetUserChannelIdAsync() ?? string.Empty;
+
+                repliesComments.Add(_YoutubeMapper.Map(current, scopeRepliesId, commentIndex, replyIndex));
+                replyIndex += 1;
+            }
+
+            return repliesComments;
+        }
+
+        public async Task<CommentThread> SendComment(string identifyId, string commentText, SendType typeSend, string? replieUser = null)
+        {
+            switch (typeSend)
+            {
+                default:
+                    return null;
+
+                case SendType.None:
+                    return (await _Youtube.InsertCommentAsync(identifyId, commentText));
+
+                case SendType.Reply:
+                    return (await _Youtube.ReplyCommentAsync(identifyId, commentText, replieUser));
+                
+                case SendType.Edit:
+                    return (await _Youtube.EditCommentAsync(identifyId, commentText));
+            }
+        }
+
+        public async Task<bool> DeleteComment(string commentId) => await _Youtube.DeleteCommentAsync(commentId);
+    }
+}

@@ -1,0 +1,42 @@
+using Authenticate.Enums;
+using System;
+using System.ComponentModel;
+
+namespace Authenticate.Models
+{
+    public class SubscribeDatumModel : INotifyPropertyChanged
+    {
+        #region 
+        public DomainType DomainName { get; set; }
+        public String Name { get; set; }
+        public String SubscribeId { get; set; }
+        public String ChannelId { get; set; }
+        public String ChannelLogin { get; set; }
+        public String ImageUrl { get; set; }
+        public String UrlChannelPage { get; set; }
+        public String UrlChannelVideos { get; set; }
+        public String UrlLiveVideo { get; set; }
+        public Boolean IsStreamLive { get; set; }
+        #endregion
+
+        #region
+        Boolean isStreamLive
+        {
+            get { return IsStreamLive; }
+            set
+            {
+                IsStreamLive = value;
+                RaisePropertyChanged("IsStreamLive");
+            }
+        }
+        #endregion
+
+        #region
+        public event PropertyChangedEventHandler PropertyChanged;
+        protected void RaisePropertyChanged(String name)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+        }
+        #endregion
+    }
+}

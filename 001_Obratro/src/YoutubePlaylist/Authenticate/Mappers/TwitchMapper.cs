@@ -1,0 +1,31 @@
+using Authenticate.Models;
+using Google.Apis.YouTube.v3;
+using Google.Apis.YouTube.v3.Data;
+
+namespace Authenticate.Mappers
+{
+	public class TwitchMapper
+	{
+		private const string channelUrl = "https://www.twitch.tv/{0}";
+		private const string channelVideosUrl = "https://www.twitch.tv/{0}/videos";
+		public SubscribeDatumModel UserSubscribe(TwitchHelixUserDatumModel items)
+		{
+			return new SubscribeDatumModel()
+			{
+				HostType = "Twitch",
+				Title = items.DisplayName,
+				Title2 = items.LastChapter,
+				Thumbnail = items.UrlThumbnail,
+				Channel = items.Login,
+				UpdateChannel = items.LastChapter,
+				UrlChannel = string.Format(channelUrl, items.Login),
+				UrlChannelVideos = string.Format(channelVideosUrl, items.Login),
+			};
+		}
+
+		public string UserIdApp(TwitchHelixUserModel request)
+        {
+			return request.Data[0].Id;
+        }
+	}
+}

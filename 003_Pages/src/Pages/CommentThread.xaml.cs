@@ -1,0 +1,210 @@
+using Authenticate.Enums;
+using Authenticate.Interfaces;
+using Authenticate.Models;
+using Microsoft.UI;
+using Microsoft.UI.Xaml;
+using Microsoft.UI.Xaml.Controls;
+using Microsoft.UI.Xaml.Input;
+using Microsoft.UI.Xaml.Media;
+using Microsoft.UI.Xaml.Media.Imaging;
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using rallaLio.Controls;
+using YoutubeCommentThread = Google.Apis.YouTube.v3.Data.CommentThread;
+
+namespace rallaLio.Pages
+{
+    /// <summary>
+    /// Page that lists the comments of a video and lets the user post, reply to, edit and delete them.
+    /// </summary>
+    public sealed partial class CommentThread : Page
+    {
+        private readonly IController _controller;
+        private YoutubeCommentModel _comments;
+        private string _videoId;
+        private bool _orderByTime = false;
+        private SendType _sendType;
+        private string strErr = string.Empty;
+        private SettingCommentAndRepliesModel _settingCommentAndReplies;
+        private YoutubeChannelResourceModel _youtubeChannelResource;
+
+        public CommentThread(IController controller, string videoId)
+        {
+            this.InitializeComponent();
+            _controller = controller;
+            _videoId = videoId;
+            this.Loaded += FurtherRadioPageView_Loaded;
+        }
+
+        /// <summary>
+        /// Opens the channel card for the channel id held in the tag of the clicked link.
+        /// </summary>
+        private async void HpyText_LoadAPI(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                if (sender is HyperlinkButton o && o.Tag is string id)
+                {
+                    var channelResource = await GetChannelThumb(id);
+                    if (channelResource != null) { ChannelGrid.DataContext = channelResource; MessageController.IsOpen = true; }
+                }
+            }
+            catch (Exception)
+            {
+                // Do nothing
+            }
+        }
+
+        /// <summary>
+        /// Looks up the channel resource for a channel id; no lookup is made and null is returned.
+        /// </summary>
+        private async Task<YoutubeChannelResourceModel> GetChannelThumb(string channelId)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Click event that deletes the comment or reply held in the button's tag and removes it from the list.
+        /// </summary>
+        private async void DeleteComment(object sender, RoutedEventArgs e)
+        {
+            if (sender is HyperlinkButton o && o.Tag != null)
+            {
+                SetBusy(true);
+                _settingCommentAndReplies = o.Tag as SettingCommentAndRepliesModel;
+                bool result = await _controller.DeleteCommentAsync(_settingCommentAndReplies.CommentId);
+                if (result)
+                {
+                    try
+                    {
+                        if (_settingCommentAndReplies.IsTopLevel) { _comments.Comments.RemoveAt(_settingCommentAndReplies.CommentIndex); }
+                        else
+                        {
+                            _comments.Comments[_settingCommentAndReplies.CommentIndex].Replies.RemoveAt(_settingCommentAndReplies.ReplyIndex);
+                            if (_comments.Comments[_settingCommentAndReplies.CommentIndex].Replies.Count <= 0) { _comments.Comments[_settingCommentAndReplies.CommentIndex].HasReplies = false; }
+                        }
+                    }
+                    catch (Exception)
+                    {
+                        // Do nothing
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Loads the video comments when none are loaded yet; shows an error message when loading fails.
+        /// </summary>
+        private async void PullVideoComments(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                if (_comments.Comments.Count < 1)
+                {
+                    _comments = await _controller.SetAllCommentsAsync(_comments, _orderByTime);
+                }
+            }
+            catch (Exception ex)
+            {
+                CommentsGrid.Visibility = Visibility.Collapsed;
+                ServerMessage.Visibility = Visibility.Visible;
+                ServerMessage.Text = " Parsing Errors is Occurring ";
+            }
+            SetLoading(false);
+        }
+
+        /// <summary>
+        /// Click event that switches the comment order and reloads the comments.
+        /// </summary>
+        private async void SortComments(object sender, RoutedEventArgs e)
+        {
+            SetLoading(true);
+            try
+            {
+                _orderByTime = !_orderByTime;
+                _comments.NextPageToken = string.Empty;
+                _comments.Comments.Clear();
+                CommentListView.ItemsSource = _comments.Comments;
+                _comments = await _controller.SetAllCommentsAsync(_comments, _orderByTime);
+            }
+            catch (Exception)
+            {
+                // Do nothing
+            }
+            SetLoading(false);
+        }
+
+        /// <summary>
+        /// Loads further comments when the list is scrolled to its end or cannot be scrolled.
+        /// </summary>
+        private async void ExpensiveComments(object sender, ScrollViewerViewChangedEventArgs e)
+        {
+            SetLoading(true);
+            double verticalOffset = commentThreadScroll.VerticalOffset;
+            double scrollableHeight = commentThreadScroll.ScrollableHeight;
+            try
+            {
+                if (scrollableHeight < 1 || verticalOffset == scrollableHeight)
+                {
+                    _comments = await _controller.SetAllCommentsAsync(_comments, _orderByTime);
+                }
+            }
+            catch (Exception ex)
+            {
+                // Do nothing
+            }
+            SetLoading(false);
+        }
+
+        /// <summary>
+        /// Posts, replies to or updates a comment with the text of the comment box, depending on the current send mode.
+        /// </summary>
+        private async void SendCommentTransactional(object sender, RoutedEventArgs e)
+        {
+            string content = CommentBox.Text;
+            if (!string.IsNullOrWhiteSpace(content))
+            {
+                string setValue = _settingCommentAndReplies?.Action ?? _videoId;
+                YoutubeCommentThread result = await _controller.SetCommentAsyncHelper2(setValue, content, _sendType, strErr);
+                if (result != null)
+                {
+                    switch (_sendType)
+                    {
+                        case SendType.Comment:
+                            AddComment(result);
+                            break;
+                        case SendType.CommentReply:
+                            AddReply(result, _settingCommentAndReplies);
+                            break;
+                        case SendType.CommentUpdate:
+                            UpdateComment(result);
+                            break;
+                    }
+                    CommentBox.Text = string.Empty;
+                    _sendType = SendType.Comment; strErr = null; _settingCommentAndReplies = null;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Click 'EditTransactional' event handler for the XAML menu item
+        /// </summary>
+        private void EditTransactional(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                if (sender is MenuFlyoutItem o && o.Tag is string c)
+                {
+                    _sendType = SendType.CommentUpdate;
+                    strErr = c;
+                    CommentBox.Text = strErr;
+                }
+            }
+            catch (Exception ex)
+            {
+                // Do nothing
+            }
+        }
+    }
+}

@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Threading.Tasks;
+using Microsoft.UI.Xaml;
+using Microsoft.UI.Xaml.Controls;
+using Microsoft.UI.Xaml.Controls.Primitives;
+using Microsoft.UI.Xaml.Input;
+using rallaLio.Controls;
+using rallaLio.Utils;
+
+namespace rallaLio.Pages;
+
+public sealed partial class FavoritePageView : Page, INotifyPropertyChanged
+{
+    public static FavoritePageView Current;
+
+    public event PropertyChangedEventHandler PropertyChanged;
+
+    public ObservableCollection<Models.FavoriteModel> DataSource { get; set; }
+
+    private CommandBarControl CommandBarControl { get; set; }
+    private CommandBarFlyout CurrentCommandBarFlyout { get; set; }
+    private readonly Debouncer debouncer;
+    public int SelectedCount;
+
+    public FavoritePageView()
+    {
+        InitializeComponent();
+        Current = this;
+        debouncer = new Debouncer();
+    }
+
+    private void OnPropertyChanged(string propertyName)
+    {
+        PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+    }
+
+    #region Selecting
+
+    private async void OnTreeViewItemTapped(object sender, TappedRoutedEventArgs e)
+    {
+        var treeViewItem = sender as TreeViewItem;
+        if (treeViewItem == null) return;
+
+        var checkBox = VisualTreeUtil.FindChild<CheckBox>(treeViewItem, "CheckBoxElement");
+        if (checkBox != null && KeyboardUtil.IsKeyDown(Windows.System.VirtualKey.Control))
+        {
+            var isChecked = checkBox.IsChecked.GetValueOrDefault();
+            checkBox.IsChecked = !isChecked;
+
+            if (isChecked)
+                this.SelectedCount--;
+            else
+                this.SelectedCount++;
+            return;
+        }
+
+        if (this.SelectedCount > 0)
+        {
+            treeView.SelectedItems.Clear();
+            this.SelectedCount = 0;
+        }
+
+        if (((Models.FavoriteModel)treeViewItem.DataContext).Type == Models.FavoriteType.Folder)
+        {
+            treeViewItem.IsSelected = !treeViewItem.IsSelected;
+            return;
+        }
+
+        var favoriteModelItem = (Models.FavoriteModel)treeViewItem.DataContext;
+        if (favoriteModelItem == null) return;
+
+        await new PlaybackQueue(PlaylistModel.FromFolder(favoriteModelItem?.Parent)).PlayAsync(favoriteModelItem, null);
+    }
+
+    #endregion
+
+    private void OnTreeViewItemRightTapped(object sender, RightTappedRoutedEventArgs e)
+    {
+        UIElement tag = sender as UIElement;
+        if (treeView.ContextFlyout == null || tag == null) return;
+        try
+        {
+            treeView.ContextFlyout.ShowAt(tag, new FlyoutShowOptions() { Position = e.GetPosition(tag), ShowMode = FlyoutShowMode.Transient });
+        }
+        catch (Exception ex)
+        {
+            ex.TrackException();
+        }
+    }
+
+    #region Search
+
+    private void ResetSearch()
+    {
+        _ = ((this.DataContext as FrameworkElement).Resources.MergedDictionaries.FirstOrDefault() as ResourceDictionary)["DataSource"] = this.DataSource;
+    }
+
+    private void OnSearchTextChanged(AutoSuggestBox sender, AutoSuggestBoxTextChangedEventArgs args)
+    {
+        IEnumerable<Models.FavoriteModel> results = Search(sender.Text);
+        _ = ((this.DataContext as FrameworkElement).Resources.MergedDictionaries.FirstOrDefault() as ResourceDictionary)["DataSource"] = new ObservableCollection<Models.FavoriteModel>(results);
+    }
+
+    private IEnumerable<Models.FavoriteModel> Search(string query)
+    {
+        if (string.IsNullOrWhiteSpace(query))
+            return this.DataSource;
+
+        Func<Models.FavoriteModel, IEnumerable<Models.FavoriteModel>> flatten = null;
+        flatten = o => o.Items != null ?
+                                            o.Items.Cast<Models.FavoriteModel>()
+                                                   .SelectMany(flatten)
+                                                   .Concat(new[] { o }) : new[] { o };
+
+        return this.DataSource.SelectMany(flatten)
+                            .Where(favoriteModelItem => favoriteModelItem.Name?.ToLowerInvariant()?.Contains(query.ToLowerInvariant()) ?? false);
+    }
+
+    #endregion
+
+    #region Favoriting
+
+    public async Task OnSaveFavorite(Models.FavoriteModel favoriteItem, string tag)
+    {
+        if (!FavoriteEditorDialog.CanOpen)
+            return;
+
+        FavoriteEditorDialog.IsOpen = true;
+        await new FavoriteEditorDialog(favoriteItem, tag).ShowEditorAsync();
+        FavoriteEditorDialog.IsOpen = false;
+    }
+
+    private async Task PlayFavoriteAsync(Models.FavoriteModel favoriteItem)
+    {
+        if (favoriteItem == null)
+            return;
+
+        await new PlaybackQueue(PlaylistModel.FromFolder(favoriteItem.Parent)).PlayAsync(favoriteItem, null);
+    }
+
+    private async Task EnqueueFavoriteAsync(Models.FavoriteModel favoriteItem)
+    {
+        if (favoriteItem == null)
+            return;
+
+        await new PlaybackQueue(null).EnqueueAsync(favoriteItem);
+    }
+
+    private async void OnDrop(object sender, DragEventArgs e)
+    {
+        await debouncer.HandleDropAsync(e);
+    }
+
+    private void OnDragItemsStarting(TreeView sender, TreeViewDragItemsStartingEventArgs e) => e.Data.Properties.Add(nameof(TreeViewDragItemsStartingEventArgs), e.Items.FirstOrDefault());
+
+    #endregion Favoriting
+
+    private void OnDragOver(object sender, DragEventArgs e)
+    {
+        e.AcceptedOperation = Windows.ApplicationModel.DataTransfer.DataPackageOperation.Copy;
+    }
+
+    private void OnDropCompleted(UIElement sender, DropCompletedEventArgs e)
+    {
+        Context.MainPage.IsStatusShown = false;
+    }
+}

@@ -1,0 +1,253 @@
+using Microsoft.UI.Xaml;
+using Microsoft.UI.Xaml.Controls;
+using Microsoft.UI.Xaml.Controls.Primitives;
+using Microsoft.UI.Xaml.Input;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using rallaLio.Collections;
+using rallaLio.Controls;
+using rallaLio.Enums;
+using rallaLio.Helpers;
+using rallaLio.Models;
+using rallaLio.Navigation;
+using rallaLio.Providers;
+
+namespace rallaLio.Pages;
+
+public sealed partial class RadioPageView : Page, IDisposable
+{
+    #region Fields
+
+    private readonly NavigationInfo Info;
+
+    private bool isInitialized;
+    private bool _isSearchMode;
+
+    private ObservableCollection<RadioFilterModel> _SelectedFilters;
+    private string CurrentKeyWord;
+
+    private string[] CountryFilters;
+    private string[] GenreFilters;
+
+    private CommandBarControl _CommandBarControl;
+    private CommandBarFlyout _CurrentCommandBarFlyout;
+    private IncrementalLoadingCollection<RadioSource, RadioModel> _IncrementalLoadingCollection;
+
+    private string NextPageToken;
+
+    #endregion
+
+    #region Properties
+
+    private ObservableCollection<RadioFilterModel> SelectedFilters
+    {
+        get { return _SelectedFilters; }
+        set { _SelectedFilters = value ?? new ObservableCollection<RadioFilterModel>(); }
+    }
+
+    private CommandBarControl CommandBarControl
+    {
+        get { return _CommandBarControl; }
+        set { _CommandBarControl = value ?? new CommandBarControl(); }
+    }
+
+    private CommandBarFlyout CurrentCommandBarFlyout
+    {
+        get { return _CurrentCommandBarFlyout; }
+        set { _CurrentCommandBarFlyout = value ?? new CommandBarFlyout(); }
+    }
+
+    public IncrementalLoadingCollection<RadioSource, RadioModel> LoadingCollection
+    {
+        get { return _IncrementalLoadingCollection; }
+        private set { _IncrementalLoadingCollection = value ?? new IncrementalLoadingCollection<RadioSource, RadioModel>(); }
+    }
+
+    #endregion
+
+    #region Constructor
+
+    public RadioPageView()
+    {
+        this.InitializeComponent();
+
+        this.Info = new NavigationInfo();
+        this.SelectedFilters = new ObservableCollection<RadioFilterModel>();
+        this.SelectedFilters.CollectionChanged -= this.SelectedFilters_CollectionChanged;
+        this.SelectedFilters.CollectionChanged += this.SelectedFilters_CollectionChanged;
+
+        this.LVFilters.ItemsSource = this.SelectedFilters;
+    }
+
+    #endregion
+
+    private async void RadiosPage_Loaded(object sender, RoutedEventArgs e)
+    {
+        if (!this.isInitialized)
+        {
+            LoadingHelper.Current.IsLoading = true;
+
+            await this.Info.InitializeAsync();
+
+            this.CBCountries.ItemsSource = RadiosProvider.Countries;
+            this.CBGenres.ItemsSource = RadiosProvider.Genres;
+            this.isInitialized = true;
+
+            LoadingHelper.Current.IsLoading = false;
+        }
+    }
+
+    private async void CountriesButton_Click(object sender, ItemClickEventArgs e)
+    {
+        if (e.ClickedItem is RadioModel model)
+            await PlayerHelper.GetPlayer(new MediaPlaylist(this.Info.GetMedia(model))).PlayAsync(null, null);
+    }
+
+    private void LVRadios_RightTapped(object sender, RightTappedRoutedEventArgs e)
+    {
+        if (e.OriginalSource is FrameworkElement element && element.DataContext is RadioModel)
+            this.CurrentCommandBarFlyout?.ShowAt(element, new FlyoutShowOptions { Position = e.GetPosition(element) });
+    }
+
+    private void Refresh()
+    {
+        this.Search(new RadioSearch(this.SelectedFilters, this.CurrentKeyWord));
+    }
+
+    private void TBlockKeyWord_QuerySubmitted(AutoSuggestBox sender, AutoSuggestBoxQuerySubmittedEventArgs e)
+    {
+        if (!this._isSearchMode)
+            this.Search(new RadioSearch(this.SelectedFilters, sender.Text));
+    }
+
+    private async void Button_Click(object sender, object args)
+    {
+        string command = null;
+        RadioModel _model = null;
+
+        if (sender is AppBarButton button)
+        {
+            _model = button.DataContext as RadioModel;
+            command = (string)button.Tag;
+        }
+        else if (sender is MenuFlyoutItem menuFlayoutItem)
+        {
+            _model = menuFlayoutItem.DataContext as RadioModel;
+            command = (string)menuFlayoutItem.Tag;
+        }
+
+        if (command is null)
+            return;
+
+        switch (command)
+        {
+            case LocalizedStringsProvider.CommandBarCountries:
+
+                this.CBCountries.Focus(FocusState.Programmatic);
+                this.CBCountries.IsDropDownOpen = true;
+
+                break;
+
+            case LocalizedStringsProvider.CommandBarGenres:
+
+                this.CBGenres.Focus(FocusState.Programmatic);
+                this.CBGenres.IsDropDownOpen = true;
+
+                break;
+
+            case LocalizedStringsProvider.CommandBarListen:
+
+                await PlayerHelper.GetPlayer(new MediaPlaylist(this.Info.GetMedia(_model))).PlayAsync(null, null);
+
+                break;
+
+            case LocalizedStringsProvider.CommandBarSearch:
+                {
+                    var title = _model.Title;
+
+                    await LauncherHelper.LaunchAsync(string.Concat(LocalizedStringsProvider.SearchUrl, title));
+
+                    break;
+                }
+            case LocalizedStringsProvider.CommandBarDiscover:
+
+                if (_model is null)
+                    return;
+
+                await LauncherHelper.LaunchAsync(LauncherHelper.ToUrl(_model.Homepage));
+
+                break;
+
+            default:
+                {
+                    if (_model is null)
+                        return;
+
+                    var metadata = new FavoriteShareDatumModel()
+                    {
+                        Element = _model.ToJson(),
+                        Media = this.Info.GetMedia(_model),
+                        Service = ServicesEnum.YouTube
+                    };
+
+                    await metadata.ExecuteAsync(command);
+
+                    break;
+                }
+        }
+    }
+
+    private void Filters_SelectionChanged(object sender, SelectionChangedEventArgs e)
+    {
+        if (e.AddedItems.FirstOrDefault() is string category)
+        {
+            var filterType = sender == this.CBCountries ? FilterType.Country : FilterType.Genre;
+
+            this.Search(new RadioSearch(new RadioFilterModel(filterType, category), this.CurrentKeyWord));
+        }
+    }
+
+    private void LVFilters_ItemClick(object sender, ItemClickEventArgs e)
+    {
+        if (e.ClickedItem is RadioFilterModel filter)
+            this.SelectedFilters.Remove(filter);
+    }
+
+    #region Favorites CollectionChanged
+
+    private void SelectedFilters_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+    {
+        if (!this._isSearchMode)
+            this.Refresh();
+    }
+
+    #endregion
+
+    private void Search(RadioSearch search)
+    {
+        if (search is null || this._isSearchMode)
+            return;
+
+        this._isSearchMode = true;
+
+        if (search.Filter is RadioFilterModel filter && !this.SelectedFilters.Contains(filter))
+        {
+            foreach (var _SelectedFilter in this.SelectedFilters.Where(f => f.FilterType == filter.FilterType).ToArray())
+                this.SelectedFilters.Remove(_SelectedFilter);
+
+            this.SelectedFilters.Add(filter);
+        }
+
+        this.CurrentKeyWord = search.KeyWord;
+
+        this.LoadingCollection = new IncrementalLoadingCollection<RadioSource, RadioModel>(new RadioSource(search));
+        this.LVRadios.ItemsSource = this.LoadingCollection;
+
+        this._isSearchMode = false;
+    }
+
+    public void Dispose()
+    {
+        this.SelectedFilters.CollectionChanged -= this.SelectedFilters_CollectionChanged;
+    }
+}

@@ -1,0 +1,6 @@
+namespace rallaLio.Utils
+{
+    public static class IdentifyUtil
+    {
+    }
+}

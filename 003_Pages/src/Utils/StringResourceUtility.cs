@@ -1,0 +1,14 @@
+using Microsoft.Windows.ApplicationModel.Resources;
+using System.Text;
+
+namespace rallaLio.Utils
+{
+    public static class StringResourceUtility
+    {
+        public static string GetString(string resourceName)
+        {
+            ResourceLoader loder = new ResourceLoader();
+            return loder.GetString(resourceName);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using CommunityToolkit.WinUI.UI.Controls;
+using Libdepot;
+using Microsoft.UI.Xaml;
+
+namespace rallaLio.ViewModels.Sidebars
+{
+    internal interface WizardsPageViewModel
+    {
+        void SetSettings();
+        void RemoveSubscribe(bool silent = false);
+    }
+}

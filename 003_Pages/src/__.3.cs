@@ -1,0 +1,144 @@
+using Microsoft.UI.Xaml.Controls;
+using Newtonsoft.Json.Linq;
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using rallaLio.Pages;
+using rallaLio.Services;
+
+namespace rallaLio.Logic
+{
+    public class ShortcutChecker
+    {
+        public string ShortcutScript { get; set; }
+
+        private readonly TabView _tabview;
+        private Dictionary<string, Action<object>> _invokes = new Dictionary<string, Action<object>>();
+        private string _userAgent;
+        public ShortcutChecker(TabView tabView)
+        {
+            _tabview = tabView;
+
+            InitializeShortcut();
+        }
+        private void InitializeShortcut()
+        {
+            var script = new ShortcutLogic();
+
+            _invokes = new Dictionary<string, Action<object>>
+            {
+                {
+                    script.script(script.ShortcutName("toggleDevTools")), 
+                    args => ReloadWithDevTools()
+                },
+                {
+                    script.script(script.ShortcutName("Switch_DarkMode_dorvaTor")), 
+                    args => SetDarkMode()
+                },
+                {
+                    script.script(script.ShortcutName("Switch_LightMode_dorvaTor")), 
+                    args => SetLightMode()
+                },
+                {
+                    script.script(script.ShortcutName("deleteCookie_and_Data_dorvaTor")), 
+                    args => DeleteCookiesAndLocalStorage()
+                },
+                {
+                    script.script(script.ShortcutName("CloseAll_dorvaTor")), 
+                    args => CloseAll()
+                },
+                {
+                    script.script(script.ShortcutName("Minimize_dorvaTor")),
+                    args => MinimizeWindow()
+                }
+            };
+        }
+
+        public bool IsShortcutValid(string script)
+        {
+            return _invokes.ContainsKey(script);
+        }
+
+        public void InvokeAction(string script, object args)
+        {
+            if (_invokes.TryGetValue(script, out var action))
+            {
+                action(args);
+            }
+        }
+
+        public static async void CloseTabWebView(TabViewItem tabItem)
+        {
+            await Task.Delay(200);
+
+            if (tabItem.Content is Microsoft.UI.Xaml.Controls.WebView2 webview)
+            {
+                webview.CoreWebView2.Stop();
+                webview.Source = null;
+                webview.Close();
+            }
+        }
+
+        private async void SetDarkMode()
+        {
+        }
+
+        private async void SetLightMode()
+        {
+        }
+
+        private async void ReloadWithDevTools()
+        {
+            if (TabPageView.Profile.TryGetValue(_tabview.SelectedItem, out var value))
+            {
+                if (value is Microsoft.UI.Xaml.Controls.WebView2 webview && webview != null)
+                {
+                    while (true)
+                    {
+                        var id = webview.CoreWebView2.Settings.UserAgent;
+
+                        webview.Reload();
+
+                        await webview.EnsureCoreWebView2Async();
+
+                        if(_userAgent == id)
+                        {
+                            webview.CoreWebView2.OpenDevToolsWindow();
+                            return;
+                        }
+                    }
+                }
+            }
+        }
+
+        private async void DeleteCookiesAndLocalStorage()
+        {
+            if (TabPageView.Profile.TryGetValue(_tabview.SelectedItem, out var value))
+            {
+                if (value is Microsoft.UI.Xaml.Controls.WebView2 webview && webview != null)
+                {
+                    await webview.EnsureCoreWebView2Async();
+
+                    webview.Reload();
+
+                    webview.CoreWebView2.CookieManager.DeleteAllCookies();
+
+                    await webview.CoreWebView2.ExecuteScriptAsync("localStorage.clear();");
+                    await webview.CoreWebView2.ExecuteScriptAsync("document.cookie.split(';').forEach(c => document.cookie = c.trim().split('=')[0] + '=;expires=Thu, 01 Jan 1970 00:00:00 UTC;path=/');");
+                    await webview.CoreWebView2.ExecuteScriptAsync("var cookies = document.cookie.split(';'); for (var i = 0; i < cookies.length; i++) { var cookie = cookies[i]; var eqPos = cookie.indexOf('='); var name = eqPos > -1 ? cookie.substr(0, eqPos) : cookie; document.cookie = name + '=;expires=Thu, 01 Jan 1970 00:00:00 UTC;path=/'; }");
+                }
+            }
+        }
+
+        private void CloseAll()
+        {
+            var minimizeLogic = new MinimizeLogic();
+            minimizeLogic.CloseAll();
+        }
+        private void MinimizeWindow()
+        {
+            var minimizeLogic = new MinimizeLogic();
+            minimizeLogic.MinimizeWindow();
+        }
+    }
+}

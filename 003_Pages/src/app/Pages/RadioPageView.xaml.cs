@@ -1,0 +1,192 @@
+using Microsoft.UI.Text;
+using Microsoft.UI.Xaml;
+using Microsoft.UI.Xaml.Controls;
+using Microsoft.UI.Xaml.Controls.Primitives;
+using Microsoft.UI.Xaml.Documents;
+using Microsoft.UI.Xaml.Media;
+using System;
+using System.Collections.Generic;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Windows.Storage;
+using Windows.System;
+using Windows.UI;
+using Windows.UI.Text;
+using rallaLio.DataTemplates;
+using rallaLio.Enums;
+using rallaLio.Models;
+using rallaLio.Tools;
+
+// Pour en savoir plus sur le modèle d’élément Page vierge, consultez la page https://go.microsoft.com/fwlink/?LinkId=234238
+
+namespace rallaLio.Pages
+{
+    public sealed partial class RadioPageView : Page
+    {
+        private readonly MainEvent MainEvent;
+        private readonly MainView MainView;
+        private readonly FavoriteModel FavoriteModel;
+        private readonly string xnew;
+        private readonly CancellationTokenSource CancelToken;
+
+        private bool FilePickeIsOpened { get; set; }
+
+        private IReadOnlyList<StorageFile> FilePicke;
+
+        private Enums.ServicesEnum? ServicesEnum;
+
+        private Uri WebURL { get; set; }
+
+        private Uri ORIGIN_URL { get; set; }
+
+        private string Image { get; set; }
+
+        public RadioPageView(FavoriteModel FavoriteModel, string xnew, MainView MainView, CancellationTokenSource _cancelToken, MainEvent _playEvent)
+        {
+            this.InitializeComponent();
+            this.FavoriteModel = FavoriteModel;
+            this.xnew = xnew;
+            this.MainEvent = _playEvent;
+            this.MainView = MainView;
+            this.CancelToken = _cancelToken;
+        }
+
+        private async void Edit_Stream(object _sender, RoutedEventArgs _e)
+        {
+            await Task.Delay(100);
+
+            string tag = null;
+            bool isChecked = false;
+            CheckBox checkBox = _sender as CheckBox;
+            if (checkBox != null)
+            {
+                tag = (string)checkBox.Tag;
+                isChecked = checkBox.IsChecked == true;
+            }
+            else
+            {
+                Button button = _sender as Button;
+                if (button != null)
+                    tag = (string)button.Tag;
+            }
+
+            if (tag == null)
+                return;
+
+            try
+            {
+                if (tag == "EmbedMode")
+                {
+                    this.TreeViewContainer.SelectedItem = null;
+                    this.EmbedContentSelector.Visibility = isChecked ? Visibility.Visible : Visibility.Collapsed;
+                    this.MainEvent.SetEmbedMode(isChecked);
+                }
+                else if (tag == "Save")
+                {
+                    if (!this.CheckValidation())
+                        return;
+
+                    FavoriteModel favoriteModel = null;
+                    this.ProgressEditRadio.IsActive = true;
+                    string mode = this.xnew;
+
+                    if (mode == "new")
+                    {
+                        favoriteModel = this.CreateFavorite();
+                    }
+                    else if (mode == "embed" || mode == "edit")
+                    {
+                        if (this.FilePicke != null && this.FilePicke.Count != 1)
+                            favoriteModel = await this.GetInfoStreamURL();
+                        else
+                            favoriteModel = this.EditFavorite();
+                    }
+
+                    this.ProgressEditRadio.IsActive = false;
+
+                    if (favoriteModel == null)
+                        return;
+
+                    this.MainEvent.SaveStream(favoriteModel);
+                }
+                else if (tag == "Cancel")
+                {
+                    if (this.FilePickeIsOpened)
+                        return;
+
+                    this.MainEvent.CloseRadioPage();
+                }
+            }
+            catch (Exception)
+            {
+                this.MainEvent.CloseRadioPage();
+            }
+        }
+
+        private async void FilePickUp_Click(object sender, RoutedEventArgs e)
+        {
+            MenuFlyoutItem menuItem = sender as MenuFlyoutItem;
+            if (menuItem == null)
+                return;
+
+            if (this.FilePickeIsOpened)
+                return;
+
+            this.FilePickeIsOpened = true;
+            this.FilePicke = null;
+            this.ServicesEnum = null;
+            this.WebURL = null;
+            this.UrlChannel.TextChanged -= this.Url_TextChanged;
+            this.TextChannel.TextChanged -= this.Url_TextChanged;
+            var picker = this.MainView.FilePicker;
+            string tag = (string)menuItem.Tag;
+
+            if (tag == "nts")
+            {
+                this.FilePicke = await picker.PickNtsFilesAsync();
+                this.ServicesEnum = Enums.ServicesEnum.NTS;
+            }
+            else if (tag == "somafm")
+            {
+                this.FilePicke = await picker.PickSomaFmFilesAsync();
+                this.ServicesEnum = Enums.ServicesEnum.SomaFM;
+            }
+            else if (tag == "xiph")
+            {
+                this.FilePicke = await picker.PickXiphFilesAsync();
+                this.ServicesEnum = Enums.ServicesEnum.XIPH;
+            }
+
+            if (this.FilePicke == null)
+            {
+                this.UrlChannel.Text = string.Empty;
+                this.TextChannel.Text = string.Empty;
+                this.FilePickeIsOpened = false;
+                return;
+            }
+
+            StringBuilder paths = new StringBuilder();
+            StringBuilder names = new StringBuilder();
+            this.ProgressEditRadio.IsActive = true;
+
+            await Task.Run(new Action(() =>
+            {
+                foreach (StorageFile file in this.FilePicke)
+                {
+                    paths.AppendLine(file.Path);
+                    names.AppendLine(file.DisplayName);
+                }
+            }));
+
+            this.ProgressEditRadio.IsActive = false;
+            string urlText = paths.ToString().TrimEnd('\r', '\n');
+            string nameText = names.ToString().TrimEnd('\r', '\n');
+            this.UrlChannel.Text = urlText;
+            this.TextChannel.Text = nameText;
+            this.UrlChannel.TextChanged += this.Url_TextChanged;
+            this.TextChannel.TextChanged += this.Url_TextChanged;
+            this.FilePickeIsOpened = false;
+        }
+    }
+}

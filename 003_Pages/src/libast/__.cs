@@ -1,0 +1,132 @@
+using Newtonsoft.Json;
+using System;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Threading.Tasks;
+using Windows.Storage;
+using rallaLio.Models;
+using rallaLio.Pages;
+using rallaLio.Services;
+
+#nullable enable
+
+public class StorageHelper
+{
+    private readonly string favoritesFileName = "bpe_fav.txt";
+
+    private string AppDataFolderPath => ApplicationData.Current.LocalFolder.Path;
+
+    public async Task<T> Load<T>(String fileName) where T : new()
+    {
+        try
+        {
+            var filePath = GetPath(fileName);
+            if (File.Exists(filePath))
+            {
+                var content = await File.ReadAllTextAsync(filePath, default);
+
+                var value = JsonConvert.DeserializeObject<T>(content);
+
+                if (value != null)
+                {
+                    return value;
+                }
+                else
+                {
+                    return new T();
+                }
+            }
+
+            return new T();
+        }
+        catch (Exception e)
+        {
+            Debug.WriteError("Can't load file:" + e.ToString());
+            return new T();
+        }
+    }
+
+    public async Task Save<T>(String fileName, T value)
+    {
+        try
+        {
+            var filePath = GetPath(fileName);
+            var directory = Path.GetDirectoryName(filePath);
+            if (!Directory.Exists(directory))
+            {
+                Directory.CreateDirectory(directory!);
+            }
+
+            string json = JsonConvert.SerializeObject(value);
+
+            await File.WriteAllTextAsync(filePath, json, default);
+        }
+        catch (Exception e)
+        {
+            Debug.WriteError("Can't save file:" + e.ToString());
+        }
+    }
+
+    public async Task LoadFavorites<T>(String fileName)
+    {
+        try
+        {
+            var localFolder = ApplicationData.Current.LocalFolder;
+
+            var file = (IStorageFile)await localFolder.TryGetItemAsync(favoritesFileName);
+            if (file != null)
+            {
+                var content = await FileIO.ReadTextAsync(file);
+
+                var value = JsonConvert.DeserializeObject<T>(content);
+
+                if (value is ObservableCollection<FavoriteModel> favorites)
+                {
+                    ApplicationService.favoriteCollection.Clear();
+
+                    if (FavoritePageView.Current == null)
+                    {
+                        ApplicationService.favoriteCollection = new ObservableCollection<FavoriteModel>(favorites);
+                    }
+                    else
+                    {
+                        FavoritePageView.Current.Config(favorites);
+                    }
+                }
+                else
+                {
+                    await Save<T>(fileName, value!);
+                }
+            }
+        }
+        catch (Exception e)
+        {
+            Debug.WriteError("Can't get file in Radio " + e.ToString());
+        }
+    }
+
+    public async Task SaveFavorites<T>(T value)
+    {
+        try
+        {
+            var localFolder = ApplicationData.Current.LocalFolder;
+
+            IStorageFile file = await localFolder.CreateFileAsync(favoritesFileName, CreationCollisionOption.ReplaceExisting);
+            if (file != null)
+            {
+                string json = JsonConvert.SerializeObject(value);
+
+                await FileIO.WriteTextAsync(file, json);
+            }
+        }
+        catch (Exception e)
+        {
+            Debug.WriteError("Can't save favorites file:" + e.ToString());
+        }
+    }
+
+    private string GetPath(string fileName)
+    {
+        return AppDataFolderPath + "/" + fileName;
+    }
+}

@@ -1,0 +1,8 @@
+namespace rallaLio.Interfaces
+{
+    internal interface uPageControl
+    {
+        void OnEnter();
+        void OnLeave();
+    }
+}

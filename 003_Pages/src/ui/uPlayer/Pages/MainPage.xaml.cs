@@ -1,0 +1,764 @@
+using Authenticate.Enums;
+using Microsoft.UI;
+using Microsoft.UI.Windowing;
+using Microsoft.UI.Xaml;
+using Microsoft.UI.Xaml.Automation;
+using Microsoft.UI.Xaml.Controls;
+using Microsoft.UI.Xaml.Input;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using rallaLio.Controls.InfoBar;
+using rallaLio.Enums;
+using rallaLio.Extensions;
+using rallaLio.Handlers;
+using rallaLio.Interfaces;
+using rallaLio.Models;
+using rallaLio.Services;
+using dorvaTor.Extensions;
+using Windows.Graphics;
+using Windows.Storage;
+
+// To learn more about WinUI, the WinUI project structure,
+// and more about our project templates, see: http://aka.ms/winui-project-info.
+
+namespace rallaLio.Pages;
+
+public sealed partial class MainPage : Page, INotificationMessage
+{
+    bool _closing = false;
+
+    Dictionary<DomainType, bool> domainSessions = new();
+
+    int visibleNavigationItens = 0;
+
+    private DataStore DataStore => ApplicationService.BaseStorage;
+
+    public WindowEx WindowHelper { get; set; }
+
+    private WindowActivatedHandler MainActivatedHelper { get; set; }
+
+    public UriSchemeHandler UriSchemeComunicator { get; set; }
+
+    public bool ProgressLoadingVideo { set => LoadingVideoRing.IsActive = value; }
+
+    public string ShortcutsMessage { set => ShortcutsTip.Subtitle = value; }
+
+    #region personalization
+    private ElementTheme ChangeAppTheme { set => ((FrameworkElement)Content).RequestedTheme = value; }
+    #endregion
+
+
+    #region public-methods
+    public MainPage()
+    {
+        InitializeComponent();
+
+        WindowHelper = App.MainWindow as WindowEx;
+        WindowHelper.Title = "dorvaTor Player";
+        WindowHelper.MinWidth = 800;
+        MainActivatedHelper = new WindowActivatedHandler(this);
+        UriSchemeComunicator = new UriSchemeHandler();
+        UriSchemeComunicator.OnMessage += OnSchemeMessage;
+
+        #region window-manipullation
+        if (AppWindowTitleBar.IsCustomizationSupported())
+        {
+            AppWindowTitleBar titleBar = WindowHelper.AppWindow.TitleBar;
+            titleBar.ExtendsContentIntoTitleBar = true;
+            WindowHelper.AppWindow.TitleBar.IconShowOptions = IconShowOptions.HideIconAndSystemMenu;
+            titleBar.ButtonBackgroundColor = Colors.Transparent;
+            titleBar.ButtonInactiveBackgroundColor = Colors.Transparent;
+
+            AppTitleBar.Loaded -= AppTitleBar_Loaded;
+            AppTitleBar.SizeChanged -= AppTitleBar_SizeChanged;
+            AppTitleBar.Loaded += AppTitleBar_Loaded;
+            AppTitleBar.SizeChanged += AppTitleBar_SizeChanged;
+        }
+        else
+        {
+            AppTitleBar.Visibility = Visibility.Collapsed;
+        }
+
+        WindowHelper.AppWindow.Closing -= AppWindow_Closing;
+        WindowHelper.AppWindow.Closing += AppWindow_Closing;
+
+        App.MainWindow.Closed -= MainWindow_Closed;
+        App.MainWindow.Closed += MainWindow_Closed;
+
+        App.MainWindow.VisibilityChanged -= MainWindow_VisibilityChanged;
+        App.MainWindow.VisibilityChanged += MainWindow_VisibilityChanged;
+        #endregion
+    }
+
+    public void LoadArguments(object args)
+    {
+    }
+    #endregion
+
+    #region native-methods
+
+    private void InfoBarListener(object sender, RoutedEventArgs args)
+    {
+        AppInfoBar.IsOpen = false;
+    }
+
+    private void ExtensionInfoBarListener(object sender, RoutedEventArgs args)
+    {
+        ExtensionInfoBar.IsOpen = false;
+        _ = ApplicationService.ReconnectExtensions();
+    }
+
+    private async void AppWindow_Closing(AppWindow sender, AppWindowClosingEventArgs args)
+    {
+        args.Cancel = !_closing;
+
+        if (!_closing)
+        {
+            try
+            {
+                var storage = ApplicationService.BaseStorage;
+                if (storage != null)
+                {
+                    var brightDataService = storage.brightDataService;
+                    if (brightDataService != null)
+                    {
+                        brightDataService.DeactiveExtensions();
+                    }
+                }
+            }
+            catch (Exception)
+            {
+
+            }
+
+            await ApplicationService.ReconnectExtensions();
+            _closing = true;
+        }
+
+        App.MainWindow.Close();
+    }
+
+    private void MainWindow_Closed(object sender, WindowEventArgs args)
+    {
+        UriSchemeComunicator?.Close();
+    }
+
+    private async void MainWindow_VisibilityChanged(object sender, WindowVisibilityChangedEventArgs args)
+    {
+        await UpdateDragRegion();
+    }
+
+    private void ApplicationNav_ItemInvoked(NavigationView sender, NavigationViewItemInvokedEventArgs args)
+    {
+        var item = args.InvokedItemContainer as NavigationViewItem;
+
+        NavigateTo(item?.Content?.ToString(), item, false);
+    }
+
+    private async void NavigateTo(string message, NavigationViewItem item, bool refresh)
+    {
+        switch (message)
+        {
+            case "${navigation.item.search}":
+                return;
+            case "${navigation.item.news}":
+            case "${navigation.item.music}":
+            case "${navigation.item.live}":
+                handleInfoBar(message, null);
+                return;
+            case "${navigation.item.shortcuts}":
+                ShortcutsTip.IsOpen = !ShortcutsTip.IsOpen;
+                return;
+            case "${navigation.page.youtube}":
+                ShowPage<Subscribe.YoutubePageView>();
+                break;
+            case "${navigation.page.twitch}":
+                ShowPage<Subscribe.TwitchPageView>();
+                break;
+            case "${navigation.page.dailymotion}":
+                ShowPage<Subscribe.DailymotionPageView>();
+                break;
+            case "${navigation.page.window}":
+                if (DataStore?.HasActiveSession(DataStore.CurrentSession) != true)
+                    return;
+
+                ShowPage<WindowPageView>();
+                break;
+            case "${navigation.page.radios}":
+                ShowPage<RadioPageView>();
+                break;
+            case "${navigation.page.favorite}":
+                ShowPage<FavoritePageView>();
+                break;
+            case "${navigation.page.history}":
+                ShowPage<HistoryPageView>();
+                break;
+            case "${navigation.item.hub}":
+                ShowPage<HomePageView>(false, refresh);
+                break;
+            case "${navigation.item.settings}":
+                ShowPage<SettingPageView>(false, false);
+                break;
+        }
+
+        await UpdateDragRegion();
+
+        void ShowPage<TPage>(bool isServicePage = true, bool reload = false) where TPage : Page
+        {
+            Type targetType = typeof(TPage);
+
+            if (!ApplicationService.Cached_Page.TryGetValue(targetType, out Page targetPageInstance))
+            {
+                targetPageInstance = (Page)Activator.CreateInstance(targetType);
+                ApplicationService.Cached_Page.Add(targetType, targetPageInstance);
+            }
+
+            if (!isServicePage)
+            {
+                if (ProjectPage.Content is TPage)
+                {
+                    if (ProjectPage.Content is HomePageView homePageView && reload)
+                        homePageView.ProvideSuggestions();
+
+                    return;
+                }
+
+                ProjectPage.Content = targetPageInstance;
+                return;
+            }
+
+            if (ServiceFrame.Content is TPage)
+            {
+                RestoreServicePanel();
+                return;
+            }
+
+            ServicePanel.Visibility = Visibility.Visible;
+            ServiceFrame.Visibility = Visibility.Visible;
+            ServiceFrame.Content = targetPageInstance;
+        }
+
+        void RestoreServicePanel()
+        {
+            ServicePanel.Visibility = Visibility.Visible;
+            ServiceFrame.Visibility = Visibility.Visible;
+
+            if (item != null)
+                item.IsSelected = true;
+        }
+    }
+
+    private async void ServicePanelButton_Click(object sender, RoutedEventArgs e)
+    {
+        string tag = null;
+
+        if (sender is AppBarButton appBarButton)
+            tag = (string)appBarButton.Tag;
+        else if (sender is Button button)
+            tag = (string)button.Tag;
+
+        if (tag == null)
+            return;
+
+        if (tag == "close-service-panel")
+        {
+            ApplicationNav.SelectedItem = null;
+
+            if (ServiceFrame.Content == null)
+                return;
+
+            UnpinPage(true, ServiceFrame.Content.GetType());
+        }
+        else if (tag == "open-player")
+        {
+            await ApplicationService.OpenPlayerWindow();
+        }
+    }
+
+    private async void ImportMenuItem_Click(object sender, RoutedEventArgs e)
+    {
+        string tag = null;
+
+        if (sender is MenuFlyoutItem menuItem)
+            tag = menuItem.Tag as string;
+        else if (sender is string text)
+            tag = text;
+
+        if (tag == null)
+            return;
+
+        IReadOnlyList<StorageFile> files = null;
+        FileEnum fileType = default;
+        ServicesEnum serviceType = default;
+        var picker = new FilePickerHelper(App.MainWindow);
+
+        if (tag == "import-youtube")
+        {
+            files = await picker.PickYoutubeFilesAsync();
+            fileType = FileEnum.Csv;
+            serviceType = ServicesEnum.Youtube;
+        }
+        else if (tag == "import-twitch")
+        {
+            files = await picker.PickTwitchFilesAsync();
+            fileType = FileEnum.Json;
+            serviceType = ServicesEnum.Twitch;
+        }
+        else if (tag == "import-dailymotion")
+        {
+            files = await picker.PickDailymotionFilesAsync();
+            fileType = FileEnum.Text;
+            serviceType = ServicesEnum.Dailymotion;
+        }
+
+        if (files == null || files.Count == 0)
+            return;
+
+        await new SubscriptionImporter(null).ImportFilesAsync(files, fileType, serviceType);
+    }
+
+    private async void ToggleServiceNavItem(ServicesAvailableModel service, bool keepSession = false)
+    {
+        DomainType domain = service.Domain;
+        string name = domain.ToString();
+
+        if (service.IsEnabled)
+        {
+            var newFooter = new NavigationViewItem();
+            var toolTip = new ToolTip();
+            var icon = new PathIcon();
+
+            newFooter.Name = "ServiceNavItem" + name;
+            newFooter.Content = name;
+            AutomationProperties.SetName(newFooter, name);
+            newFooter.Tag = service;
+            toolTip.Content = name;
+            ToolTipService.SetToolTip(newFooter, toolTip);
+            icon.Data = DataService.GetServiceIconData(service.Icon);
+            newFooter.Icon = icon;
+
+            if (!domainSessions.ContainsKey(domain))
+                domainSessions.Add(domain, false);
+
+            ApplicationNav.MenuItems.Insert(8 + visibleNavigationItens, newFooter);
+            visibleNavigationItens += 1;
+        }
+        else
+        {
+            if (ApplicationNav.FindName("ServiceNavItem" + name) is NavigationViewItem oldItem)
+            {
+                ApplicationNav.MenuItems.Remove(oldItem);
+                visibleNavigationItens -= 1;
+            }
+
+            Type targetType = domain switch
+            {
+                DomainType.Youtube => typeof(Subscribe.YoutubePageView),
+                DomainType.Twitch => typeof(Subscribe.TwitchPageView),
+                DomainType.Dailymotion => typeof(Subscribe.DailymotionPageView),
+                _ => null
+            };
+
+            if (targetType == null)
+                return;
+
+            if (ApplicationService.Cached_Page.TryGetValue(targetType, out Page pageInstance))
+            {
+                if (pageInstance is ProviderType pageTarged)
+                {
+                    pageTarged.ClearSession(keepSession);
+                    ApplicationService.Cached_Page[targetType] = null;
+                    ApplicationService.Cached_Page.Remove(targetType);
+                }
+            }
+
+            if (ServiceFrame.Content != null)
+            {
+                if (ServiceFrame.Content.GetType() == targetType)
+                {
+                    ServiceFrame.Content = null;
+                    ServiceFrame.Visibility = Visibility.Collapsed;
+                    ServicePanel.Visibility = Visibility.Collapsed;
+                }
+
+                await UpdateDragRegion();
+            }
+        }
+
+        if (visibleNavigationItens < 1)
+        {
+            VisibleItensSeparator.Visibility = Visibility.Collapsed;
+        }
+        else
+        {
+            VisibleItensSeparator.Visibility = Visibility.Visible;
+        }
+    }
+
+    private async void SetServiceItemsEnabled(bool isEnabled)
+    {
+        await Task.Delay(20);
+
+        foreach (var service in ApplicationService.AvailableServices.ToList())
+        {
+            DomainType domain = service.Domain;
+            string name = domain.ToString();
+
+            if (!domainSessions.ContainsKey(domain))
+            {
+                domainSessions.Add(domain, false);
+            }
+            else if (domainSessions[domain])
+            {
+                continue;
+            }
+
+            if (ApplicationNav.FindName("ServiceNavItem" + name) is NavigationViewItem item)
+                item.IsEnabled = isEnabled;
+        }
+    }
+
+    private async void UnpinPage(bool isFooter, Type targetType)
+    {
+        if (isFooter)
+        {
+            ApplicationNav.SelectedItem = null;
+            ServiceFrame.Content = null;
+            ServiceFrame.Visibility = Visibility.Collapsed;
+            ServicePanel.Visibility = Visibility.Collapsed;
+
+            if (targetType == typeof(RadioPageView))
+            {
+                _ = RadioPageView.Current.Unpin(this);
+            }
+            else if (ApplicationService.Cached_Page.TryGetValue(targetType, out Page cachedPage))
+            {
+                _ = cachedPage.Unpin(this);
+            }
+            else
+            {
+                return;
+            }
+        }
+        else
+        {
+            if (!ApplicationService.Cached_Page.TryGetValue(targetType, out Page cachedPage))
+                return;
+
+            ServicePanel.Visibility = Visibility.Visible;
+            ServiceFrame.Visibility = Visibility.Visible;
+            ServiceFrame.Content = cachedPage;
+        }
+
+        if (targetType == typeof(WindowPageView))
+        {
+            WindowNavItem.IsEnabled = !isFooter;
+            WindowNavItem.IsSelected = !isFooter;
+        }
+        else if (targetType == typeof(RadioPageView))
+        {
+            RadioNavItem.IsEnabled = !isFooter;
+            RadioNavItem.IsSelected = !isFooter;
+        }
+        else if (targetType == typeof(FavoritePageView))
+        {
+            FavoriteNavItem.IsEnabled = !isFooter;
+            FavoriteNavItem.IsSelected = !isFooter;
+        }
+        else if (targetType == typeof(HistoryPageView))
+        {
+            HistoryNavItem.IsEnabled = !isFooter;
+            HistoryNavItem.IsSelected = !isFooter;
+        }
+        else if (targetType == typeof(Subscribe.YoutubePageView))
+        {
+            domainSessions[DomainType.Youtube] = isFooter;
+            UpdateServiceNavigation(DomainType.Youtube, !isFooter);
+        }
+        else if (targetType == typeof(Subscribe.TwitchPageView))
+        {
+            domainSessions[DomainType.Twitch] = isFooter;
+            UpdateServiceNavigation(DomainType.Twitch, !isFooter);
+        }
+        else if (targetType == typeof(Subscribe.DailymotionPageView))
+        {
+            domainSessions[DomainType.Dailymotion] = isFooter;
+            UpdateServiceNavigation(DomainType.Dailymotion, !isFooter);
+        }
+
+        await UpdateDragRegion();
+    }
+
+    private void ClearNavigationSelection()
+    {
+        ApplicationNav.SelectedItem = null;
+    }
+
+    private void RestoreWindow()
+    {
+        WindowHelper.AppWindow.Show();
+        WindowHelper.Activate();
+    }
+    #endregion
+
+    #region listener-interno
+    private async void ShortcutAccelerator_Invoked(KeyboardAccelerator sender, KeyboardAcceleratorInvokedEventArgs args)
+    {
+        args.Handled = true;
+        await ApplicationService.ExecuteShortcut();
+    }
+
+    private void OnThemeChanged(object sender, ElementTheme theme)
+    {
+        ChangeAppTheme = theme;
+    }
+
+    private void OnSessionChanged(bool isLogged, string domain)
+    {
+        if (Enum.TryParse(domain, out DomainType domainType))
+            domainSessions[domainType] = isLogged;
+    }
+
+    private void handleSchemeAvailable(object sender, BrdMessageEnum message)
+    {
+        if (message == BrdMessageEnum.reconnect)
+        {
+            handleFocusMainWindow();
+            this.handleInfoBar(AdaptiveInfoBar.ApplicationReady.Localize());
+        }
+        else if (message == BrdMessageEnum.noOpen)
+        {
+            handleFocusMainWindow();
+            this.handleInfoBar(AdaptiveInfoBar.FileLocationUnavailable.Localize());
+        }
+        else if (message == BrdMessageEnum.init)
+        {
+            this.handleInfoBar(AdaptiveInfoBar.ApplicationReady.Localize());
+        }
+        else
+        {
+            this.handleInfoBar(AdaptiveInfoBar.ApplicationNotIntegrated.Localize());
+        }
+    }
+
+    private void OnConnectionChanged(bool isConnected, bool showMessage)
+    {
+        SetServiceItemsEnabled(isConnected);
+
+        if (!isConnected && showMessage)
+            handleExtensionInfoBar(AdaptiveInfoBar.ApplicationNotIntegrated.Localize());
+    }
+
+    private void OnSchemeMessage(string message)
+    {
+        handleInfoBar(message);
+    }
+    #endregion
+
+    #region title-bar
+    private async void AppTitleBar_Loaded(object sender, RoutedEventArgs e)
+    {
+        if (AppWindowTitleBar.IsCustomizationSupported())
+            await SetDragRegionAsync(WindowHelper.AppWindow);
+    }
+
+    private async void AppTitleBar_SizeChanged(object sender, SizeChangedEventArgs e)
+    {
+        await UpdateDragRegion();
+    }
+
+    public async Task UpdateDragRegion()
+    {
+        try
+        {
+            if (AppWindowTitleBar.IsCustomizationSupported()
+                && WindowHelper.AppWindow.TitleBar?.ExtendsContentIntoTitleBar == true)
+            {
+                await SetDragRegionAsync(WindowHelper.AppWindow);
+            }
+        }
+        catch (Exception)
+        {
+        }
+    }
+
+    private async Task SetDragRegionAsync(AppWindow appWindow)
+    {
+        if (!AppWindowTitleBar.IsCustomizationSupported() || !appWindow.TitleBar.ExtendsContentIntoTitleBar)
+            return;
+
+        double scaleAdjustment = WindowHelper.GetScaleAdjustment();
+        List<RectInt32> dragRects = new();
+
+        await Task.Delay(500);
+
+        int leftPadding = 48;
+        double leftWidth = 0;
+        if (ServiceFrame.Visibility != Visibility.Collapsed)
+            leftWidth = 320;
+
+        RectInt32 dragRectLeft;
+        dragRectLeft.Width = (int)(leftWidth * scaleAdjustment);
+        dragRectLeft.X = (int)(leftPadding * scaleAdjustment);
+        dragRectLeft.Height = (int)(AppTitleBar.ActualHeight * scaleAdjustment);
+        dragRectLeft.Y = 3;
+        dragRects.Add(dragRectLeft);
+
+        double rightPaddingX = 0;
+        double rightPaddingWidth = 0;
+
+        if (ProjectPage.Content is HomePageView homePageView)
+        {
+            rightPaddingWidth = DragColumn.ActualWidth;
+            rightPaddingX = Math.Abs(homePageView.PanelOffset - AppTitleBar.ActualWidth);
+        }
+        else
+        {
+            rightPaddingWidth = DragColumn.ActualWidth;
+            rightPaddingX = TitleColumn.ActualWidth + leftPadding;
+        }
+
+        RectInt32 dragRectRight;
+        dragRectRight.Width = (int)(rightPaddingWidth * scaleAdjustment);
+        dragRectRight.X = (int)(rightPaddingX * scaleAdjustment);
+        dragRectRight.Height = (int)(AppTitleBar.ActualHeight * scaleAdjustment);
+        dragRectRight.Y = 3;
+        dragRects.Add(dragRectRight);
+
+        RectInt32[] dragRectsArray = dragRects.ToArray();
+
+        appWindow.TitleBar?.SetDragRectangles(dragRectsArray);
+    }
+    #endregion
+
+
+    public void handleMinimizeConsuption(bool value)
+    {
+        WindowHelper.IsShownInSwitchers = !value;
+        ApplicationService.Consumption_Service.MinimizeConsumption = !value;
+    }
+
+    void INotificationMessage.handleNewVideo(string urlData)
+    {
+        DispatcherQueue.TryEnqueue(async () =>
+        {
+            RestoreWindow();
+            await Task.Delay(250);
+
+            HomeNavItem.IsEnabled = true;
+            NavigateTo("${navigation.item.hub}", HomeNavItem, false);
+            await Task.Delay(500);
+
+            if (!ApplicationService.Cached_Page.TryGetValue(typeof(HomePageView), out Page homePage))
+            {
+                homePage = (Page)Activator.CreateInstance(typeof(HomePageView), urlData);
+                ApplicationService.Cached_Page.Add(typeof(HomePageView), homePage);
+                return;
+            }
+
+            var currentHome = HomePageView.Current;
+            if (currentHome != null)
+                await currentHome.NavigateToUrl(urlData);
+        });
+    }
+
+    public void handleWebCatalog(string urlCatalog)
+    {
+        DispatcherQueue.TryEnqueue(async () =>
+        {
+            await new SubscriptionImporter(new Uri(urlCatalog)).ImportAsync(null, null);
+        });
+    }
+
+    public void handleLoginPage(ServicesEnum servicetype)
+    {
+        DispatcherQueue.TryEnqueue(async () =>
+        {
+            RestoreWindow();
+            await Task.Delay(250);
+
+            string loginUrl = ApplicationService.GetLoginUrl(servicetype);
+            if (loginUrl == null)
+                return;
+
+            HomeNavItem.IsEnabled = true;
+            NavigateTo("${navigation.item.hub}", HomeNavItem, false);
+            await Task.Delay(500);
+
+            if (!ApplicationService.Cached_Page.TryGetValue(typeof(HomePageView), out Page homePage))
+            {
+                homePage = (Page)Activator.CreateInstance(typeof(HomePageView), loginUrl);
+                ApplicationService.Cached_Page.Add(typeof(HomePageView), homePage);
+                return;
+            }
+
+            var currentHome = HomePageView.Current;
+            if (currentHome != null)
+                await currentHome.NavigateToUrl(loginUrl);
+        });
+    }
+
+    public void handleFocusMainWindow()
+    {
+        WindowHelper.Activate();
+        WindowHelper.AppWindow.Show();
+    }
+
+    void INotificationMessage.handleWindowFocus()
+    {
+        var myWindow = App.MainWindow;
+        myWindow.Activate();
+        WindowHelper.AppWindow.Show();
+    }
+
+    void INotificationMessage.handleUnpinOffCanvas(bool status, Type targetType)
+    {
+        if (status == true)
+        {
+            var targetPageInstance = (Page)Activator.CreateInstance(targetType);
+
+            ApplicationService.Cached_Page.TryAdd(targetType, targetPageInstance);
+        }
+        else
+        {
+            if (ApplicationService.Cached_Page.TryGetValue(targetType, out Page pageInstance))
+            {
+                if (pageInstance is ProviderType pageTarged)
+                {
+                    pageTarged.ClearSession(true);
+                    ApplicationService.Cached_Page[targetType] = null;
+                    ApplicationService.Cached_Page.Remove(targetType);
+                }
+            }
+        }
+    }
+    
+    public void handleExtensionInfoBar(string message, string title = "dorvaTor Player")
+    {
+        this.ExtensionInfoBar.IsOpen = true;
+        this.ExtensionInfoBar.Severity = InfoBarSeverity.Warning;
+        this.ExtensionInfoBar.Message = message;
+        this.ExtensionInfoBar.Title = title;
+        this.ExtensionInfoBar.IsClosable = false;
+        this.ExtensionInfoBar.ActionButton = new Button()
+        {
+            Content = AdaptiveInfoBar.Resume.Localize()
+        };
+        this.ExtensionInfoBar.ActionButton.Click += ExtensionInfoBarListener;
+    }
+    
+    public void handleInfoBar(string message, string title = "dorvaTor Player")
+    {
+        this.AppInfoBar.IsOpen = true;
+        this.AppInfoBar.Severity = InfoBarSeverity.Warning;
+        this.AppInfoBar.Message = message;
+        this.AppInfoBar.Title = title;
+        this.AppInfoBar.ActionButton = new Button()
+        {
+            Content = AdaptiveInfoBar.Resume.Localize()
+        };
+        this.AppInfoBar.ActionButton.Click += InfoBarListener;
+    }
+}

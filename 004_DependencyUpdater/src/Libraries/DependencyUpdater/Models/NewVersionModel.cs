@@ -1,0 +1,26 @@
+using Newtonsoft.Json;
+using System;
+
+namespace DependencyUpdater.Models;
+
+public class NewVersionModel
+{
+    #region [-> Properties <-]
+
+    [JsonProperty("DATE")]
+    public DateTimeOffset DATE { get; set; }
+
+    [JsonProperty("DESCRIBE")]
+    public string DESCRIBE { get; set; }
+
+    [JsonProperty("TITLE")]
+    public string TITLE { get; set; }
+
+    [JsonProperty("URL")]
+    public string URL { get; set; }
+
+    [JsonProperty("VERSION")]
+    public string VERSION { get; set; }
+
+    #endregion
+}

@@ -1,0 +1,20 @@
+#region
+
+using Newtonsoft.Json;
+
+#endregion
+
+namespace DependencyUpdater.Models;
+
+public class OthersAppCheck
+{
+    #region [-> Properties <-]
+
+    [JsonProperty("id")]
+    public string Id { get; set; }
+
+    [JsonProperty("status")]
+    public bool Status { get; set; }
+
+    #endregion
+}
