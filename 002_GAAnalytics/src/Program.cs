@@ -1,11 +1,11 @@
 internal class Module1
 {
-    static void Main()
+    static async System.Threading.Tasks.Task Main()
     {
         var session = new GAAnalytics.Models.GoogleAnalitycsModel();
 
         var analytics = new GAAnalytics.Services.AnalyticsService("YOUR_MEASUREMENT_ID", "YOUR_API_SECRET");
         analytics.CreateSession(session);
-        analytics.Session.StartSessionTrack();
+        await analytics.Session.StartSessionTrack();
     }
 }

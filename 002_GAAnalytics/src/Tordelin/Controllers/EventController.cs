@@ -24,7 +24,7 @@ namespace GAAnalytics.Controllers
         public readonly GoogleAnalitycsModel GoogleAnalitycs;
         private readonly Version appVersion;
 
-        private string GENERAL_URL = "https://analytics.example/mp/collect?measurement_id={0}&api_secret={1}";
+        private string GENERAL_URL = (Environment.GetEnvironmentVariable("GAANALYTICS_COLLECTOR") ?? "https://analytics.example") + "/mp/collect?measurement_id={0}&api_secret={1}";
         private string API_SECRET = "YOUR_API_SECRET";
         private string MEASUREMENT_ID = "YOUR_MEASUREMENT_ID";
 
@@ -38,6 +38,42 @@ namespace GAAnalytics.Controllers
             this.appVersion = appVersion;
             this.StartApplicationTime = DateTime.Now.TimeOfDay;
             this.Platform = platform;
+        }
+
+        public async Task PostSessionEvent()
+        {
+            if (this.GoogleAnalitycs == null) return;
+
+            try
+            {
+                var measurementProtocol = new MeasurementProtocolModel();
+                var @event = new Event();
+
+                //client
+                measurementProtocol.AddClientId(this.GoogleAnalitycs.ClientId);
+
+                //event name
+                @event.name = EventType.session_start.ToString();
+
+                //params
+                dynamic sessionParams = new JObject();
+                sessionParams.session_id = this.GoogleAnalitycs.SessionId;
+                sessionParams.ga_session_number = (this.GoogleAnalitycs as Events.SessionEvents)?.SessionCount ?? 1;
+                sessionParams.engagement_time_msec = "1";
+                sessionParams.debug_mode = false;
+
+                @event.params_ = sessionParams;
+
+                string url = string.Format(GENERAL_URL, MEASUREMENT_ID, API_SECRET);
+
+                measurementProtocol.events = new List<Event>();
+                measurementProtocol.events.Add(@event);
+
+                await this.PostAsync<string>(url, GetDefaltHttpObject(measurementProtocol));
+            }
+            catch
+            {
+            }
         }
 
         public async Task OnPageViewEvent(string pageTitle)

@@ -36,9 +36,11 @@ public class AppVersionController
 
     #region Private Fields
 
-    private readonly string _versionJson = "https://updates.example/DependencyUpdater/versions.json";
-    private readonly string _allocAppJson = "https://updates.example/AppsDataJson/AppsData.json";
-    private readonly string _statusAppJson = "https://updates.example/GoogleAd/PartnerStatus.json";
+    private static string UpdateHost => Environment.GetEnvironmentVariable("DEPENDENCYUPDATER_HOST") ?? "https://updates.example";
+
+    private readonly string _versionJson = UpdateHost + "/DependencyUpdater/versions.json";
+    private readonly string _allocAppJson = UpdateHost + "/AppsDataJson/AppsData.json";
+    private readonly string _statusAppJson = UpdateHost + "/GoogleAd/PartnerStatus.json";
 
     #endregion
 
@@ -65,11 +67,11 @@ public class AppVersionController
 
         if (CheckUpdateModel is not null)
             if (ourAppsCallback != null)
-                ourAppsCallback(CheckUpdateModel.OthersAppModels);
+                ourAppsCallback(CheckUpdateModel.OthersApp);
         
         if (CheckUpdateModel is not null)
             if (newVersionModel != null)
-                newVersionModel(CheckUpdateModel.DependencyUpdater);
+                newVersionModel(CheckUpdateModel.NewVersion);
     }
     
     public async Task<OthersAppCheck?> OnCheckPartnerStatus(string partnerId)

@@ -13,13 +13,15 @@ class RestClient : HttpClient
     }
 }
 
-partial class RestService
+partial class DordatiaHttp
 {
-    public async Task<T> Get<T>(String token, String url)
+    public async Task<T> GetAsync<T>(String token, String url)
     {
         HttpResponseMessage response = await this.Download(token, url);
         return await this.ToDeSerilization<T>(response);
     }
+
+    private RestClient CreateClient(String token) => new RestClient(token);
 
     private async Task<HttpResponseMessage> Download(String token, String url)
     {

@@ -1,0 +1,9 @@
+namespace GAAnalytics.Enums
+{
+    public enum EventType
+    {
+        session_start,
+        page_view,
+        share
+    }
+}
