@@ -35,33 +35,31 @@ namespace Authenticate.Controllers
         {
             Subscriptions = new()
             {
-                DataLength = default,
-                PaginationModel = new(),
-                SubscribeDataList = new(),
+                Current_Index = default,
+                List = new(),
             };
         }
 
         public async Task<IEnumerable<SubscribeDatumModel>> UserSubscribe(int pageIndex, int pageSize)
         {
-            while (pageSize * pageIndex >= Subscriptions.DataLength)
+            while (pageSize * pageIndex >= Subscriptions.Current_Index)
             {
-                if (pageSize * (pageIndex - 1) < Subscriptions.DataLength)
+                if (pageSize * (pageIndex - 1) < Subscriptions.Current_Index)
                 {
                     return GetSubDataFromSubscription(pageIndex, pageSize);
                 }
                 if (string.IsNullOrEmpty(_userId))
                 {
-                    TwitchHelixUserModel userModel = await _twitchService.GetUsersAsync();
-                    _userId = _mapper.GetUserIdFromTwitchUsers(userModel);
+                    TwitchHelixUserModel userModel = await _twitchService.UserInfoApp();
+                    _userId = _mapper.UserIdApp(userModel);
                 }
                 TwitchHelixFollowsModel? followsModel =
-                    await _twitchService.GetUserSubscribe(_userId, pageSize, Subscriptions.DataLength);
+                    await _twitchService.ChannelsFollowed(_userId, pageSize, Subscriptions.Cursor);
 
                 if (followsModel is null)
                 {
                     return GetSubDataFromSubscription(pageIndex, pageSize);
                 }
-                Subscriptions.DataLength += followsModel.Total;
                 string followingIds = string.Empty;
                 TwitchHelixFollowsDataModel[] data = followsModel.Data;
                 for (int i = 0; i < data.Length; i++)
@@ -77,33 +75,33 @@ namespace Authenticate.Controllers
                 if (!string.IsNullOrEmpty(followingIds))
                 {
                     TwitchHelixUserModel userModel =
-                        await _twitchService.GetChannelByUserId(followingIds);
+                        await _twitchService.ChannelInfo(followingIds);
 
                     // 일시 정지된 채널을 확인하기 위해 stream 정보 요청.
                     TwitchHelixStreamsModel? streamsModel =
-                        await _twitchService.GetChannelByStreams(followingIds);
+                        await _twitchService.StreamInfo(followingIds);
 
                     foreach (TwitchHelixDataStreamsModel stream in streamsModel!.Data)
                     {
                         userModel.Data.Where(item => item.Id == stream.UserId)
-                            .Select(item => true).ToList();
+                            .ToList().ForEach(item => item.Live = true);
                     }
                     foreach (var item in userModel.Data)
                     {
                         SubscribeDatumModel channel = new();
-                        channel = _mapper.MappingChannelDatum(item);
-                        Subscriptions.DataLength++;
-                        Subscriptions.SubscribeDataList.Add(channel);
+                        channel = _mapper.UserSubscribe(item);
+                        Subscriptions.Current_Index++;
+                        Subscriptions.List.Add(channel);
                     }
                     followingIds = null;
                     userModel = null;
                 }
 
-                if (followsModel.Pagination is null)
+                if (followsModel.Pagination?.Cursor is null)
                 {
                     return GetSubDataFromSubscription(pageIndex, pageSize);
                 }
-                Subscriptions.PaginationModel.Cursor = _mapper.GetCursorFromPaging(followsModel.Pagination);
+                Subscriptions.Cursor = _mapper.GetCursorFromPaging(followsModel.Pagination);
             }
             return GetSubDataFromSubscription(pageIndex, pageSize);
         }
@@ -112,7 +110,7 @@ namespace Authenticate.Controllers
         {
             loginId = loginId.Replace(@"https://twitch.tv/", string.Empty);
             loginId = loginId.Replace(@"https://www.twitch.tv/", string.Empty);
-            return await _twitchService.GetChannelByLoginId(loginId);
+            return await _twitchService.ChannelInfoResponse(loginId);
         }
 
         public async Task<string> FollowChannel(string channelId)
@@ -134,9 +132,8 @@ namespace Authenticate.Controllers
         }
         // Subscriptions 에서 정보 얻는 부분만 반환.
         private IEnumerable<SubscribeDatumModel> GetSubDataFromSubscription(int pageIndex, int pageSize)
-            => Subscriptions.SubscribeDataList.GetRange(
-                (pageIndex - 1) * pageSize,
-                Subscriptions.DataLength - pageSize > (pageIndex - 1) * pageSize
-                    ? pageSize : Subscriptions.DataLength % pageSize);
+            => Subscriptions.List.Skip((pageIndex - 1) * pageSize).Take(pageSize);
+
+        public bool UserAuthenticated() => _twitchService.UserAuthenticated();
     }
 }

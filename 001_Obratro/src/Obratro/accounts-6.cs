@@ -33,7 +33,7 @@ namespace Obratro
         public async Task<string?> GetChannelId()
         {
             if (!IsApiReady()) return null;
-            var channelsRequest = GetService(_tokenService.Tokens[DomainType.YouTube]).Channels.List("");
+            var channelsRequest = GetService(_tokenService.ChannelToken[DomainType.YouTube]).Channels.List("");
             channelsRequest.Mine = true;
 
             var channelsResponse = await channelsRequest.ExecuteAsync();
@@ -56,7 +56,7 @@ namespace Obratro
         public async Task<Google.Apis.YouTube.v3.Data.SubscriptionListResponse?> YoutubeFollowers(string subId = "", string nextPageToken = "")
         {
             _retryCount++;
-            var subscriptionRequest = GetService(_tokenService.Tokens[DomainType.YouTube]).Subscriptions.List("snippet,contentDetails");
+            var subscriptionRequest = GetService(_tokenService.ChannelToken[DomainType.YouTube]).Subscriptions.List("snippet,contentDetails");
             subscriptionRequest.Mine = true;
             if (string.IsNullOrEmpty(subId))
             {
@@ -99,7 +99,7 @@ namespace Obratro
             var channelInfo = new ChannelInfoModel();
             channelInfo.VideoId = videoId;
             channelInfo.CanSubscribe = true;
-            channelInfo.CanRate = true;
+            channelInfo.CanRateVideo = true;
             try
             {
                 var videosRequest = GetService().Videos.List("");
@@ -112,7 +112,7 @@ namespace Obratro
                 channelInfo.Title = video.Snippet.Title;
                 channelInfo.ChannelId = video.Snippet.ChannelId;
                 channelInfo.IsLive = video.Snippet?.LiveBroadcastContent != _liveBroadcastNone;
-                channelInfo.ViewCount = video.Statistics.ViewCount.GetValueOrDefault();
+                channelInfo.ViewsCount = video.Statistics.ViewCount.GetValueOrDefault();
 
                 var channelsRequest = GetService().Channels.List("");
                 channelsRequest.Id = channelInfo.ChannelId;
@@ -121,18 +121,18 @@ namespace Obratro
                 var channel = channelsResponse.Items.FirstOrDefault();
                 if (channel == null) return channelInfo;
 
-                channelInfo.ChannelTitle = channel.Snippet.Title;
+                channelInfo.Name = channel.Snippet.Title;
                 channelInfo.ChannelUrl = _channelUrl + channel.Snippet.CustomUrl;
-                channelInfo.ChannelImage = channel.Snippet.Thumbnails?.Default__?.Url;
-                channelInfo.SubscriberCount = channel.Statistics.SubscriberCount.GetValueOrDefault();
+                channelInfo.Thumbnail = channel.Snippet.Thumbnails?.Default__?.Url;
+                channelInfo.FollowsCount = channel.Statistics.SubscriberCount.GetValueOrDefault();
                 channelInfo.VideoCount = channel.Statistics.VideoCount.GetValueOrDefault();
                 channelInfo.ChannelViewCount = channel.Statistics.ViewCount.GetValueOrDefault();
 
                 // Check Authorization
-                if (!(_tokenService.Tokens?.ContainsKey(DomainType.YouTube) ?? false)) return channelInfo;
-                channelInfo.IsConnected = true;
+                if (!(_tokenService.ChannelToken?.ContainsKey(DomainType.YouTube) ?? false)) return channelInfo;
+                channelInfo.TokenAvailable = true;
 
-                var subscriptionRequest = GetService(_tokenService.Tokens[DomainType.YouTube]).Subscriptions.List("id");
+                var subscriptionRequest = GetService(_tokenService.ChannelToken[DomainType.YouTube]).Subscriptions.List("id");
                 subscriptionRequest.Mine = true;
                 subscriptionRequest.ForChannelId = channelInfo.ChannelId;
                 var subscriptionResponse = await subscriptionRequest.ExecuteAsync();
@@ -140,12 +140,12 @@ namespace Obratro
                 var subscription = subscriptionResponse.Items.FirstOrDefault();
                 if (subscription != null)
                 {
-                    channelInfo.IsSubscribed = true;
-                    channelInfo.SubscriptionId = subscription.Id;
+                    channelInfo.HasSubscribed = true;
+                    channelInfo.SubscribedId = subscription.Id;
                 }
                 else
                 {
-                    channelInfo.IsSubscribed = false;
+                    channelInfo.HasSubscribed = false;
                 }
 
                 var ratingResponse = await GetVideoRating(videoId);
@@ -177,7 +177,7 @@ namespace Obratro
 
         private async Task<VideoGetRatingResponse> GetVideoRating(string videoId)
         {
-            return await GetService(_tokenService.Tokens[DomainType.YouTube]).Videos.GetRating(videoId).ExecuteAsync();
+            return await GetService(_tokenService.ChannelToken[DomainType.YouTube]).Videos.GetRating(videoId).ExecuteAsync();
         }
 
         public async Task<string?> Subscribe(string channelId)
@@ -186,8 +186,8 @@ namespace Obratro
             try
             {
                 // Check Authorization
-                if (!(_tokenService.Tokens?.ContainsKey(DomainType.YouTube) ?? false)) return null;
-                var youtubeService = GetService(_tokenService.Tokens[DomainType.YouTube]);
+                if (!(_tokenService.ChannelToken?.ContainsKey(DomainType.YouTube) ?? false)) return null;
+                var youtubeService = GetService(_tokenService.ChannelToken[DomainType.YouTube]);
 
                 var subscription = new Subscription();
                 subscription.Snippet = new SubscriptionSnippet();
@@ -209,9 +209,9 @@ namespace Obratro
             if (string.IsNullOrEmpty(subscriptionId)) return false;
 
             // Check Authorization
-            if (!(_tokenService.Tokens?.ContainsKey(DomainType.YouTube) ?? false)) return false;
+            if (!(_tokenService.ChannelToken?.ContainsKey(DomainType.YouTube) ?? false)) return false;
 
-            await GetService(_tokenService.Tokens[DomainType.YouTube]).Subscriptions.Delete(subscriptionId).ExecuteAsync();
+            await GetService(_tokenService.ChannelToken[DomainType.YouTube]).Subscriptions.Delete(subscriptionId).ExecuteAsync();
             return true;
         }
 
@@ -227,8 +227,8 @@ namespace Obratro
             try
             {
                 // Check Authorization
-                if (!(_tokenService.Tokens?.ContainsKey(DomainType.YouTube) ?? false)) return false;
-                var youtubeService = GetService(_tokenService.Tokens[DomainType.YouTube]);
+                if (!(_tokenService.ChannelToken?.ContainsKey(DomainType.YouTube) ?? false)) return false;
+                var youtubeService = GetService(_tokenService.ChannelToken[DomainType.YouTube]);
 
                 var ratingValue = VideosResource.RateRequest.RatingEnum.None;
                 if (rating == "")
@@ -262,7 +262,7 @@ namespace Obratro
         /// <returns></returns>
         public async Task<Google.Apis.YouTube.v3.Data.CommentThreadListResponse> CommentList(YoutubeCommentModel model, bool latest = false)
         {
-            var page = model.Page;
+            var page = model.PageToken;
             var videoId = model.VideoId;
             return await YoutubeApiCall(latest, videoId, page);
         }
@@ -275,9 +275,9 @@ namespace Obratro
             commentsRequest.VideoId = videoId;
             commentsRequest.PageToken = page;
 
-            if (_tokenService.Tokens?.ContainsKey(DomainType.YouTube) ?? false)
+            if (_tokenService.ChannelToken?.ContainsKey(DomainType.YouTube) ?? false)
             {
-                commentsRequest.AccessToken = _tokenService.Tokens[DomainType.YouTube].AccessToken;
+                commentsRequest.AccessToken = _tokenService.ChannelToken[DomainType.YouTube].AccessToken;
             }
 
             if (!latest)
@@ -303,8 +303,8 @@ namespace Obratro
             try
             {
                 // Check Authorization
-                if (!(_tokenService.Tokens?.ContainsKey(DomainType.YouTube) ?? false)) return null;
-                var youtubeService = GetService(_tokenService.Tokens[DomainType.YouTube]);
+                if (!(_tokenService.ChannelToken?.ContainsKey(DomainType.YouTube) ?? false)) return null;
+                var youtubeService = GetService(_tokenService.ChannelToken[DomainType.YouTube]);
                 if (youtubeService == null) return null;
 
                 // Create the comment snippet with the provided text
@@ -351,8 +351,8 @@ namespace Obratro
                 parentId = Regex.Replace(parentId, "", "");
                 commentText = commentText.Replace(channelName, "");
                 // Check Authorization
-                if (!(_tokenService.Tokens?.ContainsKey(DomainType.YouTube) ?? false)) return null;
-                var youtubeService = GetService(_tokenService.Tokens[DomainType.YouTube]);
+                if (!(_tokenService.ChannelToken?.ContainsKey(DomainType.YouTube) ?? false)) return null;
+                var youtubeService = GetService(_tokenService.ChannelToken[DomainType.YouTube]);
 
                 // Create the comment snippet with the provided text
                 var commentSnippet = new Google.Apis.YouTube.v3.Data.CommentSnippet();
@@ -393,8 +393,8 @@ namespace Obratro
             try
             {
                 // Check Authorization
-                if (!(_tokenService.Tokens?.ContainsKey(DomainType.YouTube) ?? false)) return null;
-                var youtubeService = GetService(_tokenService.Tokens[DomainType.YouTube]);
+                if (!(_tokenService.ChannelToken?.ContainsKey(DomainType.YouTube) ?? false)) return null;
+                var youtubeService = GetService(_tokenService.ChannelToken[DomainType.YouTube]);
 
                 var comment = new Google.Apis.YouTube.v3.Data.Comment();
                 comment.Id = commentId;
@@ -427,8 +427,8 @@ namespace Obratro
             try
             {
                 // Check Authorization
-                if (!(_tokenService.Tokens?.ContainsKey(DomainType.YouTube) ?? false)) return false;
-                var youtubeService = GetService(_tokenService.Tokens[DomainType.YouTube]);
+                if (!(_tokenService.ChannelToken?.ContainsKey(DomainType.YouTube) ?? false)) return false;
+                var youtubeService = GetService(_tokenService.ChannelToken[DomainType.YouTube]);
 
                 var request = youtubeService.Comments.Delete(commentId);
                 await request.ExecuteAsync();

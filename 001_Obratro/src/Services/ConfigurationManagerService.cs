@@ -3,7 +3,6 @@ using Enties.Helpers;
 using Newtonsoft.Json;
 using System;
 using System.IO;
-using Enties.Models;
 using Windows.ApplicationModel;
 
 namespace Enties.Services

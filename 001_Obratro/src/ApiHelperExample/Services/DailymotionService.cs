@@ -13,14 +13,14 @@ namespace ApiHelperExample
         private readonly TokenService _tokenService;
 
         private string ApiFollowingFields = "screenname%2Cviews_total";
-        private string ApiFollowingList = "https://api.dailymotion.com/me/following?fields={0}&page={1}&limit={2}&sort=alpha";
-        private string ApiAvatarUrl = "https://api.dailymotion.com/user/{0}?fields=avatar_480_url";
-        private string ApiUsernameUrl = "https://api.dailymotion.com/user/{0}?fields=username";
-        private string ApiLoginUrl = "https://api.dailymotion.com/user/me/subscription?owner={0}&fields=id%2Cscreenname%2Cviews_total";
-        private string ApiIsFollowingChannelUrl = "https://api.dailymotion.com/user/{0}/subscriptions?fields=username%2Cavatar_80_url&sort=alpha";
-        private string ApiProfileUrl = "https://api.dailymotion.com/user/me?fields=id%2Cusername%2Cscreenname%2Cavatar_480_url";
-        private string ApiIsfollowingAvatarUrl = "https://api.dailymotion.com/user/{0}/subscription/following?owner={1}&fields=owner";
-        private string ApiChannelInfoUrl = "https://api.dailymotion.com/user/{0}/subscriptions?fields=username%2Cavatar_80_url&sort=alpha";
+        private string ApiFollowingList = HttpClientWrapper.DailyMotionBaseUri + "me/following?fields={0}&page={1}&limit={2}&sort=alpha";
+        private string ApiAvatarUrl = HttpClientWrapper.DailyMotionBaseUri + "user/{0}?fields=avatar_480_url";
+        private string ApiUsernameUrl = HttpClientWrapper.DailyMotionBaseUri + "user/{0}?fields=username";
+        private string ApiLoginUrl = HttpClientWrapper.DailyMotionBaseUri + "user/me/subscription?owner={0}&fields=id%2Cscreenname%2Cviews_total";
+        private string ApiIsFollowingChannelUrl = HttpClientWrapper.DailyMotionBaseUri + "user/{0}/subscriptions?fields=username%2Cavatar_80_url&sort=alpha";
+        private string ApiProfileUrl = HttpClientWrapper.DailyMotionBaseUri + "user/me?fields=id%2Cusername%2Cscreenname%2Cavatar_480_url";
+        private string ApiIsfollowingAvatarUrl = HttpClientWrapper.DailyMotionBaseUri + "user/{0}/subscription/following?owner={1}&fields=owner";
+        private string ApiChannelInfoUrl = HttpClientWrapper.DailyMotionBaseUri + "user/{0}/subscriptions?fields=username%2Cavatar_80_url&sort=alpha";
 
         public DailymotionService(TokenService ts)
         {
@@ -29,7 +29,7 @@ namespace ApiHelperExample
 
         public bool IsConnected()
         {
-            return _tokenService.ContainsKey(DomainType.Dailymotion);
+            return _tokenService.IsTokenChannelAvaiable(DomainType.Dailymotion);
         }
 
 
@@ -44,7 +44,7 @@ namespace ApiHelperExample
 
             var url = String.Format(ApiFollowingList, ApiFollowingFields, page, limit);
 
-            return await GetAsync<DailymotionUserFollowingListModel>(url, DomainType.Dailymotion, _tokenService.Tokens[DomainType.Dailymotion]);
+            return await GetAsync<DailymotionUserFollowingListModel>(url, DomainType.Dailymotion, _tokenService.ChannelToken[DomainType.Dailymotion]);
         }
 
         /// <summary>
@@ -55,7 +55,7 @@ namespace ApiHelperExample
         {
             ChannelInfoModel channel = new ChannelInfoModel
             {
-                UserName = ownerId,
+                Name = ownerId,
                 IsAvailable = true,
                 IsLive = false,
                 IsVerified = false
@@ -69,46 +69,46 @@ namespace ApiHelperExample
                 if (avatardata == null)
                     return channel;
 
-                channel.Avatar = avatardata.Avatar480Url;
-                channel.UserName = avatardata.Username;
+                channel.Thumbnail = avatardata.Avatar480Url;
+                channel.Name = avatardata.Username;
                 channel.ScreenName = avatardata.Screenname;
                 channel.IsVerified = avatardata.Status == "verified";
 
-                DailymotionChannelInfoDatum usernamedata = await GetAsync<DailymotionChannelInfoDatum>(String.Format(ApiUsernameUrl, channel.UserName), DomainType.Dailymotion, null);
+                DailymotionChannelInfoDatum usernamedata = await GetAsync<DailymotionChannelInfoDatum>(String.Format(ApiUsernameUrl, channel.Name), DomainType.Dailymotion, null);
                 if (usernamedata == null)
                     return channel;
 
                 channel.Name = usernamedata.Username;
                 channel.Description = usernamedata.Description;
-                channel.FollowersTotal = usernamedata.FollowersTotal;
-                channel.ViewsTotal = usernamedata.ViewsTotal;
+                channel.FollowsCount = usernamedata.FollowersTotal;
+                channel.ChannelViewCount = usernamedata.ViewsTotal;
                 channel.ChannelUrl = String.Format(ApiChannelInfoUrl, usernamedata.Id);
 
                 // If the domain dosen't exist the user is not connected to dailymotion
-                if (!(_tokenService.Tokens?.ContainsKey(DomainType.Dailymotion) ?? false))
+                if (!(_tokenService.ChannelToken?.ContainsKey(DomainType.Dailymotion) ?? false))
                     return channel;
 
-                channel.IsConnected = true;
+                channel.TokenAvailable = true;
 
-                DailymotionChannelInfoDatum profiledata = await GetAsync<DailymotionChannelInfoDatum>(ApiProfileUrl, DomainType.Dailymotion, _tokenService.Tokens[DomainType.Dailymotion]);
+                DailymotionChannelInfoDatum profiledata = await GetAsync<DailymotionChannelInfoDatum>(ApiProfileUrl, DomainType.Dailymotion, _tokenService.ChannelToken[DomainType.Dailymotion]);
                 if (profiledata == null)
                     return channel;
 
-                url = String.Format(ApiIsfollowingAvatarUrl, profiledata.Id, channel.UserName);
+                url = String.Format(ApiIsfollowingAvatarUrl, profiledata.Id, channel.Name);
 
-                DailymotionUserFollowing isFollowingdata = await GetAsync<DailymotionUserFollowing>(url, DomainType.Dailymotion, _tokenService.Tokens[DomainType.Dailymotion]);
+                DailymotionUserFollowing isFollowingdata = await GetAsync<DailymotionUserFollowing>(url, DomainType.Dailymotion, _tokenService.ChannelToken[DomainType.Dailymotion]);
                 if (isFollowingdata == null)
                     return channel;
 
-                var existingChannel = isFollowingdata?.DailymotionUserFollowingData.FirstOrDefault();
-                channel.IsFollowing = existingChannel != null;
+                var existingChannel = isFollowingdata?.List.FirstOrDefault();
+                channel.HasSubscribed = existingChannel != null;
 
-                DailymotionRateVideo isRatingdata = await GetAsync<DailymotionRateVideo>(url, DomainType.Dailymotion, _tokenService.Tokens[DomainType.Dailymotion]);
+                DailymotionRateVideo isRatingdata = await GetAsync<DailymotionRateVideo>(url, DomainType.Dailymotion, _tokenService.ChannelToken[DomainType.Dailymotion]);
                 if (isRatingdata == null)
                     return channel;
 
-                var existingRating = isRatingdata?.DailymotionRateVideoData.FirstOrDefault();
-                channel.IsRated = existingRating != null;
+                var existingRating = isRatingdata?.List.FirstOrDefault();
+                channel.IsLiked = existingRating != null;
             }
             catch (Exception)
             {
@@ -128,15 +128,15 @@ namespace ApiHelperExample
             try
             {
                 // If the domain dosen't exist the user is not connected to dailymotion
-                if (!(_tokenService.Tokens?.ContainsKey(DomainType.Dailymotion) ?? false))
+                if (!(_tokenService.ChannelToken?.ContainsKey(DomainType.Dailymotion) ?? false))
                     return false;
 
                 var url = String.Format(ApiIsFollowingChannelUrl, followingUrl);
 
                 if (username == "follow" && follow)
-                    return await PostAsync(url, DomainType.Dailymotion, _tokenService.Tokens[DomainType.Dailymotion]);
+                    return await NormalPostAsync(url, DomainType.Dailymotion, _tokenService.ChannelToken[DomainType.Dailymotion]);
 
-                return await DeleteAsync(url, DomainType.Dailymotion, _tokenService.Tokens[DomainType.Dailymotion]);
+                return await DeleteAsync(url, DomainType.Dailymotion, _tokenService.ChannelToken[DomainType.Dailymotion]);
             }
             catch (Exception)
             {
@@ -152,12 +152,12 @@ namespace ApiHelperExample
             try
             {
                 // If the domain dosen't exist the user is not connected to dailymotion
-                if (!(_tokenService.Tokens?.ContainsKey(DomainType.Dailymotion) ?? false))
+                if (!(_tokenService.ChannelToken?.ContainsKey(DomainType.Dailymotion) ?? false))
                     return null;
 
                 string url = String.Format(ApiLoginUrl, followingUrl);
 
-                await PostAsync(url, DomainType.Dailymotion, _tokenService.Tokens[DomainType.Dailymotion]);
+                await NormalPostAsync(url, DomainType.Dailymotion, _tokenService.ChannelToken[DomainType.Dailymotion]);
 
                 return "Subscribed";
             }
@@ -173,11 +173,11 @@ namespace ApiHelperExample
             try
             {
                 // If the domain dosen't exist the user is not connected to dailymotion
-                if (!(_tokenService.Tokens?.ContainsKey(DomainType.Dailymotion) ?? false))
+                if (!(_tokenService.ChannelToken?.ContainsKey(DomainType.Dailymotion) ?? false))
                     return false;
 
                 var url = String.Format(ApiLoginUrl, profuleUrl);
-                await DeleteAsync(url, DomainType.Dailymotion, _tokenService.Tokens[DomainType.Dailymotion]);
+                await DeleteAsync(url, DomainType.Dailymotion, _tokenService.ChannelToken[DomainType.Dailymotion]);
 
                 return true;
             }

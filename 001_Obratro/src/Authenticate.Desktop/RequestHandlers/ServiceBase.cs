@@ -116,7 +116,7 @@ namespace Authenticate.RequestHandlers
             return "{" + $"'Status': {(int?)httpResult?.StatusCode ?? 0}" + "}";
         }
 
-        private HttpClientWrapper CreateHttp(DomainType domainType, TokenModel? token = null) => new HttpClientWrapper(domainType, token);
+        private HttpClientWrapper CreateHttp(DomainType domainType, TokenModel? token = null) => token?.AccessToken is null ? new HttpClientWrapper(domainType) : new HttpClientWrapper(token.AccessToken, domainType);
 
     }
 }

@@ -1,3 +1,4 @@
+using ApiHelperExample;
 using Authenticate.Interfaces;
 using Authenticate.Mappers;
 using Authenticate.Models;
@@ -45,23 +46,23 @@ namespace Authenticate.Controllers
         public async Task<IEnumerable<SubscribeDatumModel>> UserSubscribe(int pageIndex, int pageSize)
         {
             const int maximumChannelFetch = 18;
-            if (Subscriptions.PageDescriptor.Limit < maximumChannelFetch)
+            if (Subscriptions.NextPage < maximumChannelFetch)
             {
                 // How far have we gotten in  the list?
                 if (Subscriptions.List.Count() <= (pageSize * pageIndex))
                 {
                     // Collect next batch
-                    DailymotionUserFollowingListModel response = await dailymotionService.GetFollowingsListAsync(pageSize, Subscriptions.PageDescriptor.Limit);
+                    DailymotionUserFollowingListModel response = await dailymotionService.FollowingList((int)Subscriptions.NextPage + 1, (ulong)pageSize);
                     // Change results for easier access
                     foreach (var entity in response.List)
                     {
-                        SubscribeDatumModel newChannelSub = dailymotionMapper.ChannelConvertion(entity);
+                        SubscribeDatumModel newChannelSub = dailymotionMapper.UserSubscribe(entity);
                         // Add to channel list
-                        Subscriptions.List.Append(newChannelSub);
+                        Subscriptions.List.Add(newChannelSub);
                     }
 
-                    Subscriptions.PageDescriptor.Limit += 1;
-                    Subscriptions.PageDescriptor.Count += pageSize;
+                    Subscriptions.NextPage += 1;
+                    Subscriptions.Current_Index += pageSize;
                 }
             }
 
@@ -72,12 +73,12 @@ namespace Authenticate.Controllers
 
         public async Task<ChannelInfoModel> GetChannelInfoAsync(string videoId)
         {
-            return await dailymotionService.GetChannelInfo(videoId);
+            return await dailymotionService.ChannelInfos(videoId);
         }
 
         public async Task<string> FollowChannel(string channelId)
         {
-            return await dailymotionService.FollowChannel(channelId);
+            return await dailymotionService.Login(channelId);
         }
 
         public async Task<bool> UnFollowChannel(SubscribeDatumModel? channel)
@@ -87,7 +88,7 @@ namespace Authenticate.Controllers
                 return false;
             }
 
-            return await this.UnFollowChannel(channel.Channel.Id);
+            return await this.UnFollowChannel(channel.ChannelId);
         }
 
         public async Task<bool> UnFollowChannel(string channelId)
@@ -97,12 +98,12 @@ namespace Authenticate.Controllers
                 return false;
             }
 
-            return await dailymotionService.UnFollowChannel(channelId);
+            return await dailymotionService.LogoutAsync(channelId);
         }
 
         public async Task<bool> PostRateVideo(string videoId, string ratingTag, bool isChecked)
         {
-            return await dailymotionService.RateVideo(videoId, ratingTag, isChecked);
+            return await dailymotionService.ApplyFollow(videoId, ratingTag, isChecked);
         }
 
         private IEnumerable<SubscribeDatumModel> _MapResults(int pageIndex, int pageSize)
@@ -113,7 +114,7 @@ namespace Authenticate.Controllers
 
         public bool UserAuthenticated()
         {
-            if (dailymotionService.AuthenticationToken == null)
+            if (!dailymotionService.IsConnected())
             {
                 return false;
             }

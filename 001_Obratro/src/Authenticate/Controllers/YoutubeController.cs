@@ -19,14 +19,14 @@ namespace Authenticate.Controllers
 {
     public class YoutubeController : IController
     {
-        readonly TokenService _Youtube;
+        readonly Obratro.YouTubeManager _Youtube;
         readonly YoutubeMapper _YoutubeMapper;
         SubscribeModel Subscriptions { get; set; }
         string _UserChannelId;
         
         public YoutubeController(TokenService tokenService)
         {
-            _Youtube = tokenService;
+            _Youtube = new Obratro.YouTubeManager(tokenService);
             _YoutubeMapper = new YoutubeMapper();
         }
 
@@ -39,57 +39,57 @@ namespace Authenticate.Controllers
         async Task<string> GetUserChannelIdAsync()
         {
             if (string.IsNullOrEmpty(_UserChannelId))
-                _UserChannelId = await _Youtube.GetUserChannelId();
+                _UserChannelId = await _Youtube.GetChannelId();
 
             return _UserChannelId;
         }
         IEnumerable<SubscribeDatumModel> GetItemsFromIndex(int pageIndex, int pageSize)
         {
-            return Subscriptions.Items.Skip(pageIndex * pageSize).Take(pageSize);
+            return Subscriptions.List.Skip((pageIndex - 1) * pageSize).Take(pageSize);
         }
         #endregion
         
-        public bool UserAuthenticated() => _Youtube.UserAuthenticated();
+        public bool UserAuthenticated() => _Youtube.IsApiReady();
           
         
         public async Task<IEnumerable<SubscribeDatumModel>> UserSubscribe(int pageIndex, int pageSize)
         {
-            if (Subscriptions.ResultsLoaded >= Subscriptions.TotalResults)
+            if (Subscriptions.Current_Index >= Subscriptions.Total)
                 return GetItemsFromIndex(pageIndex, pageSize);
 
-            if (Subscriptions.Items.Count > pageIndex * pageSize)
+            if (Subscriptions.List.Count >= pageIndex * pageSize)
                 return GetItemsFromIndex(pageIndex, pageSize);
 
-            var subs = await _Youtube.GetSubscribeList(Subscriptions.NextPageToken, "");
+            var subs = await _Youtube.YoutubeFollowers("", Subscriptions.Cursor);
 
             if (subs == null)
                 return GetItemsFromIndex(pageIndex, pageSize);
 
-            Subscriptions.NextPageToken = subs.NextPageToken;
-            Subscriptions.TotalResults = subs.PageInfo.TotalResults ?? 0;
+            Subscriptions.Cursor = subs.NextPageToken;
+            Subscriptions.Total = subs.PageInfo.TotalResults ?? 0;
 
             foreach (var sub in subs.Items)
             {
                 var channelId = sub.Snippet.ResourceId.ChannelId;
-                var scopeId = await _Youtube.GetChannelScopeId(channelId);
+                var scopeId = await _Youtube.GetLatestVideoId(channelId);
 
-                Subscriptions.Items.Add(_YoutubeMapper.Map(sub, channelId, scopeId));
+                Subscriptions.List.Add(_YoutubeMapper.UserSubscribe(sub, channelId, scopeId));
             }
 
-            Subscriptions.ResultsLoaded += subs.PageInfo.ResultsPerPage ?? 0;
+            Subscriptions.Current_Index += subs.PageInfo.ResultsPerPage ?? 0;
 
             return GetItemsFromIndex(pageIndex, pageSize);
         }
 
         public async Task<ChannelInfoModel> GetChannelInfoAsync(string videoId) => await _Youtube.GetChannelInfo(videoId);
 
-        public async Task<string> FollowChannel(string channelId) => await _Youtube.FollowChannel(channelId);
+        public async Task<string> FollowChannel(string channelId) => await _Youtube.Subscribe(channelId);
             
         public async Task<bool> UnFollowChannel(SubscribeDatumModel channel)
         {
             if (channel != null)
             {
-                return await _Youtube.UnFollowChannel(channel.Id);
+                return await _Youtube.Unsubscribe(channel.SubscribeId);
             }
 
             return true; 
@@ -99,13 +99,13 @@ namespace Authenticate.Controllers
         {
             if (subscribeId != null)
             {
-                return await _Youtube.UnFollowChannel(subscribeId);
+                return await _Youtube.Unsubscribe(subscribeId);
             }
 
             return true;
         }
 
-        public async Task<bool> PostRateVideo(string videoId, string ratingTag, bool isChecked) => await _Youtube.PostRateAsync(videoId, ratingTag, isChecked);
+        public async Task<bool> PostRateVideo(string videoId, string ratingTag, bool isChecked) => await _Youtube.UpdateCommentRating(videoId, ratingTag, isChecked);
 
 
         public async Task<YoutubeChannelResourceModel> UserInfo(string UserId, bool CheckIsLive, bool UserName = false)
@@ -122,7 +122,7 @@ namespace Authenticate.Controllers
                 commentList.ItemTotal = 0;
             }
 
-            var commentThreadListRequest = await _Youtube.GetCommentsAsync(commentList, orderByTime);
+            var commentThreadListRequest = await _Youtube.CommentList(commentList, orderByTime);
 
             if (commentThreadListRequest == null)
                 return commentList;
@@ -140,7 +140,7 @@ namespace Authenticate.Controllers
                 var repliesComments = commentlist.Replies != null ? await CommentRepliesByIdAsync(commentlist.Replies, total) : null;
                 var commentId = commentlist.Id;
 
-                commentList.Items.Add(_YoutubeMapper.Map(commentId, commentlist, scopeId, repliesComments, total));
+                commentList.Items.Add(_YoutubeMapper.Comments(commentId, commentlist, scopeId, repliesComments, total));
                 total += 1;
             }
 
@@ -156,7 +156,7 @@ namespace Authenticate.Controllers
             {
                 var scopeRepliesId = await GetUserChannelIdAsync() ?? string.Empty;
 
-                repliesComments.Add(_YoutubeMapper.Map(current, scopeRepliesId, commentIndex, replyIndex));
+                repliesComments.Add(_YoutubeMapper.CommentReplies(current, scopeRepliesId, commentIndex, replyIndex));
                 replyIndex += 1;
             }
 
@@ -171,16 +171,16 @@ namespace Authenticate.Controllers
                     return null;
 
                 case SendType.None:
-                    return (await _Youtube.InsertCommentAsync(identifyId, commentText));
+                    return (await _Youtube.AddComment(commentText, identifyId));
 
                 case SendType.Reply:
-                    return (await _Youtube.ReplyCommentAsync(identifyId, commentText, replieUser));
+                    return (await _Youtube.ReplyToComment(identifyId, commentText, replieUser));
                 
                 case SendType.Edit:
-                    return (await _Youtube.EditCommentAsync(identifyId, commentText));
+                    return (await _Youtube.UpdateComment(identifyId, commentText));
             }
         }
 
-        public async Task<bool> DeleteComment(string commentId) => await _Youtube.DeleteCommentAsync(commentId);
+        public async Task<bool> DeleteComment(string commentId) => await _Youtube.DeleteComment(commentId);
     }
 }

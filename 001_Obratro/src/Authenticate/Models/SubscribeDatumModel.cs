@@ -17,6 +17,9 @@ namespace Authenticate.Models
         public String UrlChannelVideos { get; set; }
         public String UrlLiveVideo { get; set; }
         public Boolean IsStreamLive { get; set; }
+        public String Title2 { get; set; }
+        public String UpdateChannel { get; set; }
+        public String VideoliveId { get; set; }
         #endregion
 
         #region

@@ -12,6 +12,14 @@ namespace Authenticate.Models
         public Int64 Total { get; set; }
         public Int32 Current_Index { get; set; }
 
-        public ObservableCollection<SubscribeDatumModel> List { get; set; }
+        public ObservableCollection<SubscribeDatumModel> List { get; set; } = new();
+
+        public HttpStatusCode fullHttpStatusCode { get; set; }
+
+        public class HttpStatusCode
+        {
+            public Int32 Code { get; set; }
+            public String Description { get; set; }
+        }
     }
 }

@@ -13,7 +13,7 @@ namespace Authenticate.Models
 
         [JsonProperty("AccessToken")]
         [JsonIgnore]
-        public String AccessToken { get; private set; }
+        public String AccessToken { get; set; }
 
         [JsonProperty("TokenType")]
         public String TokenType { get; private set; }
@@ -26,7 +26,7 @@ namespace Authenticate.Models
         public String RefreshToken { get; private set; }
 
         [JsonProperty("TokenDate")]
-        public DateTime TokenDate { get; private set; }
+        public DateTime TokenDate { get; set; }
 
         [JsonProperty("UserID")]
         public String UserID { get; private set; }

@@ -12,6 +12,8 @@ public class RefreshTokenHelper
 
     public DispatcherTimer RefreshYoutube { get; set; }
     public DispatcherTimer RefreshDailymotion { get; set; }
+    public DispatcherTimer TwitchRefreshTimer { get; set; }
+    public DispatcherTimer FacebookRefreshTimer { get; set; }
 
     public RefreshTokenHelper(TokenService tokenService)
     {
@@ -23,42 +25,46 @@ public class RefreshTokenHelper
         switch (domainName)
         {
             case Strings.Youtube:
+                RefreshYoutube = new DispatcherTimer { Interval = TimeSpan.FromMinutes(IntervalTime) };
                 RefreshYoutube.Tick += async (s, e) =>
                 {
                     var timer = s as DispatcherTimer;
                     if (timer is null)
                         return;
 
-                    timer.Interval = TimeSpan.FromMinutes(_tokenService.DomainTokens[Enums.DomainType.YOUTUBE].ExpiredIn);
+                    timer.Interval = TimeSpan.FromMinutes(_tokenService.ChannelToken[Enums.DomainType.YouTube].ExpiresIn);
 
-                    var index = _tokenService.Tokens.FindIndex(m => m.Domain == (int)Enums.DomainType.YOUTUBE);
-                    var expireTime = DateTime.Now - _tokenService.Tokens[index].CreatedDate;
+                    var index = _tokenService.TokenResource.FindIndex(m => m.DomainType == Enums.DomainType.YouTube);
+                    var expireTime = DateTime.Now - _tokenService.TokenResource[index].TokenDate;
 
-                    if (expireTime.TotalMinutes > _tokenService.Tokens[index].ExpiredIn)
+                    if (expireTime.TotalMinutes > _tokenService.TokenResource[index].ExpiresIn)
                     {
                         var token = await _tokenService.YoutubeService.RefreshTokenAsync(index);
-                        _tokenService.DomainTokens[DomainType.YOUTUBE] = _tokenService.SaveToken(token);
+                        _tokenService.ChannelToken[DomainType.YouTube] = _tokenService.SaveToken(token);
                     }
                 };
+                RefreshYoutube.Start();
                 break;
             case Strings.Dailymotion:
+                RefreshDailymotion = new DispatcherTimer { Interval = TimeSpan.FromMinutes(IntervalTime) };
                 RefreshDailymotion.Tick += async (s, e) =>
                 {
                     var timer = s as DispatcherTimer;
                     if (timer is null)
                         return;
 
-                    timer.Interval = TimeSpan.FromMinutes(_tokenService.DomainTokens[Enums.DomainType.DAILYMOTION].ExpiredIn);
+                    timer.Interval = TimeSpan.FromMinutes(_tokenService.ChannelToken[Enums.DomainType.Dailymotion].ExpiresIn);
 
-                    var index = _tokenService.Tokens.FindIndex(m => m.Domain == (int)DomainType.DAILYMOTION);
-                    var expireTime = DateTime.Now - _tokenService.Tokens[index].CreatedDate;
+                    var index = _tokenService.TokenResource.FindIndex(m => m.DomainType == DomainType.Dailymotion);
+                    var expireTime = DateTime.Now - _tokenService.TokenResource[index].TokenDate;
 
-                    if (expireTime.TotalMinutes > _tokenService.Tokens[index].ExpiredIn)
+                    if (expireTime.TotalMinutes > _tokenService.TokenResource[index].ExpiresIn)
                     {
                         var token = await _tokenService.DailymotionService.RefreshTokenAsync(index);
-                        _tokenService.DomainTokens[Enums.DomainType.DAILYMOTION] = _tokenService.SaveToken(token);
+                        _tokenService.ChannelToken[Enums.DomainType.Dailymotion] = _tokenService.SaveToken(token);
                     }
                 };
+                RefreshDailymotion.Start();
                 break;
         }
     }

@@ -1,4 +1,5 @@
 using Authenticate.Collections;
+using Authenticate.Controllers;
 using Authenticate.Enums;
 using Authenticate.Interfaces;
 using Authenticate.Models;
@@ -18,16 +19,16 @@ public class SubscribeSourceHelper : IIncrementalSource<SubscribeDatumModel>
     {
         _controller = domainType switch
         {
-            DomainType.YOUTUBE => new YouTubeController(service),
-            DomainType.DAILYMOTION => new DailymotionController(service),
-            DomainType.VIMEO => new VimeoChannelController(service),
+            DomainType.YouTube => new YoutubeController(service),
+            DomainType.Dailymotion => new DailymotionController(service),
+            DomainType.Twitch => new TwitchController(service),
             _ => null,
         };
 
         if (_controller is not null)
-            _controller.Initialize();
+            _controller.CreateSubscriptionList();
     }
 
     public async Task<IEnumerable<SubscribeDatumModel>> GetPagedItemsAsync(int pageIndex, int pageSize, DomainType domainType,
-        CancellationToken cancellationToken = default) => _controller is null ? null : await _controller.GetSubscribeAsync(pageIndex, pageSize);
+        CancellationToken cancellationToken = default) => _controller is null ? null : await _controller.UserSubscribe(pageIndex, pageSize);
 }

@@ -36,6 +36,18 @@ namespace Authenticate.Models
         /// </summary>
         private int _ServiceType = -1;
 
+        //CHANNEL INFO
+        private string _ScreenName;
+        private bool _IsAvailable = false;
+        private bool _IsVerified = false;
+        private string _Description;
+        private ulong _ChannelViewCount = 0;
+        private ulong _VideoCount = 0;
+        private string _UserLogin;
+        private bool _IsYouTube = false;
+        private ulong _GameId = 0;
+        private bool _CanSubscribe = false;
+
         public event PropertyChangedEventHandler? PropertyChanged;
 
         protected virtual void OnPropertyChanged(string propertyName)
@@ -238,6 +250,107 @@ namespace Authenticate.Models
             {
                 _ServiceType = value;
                 OnPropertyChanged(nameof(ServiceType));
+            }
+        }
+    
+
+        public string ScreenName
+        {
+            get => _ScreenName;
+            set
+            {
+                _ScreenName = value;
+                OnPropertyChanged(nameof(ScreenName));
+            }
+        }
+
+        public bool IsAvailable
+        {
+            get => _IsAvailable;
+            set
+            {
+                _IsAvailable = value;
+                OnPropertyChanged(nameof(IsAvailable));
+            }
+        }
+
+        public bool IsVerified
+        {
+            get => _IsVerified;
+            set
+            {
+                _IsVerified = value;
+                OnPropertyChanged(nameof(IsVerified));
+            }
+        }
+
+        public string Description
+        {
+            get => _Description;
+            set
+            {
+                _Description = value;
+                OnPropertyChanged(nameof(Description));
+            }
+        }
+
+        public ulong ChannelViewCount
+        {
+            get => _ChannelViewCount;
+            set
+            {
+                _ChannelViewCount = value;
+                OnPropertyChanged(nameof(ChannelViewCount));
+            }
+        }
+
+        public ulong VideoCount
+        {
+            get => _VideoCount;
+            set
+            {
+                _VideoCount = value;
+                OnPropertyChanged(nameof(VideoCount));
+            }
+        }
+
+        public string UserLogin
+        {
+            get => _UserLogin;
+            set
+            {
+                _UserLogin = value;
+                OnPropertyChanged(nameof(UserLogin));
+            }
+        }
+
+        public bool IsYouTube
+        {
+            get => _IsYouTube;
+            set
+            {
+                _IsYouTube = value;
+                OnPropertyChanged(nameof(IsYouTube));
+            }
+        }
+
+        public ulong GameId
+        {
+            get => _GameId;
+            set
+            {
+                _GameId = value;
+                OnPropertyChanged(nameof(GameId));
+            }
+        }
+
+        public bool CanSubscribe
+        {
+            get => _CanSubscribe;
+            set
+            {
+                _CanSubscribe = value;
+                OnPropertyChanged(nameof(CanSubscribe));
             }
         }
     }

@@ -16,6 +16,9 @@ namespace Authenticate.Models
         [JsonProperty("avatar_80_url")]
         public string Avatar80_Url { get; set; }
 
+        [JsonProperty("description")]
+        public string Description { get; set; }
+
         [JsonProperty("followers_total")]
         public ulong FollowersTotal { get; set; }
 

@@ -15,5 +15,17 @@ namespace Authenticate.Models
 
         [JsonProperty("duration")]
         public string Duration { get; set; }
+
+        [JsonProperty("avatar_480_url")]
+        public string Avatar480Url { get; set; }
+
+        [JsonProperty("username")]
+        public string Username { get; set; }
+
+        [JsonProperty("screenname")]
+        public string Screenname { get; set; }
+
+        [JsonProperty("status")]
+        public string Status { get; set; }
     }
 }

@@ -10,14 +10,14 @@ namespace Authenticate.RequestHandlers
         #region TWITCH SERVICE FIELDS
 
         private const string TwitchClientID = "YOUR_TWITCH_CLIENT_ID";
-        private const string TwitchBaseUri = "https://api.twitch.tv/helix/";
+        private static readonly string TwitchBaseUri = Environment.GetEnvironmentVariable("TWITCH_API_URL") ?? "https://api.twitch.tv/helix/";
         private const string TwitchToken = "";
 
         #endregion
 
         #region DAILYMOTION SERVICE FIELDS
 
-        private const string DailyMotionBaseUri = "https://api.dailymotion.com/";
+        internal static readonly string DailyMotionBaseUri = Environment.GetEnvironmentVariable("DAILYMOTION_API_URL") ?? "https://api.dailymotion.com/";
         #endregion
 
         #region CONSTRUCTORS
@@ -38,7 +38,7 @@ namespace Authenticate.RequestHandlers
                     break;
                 #endregion
 
-                case DomainType.DailyMotion:
+                case DomainType.Dailymotion:
                     #region SET DEFAULT HTTPCLIENT PROPERTIES
 
                     // Set base api uri.
@@ -74,7 +74,7 @@ namespace Authenticate.RequestHandlers
                         #endregion
                         break;
 
-                    case DomainType.DailyMotion:
+                    case DomainType.Dailymotion:
 
                         // Set base api uri.
                         BaseAddress = new Uri(DailyMotionBaseUri);

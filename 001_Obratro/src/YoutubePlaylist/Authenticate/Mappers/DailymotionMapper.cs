@@ -1,3 +1,4 @@
+using Authenticate.Enums;
 using Authenticate.Models;
 using Google.Apis.YouTube.v3;
 using Google.Apis.YouTube.v3.Data;
@@ -12,12 +13,13 @@ namespace Authenticate.Mappers
 		{
 			return new SubscribeDatumModel()
 			{
-				HostType = "Dailymotion",
-				Title = items.Screenname,
-				Title2 = items.Name,
-				Thumbnail = items.Avatar120,
-				Channel = items.Screenname,
-				UrlChannel = string.Format(channelUrl, items.Screenname),
+				DomainName = DomainType.Dailymotion,
+				Name = items.Screenname,
+				Title2 = items.Username,
+				ImageUrl = items.Avatar80_Url,
+				ChannelId = items.Id,
+				ChannelLogin = items.Screenname,
+				UrlChannelPage = string.Format(channelUrl, items.Screenname),
 				UrlChannelVideos = string.Format(channelVideosUrl, items.Screenname),
 			};
 		}

@@ -1,3 +1,4 @@
+using Authenticate.Enums;
 using Authenticate.Models;
 using Google.Apis.YouTube.v3;
 using Google.Apis.YouTube.v3.Data;
@@ -12,13 +13,15 @@ namespace Authenticate.Mappers
 		{
 			return new SubscribeDatumModel()
 			{
-				HostType = "Twitch",
-				Title = items.DisplayName,
-				Title2 = items.LastChapter,
-				Thumbnail = items.UrlThumbnail,
-				Channel = items.Login,
-				UpdateChannel = items.LastChapter,
-				UrlChannel = string.Format(channelUrl, items.Login),
+				DomainName = DomainType.Twitch,
+				ChannelId = items.Id,
+				Name = items.DisplayName,
+				Title2 = items.Description,
+				ImageUrl = items.ProfileImageUrl,
+				ChannelLogin = items.Login,
+				UpdateChannel = items.Description,
+				IsStreamLive = items.Live,
+				UrlChannelPage = string.Format(channelUrl, items.Login),
 				UrlChannelVideos = string.Format(channelVideosUrl, items.Login),
 			};
 		}
@@ -27,5 +30,10 @@ namespace Authenticate.Mappers
         {
 			return request.Data[0].Id;
         }
+
+		public string GetCursorFromPaging(TwitchHelixPaginationModel paging)
+		{
+			return paging.Cursor;
+		}
 	}
 }

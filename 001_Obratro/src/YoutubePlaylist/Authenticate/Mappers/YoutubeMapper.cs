@@ -1,3 +1,4 @@
+using Authenticate.Enums;
 using Authenticate.Models;
 using Google.Apis.YouTube.v3;
 using Google.Apis.YouTube.v3.Data;
@@ -13,15 +14,16 @@ namespace Authenticate.Mappers
 		public SubscribeDatumModel UserSubscribe(Subscription response, string channelId, string videolive)
 		{
 			return new SubscribeDatumModel() { 
-				HostType = "Youtube",
-				Title = response.Snippet.Title,
+				DomainName = DomainType.YouTube,
+				SubscribeId = response.Id,
+				Name = response.Snippet.Title,
 				Title2 = response.ContentDetails.NewItemCount+"",
-				Thumbnail = response.Snippet.Thumbnails.Medium.Url,
-				Channel = response.Snippet.ResourceId.ChannelId,
-				UrlChannel = string.Format(channelUrl, response.Snippet.ResourceId.ChannelId),
+				ImageUrl = response.Snippet.Thumbnails.Medium.Url,
+				ChannelId = response.Snippet.ResourceId.ChannelId,
+				UrlChannelPage = string.Format(channelUrl, response.Snippet.ResourceId.ChannelId),
 				UrlChannelVideos = string.Format(channelVideosUrl, response.Snippet.ResourceId.ChannelId),
 				VideoliveId = videolive,
-				UrlVideolive = string.Format(videoliveUrl, videolive),
+				UrlLiveVideo = string.Format(videoliveUrl, videolive),
 			};
 		}
 

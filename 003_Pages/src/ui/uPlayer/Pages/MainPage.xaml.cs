@@ -355,7 +355,7 @@ public sealed partial class MainPage : Page, INotificationMessage
 
             Type targetType = domain switch
             {
-                DomainType.Youtube => typeof(Subscribe.YoutubePageView),
+                DomainType.YouTube => typeof(Subscribe.YoutubePageView),
                 DomainType.Twitch => typeof(Subscribe.TwitchPageView),
                 DomainType.Dailymotion => typeof(Subscribe.DailymotionPageView),
                 _ => null
@@ -474,8 +474,8 @@ public sealed partial class MainPage : Page, INotificationMessage
         }
         else if (targetType == typeof(Subscribe.YoutubePageView))
         {
-            domainSessions[DomainType.Youtube] = isFooter;
-            UpdateServiceNavigation(DomainType.Youtube, !isFooter);
+            domainSessions[DomainType.YouTube] = isFooter;
+            UpdateServiceNavigation(DomainType.YouTube, !isFooter);
         }
         else if (targetType == typeof(Subscribe.TwitchPageView))
         {

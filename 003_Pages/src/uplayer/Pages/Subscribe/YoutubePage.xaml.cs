@@ -39,7 +39,7 @@ public sealed partial class YoutubePageView : Page, ISubscribePageView
     // Current streaming source
     // initialize as youtube streaming source
     public DomainType CurrentDomain
-        = DomainType.Youtube;
+        = DomainType.YouTube;
 
     // Default constructor
     public YoutubePageView()

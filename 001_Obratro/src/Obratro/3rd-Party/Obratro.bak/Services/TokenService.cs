@@ -42,13 +42,13 @@ namespace Authenticate.Services {
                 for (int i = 0; i < TokenResource.Count; i++) {
                     var channelData = TokenResource[i];
                     var domainType = channelData.DomainType;
-                    channelData = RefreshToken(channelData);
 
                     // check if now - token.value <= tokenDue then
-                    TimeSpan diff = DateTime.Now.ToUniversalTime() - channelData.ReceivedAt.ToUniversalTime();
+                    TimeSpan diff = DateTime.Now.ToUniversalTime() - channelData.TokenDate.ToUniversalTime();
                     int diffMinutes = (int)Math.Floor(diff.TotalMinutes);
-                    int remainingMinutes = channelData.TokenDue - diffMinutes;
-                    bool isTokenTimeExpired = diffMinutes > channelData.TokenDue;
+                    int remainingMinutes = channelData.ExpiresIn - diffMinutes;
+                    bool isTokenTimeExpired = diffMinutes > channelData.ExpiresIn;
+                    channelData = RefreshToken(channelData);
 
                     /// 
                     /// Fetch for Twitch channel data
@@ -57,13 +57,13 @@ namespace Authenticate.Services {
                         ChannelToken.Add(DomainType.Twitch, channelData);
 
                         if (!isTokenTimeExpired) {
-                            refreshTokenHelper.StartRefreshTimer("Twitch", remainingMinutes);
+                            refreshTokenHelper.Register("Twitch", remainingMinutes);
                             continue;
                         }
 
                         TokenModel tokenModel = await TwitchAuth.RefreshTokenAsync(i);
                         ChannelToken[DomainType.Twitch] = RefreshToken(tokenModel);
-                        refreshTokenHelper.StartRefreshTimer("Twitch", tokenModel.TokenDue);
+                        refreshTokenHelper.Register("Twitch", tokenModel.ExpiresIn);
                     }
 
                     /// 
@@ -80,13 +80,21 @@ namespace Authenticate.Services {
                         ChannelToken.Add(DomainType.Facebook, channelData);
 
                         if (!isTokenTimeExpired) {
-                            refreshTokenHelper.StartRefreshTimer("Facebook", remainingMinutes);
+                            refreshTokenHelper.Register("Facebook", remainingMinutes);
                             continue;
                         }
 
                         TokenModel tokenModel = await FacebookAuth.RefreshTokenAsync(i);
                         ChannelToken[DomainType.Facebook] = RefreshToken(tokenModel);
-                        refreshTokenHelper.StartRefreshTimer("Facebook", tokenModel.TokenDue);
+                        refreshTokenHelper.Register("Facebook", tokenModel.ExpiresIn);
+                    }
+
+                    /// 
+                    /// Fetch for YouTube and Dailymotion channel data
+                    /// 
+                    if (domainType == DomainType.YouTube || domainType == DomainType.Dailymotion) {
+                        ChannelToken.Add(domainType, channelData);
+                        refreshTokenHelper.Register(domainType == DomainType.YouTube ? Strings.Youtube : Strings.Dailymotion, remainingMinutes);
                     }
                 }
             }
@@ -94,15 +102,15 @@ namespace Authenticate.Services {
             }
         }
         internal TokenModel RefreshToken(TokenModel channelData) {
-            TimeSpan diff = DateTime.Now.ToUniversalTime() - channelData.ReceivedAt.ToUniversalTime();
+            TimeSpan diff = DateTime.Now.ToUniversalTime() - channelData.TokenDate.ToUniversalTime();
             int diffMinutes = (int)Math.Floor(diff.TotalMinutes);
-            bool isChannelTokenValid = diffMinutes <= channelData.TokenDue;
+            bool isChannelTokenValid = diffMinutes <= channelData.ExpiresIn;
 
             if (!isChannelTokenValid) {
                 DateTimeOffset dateTimeOffset = new DateTimeOffset(DateTime.Now.ToUniversalTime());
-                channelData.ReceivedAt = dateTimeOffset;
+                channelData.TokenDate = dateTimeOffset.UtcDateTime;
 
-                var twitch = TokenResource.Where(t => t.DomainType == DomainType.Twitch).FirstOrDefault();
+                var twitch = TokenResource.Where(t => t.DomainType == channelData.DomainType).FirstOrDefault();
                 channelData.AccessToken = twitch.AccessToken;
             }
 

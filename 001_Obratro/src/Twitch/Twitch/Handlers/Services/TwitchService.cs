@@ -65,10 +65,10 @@ namespace Authenticate.Services
         /// <returns>Is user authenticated</returns>
         public bool UserAuthenticated()
         {
-            return TokenService.TokenModels is not null &&
-                TokenService.TokenModels.ContainsKey(Enums.DomainType.Twitch) &&
-                TokenService.TokenModels[Enums.DomainType.Twitch] is not null &&
-                TokenService.TokenModels[Enums.DomainType.Twitch].UserID is not null;
+            return TokenService.ChannelToken is not null &&
+                TokenService.ChannelToken.ContainsKey(Enums.DomainType.Twitch) &&
+                TokenService.ChannelToken[Enums.DomainType.Twitch] is not null &&
+                TokenService.ChannelToken[Enums.DomainType.Twitch].UserID is not null;
         }
 
         /// <summary>
@@ -79,7 +79,7 @@ namespace Authenticate.Services
         {
             try
             {
-                var response = await GetAsync<Models.TwitchHelixUserModel>(UrlGetAuthenticatedUserInfo, Enums.DomainType.Twitch, TokenService.TokenModels[Enums.DomainType.Twitch]);
+                var response = await GetAsync<Models.TwitchHelixUserModel>(UrlGetAuthenticatedUserInfo, Enums.DomainType.Twitch, TokenService.ChannelToken[Enums.DomainType.Twitch]);
                 return response;
             }
             catch
@@ -99,7 +99,7 @@ namespace Authenticate.Services
         {
             try
             {
-                return await GetAsync<Models.TwitchHelixFollowsModel>(string.Format(UrlGetChannelsFollowedId, userID, pageSize, cursor), Enums.DomainType.Twitch, TokenService.TokenModels[Enums.DomainType.Twitch]);
+                return await GetAsync<Models.TwitchHelixFollowsModel>(string.Format(UrlGetChannelsFollowedId, userID, pageSize, cursor), Enums.DomainType.Twitch, TokenService.ChannelToken[Enums.DomainType.Twitch]);
             }
             catch (Exception)
             {
@@ -121,7 +121,7 @@ namespace Authenticate.Services
                     return null;
                 }
 
-                return await GetAsync<Models.TwitchHelixUserModel>(string.Format(UrlGetChannelInfo, channelsFollowed), Enums.DomainType.Twitch, TokenService.TokenModels[Enums.DomainType.Twitch]);
+                return await GetAsync<Models.TwitchHelixUserModel>(string.Format(UrlGetChannelInfo, channelsFollowed), Enums.DomainType.Twitch, TokenService.ChannelToken[Enums.DomainType.Twitch]);
             }
             catch (Exception)
             {
@@ -139,7 +139,7 @@ namespace Authenticate.Services
         {
             try
             {
-                return await GetAsync<Models.TwitchHelixStreamsModel>(string.Format(UrlGetStreamersInfo, channelsFollowed), Enums.DomainType.Twitch, TokenService.TokenModels[Enums.DomainType.Twitch]);
+                return await GetAsync<Models.TwitchHelixStreamsModel>(string.Format(UrlGetStreamersInfo, channelsFollowed), Enums.DomainType.Twitch, TokenService.ChannelToken[Enums.DomainType.Twitch]);
             }
             catch (Exception)
             {
@@ -158,23 +158,23 @@ namespace Authenticate.Services
             var response = new Models.ChannelInfoModel
             {
                 UserLogin = loginId,
-                UserName = loginId,
+                Name = loginId,
                 IsYouTube = false,
                 IsLive = true,
-                IsFollowing = true,
+                HasSubscribed = true,
                 ChannelUrl = string.Format(UrlChannel, loginId)
             };
 
             try
             {
-                if (TokenService.TokenModels?.ContainsKey(Enums.DomainType.Twitch) != true)
+                if (TokenService.ChannelToken?.ContainsKey(Enums.DomainType.Twitch) != true)
                 {
                     return null;
                 }
 
-                response.IsAuthenticated = true;
+                response.TokenAvailable = true;
 
-                var respChannelInfo = await GetAsync<Models.TwitchHelixUserModel>(string.Format(UrlGetUserInfo, loginId), Enums.DomainType.Twitch, TokenService.TokenModels[Enums.DomainType.Twitch]);
+                var respChannelInfo = await GetAsync<Models.TwitchHelixUserModel>(string.Format(UrlGetUserInfo, loginId), Enums.DomainType.Twitch, TokenService.ChannelToken[Enums.DomainType.Twitch]);
 
                 if (respChannelInfo is null)
                 {
@@ -188,12 +188,12 @@ namespace Authenticate.Services
                     return response;
                 }
 
-                response.UserID = objChanInfo.Id;
-                response.UserName = objChanInfo.DisplayName;
-                response.UserImage = objChanInfo.ProfileImageUrl;
+                response.ChannelId = objChanInfo.Id;
+                response.Name = objChanInfo.DisplayName;
+                response.Thumbnail = objChanInfo.ProfileImageUrl;
 
                 var urlGetLiveStream = string.Format(UrlGetChannelStream, loginId);
-                var respGetLiveStream = await GetAsync<Models.TwitchHelixStreamsModel>(urlGetLiveStream, Enums.DomainType.Twitch, TokenService.TokenModels[Enums.DomainType.Twitch]);
+                var respGetLiveStream = await GetAsync<Models.TwitchHelixStreamsModel>(urlGetLiveStream, Enums.DomainType.Twitch, TokenService.ChannelToken[Enums.DomainType.Twitch]);
 
                 if (respGetLiveStream is null)
                 {
@@ -207,7 +207,7 @@ namespace Authenticate.Services
                     return response;
                 }
 
-                response.StreamTitle = objFirstLiveStream.Title;
+                response.Title = objFirstLiveStream.Title;
                 response.GameId = (ulong)objFirstLiveStream.GameId;
 
                 if (objFirstLiveStream is not null &&
@@ -216,15 +216,15 @@ namespace Authenticate.Services
                     objFirstLiveStream.Type == "live")
                 {
                     response.IsLive = true;
-                    response.IsFollowing = true;
+                    response.HasSubscribed = true;
                 }
 
-                var userFollowedChannel = string.Format(UrlGetFollowerCount, response.UserID);
-                var respGetFollowing = await GetAsync<Models.TwitchHelixFollowsModel>(userFollowedChannel, Enums.DomainType.Twitch, TokenService.TokenModels[Enums.DomainType.Twitch]);
+                var userFollowedChannel = string.Format(UrlGetFollowerCount, response.ChannelId);
+                var respGetFollowing = await GetAsync<Models.TwitchHelixFollowsModel>(userFollowedChannel, Enums.DomainType.Twitch, TokenService.ChannelToken[Enums.DomainType.Twitch]);
 
                 if (respGetFollowing is not null)
                 {
-                    response.FollowerCount = (ulong)respGetFollowing.Total;
+                    response.FollowsCount = (ulong)respGetFollowing.Total;
                 }
             }
             catch (Exception)

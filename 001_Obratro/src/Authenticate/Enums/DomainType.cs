@@ -1,0 +1,13 @@
+namespace Authenticate.Enums
+{
+    public enum DomainType
+    {
+        YouTube,
+        Twitch,
+        Dailymotion,
+        Google,
+        Facebook,
+        VIMEO,
+        SearchItem
+    }
+}

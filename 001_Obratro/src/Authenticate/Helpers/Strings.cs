@@ -1,0 +1,8 @@
+namespace Authenticate.Helpers
+{
+    public static class Strings
+    {
+        public const string Youtube = "Youtube";
+        public const string Dailymotion = "Dailymotion";
+    }
+}

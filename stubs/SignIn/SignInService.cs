@@ -1,0 +1,27 @@
+// Stand-in for the sign-in services (the OAuth servers of Twitch, Google, Facebook, YouTube and Dailymotion),
+// compiled into 001_Obratro: no sign-in server is reached. A refresh gives the saved token again, dated now;
+// a revoke does nothing.
+using Authenticate.Models;
+
+namespace Authenticate.Services
+{
+    internal class SignInService
+    {
+        private readonly TokenService _tokenService;
+
+        public SignInService(TokenService tokenService)
+        {
+            _tokenService = tokenService;
+        }
+
+        public Task<TokenModel> RefreshTokenAsync(int index)
+        {
+            TokenModel token = _tokenService.TokenResource[index];
+            return Task.FromResult(new TokenModel(token.DomainType, token.AccessToken, token.TokenType, token.ExpiresIn, token.RefreshToken, DateTime.Now));
+        }
+
+        public void RevokeToken(string accessToken)
+        {
+        }
+    }
+}
