@@ -17,7 +17,8 @@ namespace Authenticate.Services
         public Task<TokenModel> RefreshTokenAsync(int index)
         {
             TokenModel token = _tokenService.TokenResource[index];
-            return Task.FromResult(new TokenModel(token.DomainType, token.AccessToken, token.TokenType, token.ExpiresIn, token.RefreshToken, DateTime.Now));
+            token.TokenDate = DateTime.Now;
+            return Task.FromResult(token);
         }
 
         public void RevokeToken(string accessToken)

@@ -37,7 +37,9 @@ public sealed class LoopbackServer : IDisposable
             HttpListenerContext context;
             try { context = await _listener.GetContextAsync(); }
             catch (Exception) { return; }
-            string body = await new StreamReader(context.Request.InputStream).ReadToEndAsync();
+            Stream input = context.Request.InputStream;
+            if (context.Request.Headers["Content-Encoding"] == "gzip") input = new System.IO.Compression.GZipStream(input, System.IO.Compression.CompressionMode.Decompress);
+            string body = await new StreamReader(input).ReadToEndAsync();
             var request = new ReceivedRequest(context.Request.HttpMethod, context.Request.Url!.PathAndQuery, body, (WebHeaderCollection)context.Request.Headers);
             Requests.Enqueue(request);
             var (status, reply) = _handler(request);

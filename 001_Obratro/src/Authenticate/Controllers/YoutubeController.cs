@@ -54,7 +54,7 @@ namespace Authenticate.Controllers
         
         public async Task<IEnumerable<SubscribeDatumModel>> UserSubscribe(int pageIndex, int pageSize)
         {
-            if (Subscriptions.Current_Index >= Subscriptions.Total)
+            if (Subscriptions.Current_Index > 0 && Subscriptions.Current_Index >= Subscriptions.Total)
                 return GetItemsFromIndex(pageIndex, pageSize);
 
             if (Subscriptions.List.Count >= pageIndex * pageSize)

@@ -1,0 +1,53 @@
+using Authenticate.Enums;
+using Authenticate.Services;
+using Microsoft.UI.Xaml;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Program.Tests.Obratro;
+
+public class TokenServiceTests
+{
+    [Fact]
+    public async Task SavedTokensLoadFreshAndLogoutRewritesTheFile()
+    {
+        string folder = Accounts.UseFreshDataFolder();
+        Directory.CreateDirectory(folder);
+        DateTime fresh = DateTime.UtcNow.AddMinutes(-10), stale = DateTime.UtcNow.AddHours(-3);
+        File.WriteAllText(Path.Combine(folder, "tokens.json"), $$"""
+            [
+              { "DomainType": {{(int)DomainType.Google}}, "TokenType": "bearer", "ExpiresIn": 60, "TokenDate": "{{fresh:O}}", "UserID": "g" },
+              { "DomainType": {{(int)DomainType.Twitch}}, "TokenType": "bearer", "ExpiresIn": 60, "TokenDate": "{{stale:O}}", "UserID": "t" },
+              { "DomainType": {{(int)DomainType.Facebook}}, "TokenType": "bearer", "ExpiresIn": 60, "TokenDate": "{{fresh:O}}", "UserID": "f" }
+            ]
+            """);
+        var tokenService = new TokenService(null, ElementTheme.Default);
+
+        await tokenService.GetTokenAsync();
+
+        Assert.Equal(new[] { DomainType.Google, DomainType.Twitch, DomainType.Facebook }, tokenService.ChannelToken.Keys);
+        Assert.Equal("t", tokenService.ChannelToken[DomainType.Twitch].UserID);
+        // the stale token was refreshed, the fresh ones kept as they were
+        Assert.True(DateTime.UtcNow - tokenService.ChannelToken[DomainType.Twitch].TokenDate.ToUniversalTime() < TimeSpan.FromMinutes(1));
+        Assert.Equal(fresh, tokenService.ChannelToken[DomainType.Facebook].TokenDate.ToUniversalTime());
+
+        await tokenService.Logout(DomainType.Twitch);
+
+        Assert.False(tokenService.IsTokenChannelAvaiable(DomainType.Twitch));
+        var saved = JArray.Parse(File.ReadAllText(Path.Combine(folder, "tokens.json")));
+        Assert.Equal(new[] { "g", "f" }, saved.Select(t => (string)t["UserID"]!));
+    }
+
+    [Fact]
+    public async Task NoSavedTokensMeansNoAccount()
+    {
+        Accounts.UseFreshDataFolder();
+        var tokenService = new TokenService(null, ElementTheme.Default);
+
+        await tokenService.GetTokenAsync();
+        await tokenService.Logout(DomainType.Twitch);
+
+        Assert.Empty(tokenService.ChannelToken);
+        Assert.Empty(tokenService.TokenResource);
+    }
+}
