@@ -44,7 +44,9 @@ namespace Authenticate.Controllers
         {
             while (pageSize * pageIndex >= Subscriptions.Current_Index)
             {
-                if (pageSize * (pageIndex - 1) < Subscriptions.Current_Index)
+                // the page is loaded, or the last page was
+                if (pageSize * (pageIndex - 1) < Subscriptions.Current_Index
+                    || (Subscriptions.Current_Index > 0 && Subscriptions.Cursor is null))
                 {
                     return GetSubDataFromSubscription(pageIndex, pageSize);
                 }
@@ -99,6 +101,7 @@ namespace Authenticate.Controllers
 
                 if (followsModel.Pagination?.Cursor is null)
                 {
+                    Subscriptions.Cursor = null;
                     return GetSubDataFromSubscription(pageIndex, pageSize);
                 }
                 Subscriptions.Cursor = _mapper.GetCursorFromPaging(followsModel.Pagination);

@@ -12,7 +12,7 @@ namespace ApiHelperExample
     {
         private readonly TokenService _tokenService;
 
-        private string ApiFollowingFields = "screenname%2Cviews_total";
+        private string ApiFollowingFields = "id%2Cscreenname%2Cusername%2Cavatar_80_url%2Cviews_total";
         private string ApiFollowingList = HttpClientWrapper.DailyMotionBaseUri + "me/following?fields={0}&page={1}&limit={2}&sort=alpha";
         private string ApiAvatarUrl = HttpClientWrapper.DailyMotionBaseUri + "user/{0}?fields=avatar_480_url";
         private string ApiUsernameUrl = HttpClientWrapper.DailyMotionBaseUri + "user/{0}?fields=username";

@@ -10,14 +10,14 @@ namespace Authenticate.RequestHandlers
         #region TWITCH SERVICE FIELDS
 
         private const string TwitchClientID = "YOUR_TWITCH_CLIENT_ID";
-        private static readonly string TwitchBaseUri = Environment.GetEnvironmentVariable("TWITCH_API_URL") ?? "https://api.twitch.tv/helix/";
+        private static string TwitchBaseUri => Environment.GetEnvironmentVariable("TWITCH_API_URL") ?? "https://api.twitch.tv/helix/";
         private const string TwitchToken = "";
 
         #endregion
 
         #region DAILYMOTION SERVICE FIELDS
 
-        internal static readonly string DailyMotionBaseUri = Environment.GetEnvironmentVariable("DAILYMOTION_API_URL") ?? "https://api.dailymotion.com/";
+        internal static string DailyMotionBaseUri => Environment.GetEnvironmentVariable("DAILYMOTION_API_URL") ?? "https://api.dailymotion.com/";
         #endregion
 
         #region CONSTRUCTORS
