@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
-using CommunityToolkit.WinUI.UI;
 using Microsoft.UI;
 using Microsoft.UI.Windowing;
 using Microsoft.UI.Xaml;
@@ -28,7 +27,7 @@ namespace rallaLio.Pages
             set { this.viewLifeTimeSelected = value; }
         }
 
-        public ControllerPage(WindowHelper windowHelper, ViewLifeTime viewLifeTime, SizeInt32 defaultWindowSize) {
+        public ControllerPage(WindowExt windowHelper, ViewLifeTime viewLifeTime, SizeInt32 defaultWindowSize) {
             this.InitializeComponent();
 
             this.DefaultWindowSize = defaultWindowSize;
@@ -61,34 +60,34 @@ namespace rallaLio.Pages
                 case "PlayPause":
                     if (ViewLifeTimeSelected == null) { return; }
                     if (!ViewLifeTimeSelected.IsPlaying) {
-                        ViewLifeTimeSelected.Player.Play();
+                        ViewLifeTimeSelected.Player.OnPlay();
                     } else {
-                        ViewLifeTimeSelected.Player.Pause();
+                        ViewLifeTimeSelected.Player.OnPause();
                     }
                     break;
                 case "ToggleMute":
                     if (ViewLifeTimeSelected == null) { return; }
                     if (ViewLifeTimeSelected.IsMuted) {
-                        ViewLifeTimeSelected.Player.Unmute();
+                        ViewLifeTimeSelected.Player.OnVolume(ViewLifeTimeSelected.Volume);
                     } else {
-                        ViewLifeTimeSelected.Player.Mute();
+                        ViewLifeTimeSelected.Player.OnVolume(0);
                     }
                     break;
                 case "Next":
                     if (ViewLifeTimeSelected == null) { return; }
-                    await ViewLifeTimeSelected.Player.NextAsync();
+                    ViewLifeTimeSelected.Player.OnSkipTime(true);
                     break;
                 case "ChangeService":
                     if (ViewLifeTimeSelected == null) { return; }
                     ServicesEnum serviceName = ViewLifeTimeSelected.ServiceName;
-                    ViewLifeTimeSelected.Player.ChangeService(serviceName);
+                    ViewLifeTimeSelected.Player.OnRefresh();
                     break;
                 case "ToggleFullScreen":
                     isToggleFullScreen = !isToggleFullScreen;
                     if (isToggleFullScreen) {
-                        windowHelper.RestorePreviousSizePos(new SizeInt32(162, 191), true);
+                        windowHelper.SetWindowSize(new SizeInt32(162, 191), true);
                     } else {
-                        windowHelper.RestorePreviousSizePos(DefaultWindowSize, true);
+                        windowHelper.SetWindowSize(DefaultWindowSize, true);
                     }
 
                     string symbol = isToggleFullScreen ? Symbols.FullScreenMaximize : Symbols.FullScreenMinimize;
@@ -125,9 +124,9 @@ namespace rallaLio.Pages
             void action() {
                 isToggleFullScreen = !isToggleFullScreen;
                 if (isToggleFullScreen) {
-                    windowHelper.RestorePreviousSizePos(new SizeInt32(162, 191), true);
+                    windowHelper.SetWindowSize(new SizeInt32(162, 191), true);
                 } else {
-                    windowHelper.RestorePreviousSizePos(DefaultWindowSize, true);
+                    windowHelper.SetWindowSize(DefaultWindowSize, true);
                 }
 
                 string symbol = isToggleFullScreen ? Symbols.FullScreenMaximize : Symbols.FullScreenMinimize;
@@ -160,7 +159,7 @@ namespace rallaLio.Pages
 
         internal bool IsToggleFullScreen() { return this.isToggleFullScreen; }
 
-        private readonly WindowHelper windowHelper;
+        private readonly WindowExt windowHelper;
         private bool isToggleFullScreen = false;
         private SizeInt32 DefaultWindowSize { get; set; }
         private CommandBarFlyout ContextMenuFlyoutCached { get; set; }

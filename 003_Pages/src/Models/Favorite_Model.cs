@@ -169,7 +169,7 @@ namespace rallaLio.Models
 		{
 			get
 			{
-				return IsNotFolder && ServiceType == global::rallaLio.Enums.ServicesEnum.Radio;
+				return IsNotFolder && ServiceType == global::rallaLio.Enums.ServicesEnum.RADIO;
 			}
 		}
 

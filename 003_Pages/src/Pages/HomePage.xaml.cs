@@ -8,7 +8,6 @@ using Microsoft.UI.Xaml.Input;
 
 using rallaLio.Models;
 using rallaLio.Services;
-using rallaLio.UserControls;
 
 namespace rallaLio.Pages;
 public sealed partial class HomePageView : Page, IDisposable

@@ -4,13 +4,10 @@ using Microsoft.UI.Xaml.Controls.Primitives;
 using Microsoft.UI.Xaml.Input;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
-using rallaLio.Collections;
 using rallaLio.Controls;
 using rallaLio.Enums;
 using rallaLio.Helpers;
 using rallaLio.Models;
-using rallaLio.Navigation;
-using rallaLio.Providers;
 
 namespace rallaLio.Pages;
 
@@ -187,7 +184,7 @@ public sealed partial class RadioPageView : Page, IDisposable
                     {
                         Element = _model.ToJson(),
                         Media = this.Info.GetMedia(_model),
-                        Service = ServicesEnum.YouTube
+                        Service = ServicesEnum.YOUTUBE
                     };
 
                     await metadata.ExecuteAsync(command);

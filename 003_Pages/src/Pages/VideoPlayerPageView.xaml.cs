@@ -11,7 +11,6 @@ using Windows.System.Display;
 using Windows.UI.Core;
 using Google.Apis.YouTube.v3.Data;
 using LibVLCSharp.Shared;
-using Libdepot.Collections;
 using Microsoft.UI;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
@@ -25,11 +24,9 @@ using Microsoft.Win32;
 using rallaLio.Enums;
 using rallaLio.Models;
 using VirtualKey = global::Windows.System.VirtualKey;
-using rallaLio.Objects;
 using System.Web;
 using Microsoft.Windows.ApplicationModel.Resources;
 using rallaLio.Helpers;
-using rallaLio.Classes;
 
 namespace rallaLio.Pages
 {

@@ -1,5 +1,3 @@
-using Agana;
-using Brd;
 using Microsoft.UI;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;

@@ -40,7 +40,7 @@ namespace rallaLio.Utils
 
             if (uri.ToString().Contains("youtu.be") || uri.ToString().Contains("youtube"))
                 return FileEnum.Youtube;
-            return FileEnum.None;
+            return FileEnum.NONE;
         }
 
         private static async Task<string> GetStreamUrl(string url)

@@ -4,7 +4,7 @@ using rallaLio.Utils;
 
 namespace rallaLio.Utils
 {
-    public class FontFamilyUtil
+    public partial class FontFamilyUtil
     {
         private const string _SegoeFluentIcon = nameof(SegoeFluentIcon);
 

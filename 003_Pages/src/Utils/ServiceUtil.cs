@@ -11,7 +11,7 @@ namespace rallaLio.Utils
 
         public static ServicesEnum Type(string input)
         {
-            return MediaDataHandlingUtil.CheckServiceType(input);
+            return IdentifyUtil.CheckServiceType(input);
         }
 
         public static string FavoriteIcon(ServicesEnum serviceType)
@@ -75,7 +75,7 @@ namespace rallaLio.Utils
 
         public static int GetResolution()
         {
-            return KVSContext.Instance().Setting.Resolution switch
+            return rallaLio.Services.ApplicationService.AppSettingModel.Resolution switch
             {
                 "4K" => 4000, 
                 "WQHD" => 1440, 
@@ -95,11 +95,11 @@ namespace rallaLio.Utils
             MediaDataHandlingUtil util = new MediaDataHandlingUtil();
             string title = await util.GetTitleAsync(service, requestUrl, url);
             data.Title = title;
-            data.FileURL = url;
-            data.SourceURL = url;
+            data.URL = url;
+            data.ORIGIN_URL = url;
             data.ServiceType = service;
-            data.RegisteredAt = DateTime.Now;
-            data.ThumbnailURL = null;
+            data.Date = DateTime.Now;
+            data.IMAGE = null;
             return data;
         }
 

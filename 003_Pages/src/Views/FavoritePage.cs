@@ -9,7 +9,6 @@ using rallaLio.Models;
 using Microsoft.UI.Xaml.Data;
 using System.Threading.Tasks;
 using Microsoft.UI.Xaml.Input;
-using CommunityToolkit.WinUI.UI.Controls;
 using Newtonsoft.Json.Linq;
 using Windows.Storage.AccessCache;
 using Windows.UI.Core;

@@ -16,8 +16,6 @@ using rallaLio.Views;
 using rallaLio.Helpers;
 using rallaLio.Pages;
 using System.Threading.Channels;
-using rallaLio.Pages.Local;
-using Libdepot;
 
 namespace rallaLio
 {

@@ -841,7 +841,7 @@ namespace rallaLio.Requests
 
             model.ServiceData.Src = source;
 
-            IdentifyData.Status = StatusEnum.READY;
+            IdentifyData.Status = StatusEnum.Ready;
 
             return model;
         }

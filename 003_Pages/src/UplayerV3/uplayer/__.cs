@@ -18,7 +18,6 @@ using rallaLio.Views;
 using rallaLio.Interfaces;
 using rallaLio.Models;
 using rallaLio.Services;
-using rallaLio.Utils.Handler;
 using Authenticate.Interfaces;
 using Authenticate.Controllers;
 using Authenticate.Models;
@@ -26,7 +25,6 @@ using rallaLio.Enums;
 using rallaLio.Extensions;
 using Windows.System.Display;
 
-using rallaLio.Common;
 using Windows.UI;
 
 namespace rallaLio
@@ -229,11 +227,11 @@ namespace rallaLio
                 case "Tag17512":
                     if (ServiceController is null) return;
                     var channelId = ChannelInfoData.GetChannelId();
-                    if (service == ServicesEnum.Youtube)
+                    if (service == ServicesEnum.YOUTUBE)
                     {
                         channelId = isChecked ? ChannelInfoData.GetChannelId() : ChannelInfoData.GetSubscriptionId();
                     }
-                    else if (service == ServicesEnum.Twitch)
+                    else if (service == ServicesEnum.TWITCH)
                     {
                         var result = await DialogUtil.ShowExternalLinkDialogAsync();
                         if (result == ContentDialogResult.Primary)
@@ -403,9 +401,9 @@ namespace rallaLio
                 {
                     ServiceController = service switch
                     {
-                        ServicesEnum.Youtube => new YoutubeController(ApplicationService.Credentials),
-                        ServicesEnum.Twitch => new TwitchController(ApplicationService.Credentials),
-                        ServicesEnum.Dailymotion => new DailymotionController(ApplicationService.Credentials),
+                        ServicesEnum.YOUTUBE => new YoutubeController(ApplicationService.Credentials),
+                        ServicesEnum.TWITCH => new TwitchController(ApplicationService.Credentials),
+                        ServicesEnum.DAILYMOTION => new DailymotionController(ApplicationService.Credentials),
                         _ => null
                     };
                     if (ServiceController is null) return;

@@ -1,5 +1,3 @@
-using CommunityToolkit.WinUI.UI.Controls;
-using Libdepot;
 using Microsoft.UI.Xaml;
 
 namespace rallaLio.ViewModels.Sidebars

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using Microsoft.UI.Xaml.Controls;
 using rallaLio.Controls;
-using rallaLio.Helper;
 using rallaLio.Models;
 
 namespace rallaLio.Pages

@@ -13,10 +13,8 @@ using Windows.Storage;
 using Windows.System;
 using Windows.UI;
 using Windows.UI.Text;
-using rallaLio.DataTemplates;
 using rallaLio.Enums;
 using rallaLio.Models;
-using rallaLio.Tools;
 
 // Pour en savoir plus sur le modèle d’élément Page vierge, consultez la page https://go.microsoft.com/fwlink/?LinkId=234238
 

@@ -4,10 +4,8 @@ using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Controls.Primitives;
 using Microsoft.UI.Xaml.Media;
-using rallaLio.DataTemplates;
 using rallaLio.Enums;
 using rallaLio.Models;
-using rallaLio.Tools;
 using Windows.Storage;
 
 // Pour en savoir plus sur le modèle d’élément Page vierge, consultez la page https://go.microsoft.com/fwlink/?LinkId=234238

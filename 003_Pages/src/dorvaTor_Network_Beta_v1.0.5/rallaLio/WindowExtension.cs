@@ -1,8 +1,8 @@
-using CommunityToolkit.WinUI.UI.Controls;
 using Microsoft.UI;
 using Microsoft.UI.Windowing;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
+using Microsoft.UI.Xaml.Media;
 using System;
 using System.Threading.Tasks;
 using Windows.Graphics.Display;
@@ -67,8 +67,12 @@ public class WindowExt
         IntPtr WindowHandle { get; }
     }
     public OverlappedPresenter overlappedPreset;
+    private readonly Window _window;
+    public enum SetWindowLongIndex { GWL_STYLE = -16 }
+    public enum WINDOWSTYLE { WS_VISIBLE = 0x10000000 }
     public WindowExt(object window)
     {
+        _window = window as Window;
         hWnd = WindowNative.GetWindowHandle(window);
         windowId = Win32Interop.GetWindowIdFromWindow(hWnd);
         appWindow = AppWindow.GetFromWindowId(windowId);
@@ -167,6 +171,26 @@ public class WindowExt
             CenteredPosition.Y = (size.Height - appWindow.Size.Height) / 2;
             appWindow.Move(CenteredPosition);
         }
+    }
+    public bool IsAlwaysOnTop
+    {
+        get => (appWindow.Presenter as OverlappedPresenter)?.IsAlwaysOnTop ?? false;
+        set { if (appWindow.Presenter is OverlappedPresenter presenter) presenter.IsAlwaysOnTop = value; }
+    }
+    public void ApplyBackdrop()
+    {
+        if (_window is not null) _window.SystemBackdrop = new MicaBackdrop();
+    }
+    public void ApplyTheme()
+    {
+        if (_window?.Content is FrameworkElement root)
+            root.RequestedTheme = Application.Current.RequestedTheme == ApplicationTheme.Dark ? ElementTheme.Dark : ElementTheme.Light;
+    }
+    public Point GetCenteredPosition()
+    {
+        DisplayArea displayArea = DisplayArea.GetFromWindowId(windowId, DisplayAreaFallback.Nearest);
+        if (displayArea is null) return GetWindowPosition();
+        return new Point((displayArea.WorkArea.Width - appWindow.Size.Width) / 2, (displayArea.WorkArea.Height - appWindow.Size.Height) / 2);
     }
     private static readonly IntPtr HWND_TOP = IntPtr.Zero;
 }

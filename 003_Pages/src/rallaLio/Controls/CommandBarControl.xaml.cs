@@ -1,8 +1,6 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using Libagana;
-using Libdepot.AppExtension;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using rallaLio.Services;

@@ -11,11 +11,9 @@ using Microsoft.UI.Xaml.Markup;
 using Microsoft.UI.Xaml.Media;
 
 using Authenticate.Enums;
-using Symbol = DependencyUpdater.Globals.Symbol;
 
 
 using rallaLio.Enums;
-using rallaLio.Globals;
 using rallaLio.Services;
 using Uri = System.Uri;
 

@@ -1,10 +1,15 @@
 using Microsoft.UI.Xaml.Controls;
+using Microsoft.UI.Xaml.Media;
 using System;
 
 namespace rallaLio.Utils
 {
-    internal sealed partial class FontFamilyUtil
+    sealed partial class FontFamilyUtil
     {
+        private const string NullIcon = "";
+
+        public static FontFamily GoblinIcons => SegoeFluentIcon;
+
         public static FontIcon GetFontIcon(string glyph)
         {
             FontIcon fontIcon = null;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using rallaLio.Core;
-using rallaLio.Global;
 using rallaLio.Models;
 
 namespace rallaLio.ViewModels;

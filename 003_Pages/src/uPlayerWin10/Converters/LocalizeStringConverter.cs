@@ -8,7 +8,7 @@ public class LocalizeStringConverter : IValueConverter
 {
     public object Convert(object value, Type targetType, object parameter, string language)
     {
-        return Application.Current.Language switch
+        return System.Globalization.CultureInfo.CurrentUICulture.Name switch
         {
             "ru-RU" => "По убыванию",
             "en-US" => "Descending",

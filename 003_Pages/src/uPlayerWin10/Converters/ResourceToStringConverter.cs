@@ -9,7 +9,7 @@ internal sealed class ResourceToStringConverter : IValueConverter
 {
     public object Convert(object value, Type targetType, object parameter, string language)
     {
-        return (Application.Current.Language switch
+        return (System.Globalization.CultureInfo.CurrentUICulture.Name switch
         {
             "ru-RU" => ((Hashtable)Properties.Resources.ResourceManager.GetObject("ru-RU")!)[value],
             "en-US" => ((Hashtable)Properties.Resources.ResourceManager.GetObject("en-US")!)[value],

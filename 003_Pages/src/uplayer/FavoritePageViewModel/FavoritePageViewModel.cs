@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using rallaLio.Enums;
-using rallaLio.ExtensionMethods;
 using rallaLio.Models;
 using rallaLio.Services;
 
@@ -17,7 +16,7 @@ public class FavoritePageViewModel
             case ServicesEnum.Openload:
                 favsList = ApplicationService.fo;
                 break;
-            case ServicesEnum.Youtube:
+            case ServicesEnum.YOUTUBE:
                 favsList = ApplicationService.fy;
                 break;
             case ServicesEnum.Aparat:
@@ -38,7 +37,7 @@ public class FavoritePageViewModel
             case ServicesEnum.WebTv:
                 favsList = ApplicationService.fw;
                 break;
-            case ServicesEnum.Web:
+            case ServicesEnum.WEB:
                 favsList = ApplicationService.fwb;
                 break;
             case ServicesEnum.Other:

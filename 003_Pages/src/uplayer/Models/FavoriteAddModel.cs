@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Microsoft.UI.Xaml;
-using rallaLio.ExtensionMethods;
 using rallaLio.PagesViewModel;
 using rallaLio.Services;
-using rallaLio.Sources;
 
 namespace rallaLio.Models;
 

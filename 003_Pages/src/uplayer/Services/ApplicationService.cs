@@ -1,6 +1,5 @@
 using Authenticate.Models;
 using Authenticate.Services;
-using CommunityToolkit.WinUI.UI;
 using DependencyUpdater;
 using GAAnalytics.Models;
 using GAAnalytics.Services;
@@ -15,7 +14,6 @@ using System.IO;
 using System.Threading.Tasks;
 using rallaLio.Models;
 using Windows.Storage;
-using YoutubeScraper.Utilitys;
 
 namespace rallaLio.Services;
 

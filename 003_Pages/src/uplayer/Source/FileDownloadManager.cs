@@ -4,19 +4,9 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using uPlayer;
 using rallaLio;
-using rallaLio.APIs.Interfaces;
-using rallaLio.Bot.PlayDB;
-using rallaLio.Bot;
-using rallaLio.Class;
 using rallaLio.Enums;
-using rallaLio.Globals;
-using rallaLio.Helper;
 using rallaLio.Interfaces;
-using rallaLio.Main;
 using rallaLio.Models;
-using rallaLio.TagLib;
-using rallaLio.VLCHelper;
-using rallaLio.Windows;
 
 namespace uPlayer.LatestLibrariesCheck
 {
@@ -53,36 +43,36 @@ namespace uPlayer.LatestLibrariesCheck
 
             switch (WhichLib.ServiceType)
             {
-                case ServicesEnum.Youtube:
-                case ServicesEnum.Twitch:
-                case ServicesEnum.Dailymotion:
+                case ServicesEnum.YOUTUBE:
+                case ServicesEnum.TWITCH:
+                case ServicesEnum.DAILYMOTION:
                 case ServicesEnum.Netflix:
                 case ServicesEnum.Youku:
-                case ServicesEnum.Reddit:
+                case ServicesEnum.REDDIT:
                 case ServicesEnum.Discord:
-                case ServicesEnum.Facebook:
+                case ServicesEnum.FACEBOOK:
                 case ServicesEnum.PrimeVideo:
                 case ServicesEnum.Crunchyroll:
-                case ServicesEnum.Bilibili:
+                case ServicesEnum.BILIBILI:
                 case ServicesEnum.TencentVideo:
                 case ServicesEnum.DisneyPlus:
-                case ServicesEnum.Vimeo:
+                case ServicesEnum.VIMEO:
                 case ServicesEnum.Spotify:
-                case ServicesEnum.Soundcloud:
+                case ServicesEnum.SOUNDCLOUD:
                 case ServicesEnum.HBOMAX:
                 case ServicesEnum.Hulu:
                 case ServicesEnum.OKRU:
                 case ServicesEnum.Coupangplay:
                 case ServicesEnum.JioCinema:
                 case ServicesEnum.Sbtvideos:
-                case ServicesEnum.Radio:
+                case ServicesEnum.RADIO:
                 case ServicesEnum.PlayMedia:
-                case ServicesEnum.Rumble:
+                case ServicesEnum.RUMBLE:
                 case ServicesEnum.ImageMedia:
                     link = linkPrefix + Uri.EscapeDataString(link);
                     break;
 
-                case ServicesEnum.WebPage:
+                case ServicesEnum.WEBPAGE:
                     if (link != null && !link.ToLower().StartsWith("<unreadable-scheme>"))
                     {
                         link = "<unreadable-scheme-prefix>" + link;
@@ -92,8 +82,8 @@ namespace uPlayer.LatestLibrariesCheck
 
                 case ServicesEnum.None:
                 case ServicesEnum.VKvideo:
-                case ServicesEnum.Tiktok:
-                case ServicesEnum.Twitter:
+                case ServicesEnum.TIKTOK:
+                case ServicesEnum.TWITTER:
                 case ServicesEnum.Frame:
                 case ServicesEnum.VideoOnline:
                 case ServicesEnum.GallerySlider:

@@ -1,5 +1,3 @@
-using CommunityToolkit.WinUI.UI;
-using LibVLCSharp.Shared;
 using Microsoft.UI;
 using Microsoft.UI.Windowing;
 using Microsoft.UI.Xaml;
@@ -8,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using rallaLio;
 using rallaLio.Pages;
 using Windows.Foundation;
 using Windows.Graphics;
@@ -16,9 +15,9 @@ using WinRT.Interop;
 namespace dorvaTor {
     public sealed partial class MainWindow : Window {
 
-        private WindowController WindowHelper { get; set; }
+        private WindowExt WindowHelper { get; set; }
 
-        public LifeTime ViewLifeTime { get; set; }
+        public ViewLifeTime ViewLifeTime { get; set; }
 
         private ControllerPage CurrentControllerPage;
 
@@ -26,33 +25,33 @@ namespace dorvaTor {
 
         private SizeInt32 DefaultWindowSize { get; set; }
 
-        public MainWindow(LifeTime lifeTime) {
+        public MainWindow(ViewLifeTime lifeTime) {
             this.InitializeComponent();
 
             ViewLifeTime = lifeTime;
 
-            WindowHelper = new WindowController(this);
+            WindowHelper = new WindowExt(this);
 
             DefaultWindowSize = new SizeInt32(972, 657);
 
-            WindowHelper.Resize(DefaultWindowSize, true);
+            WindowHelper.SetWindowSize(DefaultWindowSize, true);
             WindowHelper.ApplyBackdrop();
             WindowHelper.IsAlwaysOnTop = false;
             WindowHelper.ApplyTheme();
-            WindowHelper.Title = "Main Window";
-            WindowHelper.Opacity = 1.0;
-            WindowHelper.Show();
+            WindowHelper.Title("Main Window");
+            WindowHelper.Opacity(100);
+            WindowHelper.ShowWindow();
 
-            WindowHelper.AppWindow.Closing -= Appwindow_Closing;
-            WindowHelper.AppWindow.Closing += Appwindow_Closing;
+            WindowHelper.appWindow.Closing -= Appwindow_Closing;
+            WindowHelper.appWindow.Closing += Appwindow_Closing;
 
             Point position = WindowHelper.GetCenteredPosition();
-            WindowHelper.MoveTo(position);
+            WindowHelper.SetWindowPosition(position);
 
             if (!AppWindowTitleBar.IsCustomizationSupported())
                 return;
 
-            AppWindowTitleBar t = WindowHelper.AppWindow.TitleBar;
+            AppWindowTitleBar t = WindowHelper.appWindow.TitleBar;
             t.ExtendsContentIntoTitleBar = true;
             t.IconShowOptions = IconShowOptions.HideIconAndSystemMenu;
             t.ButtonBackgroundColor = TitleBarButtonColors.ExtraExtraLightGray;
@@ -62,9 +61,27 @@ namespace dorvaTor {
             t.ButtonHoverBackgroundColor = TitleBarButtonColors.LightBlue;
         }
 
+        private void Appwindow_Closing(AppWindow sender, AppWindowClosingEventArgs args) {
+            IsClosing = true;
+        }
+
+        private void Window_Closed(object sender, WindowEventArgs args) {
+            IsClosing = true;
+        }
+
+        private void Window_VisibilityChanged(object sender, WindowVisibilityChangedEventArgs args) {
+            if (args.Visible && !IsClosing) {
+                _ = UpdateTitleBar();
+            }
+        }
+
+        private void OuterBtnClose_Click(object sender, RoutedEventArgs e) {
+            Close();
+        }
+
         private async void AppTitleBar_Loaded(object sender, RoutedEventArgs e) {
             if (AppWindowTitleBar.IsCustomizationSupported()) {
-                await SetDragRegion(WindowHelper.AppWindow);
+                await SetDragRegion(WindowHelper.appWindow);
             }
         }
 
@@ -77,9 +94,9 @@ namespace dorvaTor {
                 if (!AppWindowTitleBar.IsCustomizationSupported())
                     return;
 
-                AppWindowTitleBar titleBar = WindowHelper.AppWindow.TitleBar;
+                AppWindowTitleBar titleBar = WindowHelper.appWindow.TitleBar;
                 if (titleBar?.ExtendsContentIntoTitleBar == true) {
-                    await SetDragRegion(WindowHelper.AppWindow);
+                    await SetDragRegion(WindowHelper.appWindow);
                 }
             }
             catch (Exception) {
@@ -93,7 +110,7 @@ namespace dorvaTor {
             if (!AppWindowTitleBar.IsCustomizationSupported() || !appWindow.TitleBar.ExtendsContentIntoTitleBar)
                 return;
 
-            double scaleAdjustment = WindowHelper.GetScaleAdjustment();
+            double scaleAdjustment = WindowHelper.GetScaleAdjustmentHeight();
 
             List<RectInt32> dragRects = new List<RectInt32>();
 

@@ -4,7 +4,6 @@ using Microsoft.UI.Xaml;
 using System.Runtime.CompilerServices;
 using Windows.Foundation;
 using rallaLio.Models;
-using rallaLio.Helper;
 
 namespace WinUIEssentials
 {

@@ -6,7 +6,6 @@ using Microsoft.UI.Windowing;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using rallaLio.Models;
-using rallaLio.Views.Dialogs.Pages;
 
 namespace rallaLio.Views.Dialogs
 {

@@ -1,6 +1,5 @@
 namespace rallaLio.Pages
 {
-    using CommunityToolkit.WinUI.UI.Animations;
     using Microsoft.UI.Xaml;
     using Microsoft.UI.Xaml.Controls;
     using Microsoft.UI.Xaml.Documents;
@@ -10,9 +9,7 @@ namespace rallaLio.Pages
     using System.Threading.Tasks;
     using rallaLio.Controllers;
     using rallaLio.Enums;
-    using rallaLio.GlobalData;
     using rallaLio.Models;
-    using rallaLio.Pages.Commons;
     using rallaLio.Services;
     using WinRT;
 

@@ -9,14 +9,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using rallaLio.Controls.InfoBar;
 using rallaLio.Enums;
 using rallaLio.Extensions;
 using rallaLio.Handlers;
 using rallaLio.Interfaces;
 using rallaLio.Models;
 using rallaLio.Services;
-using dorvaTor.Extensions;
 using Windows.Graphics;
 using Windows.Storage;
 
@@ -298,19 +296,19 @@ public sealed partial class MainPage : Page, INotificationMessage
         {
             files = await picker.PickYoutubeFilesAsync();
             fileType = FileEnum.Csv;
-            serviceType = ServicesEnum.Youtube;
+            serviceType = ServicesEnum.YOUTUBE;
         }
         else if (tag == "import-twitch")
         {
             files = await picker.PickTwitchFilesAsync();
             fileType = FileEnum.Json;
-            serviceType = ServicesEnum.Twitch;
+            serviceType = ServicesEnum.TWITCH;
         }
         else if (tag == "import-dailymotion")
         {
             files = await picker.PickDailymotionFilesAsync();
             fileType = FileEnum.Text;
-            serviceType = ServicesEnum.Dailymotion;
+            serviceType = ServicesEnum.DAILYMOTION;
         }
 
         if (files == null || files.Count == 0)

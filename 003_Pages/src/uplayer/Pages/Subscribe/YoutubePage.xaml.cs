@@ -153,7 +153,7 @@ public sealed partial class YoutubePageView : Page, ISubscribePageView
                 case "ShareTarget13":
                     var shareModel = new FavoriteShareDatumModel();
                     shareModel.Title = sdm.Title;
-                    shareModel.Service = ServicesEnum.Youtube;
+                    shareModel.Service = ServicesEnum.YOUTUBE;
                     shareModel.Url = sdm.Url;
 
                     await ShareUtil.Share(

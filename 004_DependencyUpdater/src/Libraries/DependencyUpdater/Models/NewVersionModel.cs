@@ -22,5 +22,23 @@ public class NewVersionModel
     [JsonProperty("VERSION")]
     public string VERSION { get; set; }
 
+    [JsonProperty("EXTERNAL")]
+    public ExternalVersionModel External { get; set; }
+
     #endregion
+}
+
+/// <summary>
+/// The versions of the app in the other stores
+/// </summary>
+public class ExternalVersionModel
+{
+    [JsonProperty("playstore")]
+    public StoreVersionModel playstore { get; set; }
+}
+
+public class StoreVersionModel
+{
+    [JsonProperty("VERSION")]
+    public string Version { get; set; }
 }

@@ -252,12 +252,12 @@ namespace rallaLio.Helpers
 						}
 					}
 					break;
-				case ServicesEnum.Youtube:
-				case ServicesEnum.Web:
+				case ServicesEnum.YOUTUBE:
+				case ServicesEnum.WEB:
 					thumbnails = new ObservableCollection<KeyValuePair<string, Uri>>();
 					foreach (var item in favorite.Items)
 					{
-						if (item.Services == ServicesEnum.Youtube || item.Services == ServicesEnum.Web)
+						if (item.Services == ServicesEnum.YOUTUBE || item.Services == ServicesEnum.WEB)
 						{
 							var decoder = HttpUtility.UrlDecode(item.Thumbnail_Url);
 							decoder = decoder.Replace("<b>", string.Empty);
@@ -298,7 +298,7 @@ namespace rallaLio.Helpers
 			{
 				return services switch
 				{
-					ServicesEnum.Youtube => FileEnum.Videos,
+					ServicesEnum.YOUTUBE => FileEnum.Videos,
 					_ => FileEnum.Websites,
 				};
 			}
