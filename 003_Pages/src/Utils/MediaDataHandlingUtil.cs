@@ -91,7 +91,7 @@ sealed class MediaDataHandlingUtil
                 return fallbackTitle;
             }
 
-            oEmbedModel oEmbedInfo = await Utils.GetCurrentInstance().GetJsonFromEndpoint<oEmbedModel>(text);
+            oEmbedModel oEmbedInfo = await new rallaLio.Controllers.WebRequestController().GetJsonFromEndpoint<oEmbedModel>(text);
             if (oEmbedInfo == null)
             {
                 return url;

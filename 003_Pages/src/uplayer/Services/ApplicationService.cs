@@ -17,7 +17,7 @@ using Windows.Storage;
 
 namespace rallaLio.Services;
 
-public class ApplicationService
+public partial class ApplicationService
 {
 	private static readonly string _appSetting = "appSetting";
 	private static readonly string _favoritesKey = "myFavorites";
@@ -76,11 +76,11 @@ public class ApplicationService
 	{
 		try
 		{
-			DependencyUpdater = new Dependency(App._startWindowNeo.Content as Page, AppSettingModel);
+			DependencyUpdater = new Dependency(App.MainWindow.Content as Page, AppSettingModel?.Theme ?? ElementTheme.Default);
 
-			TokenService = new TokenService(App._startWindowNeo.Content as Page, AppSettingModel);
+			TokenService = new TokenService(App.MainWindow.Content as Page, AppSettingModel?.Theme ?? ElementTheme.Default);
 
-			await TokenService.Init();
+			await TokenService.GetTokenAsync();
 
 			Startup = StartupService.Create();
 
@@ -109,15 +109,15 @@ public class ApplicationService
 			_dispatcherRecentsTimer.Stop();
 		}
 
-		var playlistService = PlaylistService.Instance;
+		var playlistService = new StorageHelper();
 
-		await playlistService.PersistAsync(_appSetting, AppSettingModel);
+		await playlistService.Save(_appSetting, AppSettingModel);
 
-		await playlistService.PersistAsync(_googleAnalytics, Gamodel);
+		await playlistService.Save(_googleAnalytics, Gamodel);
 
-		await playlistService.PersistAsync(_favoritesKey, FavoriteCollection);
+		await playlistService.Save(_favoritesKey, FavoriteCollection);
 
-		await playlistService.PersistAsync(_recentsKey, Recents);
+		await playlistService.Save(_recentsKey, Recents);
 	}
 
 	public static bool ContainsFavorite(FavoriteModel model)
@@ -127,7 +127,7 @@ public class ApplicationService
 
 	private static void FavoriteSaveOnTick()
 	{
-		_ = PlaylistService.Instance.PersistAsync(_favoritesKey, FavoriteCollection);
+		_ = new StorageHelper().Save(_favoritesKey, FavoriteCollection);
 
 		_dispatcherFavoritesTimer?.Stop();
 	}
@@ -139,7 +139,7 @@ public class ApplicationService
 
 	private static void SaveOnTick()
 	{
-		_ = PlaylistService.Instance.PersistAsync(_recentsKey, Recents);
+		_ = new StorageHelper().Save(_recentsKey, Recents);
 
 		_dispatcherRecentsTimer.Stop();
 	}
@@ -158,7 +158,7 @@ public class ApplicationService
 
 		_dispatcherFavoritesTimer.Stop();
 
-		await PlaylistService.Instance.PersistAsync(_favoritesKey, FavoriteCollection);
+		await new StorageHelper().Save(_favoritesKey, FavoriteCollection);
 	}
 
 	private static async void RecentsTimer_Tick(object? sender, object e)
@@ -170,6 +170,6 @@ public class ApplicationService
 
 		_dispatcherRecentsTimer.Stop();
 
-		await PlaylistService.Instance.PersistAsync(_recentsKey, Recents);
+		await new StorageHelper().Save(_recentsKey, Recents);
 	}
 }
