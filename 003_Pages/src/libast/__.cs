@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using System;
+using System.Diagnostics;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Threading.Tasks;
@@ -14,7 +15,7 @@ public class StorageHelper
 {
     private readonly string favoritesFileName = "bpe_fav.txt";
 
-    private string AppDataFolderPath => ApplicationData.Current.LocalFolder.Path;
+    private string AppDataFolderPath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "rallaLio");
 
     public async Task<T> Load<T>(String fileName) where T : new()
     {
@@ -41,7 +42,7 @@ public class StorageHelper
         }
         catch (Exception e)
         {
-            Debug.WriteError("Can't load file:" + e.ToString());
+            Debug.WriteLine("Can't load file:" + e.ToString());
             return new T();
         }
     }
@@ -63,7 +64,7 @@ public class StorageHelper
         }
         catch (Exception e)
         {
-            Debug.WriteError("Can't save file:" + e.ToString());
+            Debug.WriteLine("Can't save file:" + e.ToString());
         }
     }
 
@@ -71,22 +72,20 @@ public class StorageHelper
     {
         try
         {
-            var localFolder = ApplicationData.Current.LocalFolder;
-
-            var file = (IStorageFile)await localFolder.TryGetItemAsync(favoritesFileName);
-            if (file != null)
+            var filePath = GetPath(favoritesFileName);
+            if (File.Exists(filePath))
             {
-                var content = await FileIO.ReadTextAsync(file);
+                var content = await File.ReadAllTextAsync(filePath);
 
                 var value = JsonConvert.DeserializeObject<T>(content);
 
                 if (value is ObservableCollection<FavoriteModel> favorites)
                 {
-                    ApplicationService.favoriteCollection.Clear();
+                    ApplicationService.FavoriteCollection.Clear();
 
                     if (FavoritePageView.Current == null)
                     {
-                        ApplicationService.favoriteCollection = new ObservableCollection<FavoriteModel>(favorites);
+                        ApplicationService.FavoriteCollection = new ObservableCollection<FavoriteModel>(favorites);
                     }
                     else
                     {
@@ -101,7 +100,7 @@ public class StorageHelper
         }
         catch (Exception e)
         {
-            Debug.WriteError("Can't get file in Radio " + e.ToString());
+            Debug.WriteLine("Can't get file in Radio " + e.ToString());
         }
     }
 
@@ -109,19 +108,11 @@ public class StorageHelper
     {
         try
         {
-            var localFolder = ApplicationData.Current.LocalFolder;
-
-            IStorageFile file = await localFolder.CreateFileAsync(favoritesFileName, CreationCollisionOption.ReplaceExisting);
-            if (file != null)
-            {
-                string json = JsonConvert.SerializeObject(value);
-
-                await FileIO.WriteTextAsync(file, json);
-            }
+            await Save(favoritesFileName, value);
         }
         catch (Exception e)
         {
-            Debug.WriteError("Can't save favorites file:" + e.ToString());
+            Debug.WriteLine("Can't save favorites file:" + e.ToString());
         }
     }
 

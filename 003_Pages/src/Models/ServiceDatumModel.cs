@@ -1,0 +1,33 @@
+using rallaLio.Enums;
+
+namespace rallaLio.Models
+{
+    /// <summary>
+    /// A media item's service, its kind of file, and the addresses it is read and played from
+    /// </summary>
+    public partial class ServiceDatumModel
+    {
+        public ServicesEnum Service { get; set; }
+
+        public FileEnum FileType { get; set; }
+
+        public string Path { get; set; }
+
+        public string Source { get; set; }
+
+        public string PlaybackUri { get; set; }
+
+        public ServiceDatumModel()
+        {
+        }
+
+        public ServiceDatumModel(ServicesEnum service, FileEnum fileType, string path, string source, string playbackUri)
+        {
+            Service = service;
+            FileType = fileType;
+            Path = path;
+            Source = source;
+            PlaybackUri = playbackUri;
+        }
+    }
+}
