@@ -6,7 +6,7 @@ using rallaLio.Enums;
 
 namespace rallaLio.Models
 {
-    public class FavoriteModel : INotifyPropertyChanged
+    public partial class FavoriteModel : INotifyPropertyChanged
     {
         /// <value>The URL.</value>
         [JsonProperty("URL")]
@@ -226,6 +226,8 @@ namespace rallaLio.Models
             get;
             set;
         }
+
+        public global::System.String VideoId { get; set; }
 
         /// <summary>
         /// Gets or sets the shar e_ URL.

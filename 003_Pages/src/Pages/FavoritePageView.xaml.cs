@@ -9,6 +9,7 @@ using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Controls.Primitives;
 using Microsoft.UI.Xaml.Input;
 using rallaLio.Controls;
+using rallaLio.Helpers;
 using rallaLio.Utils;
 
 namespace rallaLio.Pages;
@@ -23,14 +24,25 @@ public sealed partial class FavoritePageView : Page, INotifyPropertyChanged
 
     private CommandBarControl CommandBarControl { get; set; }
     private CommandBarFlyout CurrentCommandBarFlyout { get; set; }
-    private readonly Debouncer debouncer;
+    private readonly Models.FavoriteAddModel debouncer;
     public int SelectedCount;
 
     public FavoritePageView()
     {
         InitializeComponent();
         Current = this;
-        debouncer = new Debouncer();
+        DataSource = Services.ApplicationService.FavoriteCollection;
+        debouncer = new Models.FavoriteAddModel();
+    }
+
+    /// <summary>
+    /// Shows the favourites loaded from the saved file
+    /// </summary>
+    public void Config(ObservableCollection<Models.FavoriteModel> favorites)
+    {
+        Services.ApplicationService.FavoriteCollection = favorites;
+        DataSource = favorites;
+        OnPropertyChanged(nameof(DataSource));
     }
 
     private void OnPropertyChanged(string propertyName)
@@ -46,7 +58,7 @@ public sealed partial class FavoritePageView : Page, INotifyPropertyChanged
         if (treeViewItem == null) return;
 
         var checkBox = VisualTreeUtil.FindChild<CheckBox>(treeViewItem, "CheckBoxElement");
-        if (checkBox != null && KeyboardUtil.IsKeyDown(Windows.System.VirtualKey.Control))
+        if (checkBox != null && ShortcutsUtil.IsKeyDown(Windows.System.VirtualKey.Control))
         {
             var isChecked = checkBox.IsChecked.GetValueOrDefault();
             checkBox.IsChecked = !isChecked;
@@ -64,7 +76,7 @@ public sealed partial class FavoritePageView : Page, INotifyPropertyChanged
             this.SelectedCount = 0;
         }
 
-        if (((Models.FavoriteModel)treeViewItem.DataContext).Type == Models.FavoriteType.Folder)
+        if (((Models.FavoriteModel)treeViewItem.DataContext).IsFolder)
         {
             treeViewItem.IsSelected = !treeViewItem.IsSelected;
             return;
@@ -73,7 +85,7 @@ public sealed partial class FavoritePageView : Page, INotifyPropertyChanged
         var favoriteModelItem = (Models.FavoriteModel)treeViewItem.DataContext;
         if (favoriteModelItem == null) return;
 
-        await new PlaybackQueue(PlaylistModel.FromFolder(favoriteModelItem?.Parent)).PlayAsync(favoriteModelItem, null);
+        await new FavoriteHelper(Themes.FromFolder(favoriteModelItem?.Parent)).TrackFavoriteAsync(favoriteModelItem, null);
     }
 
     #endregion
@@ -111,13 +123,13 @@ public sealed partial class FavoritePageView : Page, INotifyPropertyChanged
             return this.DataSource;
 
         Func<Models.FavoriteModel, IEnumerable<Models.FavoriteModel>> flatten = null;
-        flatten = o => o.Items != null ?
-                                            o.Items.Cast<Models.FavoriteModel>()
+        flatten = o => o.Children != null ?
+                                            o.Children.Cast<Models.FavoriteModel>()
                                                    .SelectMany(flatten)
                                                    .Concat(new[] { o }) : new[] { o };
 
         return this.DataSource.SelectMany(flatten)
-                            .Where(favoriteModelItem => favoriteModelItem.Name?.ToLowerInvariant()?.Contains(query.ToLowerInvariant()) ?? false);
+                            .Where(favoriteModelItem => favoriteModelItem.Title?.ToLowerInvariant()?.Contains(query.ToLowerInvariant()) ?? false);
     }
 
     #endregion
@@ -126,12 +138,12 @@ public sealed partial class FavoritePageView : Page, INotifyPropertyChanged
 
     public async Task OnSaveFavorite(Models.FavoriteModel favoriteItem, string tag)
     {
-        if (!FavoriteEditorDialog.CanOpen)
+        if (Views.Dialogs.FavoriteDialog.IsOpen)
             return;
 
-        FavoriteEditorDialog.IsOpen = true;
-        await new FavoriteEditorDialog(favoriteItem, tag).ShowEditorAsync();
-        FavoriteEditorDialog.IsOpen = false;
+        Views.Dialogs.FavoriteDialog.IsOpen = true;
+        await new Views.Dialogs.FavoriteDialog(favoriteItem, tag).ShowAsync();
+        Views.Dialogs.FavoriteDialog.IsOpen = false;
     }
 
     private async Task PlayFavoriteAsync(Models.FavoriteModel favoriteItem)
@@ -139,7 +151,7 @@ public sealed partial class FavoritePageView : Page, INotifyPropertyChanged
         if (favoriteItem == null)
             return;
 
-        await new PlaybackQueue(PlaylistModel.FromFolder(favoriteItem.Parent)).PlayAsync(favoriteItem, null);
+        await new FavoriteHelper(Themes.FromFolder(favoriteItem.Parent)).TrackFavoriteAsync(favoriteItem, null);
     }
 
     private async Task EnqueueFavoriteAsync(Models.FavoriteModel favoriteItem)
@@ -147,7 +159,7 @@ public sealed partial class FavoritePageView : Page, INotifyPropertyChanged
         if (favoriteItem == null)
             return;
 
-        await new PlaybackQueue(null).EnqueueAsync(favoriteItem);
+        await new FavoriteHelper(null).TrackFavoriteAsync(favoriteItem);
     }
 
     private async void OnDrop(object sender, DragEventArgs e)
@@ -166,6 +178,6 @@ public sealed partial class FavoritePageView : Page, INotifyPropertyChanged
 
     private void OnDropCompleted(UIElement sender, DropCompletedEventArgs e)
     {
-        Context.MainPage.IsStatusShown = false;
+        Services.ApplicationService.Loader.IsActive = false;
     }
 }

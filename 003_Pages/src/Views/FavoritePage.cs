@@ -5,7 +5,10 @@ using Microsoft.UI.Xaml.Controls;
 using Windows.Storage;
 using Windows.Storage.Pickers;
 using uPlayer;
+using rallaLio.Interfaces.Controls;
 using rallaLio.Models;
+using rallaLio.Services;
+using System.Linq;
 using Microsoft.UI.Xaml.Data;
 using System.Threading.Tasks;
 using Microsoft.UI.Xaml.Input;
@@ -24,13 +27,16 @@ namespace rallaLio.uPages
         /// <param name="item">The favorite item.</param>
         /// <param name="windowTitle">The window title.</param>
         /// <param name="mainEvent">The main event handler.</param>
-        public FavoritePage(FavoriteModel item, string windowTitle, app_mainEvent mainEvent)
+        public FavoritePage(FavoriteModel item, string windowTitle, uDepotControl mainEvent)
         {
             this.InitializeComponent();
 
             mainEventArgs = mainEvent;
             favoriteItem = item;
             subSelectName = windowTitle;
+
+            NameTextBox.Text = item?.Title ?? string.Empty;
+            NamesTreeView.ItemsSource = ApplicationService.FavoriteCollection?.Where(favorite => favorite.IsFolder).ToList();
         }
 
         /// <summary>
@@ -67,7 +73,7 @@ namespace rallaLio.uPages
                 case ConstantObj.LIBRARY_FILE_FOLDER:
                     NamesTreeView.SelectedItem = null;
                     TreeViewBorder.Visibility = isChecked ? Visibility.Visible : Visibility.Collapsed;
-                    mainEventArgs.FavoriteFolderChecked(isChecked);
+                    mainEventArgs.HandleShowFolders(isChecked);
                     break;
 
                 case ConstantObj.LIBRARY_FILE_SAVE:
@@ -88,11 +94,11 @@ namespace rallaLio.uPages
 
                     if (newModel == null) return;
 
-                    mainEventArgs.FavoriteSaved(newModel);
+                    mainEventArgs.OnSave(newModel);
                     break;
 
                 case ConstantObj.LIBRARY_FILE_CANCEL:
-                    mainEventArgs.FavoriteCanceled();
+                    mainEventArgs.OnCancel();
                     break;
 
                 default:
@@ -103,7 +109,7 @@ namespace rallaLio.uPages
         /// <summary>
         /// The main event arguments.
         /// </summary>
-        private readonly app_mainEvent mainEventArgs;
+        private readonly uDepotControl mainEventArgs;
 
         /// <summary>
         /// The favorite model.

@@ -31,22 +31,22 @@ namespace rallaLio
             returnPage = retour;
             winConfigs = winc;
 
-            WindowHelper = new AppWindowHelper(this);
+            WindowHelper = new WindowExt(this);
             var dmid = (Item1: 1000, Item2: 800);
-            WindowHelper.Resize(new Windows.Graphics.SizeInt32(width: dmid.Item1, height: dmid.Item2), false);
+            WindowHelper.SetWindowSize(new Windows.Graphics.SizeInt32(dmid.Item1, dmid.Item2), false);
 
             string appTitle = GetAppTitleFromSystem();
-            WindowHelper.SetAppTitle(appTitle);
-            WindowHelper.SetTitle("PlayerTest");
-            WindowHelper.ResizeAndCenterWindow();
+            WindowHelper.Title(appTitle);
+            WindowHelper.Title("PlayerTest");
+            WindowHelper.Maximize();
 
-            var titleBar = WindowHelper.AppWindow.TitleBar;
+            var titleBar = WindowHelper.appWindow.TitleBar;
             titleBar.ExtendsContentIntoTitleBar = true;
-            WindowHelper.AppWindow.TitleBar.IconShowOptions = IconShowOptions.HideIconAndSystemMenu;
+            WindowHelper.appWindow.TitleBar.IconShowOptions = IconShowOptions.HideIconAndSystemMenu;
             titleBar.ButtonBackgroundColor = titleBar.ButtonInactiveBackgroundColor = Microsoft.UI.Colors.Transparent;
 
-            WindowHelper.AppWindow.Closing -= AppWindow_Closing;
-            WindowHelper.AppWindow.Closing += AppWindow_Closing;
+            WindowHelper.appWindow.Closing -= AppWindow_Closing;
+            WindowHelper.appWindow.Closing += AppWindow_Closing;
 
             this.Closed -= Window_Closed;
             this.Closed += Window_Closed;
@@ -87,10 +87,10 @@ namespace rallaLio
 
         private void ContentPage()
         {
-            if (ContentFrame.Content == null) ContentFrame.Navigate(typeof(PlaylistPage));
+            if (ContentFrame.Content == null) ContentFrame.Navigate(typeof(FavoritePageView));
         }
 
-        private AppWindowHelper WindowHelper { get; set; }
+        private WindowExt WindowHelper { get; set; }
 
         private Microsoft.UI.Xaml.Controls.Frame ContentFrame { get; set; }
 

@@ -2,7 +2,10 @@ using System;
 using System.Threading.Tasks;
 using Microsoft.UI.Xaml.Controls;
 using rallaLio.Controls;
+using rallaLio.Helpers;
 using rallaLio.Models;
+using rallaLio.Utils;
+using rallaLio.Views.Dialogs;
 
 namespace rallaLio.Pages
 {
@@ -72,28 +75,28 @@ namespace rallaLio.Pages
                     {
                         return;
                     }
-                    await InitializeDownloaderFM.InitDown(new Uri(SelectedVideo.Url).AbsoluteUri, null, null);
+                    await new FavoriteHelper(null).TrackFavoriteAsync(new Uri(SelectedVideo.URL).AbsoluteUri, null, null);
                     break;
                 case "OpenLocation":
                     if (SelectedVideo == null)
                     {
                         return;
                     }
-                    await LauncherHelper.OpenUrlAsync(UrlHelper.GetVideoUrl(SelectedVideo.VideoId));
+                    await LauncherHelper.OpenUrlAsync(SelectedVideo.URL);
                     break;
                 case "CopyToClipboard":
                     if (SelectedVideo == null)
                     {
                         return;
                     }
-                    ClipboardHelper.CopyText(SelectedVideo.Title);
+                    ShortcutsUtil.CopyTitleToClipboard(SelectedVideo.Title);
                     break;
                 case "ShareVideoURL":
                     if (SelectedVideo == null)
                     {
                         return;
                     }
-                    ClipboardHelper.CopyText(UrlHelper.GetVideoUrl(SelectedVideo.VideoId));
+                    ShortcutsUtil.CopyTitleToClipboard(SelectedVideo.URL);
                     break;
                 case "RemovePin":
                 case "Remove":
@@ -112,7 +115,7 @@ namespace rallaLio.Pages
                     {
                         return;
                     }
-                    await ItemActionHelper.ExecuteAsync(SelectedVideo.Id, SelectedActionId);
+                    await ItemActionHelper.ExecuteAsync(SelectedVideo.URL, SelectedActionId);
                     break;
             }
         }
@@ -121,20 +124,20 @@ namespace rallaLio.Pages
         {
             if (e.ClickedItem is FavoriteModel vid)
             {
-                await InitializeDownloaderFM.InitDown(new Uri(vid.Url).AbsoluteUri, null, null);
+                await new FavoriteHelper(null).TrackFavoriteAsync(new Uri(vid.URL).AbsoluteUri, null, null);
             }
         }
 
         public async Task OnSaveFavorite(FavoriteModel favoriteItem, string tag)
         {
-            if (FavoritesDialog.IsOpen)
+            if (FavoriteDialog.IsOpen)
             {
                 return;
             }
 
-            FavoritesDialog.IsOpen = true;
-            await FavoritesDialog.QueryContentDialog(favoriteItem, tag);
-            FavoritesDialog.IsOpen = false;
+            FavoriteDialog.IsOpen = true;
+            await new FavoriteDialog(favoriteItem, tag).ShowAsync();
+            FavoriteDialog.IsOpen = false;
         }
     }
 }

@@ -186,6 +186,30 @@ public class WindowExt
         if (_window?.Content is FrameworkElement root)
             root.RequestedTheme = Application.Current.RequestedTheme == ApplicationTheme.Dark ? ElementTheme.Dark : ElementTheme.Light;
     }
+    public WindowNotifier Notifier => new WindowNotifier(appWindow);
+    public sealed class WindowNotifier
+    {
+        private readonly AppWindow _appWindow;
+        public WindowNotifier(AppWindow appWindow) { _appWindow = appWindow; }
+        /// <summary>A notification that the window is closing</summary>
+        public void ShowNotification()
+        {
+            Microsoft.Windows.AppNotifications.AppNotificationManager.Default.Show(
+                new Microsoft.Windows.AppNotifications.Builder.AppNotificationBuilder().AddText(_appWindow.Title).AddText("Closing").BuildNotification());
+        }
+    }
+    public void RemoveMinimizeButton()
+    {
+        if (appWindow.Presenter is OverlappedPresenter presenter) presenter.IsMinimizable = false;
+    }
+    public void RemoveMaximizeButton()
+    {
+        if (appWindow.Presenter is OverlappedPresenter presenter) presenter.IsMaximizable = false;
+    }
+    public void SetIsResizable(bool resizable)
+    {
+        if (appWindow.Presenter is OverlappedPresenter presenter) presenter.IsResizable = resizable;
+    }
     public Point GetCenteredPosition()
     {
         DisplayArea displayArea = DisplayArea.GetFromWindowId(windowId, DisplayAreaFallback.Nearest);

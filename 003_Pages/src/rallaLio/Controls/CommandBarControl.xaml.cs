@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using Microsoft.Extensions.Logging;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.UI.Xaml;
@@ -29,8 +31,8 @@ namespace rallaLio.Controls
 		{
 			AppBarButton val = new AppBarButton
 			{
-				Label = rallaLio.Services.ApplicationService.GetStringResource("Watch_r_Later"),
-				Tag = rallaLio.Services.ApplicationService.GetStringResource("Watch_Later")
+				Label = rallaLio.Utils.StringResourceUtility.GetString("Watch_r_Later"),
+				Tag = rallaLio.Utils.StringResourceUtility.GetString("Watch_Later")
 			};
 
 			CommandBarFlyout commandBarFlyout = new CommandBarFlyout
@@ -41,23 +43,23 @@ namespace rallaLio.Controls
 			{
 				try
 				{
-					foreach(var item in Database.GetPlaylists()){
+					foreach(var item in ApplicationService.FavoriteCollection.Where(favorite => favorite.IsFolder)){
 						
 						AppBarButton Flyout = new AppBarButton
 						{
-							Label = item.PlaylistName,
+							Label = item.Title,
 							Tag = item.PlaylistId
 						};
 					
 						commandBarFlyout.SecondaryCommands.Add(Flyout);
-						ApplicationService.log.LogInformation($"getting playlist for{item.PlaylistName}");
+						ApplicationService.log.LogInformation($"getting playlist for{item.Title}");
 						
 					};
 					
 						AppBarButton Flyout2 = new AppBarButton
 						{
-							Label = rallaLio.Services.ApplicationService.GetStringResource("Create_P_new"),
-							Tag = rallaLio.Services.ApplicationService.GetStringResource("Create_Playlist")
+							Label = rallaLio.Utils.StringResourceUtility.GetString("Create_P_new"),
+							Tag = rallaLio.Utils.StringResourceUtility.GetString("Create_Playlist")
 						};
 					
 						commandBarFlyout.SecondaryCommands.Add(Flyout2);
@@ -81,8 +83,8 @@ namespace rallaLio.Controls
 		{
 			AppBarButton val = new AppBarButton
 			{
-				Label = rallaLio.Services.ApplicationService.GetStringResource("History_Subscribe"),
-				Tag = rallaLio.Services.ApplicationService.GetStringResource("History")
+				Label = rallaLio.Utils.StringResourceUtility.GetString("History_Subscribe"),
+				Tag = rallaLio.Utils.StringResourceUtility.GetString("History")
 			};
 		
 			return new CommandBarFlyout
@@ -94,8 +96,8 @@ namespace rallaLio.Controls
 		{
 			AppBarButton val = new AppBarButton
 			{
-				Label = rallaLio.Services.ApplicationService.GetStringResource("History"),
-				Tag = rallaLio.Services.ApplicationService.GetStringResource("History")
+				Label = rallaLio.Utils.StringResourceUtility.GetString("History"),
+				Tag = rallaLio.Utils.StringResourceUtility.GetString("History")
 			};
 			return new CommandBarFlyout
 			{
@@ -106,8 +108,8 @@ namespace rallaLio.Controls
 		{
 			AppBarButton val = new AppBarButton
 			{
-				Label = rallaLio.Services.ApplicationService.GetStringResource("Unsubscribe"),
-				Tag = rallaLio.Services.ApplicationService.GetStringResource("Subscribe")
+				Label = rallaLio.Utils.StringResourceUtility.GetString("Unsubscribe"),
+				Tag = rallaLio.Utils.StringResourceUtility.GetString("Subscribe")
 			};
 
 			return new CommandBarFlyout
@@ -117,7 +119,7 @@ namespace rallaLio.Controls
 		public CommandBarControl()
 		{
 			InitializeComponent();
-			RequestedTheme = ApplicationService.rt.RequestedTheme;
+			RequestedTheme = ApplicationService.AppSettingModel?.Theme ?? ElementTheme.Default;
 			
 		}
 		private void CommandButton_Click(object sender, RoutedEventArgs e)

@@ -52,7 +52,7 @@ public class FavoritePageViewModel
         {
             if (ooo.Value.VideoUrlId.Contains(id))
             {
-                return new(ooo.Key, ooo.Value.VideoUrlFull);
+                return new(ooo.Key, ooo.Value.URL);
             }
         }
 

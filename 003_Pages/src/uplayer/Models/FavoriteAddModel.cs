@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Microsoft.UI.Xaml;
+using rallaLio.ExtensionMethods;
 using rallaLio.PagesViewModel;
 using rallaLio.Services;
 
@@ -75,17 +76,17 @@ public class FavoriteAddModel
 
         var folder = new FavoriteModel
         {
-            AddedDate = DateTime.Now,
+            Date = DateTime.Now,
             VideoUrlId = null,
-            VideoUrlFull = null,
+            URL = null,
             PlaylistId = data.FolderName,
-            Service = Enums.ServicesEnum.Other,
-            Items = new()
+            ServiceType = Enums.ServicesEnum.Other,
+            Children = new()
         };
 
         await DoImportM3U(data.Urls, folder);
 
-        ApplicationService.ru.Insert(0, folder);
+        ApplicationService.Recents.Insert(0, folder);
     }
 
     private async System.Threading.Tasks.Task DoImportM3U(List<string> urls, FavoriteModel? data = null)
@@ -110,7 +111,7 @@ public class FavoriteAddModel
 
                 if (finalUrl == null)
                 {
-                    ApplicationService.ur?.ShowNotification("404", $"Failed to connect device: {devId}");
+                    ApplicationService.ur?.handleInfoBar("404", $"Failed to connect device: {devId}");
                     continue;
                 }
 
@@ -121,9 +122,9 @@ public class FavoriteAddModel
 
             f.PlaylistId = Tools.HashPassword(urls[0], null);
 
-            f.FavoriteShareData = new()
+            f.ShareDatum = new()
             {
-                Url = url,
+                SHARE_URL = url,
                 VideoId = Tools.HashPassword(url, null)
             };
 

@@ -7,6 +7,8 @@ namespace rallaLio.Views.Dialogs
 {
     public class FavoriteDialog
     {
+        public static bool IsOpen;
+
         private readonly FavoriteModel _favorite;
         private readonly string _path;
 

@@ -5,21 +5,23 @@ using Microsoft.UI;
 using Microsoft.UI.Windowing;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
+using rallaLio.Interfaces.Controls;
 using rallaLio.Models;
+using rallaLio.uPages;
 
 namespace rallaLio.Views.Dialogs
 {
-    public sealed partial class FavoriteWindow : Window, IFavoriteDialogHost
+    public sealed partial class FavoriteWindow : Window, uDepotControl
     {
         private readonly TaskCompletionSource<object> _completion;
         private readonly FavoriteModel _favorite;
         private readonly string _path;
-        private WindowHelper _windowHelper;
+        private WindowExt _windowHelper;
         private KeyValuePair<ContentDialogResult, FavoriteModel> _dialogResult;
         private Frame _frameDialog;
         private CancellationTokenSource _cancellationTokenSource;
 
-        private WindowHelper WindowHelper
+        private WindowExt WindowHelper
         {
             get => _windowHelper;
             set => _windowHelper = value;
@@ -48,24 +50,27 @@ namespace rallaLio.Views.Dialogs
             InitializeComponent();
 
             _completion = completion;
-            WindowHelper = new WindowHelper(this);
+            WindowHelper = new WindowExt(this);
             _favorite = favorite;
             _path = path;
 
             WindowHelper.RemoveMinimizeButton();
-            WindowHelper.SetTitle("rallaLio / Select File");
+            WindowHelper.Title("rallaLio / Select File");
             WindowHelper.SetIsResizable(false);
             WindowHelper.RemoveMaximizeButton();
             WindowHelper.SetWindowSize(new Windows.Graphics.SizeInt32(183, 208), true);
-            WindowHelper.CenterOnScreen();
+            WindowHelper.Maximize();
             Windows.Foundation.Point position = WindowHelper.GetWindowPosition();
             WindowHelper.SetWindowPosition(position);
 
-            AppWindowTitleBar titleBar = WindowHelper.AppWindow.TitleBar;
+            AppWindowTitleBar titleBar = WindowHelper.appWindow.TitleBar;
             titleBar.ExtendsContentIntoTitleBar = true;
-            WindowHelper.AppWindow.TitleBar.IconShowOptions = IconShowOptions.HideIconAndSystemMenu;
+            WindowHelper.appWindow.TitleBar.IconShowOptions = IconShowOptions.HideIconAndSystemMenu;
             titleBar.ButtonBackgroundColor = Colors.Transparent;
             titleBar.ButtonInactiveBackgroundColor = Colors.Transparent;
+
+            FrameDialog = new Frame { Content = new FavoritePage(favorite, path, this) };
+            ContentBorder.Child = FrameDialog;
 
             Closed -= OnWindowClosed;
             Closed += OnWindowClosed;
@@ -84,15 +89,8 @@ namespace rallaLio.Views.Dialogs
 
         public void HandleShowFolders(bool showFolders)
         {
-            if (showFolders)
-            {
-                FrameDialog.Content = new FavoriteFoldersPage(_cancellationTokenSource.Token);
-            }
-
-            else
-            {
-                FrameDialog.Content = new FavoriteFilesPage(_cancellationTokenSource.Token);
-            }
+            // the favourite's page shows its folders below its fields: the window grows to show them
+            WindowHelper.SetWindowSize(new Windows.Graphics.SizeInt32(183, showFolders ? 420 : 208), true);
         }
 
         public void OnSave(FavoriteModel favorite)

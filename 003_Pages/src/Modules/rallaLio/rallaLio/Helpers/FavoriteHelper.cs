@@ -182,22 +182,22 @@ namespace rallaLio.Helpers
 
 		public async Task TrackFavoriteAsync(FavoriteModel favorite)
 		{
-			if (favorite == null || !favorite.IsFolder || favorite.Items == null || favorite.Items.Count < 1)
+			if (favorite == null || !favorite.IsFolder || favorite.Children == null || favorite.Children.Count < 1)
 			{
 				return;
 			}
-			var lastHistory = favorite.Items.FirstOrDefault();
+			var lastHistory = favorite.Children.FirstOrDefault();
 			if (lastHistory == null)
 			{
 				return;
 			}
-			var services = lastHistory.Services;
+			var services = lastHistory.ServiceType;
 			var type = GetFileEnum(services);
 			if (type == null)
 			{
 				return;
 			}
-			var url = favorite.File_Title;
+			var url = favorite.Title;
 			if (ApplicationService.OpenedPaths.Contains(url))
 			{
 				return;
@@ -210,11 +210,11 @@ namespace rallaLio.Helpers
 			{
 				case ServicesEnum.Array:
 					var extraPath = string.Empty;
-					foreach (var item in favorite.Items)
+					foreach (var item in favorite.Children)
 					{
-						if (item.Services == ServicesEnum.Array)
+						if (item.ServiceType == ServicesEnum.Array)
 						{
-							var decoder = HttpUtility.UrlDecode(item.Thumbnail_Url);
+							var decoder = HttpUtility.UrlDecode(item.URL);
 							decoder = decoder.Replace("<unreadable-1>", string.Empty).Trim();
 							decoder = decoder.Replace("<unreadable-2>", string.Empty).Trim();
 							decoder = decoder.Replace("<unreadable-3>", string.Empty).Trim();
@@ -233,11 +233,11 @@ namespace rallaLio.Helpers
 				case ServicesEnum.Document:
 				case ServicesEnum.Database:
 					thumbnails = new ObservableCollection<KeyValuePair<string, Uri>>();
-					foreach (var item in favorite.Items)
+					foreach (var item in favorite.Children)
 					{
-						if (item.Services == ServicesEnum.Pdf || item.Services == ServicesEnum.MediaAudio || item.Services == ServicesEnum.Images || item.Services == ServicesEnum.Database || item.Services == ServicesEnum.TextEditor || item.Services == ServicesEnum.Document)
+						if (item.ServiceType == ServicesEnum.Pdf || item.ServiceType == ServicesEnum.MediaAudio || item.ServiceType == ServicesEnum.Images || item.ServiceType == ServicesEnum.Database || item.ServiceType == ServicesEnum.TextEditor || item.ServiceType == ServicesEnum.Document)
 						{
-							var decoder = HttpUtility.UrlDecode(item.Thumbnail_Url);
+							var decoder = HttpUtility.UrlDecode(item.URL);
 							decoder = decoder.Replace("<b>", string.Empty);
 							decoder = decoder.Replace("</b>", string.Empty);
 							decoder = decoder.Replace("<strong>", string.Empty);
@@ -247,7 +247,7 @@ namespace rallaLio.Helpers
 								decoder = extension.Path;
 							}
 							decoder = extensionService.PathGet(decoder);
-							thumbnails.Add(new KeyValuePair<string, Uri>(item.File_Title, new Uri(decoder)));
+							thumbnails.Add(new KeyValuePair<string, Uri>(item.Title, new Uri(decoder)));
 							count++;
 						}
 					}
@@ -255,15 +255,15 @@ namespace rallaLio.Helpers
 				case ServicesEnum.YOUTUBE:
 				case ServicesEnum.WEB:
 					thumbnails = new ObservableCollection<KeyValuePair<string, Uri>>();
-					foreach (var item in favorite.Items)
+					foreach (var item in favorite.Children)
 					{
-						if (item.Services == ServicesEnum.YOUTUBE || item.Services == ServicesEnum.WEB)
+						if (item.ServiceType == ServicesEnum.YOUTUBE || item.ServiceType == ServicesEnum.WEB)
 						{
-							var decoder = HttpUtility.UrlDecode(item.Thumbnail_Url);
+							var decoder = HttpUtility.UrlDecode(item.URL);
 							decoder = decoder.Replace("<b>", string.Empty);
 							decoder = decoder.Replace("</b>", string.Empty);
 							decoder = decoder.Replace("<strong>", string.Empty);
-							thumbnails.Add(new KeyValuePair<string, Uri>(item.File_Title, new Uri(decoder)));
+							thumbnails.Add(new KeyValuePair<string, Uri>(item.Title, new Uri(decoder)));
 							count++;
 						}
 					}

@@ -1,0 +1,34 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using rallaLio.Enums;
+using rallaLio.Services;
+
+namespace rallaLio.Models
+{
+    /// <summary>
+    /// Imports a playlist into the favourites: the folder of its id, whose video of the same id it replaces
+    /// </summary>
+    internal class fa
+    {
+        public Task ImportAndRelacePlaylist(PlaylistImportData data, ServicesEnum service, string videoUrlId, string url)
+        {
+            FavoriteModel folder = ApplicationService.FavoriteCollection.FirstOrDefault(favorite => favorite.IsFolder && favorite.PlaylistId == data.FolderName);
+            if (folder == null)
+            {
+                folder = new FavoriteModel { Title = data.FolderName, PlaylistId = data.FolderName, Date = DateTime.Now, Children = new() };
+                ApplicationService.FavoriteCollection.Add(folder);
+            }
+
+            foreach (string address in data.Urls)
+            {
+                FavoriteModel old = folder.Children.FirstOrDefault(favorite => favorite.VideoUrlId == videoUrlId);
+                if (old != null) folder.Children.Remove(old);
+
+                folder.Children.Add(new FavoriteModel { Title = url, URL = address, ORIGIN_URL = url, ServiceType = service, VideoUrlId = videoUrlId, Date = DateTime.Now, Parent = folder });
+            }
+
+            return Task.CompletedTask;
+        }
+    }
+}

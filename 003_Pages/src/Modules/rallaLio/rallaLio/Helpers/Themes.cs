@@ -1,0 +1,51 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Threading.Tasks;
+using rallaLio.Enums;
+using rallaLio.Models;
+using rallaLio.Services;
+
+namespace rallaLio.Helpers
+{
+	/// <summary>
+	/// The playlist a favourite is played in: the favourites of its folder, or the top ones
+	/// </summary>
+	public class Themes
+	{
+		private readonly FavoriteModel _folder;
+
+		private Themes(FavoriteModel folder)
+		{
+			_folder = folder;
+		}
+
+		public static Themes FromFolder(FavoriteModel folder) => new Themes(folder);
+
+		/// <summary>
+		/// The key the player window of this playlist is known by
+		/// </summary>
+		public string Thumbnail_Url => _folder?.URL ?? _folder?.Title ?? nameof(ApplicationService.FavoriteCollection);
+
+		/// <summary>
+		/// The playlist's items to play, as an album
+		/// </summary>
+		public Task<VideoMetadataModel> GetMetadataAsync()
+		{
+			IEnumerable<FavoriteModel> items = (_folder?.Children ?? ApplicationService.FavoriteCollection ?? new ObservableCollection<FavoriteModel>())
+				.Where(item => item.IsNotFolder && Uri.IsWellFormedUriString(item.URL, UriKind.Absolute));
+
+			var metadata = new VideoMetadataModel
+			{
+				App = _folder?.Title,
+				IsAlbum = true,
+				Thumbnails = new ObservableCollection<KeyValuePair<string, Uri>>(items.Select(item => new KeyValuePair<string, Uri>(item.Title, new Uri(item.URL)))),
+				Status = items.Any() ? StatusEnum.Ready : StatusEnum.None,
+			};
+			metadata.VideoItemChannel = new ServiceDatumModel { Path = metadata.Thumbnails.FirstOrDefault().Value?.AbsoluteUri };
+			metadata.WebSite = metadata.VideoItemChannel.Path;
+			return Task.FromResult(metadata);
+		}
+	}
+}
