@@ -1,9 +1,10 @@
 using Microsoft.UI.Xaml;
+using rallaLio.Services;
 
 namespace rallaLio;
 
 /// <summary>
-/// The application: it opens the main window.
+/// The application: it opens the main window, then fetches the startup settings.
 /// </summary>
 public partial class App : Application
 {
@@ -14,9 +15,11 @@ public partial class App : Application
         this.InitializeComponent();
     }
 
-    protected override void OnLaunched(LaunchActivatedEventArgs args)
+    protected override async void OnLaunched(LaunchActivatedEventArgs args)
     {
         MainWindow = new dorvaTor.MainWindow(new ViewLifeTime());
         MainWindow.Activate();
+
+        await ApplicationService.FetchStartupSettings();
     }
 }

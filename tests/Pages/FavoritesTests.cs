@@ -1,0 +1,125 @@
+using System.Collections.ObjectModel;
+using GAAnalytics.Models;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using rallaLio.Enums;
+using rallaLio.Models;
+using rallaLio.Pages;
+using rallaLio.PagesViewModel;
+using rallaLio.Services;
+using rallaLio.Views;
+using Xunit;
+
+namespace Program.Tests.Pages;
+
+public class FavoritesTests
+{
+    private static string UseFreshDataFolder()
+    {
+        string folder = Directory.CreateTempSubdirectory().FullName;
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", folder);
+        return Path.Combine(folder, "rallaLio");
+    }
+
+    private static FavoriteModel Video(string title, string url, ServicesEnum service = ServicesEnum.YOUTUBE, string? id = null)
+        => new() { Title = title, URL = url, ServiceType = service, VideoUrlId = id };
+
+    [Fact]
+    public async Task FavouritesAndRecentsAreKeptAndLoadedAgain()
+    {
+        string folder = UseFreshDataFolder();
+        var folderOfFavorites = new FavoriteModel { Title = "Music", Children = new() { Video("Song", "https://www.youtube.com/watch?v=s1") } };
+        ApplicationService.FavoriteCollection = new() { folderOfFavorites, Video("Talk", "https://example.org/talk", ServicesEnum.URL) };
+        ApplicationService.Recents = new() { Video("Seen", "https://example.org/seen", ServicesEnum.URL) };
+        ApplicationService.AppSettingModel = new AppSettingModel { Resolution = "HD" };
+        ApplicationService.Gamodel = new GoogleAnalitycsModel { ClientId = "client-1" };
+
+        await ApplicationService.PersistAllAsync();
+
+        var storage = new StorageHelper();
+        var favorites = await storage.Load<ObservableCollection<FavoriteModel>>("myFavorites");
+        Assert.Equal(new[] { "Music", "Talk" }, favorites.Select(f => f.Title));
+        Assert.Equal("Song", Assert.Single(favorites[0].Children!).Title);
+        Assert.True(favorites[0].IsFolder);
+        Assert.Equal("Seen", Assert.Single(await storage.Load<ObservableCollection<FavoriteModel>>("myRecents")).Title);
+        Assert.Equal("HD", (await storage.Load<AppSettingModel>("appSetting")).Resolution);
+        Assert.Equal("client-1", (await storage.Load<GoogleAnalitycsModel>("ga-4.0")).ClientId);
+
+        // the favourites file of the earlier versions replaces them at load
+        File.WriteAllText(Path.Combine(folder, "bpe_fav.txt"), JsonConvert.SerializeObject(new[] { Video("Old", "https://example.org/old", ServicesEnum.URL) }));
+        await storage.LoadFavorites<ObservableCollection<FavoriteModel>>("myFavorites");
+        Assert.Equal("Old", Assert.Single(ApplicationService.FavoriteCollection).Title);
+    }
+
+    [Fact]
+    public async Task NothingSavedLoadsEmpty()
+    {
+        UseFreshDataFolder();
+
+        var favorites = await new StorageHelper().Load<ObservableCollection<FavoriteModel>>("myFavorites");
+
+        Assert.Empty(favorites);
+    }
+
+    [Fact]
+    public void FavouriteOfAServiceIsFoundByItsVideoId()
+    {
+        ApplicationService.FavoriteCollection = new()
+        {
+            new FavoriteModel { Title = "Folder", Children = new() { Video("Clip", "https://www.youtube.com/watch?v=abc123", ServicesEnum.YOUTUBE, "abc123") } },
+            Video("Page", "https://example.org/page", ServicesEnum.WEB, "page"),
+        };
+        var viewModel = new FavoritePageViewModel();
+
+        var found = viewModel.GetFavoriteIdAndFullUrl("abc123", ServicesEnum.YOUTUBE);
+
+        Assert.Equal(new KeyValuePair<string, string>("abc123", "https://www.youtube.com/watch?v=abc123"), found);
+        Assert.Null(viewModel.GetFavoriteIdAndFullUrl("abc123", ServicesEnum.WEB));
+        Assert.Null(viewModel.GetFavoriteIdAndFullUrl("abc123", ServicesEnum.RADIO));
+    }
+
+    [Fact]
+    public async Task HistoryActionsExportKeepAndRemove()
+    {
+        string home = Directory.CreateTempSubdirectory().FullName;
+        string? previousHome = Environment.GetEnvironmentVariable("HOME");
+        Environment.SetEnvironmentVariable("HOME", home);
+        Directory.CreateDirectory(Path.Combine(home, "Documents"));
+        try
+        {
+            var video = Video("A \"quoted\" video", "https://example.org/v1", ServicesEnum.URL);
+            ApplicationService.Recents = new() { video };
+            ApplicationService.FavoriteCollection = new();
+
+            await ItemActionHelper.ExecuteAsync(video.URL, "ExportJSONCmd");
+            await ItemActionHelper.ExecuteAsync(video.URL, "ExportCSVCmd");
+            await ItemActionHelper.ExecuteAsync(video.URL, "AddPlayListFolder");
+            await ItemActionHelper.ExecuteAsync(video.URL, "Remove");
+            await ItemActionHelper.ExecuteAsync("https://example.org/unknown", "Remove");
+
+            string json = File.ReadAllText(Directory.GetFiles(ItemActionHelper.ExportFolder, "*.json").Single());
+            Assert.Equal("https://example.org/v1", (string)JObject.Parse(json)["URL"]!);
+            string csv = File.ReadAllLines(Directory.GetFiles(ItemActionHelper.ExportFolder, "*.csv").Single())[1];
+            Assert.StartsWith("\"A \"\"quoted\"\" video\",\"https://example.org/v1\"", csv);
+            Assert.Equal("https://example.org/v1", Assert.Single(ApplicationService.FavoriteCollection).URL);
+            Assert.Empty(ApplicationService.Recents);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("HOME", previousHome);
+        }
+    }
+
+    [Fact]
+    public async Task ImportedFavouritesSkipThoseAlreadyKept()
+    {
+        ApplicationService.FavoriteCollection = new() { Video("Kept", "https://example.org/kept", ServicesEnum.URL) };
+        string file = Path.Combine(Directory.CreateTempSubdirectory().FullName, "favorites.json");
+        File.WriteAllText(file, JsonConvert.SerializeObject(new[] { Video("Kept again", "https://example.org/kept", ServicesEnum.URL), Video("New", "https://example.org/new", ServicesEnum.URL) }));
+
+        int added = await DataImport.ImportAsync(file);
+
+        Assert.Equal(1, added);
+        Assert.Equal(new[] { "Kept", "New" }, ApplicationService.FavoriteCollection.Select(f => f.Title));
+    }
+}
