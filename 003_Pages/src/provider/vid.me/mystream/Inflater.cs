@@ -100,12 +100,13 @@ internal sealed class Inflater
 
 			blockStartBits = input.Position;
 			isFinalBlock = input.ReadBits(1) > 0;
-			blockType = input.ReadBits(3);
+			blockType = input.ReadBits(2);
 
-			if (blockType == 3) {
-				// stored block, the length is masked
+			if (blockType == 0) {
+				// stored block, the length is followed by its complement
 				input.AlignToByte();
-				int length = input.ReadBits(16) ^ 0xF203;
+				int length = input.ReadBits(16);
+				input.ReadBits(16);
 				storedRemaining = length;
 				tables = null;
 				blockFinished = true;
@@ -134,7 +135,7 @@ internal sealed class Inflater
 		private int ReadBlock(byte[] buffer, int offset, int count)
 		{
 			int start = offset;
-			if (blockType == 3) {
+			if (blockType == 0) {
 				if (storedRemaining > 0) {
 					int length = Math.Min(count, storedRemaining);
 					input.ReadBytes(buffer, offset, length);
