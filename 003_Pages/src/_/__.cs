@@ -8,13 +8,13 @@ namespace rallaLio.Helpers
     internal sealed class RadioService : Ƌƈ
     {
         private string statusMessage = "";
-        private string baseUrl = "";
-        private string searchPath = "";
-        private string detailsPath = "";
-        private string countriesPath = "";
-        private string languagesPath = "";
-        private string topStationsPath = "";
-        private string clickPath = "";
+        private string baseUrl => Environment.GetEnvironmentVariable("RADIO_API_URL") ?? "https://all.api.radio-browser.info/";
+        private string searchPath = "json/stations/search?name={0}&country={1}&language={2}{3}";
+        private string detailsPath = "json/stations/byuuid/{0}";
+        private string countriesPath = "json/countries";
+        private string languagesPath = "json/languages";
+        private string topStationsPath = "json/stations/topclick/100";
+        private string clickPath = "json/url/{0}";
 
         internal async Task<List<RadioFilterModel>> GetCountriesAsync()
         {
@@ -31,14 +31,27 @@ namespace rallaLio.Helpers
             return await Ƌƈ.ƀ<List<RadioModel>>(baseUrl, topStationsPath);
         }
 
-        internal async Task<string> GetStationLinkAsync(long stationId, int index)
+        internal async Task<List<RadioModel>> SearchStationsAsync(string name, string country, string language, string flags)
         {
+            return await Ƌƈ.ƀ<List<RadioModel>>(baseUrl, string.Format(searchPath, name, country, language, flags));
+        }
+
+        internal async Task<RadioModel> GetStationLinkAsync(long stationId, int index)
+        {
+            RadioModel station = await Ƌƈ.ƀ<RadioModel>(baseUrl, string.Format(clickPath, stationId));
+            if (station != null)
+                return station;
+
             ƈƩ.ƀ(statusMessage, Array.Empty<object>());
             return null;
         }
 
-        internal async Task<string> GetStationDetailsAsync(long stationId, int index)
+        internal async Task<RadioModel> GetStationDetailsAsync(long stationId, int index)
         {
+            List<RadioModel> stations = await Ƌƈ.ƀ<List<RadioModel>>(baseUrl, string.Format(detailsPath, stationId));
+            if (stations != null && index < stations.Count)
+                return stations[index];
+
             ƈƩ.ƀ(statusMessage, Array.Empty<object>());
             return null;
         }

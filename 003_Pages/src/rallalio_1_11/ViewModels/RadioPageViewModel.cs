@@ -51,14 +51,12 @@ internal sealed class RadioPageViewModel
 
     public async Task<RadioModel> GetStation(long id, int SourceI)
     {
-        await _repo.GetStation(id, SourceI);
-        return null;
+        return await _repo.GetStation(id, SourceI);
     }
 
     public async Task<RadioModel> GetStationSource(long id, int SourceI)
     {
-        await _repo.GetStationSource(id, SourceI);
-        return null;
+        return await _repo.GetStationSource(id, SourceI);
     }
 
     public async Task LoadFilterCache()

@@ -1,0 +1,15 @@
+using System.Diagnostics;
+
+namespace rallaLio.Helpers
+{
+    /// <summary>
+    /// The program's logger: writes the formatted message to the debug output
+    /// </summary>
+    internal static class ƈƩ
+    {
+        public static void ƀ(string message, params object[] args)
+        {
+            Debug.WriteLine(string.Format(message, args));
+        }
+    }
+}
