@@ -11,7 +11,7 @@ using Windows.Foundation;
 using Windows.Graphics;
 using WinRT.Interop;
 
-public class WindowExt
+public partial class WindowExt
 {
     [DllImport("user32.dll", EntryPoint = "SetWindowLong")]
     private static extern int SetWindowLong(IntPtr windowHandle, int nIndex, int dwNewLong);
