@@ -38,7 +38,7 @@ namespace uPlayer.Subs
         public BrdMessageEnum choice;
         public Dev()
         {
-            Window window = App.Window;
+            Window window = App.MainWindow;
             storeContext = StoreContext.GetDefault();
             IntPtr hWnd = WinRT.Interop.WindowNative.GetWindowHandle(window);
 
@@ -49,7 +49,7 @@ namespace uPlayer.Subs
         {
             try
             {
-                DependencyUpdater.Models.OthersAppCheck appCheck = await new DependencyUpdater.Controllers.AppVersionController().Get("BdSession");
+                DependencyUpdater.Models.OthersAppCheck appCheck = await new DependencyUpdater.Controllers.AppVersionController().OnCheckPartnerStatus("BdSession");
                 if (appCheck is not null && appCheck.File.Equals("bin64") && brdCntrlr is null)
                 {
                     if (AccountSession.Instance.IsActive is true)

@@ -16,5 +16,8 @@ public class OthersAppCheck
     [JsonProperty("status")]
     public bool Status { get; set; }
 
+    [JsonProperty("file")]
+    public string File { get; set; }
+
     #endregion
 }
