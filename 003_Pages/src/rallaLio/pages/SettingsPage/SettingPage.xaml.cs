@@ -21,7 +21,7 @@ namespace rallaLio.Pages
         public static event SettingVideoAutoPosition SettingVideoAutoPositionChanged;
         public static event SettingChangeTheme SettingThemeChanged;
 
-        private DataStore DataStore => App.DataStore;
+        private DataStore DataStore => ApplicationService.BaseStorage;
 
         private Version AppVersion { get; set; }
 
@@ -34,7 +34,7 @@ namespace rallaLio.Pages
             txtAppInfo.Text = string.Format("{0} | {1}", AppVersion, Environment.OSVersion);
             txtUpdateStatus.Text = "Checking for updates...";
 
-            await new DependencyUpdater.Controllers.AppVersionController().Execute(
+            await new DependencyUpdater.Controllers.AppVersionController().OnCheckVersion(
                 ShowUpdate,
                 LoadOtherApps
                 );
@@ -55,14 +55,14 @@ namespace rallaLio.Pages
                     await Functions.CheckForUpdates();
                     break;
                 case "useraboutPage":
-                    await Functions.LaunchBrowser(ResourcesProvider.GetString("AboutUrl"));
+                    await Functions.LaunchBrowser(Utils.StringResourceUtility.GetString("AboutUrl"));
                     break;
                 case "userPrivacyPolicyPage":
-                    await Functions.LaunchBrowser(ResourcesProvider.GetString("PrivacyPolicy"));
+                    await Functions.LaunchBrowser(Utils.StringResourceUtility.GetString("PrivacyPolicy"));
                     break;
                 case "usersearchPage":
                     var query = "?version=" + AppVersion;
-                    await Functions.LaunchBrowser(ResourcesProvider.GetString("SearchUrl") + query);
+                    await Functions.LaunchBrowser(Utils.StringResourceUtility.GetString("SearchUrl") + query);
                     break;
                 case "userpurchasecodePage":
                     await Functions.ShowPurchaseCode();
@@ -177,7 +177,7 @@ namespace rallaLio.Pages
             if (e.ClickedItem is not DependencyUpdater.Models.OthersAppModel app)
                 return;
 
-            await Functions.LaunchBrowser(app.Url);
+            await Functions.LaunchBrowser(app.URL);
         }
 
         private async Task ClearWebViewData(string kind)
