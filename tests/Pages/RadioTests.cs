@@ -1,5 +1,10 @@
+using System.Collections.ObjectModel;
 using Program.Tests.Support;
+using rallaLio.Collections;
 using rallaLio.Enums;
+using rallaLio.Models;
+using rallaLio.Navigation;
+using rallaLio.Providers;
 using rallaLio.ViewModels;
 using Xunit;
 
@@ -60,5 +65,65 @@ public class RadioTests
         Assert.Null(await viewModel.FilterCountry());
         Assert.Null(await viewModel.GetStationSource(7, 0));
         Assert.Null(await viewModel.GetStation(7, 0));
+    }
+
+    private static string Stations(int count) => "[" + string.Join(",", Enumerable.Range(1, count).Select(i => $$"""{ "name": "Station {{i}}" }""")) + "]";
+
+    // The page's load: its filters, then the top stations (no words, no filters) in one page only
+    [Fact]
+    public async Task PageLoadShowsFiltersAndTopStations()
+    {
+        using var directory = StartDirectory(path => path switch
+        {
+            "/json/countries" => """[ { "name": "France" } ]""",
+            "/json/languages" => """[ { "name": "french" } ]""",
+            "/json/stations/topclick/100" => Stations(25),
+            _ => null,
+        });
+        RadioPageViewModel.FilterCountry_Cache = RadioPageViewModel.FilterGenre_Cache = null!;
+        var stations = new IncrementalLoadingCollection<RadioSource, RadioModel>(new RadioSource(new RadioSearch(new ObservableCollection<RadioFilterModel>(), null!)));
+
+        await new NavigationInfo().InitializeAsync();
+        await stations.LoadNextPageAsync();
+        await stations.LoadNextPageAsync();
+
+        Assert.Equal(new[] { "France" }, RadiosProvider.Countries);
+        Assert.Equal(new[] { "french" }, RadiosProvider.Genres);
+        Assert.Equal(25, stations.Count);
+        Assert.False(stations.HasMoreItems);
+        Assert.Single(directory.Requests, r => r.PathAndQuery.StartsWith("/json/stations/"));
+    }
+
+    // Words and filters, page by page: a full page asks for the next, a shorter one is the last
+    [Fact]
+    public async Task SearchLoadsPageByPage()
+    {
+        const string search = "/json/stations/search?name=jazz%20fm&country=France&language=french";
+        using var directory = StartDirectory(path => path switch
+        {
+            search + "&offset=0&limit=20" => Stations(20),
+            search + "&offset=20&limit=20" => Stations(3),
+            _ => null,
+        });
+        var filters = new ObservableCollection<RadioFilterModel> { new(FilterType.Country, "France"), new(FilterType.Genre, "french") };
+        var stations = new IncrementalLoadingCollection<RadioSource, RadioModel>(new RadioSource(new RadioSearch(filters, "jazz fm")));
+
+        Assert.Equal(20u, (await stations.LoadNextPageAsync()).Count);
+        Assert.True(stations.HasMoreItems);
+        Assert.Equal(3u, (await stations.LoadNextPageAsync()).Count);
+        Assert.False(stations.HasMoreItems);
+        Assert.Equal(23, stations.Count);
+    }
+
+    [Fact]
+    public async Task SearchWithoutResults()
+    {
+        using var directory = StartDirectory(path => path.StartsWith("/json/stations/search?name=nothing&country=&language=Japanese&") ? "[]" : null);
+        var stations = new IncrementalLoadingCollection<RadioSource, RadioModel>(new RadioSource(new RadioSearch(new RadioFilterModel(FilterType.Genre, "Japanese"), "nothing")));
+
+        await stations.LoadNextPageAsync();
+
+        Assert.Empty(stations);
+        Assert.False(stations.HasMoreItems);
     }
 }

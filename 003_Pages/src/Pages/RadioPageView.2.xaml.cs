@@ -1,13 +1,22 @@
+using System;
+using System.Linq;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Controls.Primitives;
 using Microsoft.UI.Xaml.Input;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.Threading;
+using rallaLio.Collections;
 using rallaLio.Controls;
+using rallaLio.DataTemplates;
 using rallaLio.Enums;
 using rallaLio.Helpers;
 using rallaLio.Models;
+using rallaLio.Navigation;
+using rallaLio.Providers;
+using rallaLio.Services;
+using rallaLio.Utils;
 
 namespace rallaLio.Pages;
 
@@ -64,16 +73,8 @@ public sealed partial class RadioPageView : Page, IDisposable
 
     #region Constructor
 
-    public RadioPageView()
+    public RadioPageView() : this(null, null, null, "new", new MainView(), new CancellationTokenSource(), new MainEvent())
     {
-        this.InitializeComponent();
-
-        this.Info = new NavigationInfo();
-        this.SelectedFilters = new ObservableCollection<RadioFilterModel>();
-        this.SelectedFilters.CollectionChanged -= this.SelectedFilters_CollectionChanged;
-        this.SelectedFilters.CollectionChanged += this.SelectedFilters_CollectionChanged;
-
-        this.LVFilters.ItemsSource = this.SelectedFilters;
     }
 
     #endregion
@@ -82,22 +83,23 @@ public sealed partial class RadioPageView : Page, IDisposable
     {
         if (!this.isInitialized)
         {
-            LoadingHelper.Current.IsLoading = true;
+            ApplicationService.Loader.IsActive = true;
 
             await this.Info.InitializeAsync();
 
             this.CBCountries.ItemsSource = RadiosProvider.Countries;
             this.CBGenres.ItemsSource = RadiosProvider.Genres;
             this.isInitialized = true;
+            this.Refresh();
 
-            LoadingHelper.Current.IsLoading = false;
+            ApplicationService.Loader.IsActive = false;
         }
     }
 
     private async void CountriesButton_Click(object sender, ItemClickEventArgs e)
     {
         if (e.ClickedItem is RadioModel model)
-            await PlayerHelper.GetPlayer(new MediaPlaylist(this.Info.GetMedia(model))).PlayAsync(null, null);
+            await new FavoriteHelper(null).TrackFavoriteAsync(this.Info.GetMedia(model), model.Title, model.Homepage);
     }
 
     private void LVRadios_RightTapped(object sender, RightTappedRoutedEventArgs e)
@@ -154,7 +156,7 @@ public sealed partial class RadioPageView : Page, IDisposable
 
             case LocalizedStringsProvider.CommandBarListen:
 
-                await PlayerHelper.GetPlayer(new MediaPlaylist(this.Info.GetMedia(_model))).PlayAsync(null, null);
+                await new FavoriteHelper(null).TrackFavoriteAsync(this.Info.GetMedia(_model), _model.Title, _model.Homepage);
 
                 break;
 
@@ -162,7 +164,7 @@ public sealed partial class RadioPageView : Page, IDisposable
                 {
                     var title = _model.Title;
 
-                    await LauncherHelper.LaunchAsync(string.Concat(LocalizedStringsProvider.SearchUrl, title));
+                    await LauncherHelper.OpenUrlAsync(string.Concat(LocalizedStringsProvider.SearchUrl, title));
 
                     break;
                 }
@@ -171,7 +173,7 @@ public sealed partial class RadioPageView : Page, IDisposable
                 if (_model is null)
                     return;
 
-                await LauncherHelper.LaunchAsync(LauncherHelper.ToUrl(_model.Homepage));
+                await LauncherHelper.OpenUrlAsync(_model.Homepage);
 
                 break;
 
@@ -182,12 +184,12 @@ public sealed partial class RadioPageView : Page, IDisposable
 
                     var metadata = new FavoriteShareDatumModel()
                     {
-                        Element = _model.ToJson(),
-                        Media = this.Info.GetMedia(_model),
-                        Service = ServicesEnum.YOUTUBE
+                        Title = _model.Title,
+                        SHARE_URL = this.Info.GetMedia(_model),
+                        ServiceType = Enums.ServicesEnum.YOUTUBE
                     };
 
-                    await metadata.ExecuteAsync(command);
+                    await ItemActionHelper.ExecuteAsync(metadata.SHARE_URL, command);
 
                     break;
                 }
@@ -237,14 +239,9 @@ public sealed partial class RadioPageView : Page, IDisposable
 
         this.CurrentKeyWord = search.KeyWord;
 
-        this.LoadingCollection = new IncrementalLoadingCollection<RadioSource, RadioModel>(new RadioSource(search));
+        this.LoadingCollection = new IncrementalLoadingCollection<RadioSource, RadioModel>(new RadioSource(new RadioSearch(this.SelectedFilters, this.CurrentKeyWord)));
         this.LVRadios.ItemsSource = this.LoadingCollection;
 
         this._isSearchMode = false;
-    }
-
-    public void Dispose()
-    {
-        this.SelectedFilters.CollectionChanged -= this.SelectedFilters_CollectionChanged;
     }
 }

@@ -15,10 +15,18 @@ using System.Globalization;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls.Primitives;
 using Microsoft.UI.Xaml.Media;
+using System.Collections.ObjectModel;
+using System.Threading;
+using dorvaTor;
+using rallaLio.DataTemplates;
+using rallaLio.ExtensionMethods;
+using rallaLio.Navigation;
+using rallaLio.Services;
+using uplayer.src.Interfaces;
 
 namespace rallaLio.Pages;
 
-public sealed partial class RadioPageView : Page, IRadioPageView, IDisposable
+public sealed partial class RadioPageView : Page, IMusicPlayerDialog, IDisposable
 {
     private readonly IParentPage _parentPage;
     private VideoMetadataModel _currMetadata;
@@ -48,20 +56,36 @@ public sealed partial class RadioPageView : Page, IRadioPageView, IDisposable
         set => _webProgressStatus = value;
     }
 
-    public RadioPageView(VideoMetadataModel _data, IParentPage _parentPage)
+    public static RadioPageView Current { get; private set; }
+
+    public RadioPageView(VideoMetadataModel _data, IParentPage _parentPage, FavoriteModel FavoriteModel, string xnew, MainView MainView, CancellationTokenSource _cancelToken, MainEvent _playEvent)
     {
         InitializeComponent();
+        Current = this;
 
         this._parentPage = _parentPage;
         METADATA = _data;
         _isWebFirstLoad = true;
         _webHasContent = false;
+
+        this.Info = new NavigationInfo();
+        this.SelectedFilters = new ObservableCollection<RadioFilterModel>();
+        this.SelectedFilters.CollectionChanged -= this.SelectedFilters_CollectionChanged;
+        this.SelectedFilters.CollectionChanged += this.SelectedFilters_CollectionChanged;
+
+        this.LVFilters.ItemsSource = this.SelectedFilters;
+
+        this.FavoriteModel = FavoriteModel;
+        this.xnew = xnew;
+        this.MainEvent = _playEvent;
+        this.MainView = MainView;
+        this.CancelToken = _cancelToken;
     }
 
     //events
     private async void OnLoad(object sender, RoutedEventArgs e)
     {
-        if (WebVideo != null)
+        if (WebVideo != null || METADATA == null)
         {
             return;
         }
@@ -174,12 +198,12 @@ public sealed partial class RadioPageView : Page, IRadioPageView, IDisposable
             string message = args.TryGetWebMessageAsString();
             string url = message.Replace("[MESSAGE_PREFIX]", "");
             url = url.Replace("[MESSAGE_SUFFIX]", "");
-            METADATA.CURRENT_METADATA_TITLE = _FAVERROR_RADIONAME + url;
+            METADATA.App = _FAVERROR_RADIONAME + url;
             FavoriteModel? favorite = null;
 
-            if (METADATA.SERVICE.TYPE == ServicesEnum.YOUTUBE)
+            if (METADATA.VideoItemChannel.Service == Enums.ServicesEnum.YOUTUBE)
             {
-                favorite = await FavoriteHelper.GetFavoriteAsync(url);
+                favorite = ApplicationService.fy.GetValueOrDefault(url.GetPlaylistIdFromFullUrl());
             }
 
             if (string.Equals(source, url))
@@ -193,7 +217,7 @@ public sealed partial class RadioPageView : Page, IRadioPageView, IDisposable
                 return;
             }
 
-            METADATA.FAVORITE = favorite;
+            METADATA.ContentNavigatorIsVisible = favorite;
             _parentPage.RefreshFavorites();
             _webSearch(url);
         };
@@ -343,25 +367,25 @@ public sealed partial class RadioPageView : Page, IRadioPageView, IDisposable
 
     private async void _webSearch(string _query = null)
     {
-        switch (METADATA.SERVICE.TYPE)
+        switch (METADATA.VideoItemChannel.Service)
         {
-            case ServicesEnum.YOUTUBE:
-                if (METADATA.SERVICE.STATE != ServiceStateEnum.ENABLED)
+            case Enums.ServicesEnum.YOUTUBE:
+                if (METADATA.VideoItemChannel.STATE != ServiceStateEnum.ENABLED)
                 {
                     return;
                 }
                 break;
 
-            case ServicesEnum.RADIO:
-                if (METADATA.CURRENT_RADIO_URL == null || METADATA.SERVICE.STATE != ServiceStateEnum.ENABLED)
+            case Enums.ServicesEnum.RADIO:
+                if (METADATA.CURRENT_RADIO_URL == null || METADATA.VideoItemChannel.STATE != ServiceStateEnum.ENABLED)
                 {
                     return;
                 }
                 _query = METADATA.CURRENT_RADIO_URL;
                 break;
 
-            case ServicesEnum.WEB:
-                if (METADATA.SERVICE.STATE != ServiceStateEnum.ENABLED)
+            case Enums.ServicesEnum.WEB:
+                if (METADATA.VideoItemChannel.STATE != ServiceStateEnum.ENABLED)
                 {
                     return;
                 }
@@ -377,12 +401,12 @@ public sealed partial class RadioPageView : Page, IRadioPageView, IDisposable
             return;
         }
 
-        await _parentPage.SearchAsync(_query, METADATA.SERVICE.TYPE);
+        await _parentPage.SearchAsync(_query, METADATA.VideoItemChannel.Service);
     }
 
     public async void OnPlay()
     {
-        if (METADATA.SERVICE.STATE != ServiceStateEnum.ENABLED)
+        if (METADATA.VideoItemChannel.STATE != ServiceStateEnum.ENABLED)
         {
             return;
         }
@@ -394,7 +418,7 @@ public sealed partial class RadioPageView : Page, IRadioPageView, IDisposable
 
         try
         {
-            if (METADATA.SERVICE.TYPE == ServicesEnum.YOUTUBE)
+            if (METADATA.VideoItemChannel.Service == Enums.ServicesEnum.YOUTUBE)
             {
                 await WebVideo.CoreWebView2.ExecuteScriptAsync("[YOUTUBE_PLAY_SCRIPT]");
             }
@@ -410,7 +434,7 @@ public sealed partial class RadioPageView : Page, IRadioPageView, IDisposable
 
     public async void OnPause()
     {
-        if (METADATA.SERVICE.STATE != ServiceStateEnum.ENABLED)
+        if (METADATA.VideoItemChannel.STATE != ServiceStateEnum.ENABLED)
         {
             return;
         }
@@ -422,7 +446,7 @@ public sealed partial class RadioPageView : Page, IRadioPageView, IDisposable
 
         try
         {
-            if (METADATA.SERVICE.TYPE == ServicesEnum.YOUTUBE)
+            if (METADATA.VideoItemChannel.Service == Enums.ServicesEnum.YOUTUBE)
             {
                 await WebVideo.CoreWebView2.ExecuteScriptAsync("[YOUTUBE_PAUSE_SCRIPT]");
             }
@@ -438,7 +462,7 @@ public sealed partial class RadioPageView : Page, IRadioPageView, IDisposable
 
     public async void OnVolume(double _value)
     {
-        if (METADATA.SERVICE.STATE != ServiceStateEnum.ENABLED)
+        if (METADATA.VideoItemChannel.STATE != ServiceStateEnum.ENABLED)
         {
             return;
         }
@@ -450,7 +474,7 @@ public sealed partial class RadioPageView : Page, IRadioPageView, IDisposable
 
         try
         {
-            if (METADATA.SERVICE.TYPE == ServicesEnum.YOUTUBE)
+            if (METADATA.VideoItemChannel.Service == Enums.ServicesEnum.YOUTUBE)
             {
                 int volume = (int)_value;
                 await WebVideo.CoreWebView2.ExecuteScriptAsync($"[YOUTUBE_VOLUME_START]{volume}[YOUTUBE_VOLUME_END]");
@@ -466,12 +490,12 @@ public sealed partial class RadioPageView : Page, IRadioPageView, IDisposable
 
     public async void OnSkipTime(bool _forward)
     {
-        if (METADATA.SERVICE.TYPE != ServicesEnum.YOUTUBE)
+        if (METADATA.VideoItemChannel.Service != Enums.ServicesEnum.YOUTUBE)
         {
             return;
         }
 
-        if (METADATA.SERVICE.STATE != ServiceStateEnum.ENABLED)
+        if (METADATA.VideoItemChannel.STATE != ServiceStateEnum.ENABLED)
         {
             return;
         }
@@ -515,6 +539,7 @@ public sealed partial class RadioPageView : Page, IRadioPageView, IDisposable
 
     public void Dispose()
     {
+        this.SelectedFilters.CollectionChanged -= this.SelectedFilters_CollectionChanged;
         _webDispose();
         _webProgressStatus = ProgressEnum.UNDEFINED;
         _isWebFirstLoad = true;

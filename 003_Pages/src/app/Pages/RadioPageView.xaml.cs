@@ -13,6 +13,7 @@ using Windows.Storage;
 using Windows.System;
 using Windows.UI;
 using Windows.UI.Text;
+using rallaLio.DataTemplates;
 using rallaLio.Enums;
 using rallaLio.Models;
 
@@ -39,16 +40,6 @@ namespace rallaLio.Pages
         private Uri ORIGIN_URL { get; set; }
 
         private string Image { get; set; }
-
-        public RadioPageView(FavoriteModel FavoriteModel, string xnew, MainView MainView, CancellationTokenSource _cancelToken, MainEvent _playEvent)
-        {
-            this.InitializeComponent();
-            this.FavoriteModel = FavoriteModel;
-            this.xnew = xnew;
-            this.MainEvent = _playEvent;
-            this.MainView = MainView;
-            this.CancelToken = _cancelToken;
-        }
 
         private async void Edit_Stream(object _sender, RoutedEventArgs _e)
         {
