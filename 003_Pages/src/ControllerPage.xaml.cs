@@ -32,6 +32,7 @@ namespace rallaLio.Pages
 
             this.DefaultWindowSize = defaultWindowSize;
             this.viewLifeTimeSelected = viewLifeTime;
+            this.DataSource = new ObservableCollection<ViewLifeTime> { viewLifeTime };
 
             this.windowHelper = windowHelper;
         }
@@ -64,6 +65,7 @@ namespace rallaLio.Pages
                     } else {
                         ViewLifeTimeSelected.Player.OnPause();
                     }
+                    ViewLifeTimeSelected.IsPlaying = !ViewLifeTimeSelected.IsPlaying;
                     break;
                 case "ToggleMute":
                     if (ViewLifeTimeSelected == null) { return; }
@@ -72,6 +74,7 @@ namespace rallaLio.Pages
                     } else {
                         ViewLifeTimeSelected.Player.OnVolume(0);
                     }
+                    ViewLifeTimeSelected.IsMuted = !ViewLifeTimeSelected.IsMuted;
                     break;
                 case "Next":
                     if (ViewLifeTimeSelected == null) { return; }

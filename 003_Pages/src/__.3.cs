@@ -89,10 +89,12 @@ namespace rallaLio.Logic
 
         private async void ReloadWithDevTools()
         {
-            if (TabPageView.Profile.TryGetValue(_tabview.SelectedItem, out var value))
+            if (TabsPageView.Profile.TryGetValue(_tabview.SelectedItem, out var value))
             {
                 if (value is Microsoft.UI.Xaml.Controls.WebView2 webview && webview != null)
                 {
+                    _userAgent = webview.CoreWebView2.Settings.UserAgent;
+
                     while (true)
                     {
                         var id = webview.CoreWebView2.Settings.UserAgent;
@@ -113,7 +115,7 @@ namespace rallaLio.Logic
 
         private async void DeleteCookiesAndLocalStorage()
         {
-            if (TabPageView.Profile.TryGetValue(_tabview.SelectedItem, out var value))
+            if (TabsPageView.Profile.TryGetValue(_tabview.SelectedItem, out var value))
             {
                 if (value is Microsoft.UI.Xaml.Controls.WebView2 webview && webview != null)
                 {

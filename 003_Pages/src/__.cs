@@ -28,7 +28,7 @@ namespace rallaLio.Logic
         {
             string scriptname;
 
-            if (uri.Scheme == "dorvaTorGo")
+            if (uri.Scheme.Equals("dorvaTorGo", StringComparison.OrdinalIgnoreCase))
             {
                 scriptname = uri.Host;
             }

@@ -24,7 +24,7 @@ namespace rallaLio.Controls
 
 		public CustomTabViewItem()
 		{
-			DefaultStyleKey = typeof(CustomTabViewItem);
+			DefaultStyleKey = typeof(TabViewItem);
 		}
 
 		protected override void OnApplyTemplate()

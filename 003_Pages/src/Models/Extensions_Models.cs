@@ -3,7 +3,7 @@ using System;
 
 namespace rallaLio.Models
 {
-    public class ExtensionModel
+    public partial class ExtensionModel
     {
         /// <value>The default URL.</value>
         public global::System.String defaultUrl { get; set; }

@@ -8,6 +8,7 @@ using Microsoft.UI.Xaml.Input;
 
 using rallaLio.Models;
 using rallaLio.Services;
+using rallaLio.UserControls;
 
 namespace rallaLio.Pages;
 public sealed partial class HomePageView : Page, IDisposable
@@ -40,6 +41,7 @@ public sealed partial class HomePageView : Page, IDisposable
     private async void HomePageView_Loaded(object sender, RoutedEventArgs e)
     {
         TabControl = MainTabHomeView;
+        ApplicationService.TabManager ??= new TabsPageView(MainTabHomeView);
         if (ApplicationService.TabManager != null)
         {
             await ApplicationService.TabManager.LoadTabParameters(TITLE_TEXT, isHomeListDeviceTab: true);

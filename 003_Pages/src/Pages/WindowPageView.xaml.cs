@@ -8,6 +8,7 @@ using Microsoft.UI.Xaml.Media;
 using Microsoft.UI.Xaml.Navigation;
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using rallaLio.Enums;
 using rallaLio.Helpers;
 using rallaLio.Models;
@@ -22,7 +23,7 @@ namespace rallaLio.Pages
 {
     public sealed partial class WindowPageView : Page
     {
-        List<WindowsModel> WindowList { get; set; }
+        ObservableCollection<WindowsModel> WindowList { get; set; } = new ObservableCollection<WindowsModel>();
 
         public WindowPageView()
         {
@@ -54,7 +55,7 @@ namespace rallaLio.Pages
         {
             if (WindowList == null)
             {
-                WindowList = new List<WindowsModel>();
+                WindowList = new ObservableCollection<WindowsModel>();
             }
             var text = ApplicationService.WindowManager.GetAllNameWindows();
             WindowList.Clear();

@@ -4,6 +4,8 @@ using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.UI;
 using Windows.Graphics;
+using dorvaTor;
+using rallaLio.Pages;
 
 namespace rallaLio.Underlays.MiniModeView;
 

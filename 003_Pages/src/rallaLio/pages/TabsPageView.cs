@@ -5,6 +5,7 @@ using Windows.Foundation.Collections;
 using rallaLio.Controls;
 using rallaLio.Models;
 using rallaLio.Extensions;
+using uPlay_r;
 
 namespace rallaLio.Pages
 {
@@ -38,7 +39,7 @@ namespace rallaLio.Pages
                 {
                     String lastVersion = RestApiHelper.CheckVersion();
 
-                    Version v1 = ApiConsts.MyVersion;
+                    Version v1 = Version.Parse(ReleaseInfo.ReleaseBuild);
 
                     if (Version.TryParse(lastVersion, out Version v2) && v2.CompareTo(v1) < 0)
                     {

@@ -1,0 +1,47 @@
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using rallaLio.Models;
+
+namespace rallaLio.Services
+{
+    public static partial class JsonService
+    {
+        // The app's json files stand in its folder of the local application data; the shortcuts in config/shortcut/{script}.json
+        private static string ShortcutAppFolder => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "rallaLio");
+
+        /// <summary>
+        /// The shortcuts by their script's name; the first time, the defaults shipped beside the app are written
+        /// </summary>
+        public static Dictionary<string, ExtensionModel> LoadShortcutConfiguration()
+        {
+            string folder = Path.Combine(ShortcutAppFolder, "config", "shortcut");
+            if (!Directory.Exists(folder))
+            {
+                Directory.CreateDirectory(folder);
+                foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "config", "shortcut"), "*.json"))
+                {
+                    File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+                }
+            }
+
+            var shortcuts = new Dictionary<string, ExtensionModel>(StringComparer.OrdinalIgnoreCase);
+            foreach (string file in Directory.GetFiles(folder, "*.json"))
+            {
+                shortcuts[Path.GetFileNameWithoutExtension(file)] = JsonConvert.DeserializeObject<ExtensionModel>(File.ReadAllText(file));
+            }
+            return shortcuts;
+        }
+
+        /// <summary>
+        /// Writes the object as json to {folder}/{fileName} in the app's folder
+        /// </summary>
+        public static void SaveToJson(object obj, string folder, string fileName)
+        {
+            string path = Path.Combine(ShortcutAppFolder, folder, fileName);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, JsonConvert.SerializeObject(obj, Formatting.Indented));
+        }
+    }
+}

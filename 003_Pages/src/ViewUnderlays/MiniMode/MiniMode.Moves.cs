@@ -1,0 +1,39 @@
+using Microsoft.UI.Windowing;
+using System;
+using Windows.Graphics;
+
+namespace rallaLio.Underlays.MiniModeView;
+
+public partial class Handler
+{
+    // The pointer is over the mini window, in the mini layout: it moves out of the way
+    private bool IsCanExecutedAppWindow(int enterState, int miniLayout1)
+    {
+        return enterState != 0 && miniLayout1 != 0;
+    }
+
+    // Beside its mini position, by its width
+    private PointInt32 GetMoveAwayPosition(int enterState, int miniLayout1)
+    {
+        AppWindow appWindow = mainWindow.AppWindow;
+        return new PointInt32(DefaultPosition.X + appWindow.Size.Width, DefaultPosition.Y);
+    }
+
+    // A millisecond a pixel from where the window stands
+    private int GetMoveDuration(int x)
+    {
+        return Math.Abs(x - mainWindow.AppWindow.Position.X);
+    }
+
+    private void CancelAppWindowMove()
+    {
+        enterminiskiAppWindowCancelSource?.Cancel();
+    }
+
+    // From start to end, fast first then slower
+    private static double InversedDouble(int start, int end, int step, int steps)
+    {
+        double left = 1 - (double)step / steps;
+        return start + (end - start) * (1 - left * left);
+    }
+}
