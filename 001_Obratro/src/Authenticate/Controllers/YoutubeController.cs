@@ -132,7 +132,7 @@ namespace Authenticate.Controllers
             var pageInfo = commentThreadListRequest.PageInfo;
             commentList.ItemTotal += (ulong) (pageInfo.ResultsPerPage ?? 0);
 
-            var total = 0;
+            var total = commentList.Items.Count;
 
             foreach (var commentlist in commentThreadListRequest.Items)
             {

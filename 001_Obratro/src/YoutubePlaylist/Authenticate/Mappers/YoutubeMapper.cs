@@ -46,6 +46,7 @@ namespace Authenticate.Mappers
 				{
 					Id = commentId,
 					IndexComment = indexComment,
+					IsComment = true,
 				},
 				ViewReplies = replies,
 			};
@@ -66,7 +67,7 @@ namespace Authenticate.Mappers
 				IsMineComment = isMine,
 				Setting = new SettingCommentAndRepliesModel()
 				{
-					Id = items.Snippet.ParentId,
+					Id = items.Id,
 					IndexComment = indexComment,
 					IndexReplie = indexReplie,
 					IsComment = false,

@@ -150,6 +150,14 @@ namespace Authenticate.Services {
                     ChannelToken.Remove(DomainType.Facebook);
                     await RemoveTokenResourceAsync(DomainType.Facebook);
                     break;
+                case DomainType.YouTube:
+                    refreshTokenHelper.RefreshYoutube?.Stop();
+                    await RemoveTokenResourceAsync(DomainType.YouTube);
+                    break;
+                case DomainType.Dailymotion:
+                    refreshTokenHelper.RefreshDailymotion?.Stop();
+                    await RemoveTokenResourceAsync(DomainType.Dailymotion);
+                    break;
             }
         }
         internal async Task RemoveTokenResourceAsync(DomainType domainType) {
@@ -168,6 +176,11 @@ namespace Authenticate.Services {
                     var facebook = TokenResource.Where(t => t.DomainType == DomainType.Facebook).FirstOrDefault();
                     TokenResource.Remove(facebook);
                     RemoveChannelToken(DomainType.Facebook);
+                    break;
+                case DomainType.YouTube:
+                case DomainType.Dailymotion:
+                    TokenResource.Remove(TokenResource.Where(t => t.DomainType == domainType).FirstOrDefault());
+                    RemoveChannelToken(domainType);
                     break;
             }
 
