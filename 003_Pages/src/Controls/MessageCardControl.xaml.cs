@@ -33,7 +33,7 @@ namespace rallaLio.Controls
 
 		private void typewriterTextblock1_WriteMessage()
 		{
-			typewriterTextblock1.Foreground = new SolidColorBrush((Windows.UI.Color)ApplicationService.Resource[@"TextFillColorInverse"]);
+			typewriterTextblock1.Foreground = new SolidColorBrush((Windows.UI.Color)Application.Current.Resources[@"TextFillColorInverse"]);
 			
 		}
 	}

@@ -1,3 +1,4 @@
+using Authenticate.Controllers;
 using Authenticate.Enums;
 using Authenticate.Interfaces;
 using Authenticate.Models;
@@ -20,7 +21,7 @@ namespace rallaLio.Pages
     /// </summary>
     public sealed partial class CommentThread : Page
     {
-        private readonly IController _controller;
+        private readonly YoutubeController _controller;
         private YoutubeCommentModel _comments;
         private string _videoId;
         private bool _orderByTime = false;
@@ -29,11 +30,12 @@ namespace rallaLio.Pages
         private SettingCommentAndRepliesModel _settingCommentAndReplies;
         private YoutubeChannelResourceModel _youtubeChannelResource;
 
-        public CommentThread(IController controller, string videoId)
+        public CommentThread(YoutubeController controller, string videoId)
         {
             this.InitializeComponent();
             _controller = controller;
             _videoId = videoId;
+            _comments = CachedComments(videoId);
             this.Loaded += FurtherRadioPageView_Loaded;
         }
 
@@ -71,18 +73,18 @@ namespace rallaLio.Pages
         {
             if (sender is HyperlinkButton o && o.Tag != null)
             {
-                SetBusy(true);
+                SetLoading(true);
                 _settingCommentAndReplies = o.Tag as SettingCommentAndRepliesModel;
-                bool result = await _controller.DeleteCommentAsync(_settingCommentAndReplies.CommentId);
+                bool result = await _controller.DeleteComment(_settingCommentAndReplies.Id);
                 if (result)
                 {
                     try
                     {
-                        if (_settingCommentAndReplies.IsTopLevel) { _comments.Comments.RemoveAt(_settingCommentAndReplies.CommentIndex); }
+                        if (_settingCommentAndReplies.IsComment) { _comments.Items.RemoveAt(_settingCommentAndReplies.IndexComment); }
                         else
                         {
-                            _comments.Comments[_settingCommentAndReplies.CommentIndex].Replies.RemoveAt(_settingCommentAndReplies.ReplyIndex);
-                            if (_comments.Comments[_settingCommentAndReplies.CommentIndex].Replies.Count <= 0) { _comments.Comments[_settingCommentAndReplies.CommentIndex].HasReplies = false; }
+                            _comments.Items[_settingCommentAndReplies.IndexComment].ViewReplies.RemoveAt(_settingCommentAndReplies.IndexReplie);
+                            if (_comments.Items[_settingCommentAndReplies.IndexComment].ViewReplies.Count <= 0) { _comments.Items[_settingCommentAndReplies.IndexComment].Visible = false; }
                         }
                     }
                     catch (Exception)
@@ -90,6 +92,8 @@ namespace rallaLio.Pages
                         // Do nothing
                     }
                 }
+                _settingCommentAndReplies = null;
+                SetLoading(false);
             }
         }
 
@@ -100,9 +104,9 @@ namespace rallaLio.Pages
         {
             try
             {
-                if (_comments.Comments.Count < 1)
+                if (_comments.Items.Count < 1)
                 {
-                    _comments = await _controller.SetAllCommentsAsync(_comments, _orderByTime);
+                    _comments = await _controller.CommentByVideoId(_comments, _orderByTime);
                 }
             }
             catch (Exception ex)
@@ -123,10 +127,10 @@ namespace rallaLio.Pages
             try
             {
                 _orderByTime = !_orderByTime;
-                _comments.NextPageToken = string.Empty;
-                _comments.Comments.Clear();
-                CommentListView.ItemsSource = _comments.Comments;
-                _comments = await _controller.SetAllCommentsAsync(_comments, _orderByTime);
+                _comments.PageToken = string.Empty;
+                _comments.Items.Clear();
+                CommentListView.ItemsSource = _comments.Items;
+                _comments = await _controller.CommentByVideoId(_comments, _orderByTime);
             }
             catch (Exception)
             {
@@ -145,9 +149,9 @@ namespace rallaLio.Pages
             double scrollableHeight = commentThreadScroll.ScrollableHeight;
             try
             {
-                if (scrollableHeight < 1 || verticalOffset == scrollableHeight)
+                if ((scrollableHeight < 1 || verticalOffset == scrollableHeight) && !string.IsNullOrEmpty(_comments.PageToken))
                 {
-                    _comments = await _controller.SetAllCommentsAsync(_comments, _orderByTime);
+                    _comments = await _controller.CommentByVideoId(_comments, _orderByTime);
                 }
             }
             catch (Exception ex)
@@ -165,24 +169,24 @@ namespace rallaLio.Pages
             string content = CommentBox.Text;
             if (!string.IsNullOrWhiteSpace(content))
             {
-                string setValue = _settingCommentAndReplies?.Action ?? _videoId;
-                YoutubeCommentThread result = await _controller.SetCommentAsyncHelper2(setValue, content, _sendType, strErr);
+                string setValue = _settingCommentAndReplies?.Id ?? _videoId;
+                YoutubeCommentThread result = await _controller.SendComment(setValue, content, _sendType, strErr);
                 if (result != null)
                 {
                     switch (_sendType)
                     {
-                        case SendType.Comment:
+                        case SendType.None:
                             AddComment(result);
                             break;
-                        case SendType.CommentReply:
+                        case SendType.Reply:
                             AddReply(result, _settingCommentAndReplies);
                             break;
-                        case SendType.CommentUpdate:
+                        case SendType.Edit:
                             UpdateComment(result);
                             break;
                     }
                     CommentBox.Text = string.Empty;
-                    _sendType = SendType.Comment; strErr = null; _settingCommentAndReplies = null;
+                    _sendType = SendType.None; strErr = null; _settingCommentAndReplies = null;
                 }
             }
         }
@@ -196,7 +200,8 @@ namespace rallaLio.Pages
             {
                 if (sender is MenuFlyoutItem o && o.Tag is string c)
                 {
-                    _sendType = SendType.CommentUpdate;
+                    _sendType = SendType.Edit;
+                    _settingCommentAndReplies = o.DataContext as SettingCommentAndRepliesModel;
                     strErr = c;
                     CommentBox.Text = strErr;
                 }

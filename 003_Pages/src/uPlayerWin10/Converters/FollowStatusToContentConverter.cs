@@ -1,6 +1,8 @@
 using System;
 using Microsoft.UI.Xaml.Data;
 using Microsoft.UI.Xaml.Documents;
+using rallaLio.Models.Abstract.YouTube;
+using rallaLio.Models.YouTube;
 using WinUI = Microsoft.UI.Xaml.Documents;
 
 namespace rallaLio.Converters;

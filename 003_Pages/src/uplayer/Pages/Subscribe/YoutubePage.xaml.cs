@@ -7,6 +7,7 @@ using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using System;
 using System.Threading.Tasks;
+using rallaLio.Collections;
 using rallaLio.Controls;
 using rallaLio.Enums;
 using rallaLio.Models;
@@ -18,7 +19,7 @@ namespace rallaLio.Pages.Subscribe;
 /// <summary>
 /// Youtube home page.
 /// </summary>
-public sealed partial class YoutubePageView : Page, ISubscribePageView
+public sealed partial class YoutubePageView : Page, ProviderType
 {
     // declare incremental collection instance for subscribed channels
     private IncrementalLoadingCollection
@@ -82,7 +83,7 @@ public sealed partial class YoutubePageView : Page, ISubscribePageView
         checkNow = true;
 
         bool authenticated = await new YoutubeTokenHelper(
-            ApplicationService.YoutubeClient
+            ApplicationService.TokenService
         ).AuthorizeAsync();
 
         // after checking process done
@@ -152,9 +153,9 @@ public sealed partial class YoutubePageView : Page, ISubscribePageView
                 case "ShareTarget12":
                 case "ShareTarget13":
                     var shareModel = new FavoriteShareDatumModel();
-                    shareModel.Title = sdm.Title;
-                    shareModel.Service = ServicesEnum.YOUTUBE;
-                    shareModel.Url = sdm.Url;
+                    shareModel.Title = sdm.Name;
+                    shareModel.ServiceType = ServicesEnum.YOUTUBE;
+                    shareModel.SHARE_URL = sdm.UrlChannelPage;
 
                     await ShareUtil.Share(
                         shareModel,
@@ -173,11 +174,7 @@ public sealed partial class YoutubePageView : Page, ISubscribePageView
             return;
         }
 
-        await NavigationUtil.ShowAsync(
-            NavigationUtil.CreateChannelPage(new Uri(model.ChannelUrl)),
-            null,
-            null
-        );
+        ApplicationService.ur?.handleNewVideo(model.UrlChannelPage);
     }
 
     // Open the recent videos of the subscribed channel.
@@ -188,7 +185,7 @@ public sealed partial class YoutubePageView : Page, ISubscribePageView
             return;
         }
 
-        await ShareUtil.OpenInBrowserAsync(model.Url);
+        await LauncherHelper.OpenUrlAsync(model.UrlChannelVideos);
     }
 
     // Unsubscribe the channel, then remove it from the subscribed list.
@@ -200,22 +197,21 @@ public sealed partial class YoutubePageView : Page, ISubscribePageView
         }
 
         bool removed = false;
-        YoutubeController controller = new YoutubeController(ApplicationService.YoutubeClient);
+        YoutubeController controller = new YoutubeController(ApplicationService.TokenService);
 
         try
         {
-            removed = await controller.UnsubscribeAsync(model);
+            removed = await controller.UnFollowChannel(model);
         }
         catch (Exception)
         {
-            string message = ResourceUtil.GetString("ErrorMessageKey");
+            string message = StringResourceUtility.GetString("ErrorMessageKey");
 
             removed = false;
 
-            DialogUtil.ShowMessage(
-                ApplicationService.GetCurrentWindow(),
-                message,
-                "ErrorTitle"
+            ApplicationService.ur?.handleInfoBar(
+                "ErrorTitle",
+                message
             );
         }
 
