@@ -15,6 +15,7 @@ using Authenticate.Enums;
 
 using rallaLio.Enums;
 using rallaLio.Services;
+using Symbol = DependencyUpdater.Globals.Symbol;
 using Uri = System.Uri;
 
 namespace rallaLio.Utils;
@@ -46,7 +47,7 @@ public partial class DialogUtil {
 
 
         var dialog = new ContentDialog();
-        dialog.XamlRoot = MainWindow.Current.Content.XamlRoot;
+        dialog.XamlRoot = App.MainWindow.Content.XamlRoot;
         dialog.Style = Application.Current.Resources["DefaultContentDialogStyle"] as Microsoft.UI.Xaml.Style;
         dialog.Margin = new Thickness(2, 25, 2, 2);
         dialog.Content = new DialogContentView(dialog);
@@ -120,7 +121,7 @@ public partial class DialogUtil {
     public static async Task FirstInitiate_Dialog() {
         bool newVersionShown = false;
         var controller = new DependencyUpdater.Controllers.AppVersionController();
-        await controller.CheckNewVersionAsync(NextVersion, null);
+        await controller.OnCheckVersion(NextVersion, null);
         return;
 
         async void NextVersion(DependencyUpdater.Models.NewVersionModel newVersionModel) {

@@ -28,7 +28,7 @@ namespace rallaLio.Pages
             }
         }
 
-        public static async Task CheckForUpdates() => await Utils.DialogUtil.FirstInitiate_Dialog();
+        public static async Task CheckForUpdates() => await DialogUtil.FirstInitiate_Dialog();
 
         /// <summary>
         /// Offers the Pro add-on in the Store

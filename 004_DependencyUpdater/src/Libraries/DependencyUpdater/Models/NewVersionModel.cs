@@ -22,6 +22,12 @@ public class NewVersionModel
     [JsonProperty("VERSION")]
     public string VERSION { get; set; }
 
+    /// <summary>
+    /// Whether this version is newer than the running app
+    /// </summary>
+    [JsonIgnore]
+    public bool IsUpdateAvaileable => Version.TryParse(VERSION, out Version version) && version > (System.Reflection.Assembly.GetEntryAssembly()?.GetName().Version ?? new Version(0, 0));
+
     [JsonProperty("EXTERNAL")]
     public ExternalVersionModel External { get; set; }
 
