@@ -15,6 +15,10 @@ using rallaLio.Handlers;
 using rallaLio.Interfaces;
 using rallaLio.Models;
 using rallaLio.Services;
+using rallaLio.Controls.InfoBar;
+using rallaLio.Pages.Subscribe;
+using rallaLio.Utils;
+using dorvaTor.Extensions;
 using Windows.Graphics;
 using Windows.Storage;
 
@@ -23,7 +27,7 @@ using Windows.Storage;
 
 namespace rallaLio.Pages;
 
-public sealed partial class MainPage : Page, INotificationMessage
+public sealed partial class MainPage : Page, uMainPageControl
 {
     bool _closing = false;
 
@@ -33,7 +37,7 @@ public sealed partial class MainPage : Page, INotificationMessage
 
     private DataStore DataStore => ApplicationService.BaseStorage;
 
-    public WindowEx WindowHelper { get; set; }
+    public WindowExt WindowHelper { get; set; }
 
     private WindowActivatedHandler MainActivatedHelper { get; set; }
 
@@ -53,19 +57,24 @@ public sealed partial class MainPage : Page, INotificationMessage
     {
         InitializeComponent();
 
-        WindowHelper = App.MainWindow as WindowEx;
-        WindowHelper.Title = "dorvaTor Player";
+        WindowHelper = new WindowExt(App.MainWindow);
+        WindowHelper.Title("dorvaTor Player");
         WindowHelper.MinWidth = 800;
         MainActivatedHelper = new WindowActivatedHandler(this);
         UriSchemeComunicator = new UriSchemeHandler();
         UriSchemeComunicator.OnMessage += OnSchemeMessage;
+        ApplicationService.ur = this;
+        ApplicationService.Loader = LoadingVideoRing;
+        SettingPageView.SettingThemeChanged += OnThemeChanged;
+        foreach (ServicesAvailableModel service in ApplicationService.AvailableServices)
+            ToggleServiceNavItem(service);
 
         #region window-manipullation
         if (AppWindowTitleBar.IsCustomizationSupported())
         {
-            AppWindowTitleBar titleBar = WindowHelper.AppWindow.TitleBar;
+            AppWindowTitleBar titleBar = WindowHelper.appWindow.TitleBar;
             titleBar.ExtendsContentIntoTitleBar = true;
-            WindowHelper.AppWindow.TitleBar.IconShowOptions = IconShowOptions.HideIconAndSystemMenu;
+            WindowHelper.appWindow.TitleBar.IconShowOptions = IconShowOptions.HideIconAndSystemMenu;
             titleBar.ButtonBackgroundColor = Colors.Transparent;
             titleBar.ButtonInactiveBackgroundColor = Colors.Transparent;
 
@@ -79,8 +88,8 @@ public sealed partial class MainPage : Page, INotificationMessage
             AppTitleBar.Visibility = Visibility.Collapsed;
         }
 
-        WindowHelper.AppWindow.Closing -= AppWindow_Closing;
-        WindowHelper.AppWindow.Closing += AppWindow_Closing;
+        WindowHelper.appWindow.Closing -= AppWindow_Closing;
+        WindowHelper.appWindow.Closing += AppWindow_Closing;
 
         App.MainWindow.Closed -= MainWindow_Closed;
         App.MainWindow.Closed += MainWindow_Closed;
@@ -119,10 +128,10 @@ public sealed partial class MainPage : Page, INotificationMessage
                 var storage = ApplicationService.BaseStorage;
                 if (storage != null)
                 {
-                    var brightDataService = storage.brightDataService;
+                    var brightDataService = storage.BrightData;
                     if (brightDataService != null)
                     {
-                        brightDataService.DeactiveExtensions();
+                        brightDataService.Stop();
                     }
                 }
             }
@@ -207,10 +216,10 @@ public sealed partial class MainPage : Page, INotificationMessage
         {
             Type targetType = typeof(TPage);
 
-            if (!ApplicationService.Cached_Page.TryGetValue(targetType, out Page targetPageInstance))
+            if (!ApplicationService.PageCache.TryGetValue(targetType, out Page targetPageInstance))
             {
                 targetPageInstance = (Page)Activator.CreateInstance(targetType);
-                ApplicationService.Cached_Page.Add(targetType, targetPageInstance);
+                ApplicationService.PageCache.Add(targetType, targetPageInstance);
             }
 
             if (!isServicePage)
@@ -218,7 +227,7 @@ public sealed partial class MainPage : Page, INotificationMessage
                 if (ProjectPage.Content is TPage)
                 {
                     if (ProjectPage.Content is HomePageView homePageView && reload)
-                        homePageView.ProvideSuggestions();
+                        homePageView.GoHomePage();
 
                     return;
                 }
@@ -334,7 +343,7 @@ public sealed partial class MainPage : Page, INotificationMessage
             newFooter.Tag = service;
             toolTip.Content = name;
             ToolTipService.SetToolTip(newFooter, toolTip);
-            icon.Data = DataService.GetServiceIconData(service.Icon);
+            icon.Data = GeometryUtil.PathMarkupToGeometry(service.Icon);
             newFooter.Icon = icon;
 
             if (!domainSessions.ContainsKey(domain))
@@ -362,13 +371,13 @@ public sealed partial class MainPage : Page, INotificationMessage
             if (targetType == null)
                 return;
 
-            if (ApplicationService.Cached_Page.TryGetValue(targetType, out Page pageInstance))
+            if (ApplicationService.PageCache.TryGetValue(targetType, out Page pageInstance))
             {
                 if (pageInstance is ProviderType pageTarged)
                 {
                     pageTarged.ClearSession(keepSession);
-                    ApplicationService.Cached_Page[targetType] = null;
-                    ApplicationService.Cached_Page.Remove(targetType);
+                    ApplicationService.PageCache[targetType] = null;
+                    ApplicationService.PageCache.Remove(targetType);
                 }
             }
 
@@ -431,7 +440,7 @@ public sealed partial class MainPage : Page, INotificationMessage
             {
                 _ = RadioPageView.Current.Unpin(this);
             }
-            else if (ApplicationService.Cached_Page.TryGetValue(targetType, out Page cachedPage))
+            else if (ApplicationService.PageCache.TryGetValue(targetType, out Page cachedPage))
             {
                 _ = cachedPage.Unpin(this);
             }
@@ -442,7 +451,7 @@ public sealed partial class MainPage : Page, INotificationMessage
         }
         else
         {
-            if (!ApplicationService.Cached_Page.TryGetValue(targetType, out Page cachedPage))
+            if (!ApplicationService.PageCache.TryGetValue(targetType, out Page cachedPage))
                 return;
 
             ServicePanel.Visibility = Visibility.Visible;
@@ -496,8 +505,8 @@ public sealed partial class MainPage : Page, INotificationMessage
 
     private void RestoreWindow()
     {
-        WindowHelper.AppWindow.Show();
-        WindowHelper.Activate();
+        WindowHelper.appWindow.Show();
+        WindowHelper.Focus();
     }
     #endregion
 
@@ -551,7 +560,11 @@ public sealed partial class MainPage : Page, INotificationMessage
 
     private void OnSchemeMessage(string message)
     {
-        handleInfoBar(message);
+        // a second start hands over the address it was started with: the hub opens it
+        if (Uri.TryCreate(message, UriKind.Absolute, out Uri uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
+            ((uMainPageControl)this).handleNewVideo(message);
+        else
+            DispatcherQueue.TryEnqueue(() => handleInfoBar(message));
     }
     #endregion
 
@@ -559,7 +572,7 @@ public sealed partial class MainPage : Page, INotificationMessage
     private async void AppTitleBar_Loaded(object sender, RoutedEventArgs e)
     {
         if (AppWindowTitleBar.IsCustomizationSupported())
-            await SetDragRegionAsync(WindowHelper.AppWindow);
+            await SetDragRegionAsync(WindowHelper.appWindow);
     }
 
     private async void AppTitleBar_SizeChanged(object sender, SizeChangedEventArgs e)
@@ -572,9 +585,9 @@ public sealed partial class MainPage : Page, INotificationMessage
         try
         {
             if (AppWindowTitleBar.IsCustomizationSupported()
-                && WindowHelper.AppWindow.TitleBar?.ExtendsContentIntoTitleBar == true)
+                && WindowHelper.appWindow.TitleBar?.ExtendsContentIntoTitleBar == true)
             {
-                await SetDragRegionAsync(WindowHelper.AppWindow);
+                await SetDragRegionAsync(WindowHelper.appWindow);
             }
         }
         catch (Exception)
@@ -587,7 +600,7 @@ public sealed partial class MainPage : Page, INotificationMessage
         if (!AppWindowTitleBar.IsCustomizationSupported() || !appWindow.TitleBar.ExtendsContentIntoTitleBar)
             return;
 
-        double scaleAdjustment = WindowHelper.GetScaleAdjustment();
+        double scaleAdjustment = WindowHelper.GetScaleAdjustmentHeight();
         List<RectInt32> dragRects = new();
 
         await Task.Delay(500);
@@ -610,7 +623,7 @@ public sealed partial class MainPage : Page, INotificationMessage
         if (ProjectPage.Content is HomePageView homePageView)
         {
             rightPaddingWidth = DragColumn.ActualWidth;
-            rightPaddingX = Math.Abs(homePageView.PanelOffset - AppTitleBar.ActualWidth);
+            rightPaddingX = Math.Abs(homePageView.TabsActualWidth - AppTitleBar.ActualWidth);
         }
         else
         {
@@ -634,11 +647,11 @@ public sealed partial class MainPage : Page, INotificationMessage
 
     public void handleMinimizeConsuption(bool value)
     {
-        WindowHelper.IsShownInSwitchers = !value;
+        WindowHelper.appWindow.IsShownInSwitchers = !value;
         ApplicationService.Consumption_Service.MinimizeConsumption = !value;
     }
 
-    void INotificationMessage.handleNewVideo(string urlData)
+    void uMainPageControl.handleNewVideo(string urlData)
     {
         DispatcherQueue.TryEnqueue(async () =>
         {
@@ -649,16 +662,16 @@ public sealed partial class MainPage : Page, INotificationMessage
             NavigateTo("${navigation.item.hub}", HomeNavItem, false);
             await Task.Delay(500);
 
-            if (!ApplicationService.Cached_Page.TryGetValue(typeof(HomePageView), out Page homePage))
+            if (!ApplicationService.PageCache.TryGetValue(typeof(HomePageView), out Page homePage))
             {
                 homePage = (Page)Activator.CreateInstance(typeof(HomePageView), urlData);
-                ApplicationService.Cached_Page.Add(typeof(HomePageView), homePage);
+                ApplicationService.PageCache.Add(typeof(HomePageView), homePage);
                 return;
             }
 
             var currentHome = HomePageView.Current;
             if (currentHome != null)
-                await currentHome.NavigateToUrl(urlData);
+                await currentHome.OnCreateNewTab(urlData);
         });
     }
 
@@ -677,7 +690,7 @@ public sealed partial class MainPage : Page, INotificationMessage
             RestoreWindow();
             await Task.Delay(250);
 
-            string loginUrl = ApplicationService.GetLoginUrl(servicetype);
+            string loginUrl = ServiceUtil.LoginPageByServiceType(servicetype);
             if (loginUrl == null)
                 return;
 
@@ -685,49 +698,49 @@ public sealed partial class MainPage : Page, INotificationMessage
             NavigateTo("${navigation.item.hub}", HomeNavItem, false);
             await Task.Delay(500);
 
-            if (!ApplicationService.Cached_Page.TryGetValue(typeof(HomePageView), out Page homePage))
+            if (!ApplicationService.PageCache.TryGetValue(typeof(HomePageView), out Page homePage))
             {
                 homePage = (Page)Activator.CreateInstance(typeof(HomePageView), loginUrl);
-                ApplicationService.Cached_Page.Add(typeof(HomePageView), homePage);
+                ApplicationService.PageCache.Add(typeof(HomePageView), homePage);
                 return;
             }
 
             var currentHome = HomePageView.Current;
             if (currentHome != null)
-                await currentHome.NavigateToUrl(loginUrl);
+                await currentHome.OnCreateNewTab(loginUrl);
         });
     }
 
     public void handleFocusMainWindow()
     {
-        WindowHelper.Activate();
-        WindowHelper.AppWindow.Show();
+        WindowHelper.Focus();
+        WindowHelper.appWindow.Show();
     }
 
-    void INotificationMessage.handleWindowFocus()
+    void uMainPageControl.handleWindowFocus()
     {
         var myWindow = App.MainWindow;
         myWindow.Activate();
-        WindowHelper.AppWindow.Show();
+        WindowHelper.appWindow.Show();
     }
 
-    void INotificationMessage.handleUnpinOffCanvas(bool status, Type targetType)
+    void uMainPageControl.handleUnpinOffCanvas(bool status, Type targetType)
     {
         if (status == true)
         {
             var targetPageInstance = (Page)Activator.CreateInstance(targetType);
 
-            ApplicationService.Cached_Page.TryAdd(targetType, targetPageInstance);
+            ApplicationService.PageCache.TryAdd(targetType, targetPageInstance);
         }
         else
         {
-            if (ApplicationService.Cached_Page.TryGetValue(targetType, out Page pageInstance))
+            if (ApplicationService.PageCache.TryGetValue(targetType, out Page pageInstance))
             {
                 if (pageInstance is ProviderType pageTarged)
                 {
                     pageTarged.ClearSession(true);
-                    ApplicationService.Cached_Page[targetType] = null;
-                    ApplicationService.Cached_Page.Remove(targetType);
+                    ApplicationService.PageCache[targetType] = null;
+                    ApplicationService.PageCache.Remove(targetType);
                 }
             }
         }
