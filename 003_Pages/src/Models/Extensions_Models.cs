@@ -3,7 +3,7 @@ using System;
 
 namespace rallaLio.Models
 {
-    public class ExtensionModel
+    public partial class ExtensionModel
     {
         /// <value>The default URL.</value>
         public global::System.String defaultUrl { get; set; }
@@ -41,7 +41,7 @@ namespace rallaLio.Models
 
     }
 
-    public class ExtensioPropertyModel
+    public partial class ExtensioPropertyModel
     {
         /// <summary>
         /// Gets or sets the page title.

@@ -12,8 +12,10 @@ using Microsoft.UI.Xaml.Controls;
 using Newtonsoft.Json;
 using rallaLio.Controllers;
 using rallaLio.Enums;
+using rallaLio.ExtensionMethods;
 using rallaLio.Models;
 using rallaLio.Services;
+using rallaLio.Utils;
 
 namespace rallaLio.Requests
 {
@@ -53,8 +55,8 @@ namespace rallaLio.Requests
             IdentifyData = new();
 
             IdentifyData.Status = StatusEnum.PENDING;
-            IdentifyData.ServiceData = new ServiceDatumModel();
-            IdentifyData.ServiceData.Src = obj;
+            IdentifyData.VideoItemChannel = new ServiceDatumModel();
+            IdentifyData.VideoItemChannel.Source = obj;
 
             string reversed = new string(obj.Reverse().ToArray());
             string shortId = reversed.Substring(0, Math.Min(reversed.Length, 70));
@@ -64,15 +66,15 @@ namespace rallaLio.Requests
 
         public async Task<VideoMetadataModel> Request()
         {
-            string uri = IdentifyData.ServiceData.Src.Trim();
+            string uri = IdentifyData.VideoItemChannel.Source.Trim();
 
             UrlNormalizer normalizer = new();
 
             uri = normalizer.Normalize(uri);
-            IdentifyData.ServiceData.Src = uri;
+            IdentifyData.VideoItemChannel.Source = uri;
             IdentifyData.Thumbnail = normalizer.GetThumbnail(uri);
-            IdentifyData.Title = normalizer.GetTitle(uri);
-            IdentifyData.ServiceData.PlaybackUri = normalizer.GetPlaybackUri(uri);
+            IdentifyData.App = normalizer.GetTitle(uri);
+            IdentifyData.VideoItemChannel.PlaybackUri = normalizer.GetPlaybackUri(uri);
             IdentifyData.Author = normalizer.GetAuthor(uri);
 
             ExtensionModel extension = normalizer.FindExtension(uri);
@@ -81,16 +83,16 @@ namespace rallaLio.Requests
             {
                 extension.Apply(uri);
 
-                IdentifyData.Thumbnail = extension.Info.Thumbnail;
-                IdentifyData.Title = extension.Info.Title;
-                IdentifyData.ServiceData.PlaybackUri = extension.Info.PlaybackUri;
-                IdentifyData.ServiceData.Extension = extension.Name;
+                IdentifyData.Thumbnail = extension.Property.Thumbnail;
+                IdentifyData.App = extension.Property.PageTitle;
+                IdentifyData.VideoItemChannel.PlaybackUri = extension.Property.SourceUrl;
+                IdentifyData.VideoItemChannel.Extension = extension.Type;
 
-                uri = extension.Uri;
+                uri = extension.PageUrl;
 
-                if (extension.Name == "<s120>")
+                if (extension.Type == "<s120>")
                 {
-                    IdentifyData.ServiceData.Src = extension.Uri;
+                    IdentifyData.VideoItemChannel.Source = extension.PageUrl;
                 }
             }
 
@@ -105,7 +107,7 @@ namespace rallaLio.Requests
                     if (uri.Contains("<s114>"))
                     {
                         category = "<s117>";
-                        value = IdentifyData.Title;
+                        value = IdentifyData.App;
                     }
                     else if (uri.Contains("<s115>"))
                     {
@@ -113,9 +115,9 @@ namespace rallaLio.Requests
                         value = parsed.Host;
                     }
 
-                    if (App.Telemetry != null)
+                    if (ApplicationService.GoogleAnalitycs4?.EventController != null)
                     {
-                        await App.Telemetry.Events.TrackAsync(category, value);
+                        await ApplicationService.GoogleAnalitycs4.EventController.OnCustomEvent(category, value);
                     }
                 }
             }
@@ -125,36 +127,36 @@ namespace rallaLio.Requests
 
             if (uri.StartsWith("<s115>"))
             {
-                App._services.OpenExternal(Regex.Replace(uri, "<s119>", ""));
+                await LauncherHelper.OpenUrlAsync(Regex.Replace(uri, "<s119>", ""));
                 return null;
             }
 
             uri = normalizer.Clean(uri);
 
             string cleanUri = uri;
-            IdentifyData.ServiceData.CleanUri = cleanUri;
+            IdentifyData.VideoItemChannel.Path = cleanUri;
 
             SCHEME = normalizer.GetScheme(uri);
 
-            uri = normalizer.ExtractId(uri);
+            uri = uri.GetPlaylistIdFromFullUrl();
 
             string videoId = uri;
-            IdentifyData.ServiceData.VideoId = videoId;
+            IdentifyData.VideoItemChannel.VideoId = videoId;
 
-            string source = IdentifyData.ServiceData.Src;
-            string playbackUri = IdentifyData.ServiceData.PlaybackUri;
+            string source = IdentifyData.VideoItemChannel.Source;
+            string playbackUri = IdentifyData.VideoItemChannel.PlaybackUri;
 
-            ServiceDatumModel service = await ServiceStore.Instance.IdentifyAsync(IdentifyData.ServiceData);
+            ServiceDatumModel service = await ServiceStore.Instance.IdentifyAsync(IdentifyData.VideoItemChannel);
 
-            IdentifyData.ServiceData = service;
+            IdentifyData.VideoItemChannel = service;
 
             WebRequestController controller;
 
             if (service == null)
             {
-                if (string.IsNullOrEmpty(IdentifyData.Description) && string.IsNullOrEmpty(IdentifyData.Title) && string.IsNullOrEmpty(IdentifyData.ServiceData?.PlaybackUri))
+                if (string.IsNullOrEmpty(IdentifyData.Description) && string.IsNullOrEmpty(IdentifyData.App) && string.IsNullOrEmpty(IdentifyData.VideoItemChannel?.PlaybackUri))
                 {
-                    IdentifyData.ServiceData = new ServiceDatumModel(ServicesEnum.DIRECT, FileEnum.WEBPAGE, cleanUri, source, playbackUri);
+                    IdentifyData.VideoItemChannel = new ServiceDatumModel(ServicesEnum.DIRECT, FileEnum.WEBPAGE, cleanUri, source, playbackUri);
 
                     return await Request(IdentifyData);
                 }
@@ -164,15 +166,15 @@ namespace rallaLio.Requests
                     return null;
                 }
 
-                return await new PlaybackResolver(this).ResolveAsync(new ServiceDatumModel(ServicesEnum.DIRECT, FileEnum.WEBPAGE, cleanUri, source, playbackUri));
+                return await new WebPlayerService(new ConfigService()).GetMetadata(new ServiceDatumModel(ServicesEnum.DIRECT, FileEnum.WEBPAGE, cleanUri, source, playbackUri));
             }
 
-            switch (service.ServType)
+            switch (service.Service)
             {
                 case ServicesEnum.EXTERNAL:
-                    if (service.File != FileEnum.NONE)
+                    if (service.FileType != FileEnum.NONE)
                     {
-                        App._services.OpenExternal(cleanUri);
+                        await LauncherHelper.OpenUrlAsync(cleanUri);
                     }
 
                     return null;
@@ -211,9 +213,9 @@ namespace rallaLio.Requests
 
                 case ServicesEnum.VK:
                 case ServicesEnum.CUSTOM:
-                    if (service.File != FileEnum.EMBED)
+                    if (service.FileType != FileEnum.EMBED)
                     {
-                        return await new PlaybackResolver(this).ResolveAsync(service);
+                        return await new WebPlayerService(new ConfigService()).GetMetadata(service);
                     }
 
                     return await Request(IdentifyData);
@@ -224,7 +226,7 @@ namespace rallaLio.Requests
                 case ServicesEnum.BILIBILI:
                 case ServicesEnum.OKRU:
                     {
-                        ContentDialogResult choice = await ApplicationService.CreateServiceDialog(service.ServType).ShowAsync();
+                        ContentDialogResult choice = await ApplicationService.CreateServiceDialog(service.Service).ShowAsync();
 
                         if (choice == ContentDialogResult.None)
                         {
@@ -236,38 +238,38 @@ namespace rallaLio.Requests
                             return await Request(IdentifyData);
                         }
 
-                        if (service.ServType == ServicesEnum.OKRU)
+                        if (service.Service == ServicesEnum.OKRU)
                         {
                             return await RequestOk(videoId, source, playbackUri);
                         }
 
-                        if (service.ServType == ServicesEnum.VIMEO)
+                        if (service.Service == ServicesEnum.VIMEO)
                         {
                             return await RequestVimeo(service, cleanUri);
                         }
 
-                        return await new PlaybackResolver(this).ResolveAsync(service);
+                        return await new WebPlayerService(new ConfigService()).GetMetadata(service);
                     }
 
                 case ServicesEnum.WEBPAGE:
                     controller = new WebRequestController();
 
-                    if (service.File == FileEnum.EMBED)
+                    if (service.FileType == FileEnum.EMBED)
                     {
-                        string embedded = await controller.GetPageAsync(cleanUri, "<s121>");
+                        string embedded = await controller.GetUrlFromWebPageContents(cleanUri, "<s121>");
 
                         if (string.IsNullOrEmpty(embedded))
                         {
                             return null;
                         }
 
-                        IdentifyData.ServiceData = new ServiceDatumModel(ServicesEnum.WEBPAGE, FileEnum.WEBPAGE, embedded, source, playbackUri);
-                        IdentifyData.ServiceData.CleanUri = embedded;
+                        IdentifyData.VideoItemChannel = new ServiceDatumModel(ServicesEnum.WEBPAGE, FileEnum.WEBPAGE, embedded, source, playbackUri);
+                        IdentifyData.VideoItemChannel.Path = embedded;
 
                         return await Request(IdentifyData);
                     }
 
-                    string page = await controller.GetPageAsync(cleanUri, "<s122>");
+                    string page = await controller.GetUrlFromWebPageContents(cleanUri, "<s122>");
 
                     if (string.IsNullOrEmpty(page))
                     {
@@ -276,8 +278,8 @@ namespace rallaLio.Requests
 
                     if (page.Contains("<s123>"))
                     {
-                        IdentifyData.ServiceData = new ServiceDatumModel(ServicesEnum.YOUTUBE, FileEnum.EMBED, page, source, playbackUri);
-                        IdentifyData.ServiceData.CleanUri = page;
+                        IdentifyData.VideoItemChannel = new ServiceDatumModel(ServicesEnum.YOUTUBE, FileEnum.EMBED, page, source, playbackUri);
+                        IdentifyData.VideoItemChannel.Path = page;
 
                         return await Request(IdentifyData);
                     }
@@ -313,11 +315,11 @@ namespace rallaLio.Requests
                             }
                         }
 
-                        IdentifyData.AudioMeta = audioStreams.ToArray();
-                        IdentifyData.Meta = videoStreams.ToArray();
+                        IdentifyData.AudioResourceUri = audioStreams.ToArray();
+                        IdentifyData.VideoResourceUri = videoStreams.ToArray();
                     }
 
-                    IdentifyData.ServiceData = new ServiceDatumModel(ServicesEnum.WEBPAGE, FileEnum.WEBPAGE, page, source, playbackUri);
+                    IdentifyData.VideoItemChannel = new ServiceDatumModel(ServicesEnum.WEBPAGE, FileEnum.WEBPAGE, page, source, playbackUri);
 
                     return await Request(IdentifyData);
 
@@ -335,7 +337,7 @@ namespace rallaLio.Requests
 
             WebRequestController controller = new WebRequestController();
 
-            string page = await controller.GetPageAsync(pageUri, "<s134>");
+            string page = await controller.GetUrlFromWebPageContents(pageUri, "<s134>");
 
             if (string.IsNullOrEmpty(page))
             {
@@ -381,13 +383,13 @@ namespace rallaLio.Requests
                     streams.Add(video.Url);
                 }
 
-                IdentifyData.Meta = streams.ToArray();
+                IdentifyData.VideoResourceUri = streams.ToArray();
             }
 
             string poster = ok.PosterUrl ?? ok.Poster?.ToString();
 
-            IdentifyData.ServiceData = new ServiceDatumModel(ServicesEnum.OKRU, FileEnum.WEBPAGE, poster, source, playbackUri);
-            IdentifyData.ServiceData.CleanUri = poster;
+            IdentifyData.VideoItemChannel = new ServiceDatumModel(ServicesEnum.OKRU, FileEnum.WEBPAGE, poster, source, playbackUri);
+            IdentifyData.VideoItemChannel.Path = poster;
             IdentifyData.Thumbnail = ApplicationService.DefaultThumbnail;
 
             return await Request(IdentifyData);
@@ -395,14 +397,14 @@ namespace rallaLio.Requests
 
         private async Task<VideoMetadataModel> RequestVimeo(ServiceDatumModel service, string cleanUri)
         {
-            PlaybackResolver resolver = new PlaybackResolver(this);
+            WebPlayerService resolver = new WebPlayerService(new ConfigService());
 
-            if (service.File == FileEnum.DIRECT)
+            if (service.FileType == FileEnum.DIRECT)
             {
-                return await resolver.ResolveAsync(service);
+                return await resolver.GetMetadata(service);
             }
 
-            if (service.File != FileEnum.WEBPAGE)
+            if (service.FileType != FileEnum.WEBPAGE)
             {
                 if (cleanUri.StartsWith("<s140>"))
                 {
@@ -414,7 +416,7 @@ namespace rallaLio.Requests
 
             WebRequestController controller = new WebRequestController();
 
-            string page = await controller.GetPageAsync(cleanUri, "<s138>");
+            string page = await controller.GetUrlFromWebPageContents(cleanUri, "<s138>");
 
             if (string.IsNullOrEmpty(page))
             {
@@ -450,8 +452,8 @@ namespace rallaLio.Requests
                 audioStreams.Add(entry.Url.ToString());
             }
 
-            IdentifyData.AudioMeta = audioStreams.ToArray();
-            IdentifyData.Meta = videoStreams.ToArray();
+            IdentifyData.AudioResourceUri = audioStreams.ToArray();
+            IdentifyData.VideoResourceUri = videoStreams.ToArray();
 
             return await Request(IdentifyData);
         }
@@ -460,19 +462,19 @@ namespace rallaLio.Requests
         {
             VideoMetadataModel model = _videoData;
 
-            ServicesEnum service = model.ServiceData.ServType;
-            FileEnum file = model.ServiceData.File;
-            string cleanUri = model.ServiceData.CleanUri;
-            string videoId = model.ServiceData.VideoId;
-            string source = model.ServiceData.Src;
+            ServicesEnum service = model.VideoItemChannel.Service;
+            FileEnum file = model.VideoItemChannel.FileType;
+            string cleanUri = model.VideoItemChannel.Path;
+            string videoId = model.VideoItemChannel.VideoId;
+            string source = model.VideoItemChannel.Source;
 
             if (service == ServicesEnum.EXTERNAL)
             {
-                App._services.OpenExternal(cleanUri);
+                await LauncherHelper.OpenUrlAsync(cleanUri);
                 return null;
             }
 
-            string title = model.Title;
+            string title = model.App;
 
             string playbackUri = null;
             string referer = null;
@@ -482,9 +484,9 @@ namespace rallaLio.Requests
 
             if (string.IsNullOrEmpty(title))
             {
-                MetadataFetcher fetcher = new MetadataFetcher();
+                MediaDataHandlingUtil fetcher = new MediaDataHandlingUtil();
 
-                model.Title = await fetcher.GetTitleAsync(service, title, source);
+                model.App = await fetcher.GetTitleAsync(service, source, title);
             }
 
             switch (service)
@@ -533,7 +535,7 @@ namespace rallaLio.Requests
                             cleanUri = Regex.Replace(cleanUri, "<s25>", "");
                             cleanUri = Regex.Replace(cleanUri, "<s26>", "");
 
-                            model.Meta = new string[] { string.Format(_youtubeEmbedFormat, cleanUri, listId) };
+                            model.VideoResourceUri = new string[] { string.Format(_youtubeEmbedFormat, cleanUri, listId) };
 
                             if (cleanUri.Length < 12)
                             {
@@ -576,7 +578,7 @@ namespace rallaLio.Requests
 
                             string playlist = _youtubePlaylistPrefix + cleanUri;
 
-                            model.Meta = new string[] { playlist };
+                            model.VideoResourceUri = new string[] { playlist };
 
                             referer = "<s32>";
                             agent = "<s33>";
@@ -584,10 +586,10 @@ namespace rallaLio.Requests
                         }
                         else
                         {
-                            model.Meta = new string[] { cleanUri };
+                            model.VideoResourceUri = new string[] { cleanUri };
 
                             referer = "<s34>";
-                            playbackUri = model.Meta[0];
+                            playbackUri = model.VideoResourceUri[0];
                         }
                     }
                     break;
@@ -604,7 +606,7 @@ namespace rallaLio.Requests
                         videoId = Regex.Replace(videoId, "<s41>", "");
                         videoId = Regex.Replace(videoId, "<s42>", "");
 
-                        model.Meta = new string[] { _dailymotionEmbedPrefix + videoId };
+                        model.VideoResourceUri = new string[] { _dailymotionEmbedPrefix + videoId };
                         model.Poster = _dailymotionThumbnailPrefix + videoId;
                         model.ID = videoId;
                     }
@@ -619,7 +621,7 @@ namespace rallaLio.Requests
                         videoId = Regex.Replace(videoId, "<s41>", "");
                         videoId = Regex.Replace(videoId, "<s42>", "");
 
-                        model.Meta = new string[] { _dailymotionDirectPrefix + videoId };
+                        model.VideoResourceUri = new string[] { _dailymotionDirectPrefix + videoId };
                     }
                     else
                     {
@@ -630,7 +632,7 @@ namespace rallaLio.Requests
                         videoId = Regex.Replace(videoId, "<s41>", "");
                         videoId = Regex.Replace(videoId, "<s42>", "");
 
-                        model.Meta = new string[] { _dailymotionPrefix + videoId };
+                        model.VideoResourceUri = new string[] { _dailymotionPrefix + videoId };
                     }
 
                     playbackUri = cleanUri;
@@ -645,7 +647,7 @@ namespace rallaLio.Requests
                     videoId = Regex.Replace(videoId, "<s26>", "");
                     videoId = Regex.Replace(videoId, "<s41>", "");
 
-                    model.Meta = new string[] { _twitchPrefix + videoId };
+                    model.VideoResourceUri = new string[] { _twitchPrefix + videoId };
                     model.ID = videoId;
 
                     playbackUri = cleanUri;
@@ -658,7 +660,7 @@ namespace rallaLio.Requests
                 case ServicesEnum.DROPBOX:
                 case ServicesEnum.ONEDRIVE:
                 case ServicesEnum.KICK:
-                    model.Meta = new string[] { cleanUri };
+                    model.VideoResourceUri = new string[] { cleanUri };
 
                     playbackUri = cleanUri;
                     break;
@@ -672,7 +674,7 @@ namespace rallaLio.Requests
                     videoId = videoId.Replace("<s58>", "").Trim();
                     videoId = Regex.Replace(videoId, "<s59>", "");
 
-                    model.Meta = new string[] { _twitterPrefix + videoId };
+                    model.VideoResourceUri = new string[] { _twitterPrefix + videoId };
 
                     referer = "<s60>";
                     agent = "<s61>";
@@ -687,7 +689,7 @@ namespace rallaLio.Requests
                     videoId = videoId.Replace("<s66>", "").Trim();
                     videoId = Regex.Replace(videoId, "<s26>", "");
 
-                    model.Meta = new string[] { _bilibiliPrefix + videoId };
+                    model.VideoResourceUri = new string[] { _bilibiliPrefix + videoId };
 
                     referer = "<s60>";
                     agent = "<s61>";
@@ -701,7 +703,7 @@ namespace rallaLio.Requests
                         videoId = videoId.Replace("<s68>", "");
                         videoId = _tiktokEmbedPrefix + videoId;
 
-                        model.Meta = new string[] { videoId };
+                        model.VideoResourceUri = new string[] { videoId };
 
                         referer = null;
                         agent = "<s61>";
@@ -712,7 +714,7 @@ namespace rallaLio.Requests
                         videoId = Regex.Replace(videoId, "<s70>", "");
                         videoId = _tiktokPrefix + videoId;
 
-                        model.Meta = new string[] { videoId };
+                        model.VideoResourceUri = new string[] { videoId };
 
                         referer = "<s71>";
                         referer = referer + "<s72>";
@@ -728,20 +730,20 @@ namespace rallaLio.Requests
                         videoId = videoId.Replace("<s75>", "").Trim();
                         videoId = Regex.Replace(videoId, "<s76>", "");
 
-                        model.Meta = new string[] { _soundcloudPrefix + videoId };
+                        model.VideoResourceUri = new string[] { _soundcloudPrefix + videoId };
                     }
                     else
                     {
                         cleanUri = Regex.Replace(cleanUri, "<s26>", "");
 
-                        model.Meta = new string[] { string.Format("<s77>{0}{1}", cleanUri, "<s78>") };
+                        model.VideoResourceUri = new string[] { string.Format("<s77>{0}{1}", cleanUri, "<s78>") };
                     }
 
                     playbackUri = cleanUri;
                     break;
 
                 case ServicesEnum.STREAMABLE:
-                    model.Meta = new string[] { source };
+                    model.VideoResourceUri = new string[] { source };
 
                     referer = "<s79>";
                     agent = "<s80>";
@@ -749,7 +751,7 @@ namespace rallaLio.Requests
                     break;
 
                 case ServicesEnum.ODYSEE:
-                    model.Meta = new string[] { source };
+                    model.VideoResourceUri = new string[] { source };
 
                     referer = "<s81>";
                     agent = "<s82>";
@@ -759,7 +761,7 @@ namespace rallaLio.Requests
                 case ServicesEnum.VIMEO:
                     if (file == FileEnum.WEBPAGE)
                     {
-                        if (model.Meta == null)
+                        if (model.VideoResourceUri == null)
                         {
                             cleanUri = source;
                             cleanUri = cleanUri.Replace("<s02>", "");
@@ -772,13 +774,13 @@ namespace rallaLio.Requests
                             cleanUri = Regex.Replace(cleanUri, "<s85>", "");
                             cleanUri = Regex.Replace(cleanUri, "<s41>", "");
 
-                            model.Meta = new string[] { _vimeoPlayerPrefix + cleanUri };
-                            model.ServiceData.File = FileEnum.EMBED;
+                            model.VideoResourceUri = new string[] { _vimeoPlayerPrefix + cleanUri };
+                            model.VideoItemChannel.FileType = FileEnum.EMBED;
                         }
                     }
                     else if (file == FileEnum.DIRECT)
                     {
-                        model.Meta = new string[] { cleanUri };
+                        model.VideoResourceUri = new string[] { cleanUri };
 
                         referer = "<s86>";
                         agent = "<s61>";
@@ -791,33 +793,33 @@ namespace rallaLio.Requests
                         cleanUri = cleanUri.Replace("<s87>", "").Trim();
                         cleanUri = Regex.Replace(cleanUri, "<s26>", "");
 
-                        model.Meta = new string[] { _vimeoPagePrefix + cleanUri };
+                        model.VideoResourceUri = new string[] { _vimeoPagePrefix + cleanUri };
 
                         Debug.WriteLine("<s88>" + cleanUri);
 
                         origin = "<s89>";
-                        model.Poster = model.ServiceData.Src;
+                        model.Poster = model.VideoItemChannel.Source;
                     }
 
-                    playbackUri = model.ServiceData.Src;
+                    playbackUri = model.VideoItemChannel.Source;
                     break;
 
                 case ServicesEnum.STREAMABLE_CLIPS:
-                    model.Meta = new string[] { cleanUri };
+                    model.VideoResourceUri = new string[] { cleanUri };
 
                     agent = "<s90>";
                     playbackUri = cleanUri;
                     break;
 
                 case ServicesEnum.DROPBOX_FILES:
-                    model.Meta = new string[] { cleanUri };
+                    model.VideoResourceUri = new string[] { cleanUri };
 
                     playbackUri = cleanUri;
                     break;
 
                 default:
                     await RequestRemaining(model, service, file, cleanUri, videoId, source, controller);
-                    return model.Meta == null && service == ServicesEnum.RUMBLE ? null : FinishRequest(model, model.ServiceData.PlaybackUri, null, null, null);
+                    return model.VideoResourceUri == null && service == ServicesEnum.RUMBLE ? null : FinishRequest(model, model.VideoItemChannel.PlaybackUri, null, null, null);
             }
 
             return FinishRequest(model, playbackUri, referer, origin, agent);
@@ -826,6 +828,11 @@ namespace rallaLio.Requests
         private async Task RequestRemaining(VideoMetadataModel model, ServicesEnum service, FileEnum file, string cleanUri, string videoId, string source, WebRequestController controller)
         {
             await Task.CompletedTask;
+
+            if (service != ServicesEnum.RUMBLE)
+            {
+                model.VideoResourceUri ??= new string[] { cleanUri };
+            }
         }
 
         private VideoMetadataModel FinishRequest(VideoMetadataModel model, string playbackUri, string referer, string origin, string agent)
@@ -835,11 +842,11 @@ namespace rallaLio.Requests
             hints.RemoveAll(string.IsNullOrEmpty);
 
             model.Hints = hints.ToArray();
-            model.ServiceData.PlaybackUri = playbackUri;
+            model.VideoItemChannel.PlaybackUri = playbackUri;
 
-            string source = UriTools.Canonicalize(model.ServiceData.Src);
+            string source = UriTools.Canonicalize(model.VideoItemChannel.Source);
 
-            model.ServiceData.Src = source;
+            model.VideoItemChannel.Source = source;
 
             IdentifyData.Status = StatusEnum.Ready;
 
@@ -851,37 +858,37 @@ namespace rallaLio.Requests
             UrlNormalizer normalizer = new();
 
             string value = normalizer.Normalize(uri);
-            IdentifyData.ServiceData.Src = value;
+            IdentifyData.VideoItemChannel.Source = value;
 
             value = normalizer.Clean(value);
-            IdentifyData.ServiceData.CleanUri = value;
+            IdentifyData.VideoItemChannel.Path = value;
 
-            value = normalizer.ExtractId(value);
-            IdentifyData.ServiceData.VideoId = value;
+            value = value.GetPlaylistIdFromFullUrl();
+            IdentifyData.VideoItemChannel.VideoId = value;
 
-            ServiceDatumModel identified = await ServiceStore.Instance.IdentifyAsync(IdentifyData.ServiceData);
+            ServiceDatumModel identified = await ServiceStore.Instance.IdentifyAsync(IdentifyData.VideoItemChannel);
 
             if (identified == null)
             {
                 return null;
             }
 
-            IdentifyData.ServiceData = identified;
+            IdentifyData.VideoItemChannel = identified;
 
             VideoMetadataModel metadata = await Request(IdentifyData);
 
-            if (metadata?.Meta == null || metadata.Meta.Length == 0)
+            if (metadata?.VideoResourceUri == null || metadata.VideoResourceUri.Length == 0)
             {
                 return null;
             }
 
-            return metadata.Meta[0];
+            return metadata.VideoResourceUri[0];
         }
 
         public async Task<VideoMetadataModel> RequestFromUri(string uri, VideoMetadataModel model)
         {
-            string[] audio = model?.AudioMeta;
-            string[] meta = model?.Meta;
+            string[] audio = model?.AudioResourceUri;
+            string[] meta = model?.VideoResourceUri;
             string thumbnail = model?.Thumbnail;
             string pattern = null;
             int index = 0;
@@ -936,7 +943,7 @@ namespace rallaLio.Requests
             }
             else if (uri.Contains("<s162>"))
             {
-                string response = await new WebRequestController().GetPageAsync(uri, "<s163>");
+                string response = await new WebRequestController().GetUrlFromWebPageContents(uri, "<s163>");
 
                 BloggerDatumModel blogger = JsonConvert.DeserializeObject<BloggerDatumModel>(response);
 
@@ -951,14 +958,14 @@ namespace rallaLio.Requests
 
                 foreach (BloggerModelStream stream in blogger.Streams)
                 {
-                    meta[index] = stream.Url.ToString();
+                    meta[index] = stream.PlayUrl.ToString();
                     index++;
                 }
             }
             else if (uri.Contains("<s164>"))
             {
-                model.ServiceData.ServType = ServicesEnum.YOUTUBE;
-                model.ServiceData.File = FileEnum.EMBED;
+                model.VideoItemChannel.Service = ServicesEnum.YOUTUBE;
+                model.VideoItemChannel.FileType = FileEnum.EMBED;
 
                 return await Request(model);
             }
@@ -968,8 +975,8 @@ namespace rallaLio.Requests
                 meta = new string[] { uri };
             }
 
-            model.Meta = meta;
-            model.AudioMeta = audio;
+            model.VideoResourceUri = meta;
+            model.AudioResourceUri = audio;
             model.Thumbnail = thumbnail;
 
             return model;

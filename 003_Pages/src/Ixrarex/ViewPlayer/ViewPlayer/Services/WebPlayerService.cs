@@ -42,12 +42,12 @@ public partial class WebPlayerService {
 	public async Task<VideoMetadataModel?> GetMetadata(ServiceDatumModel sender) {
 		EnsureAndConfigureWebView();
 		_sender = sender;
-		_videoUrl = sender.Value;
+		_videoUrl = sender.Source;
 		_metadata = new VideoMetadataModel();
 		_metadata.Status = StatusEnum.None;
-		_metadata.Datum = sender;
-		_metadata.Stream.Value = sender.Value;
-		_metadata.Stream.Name = sender.Value;
+		_metadata.VideoItemChannel = sender;
+		_metadata.Stream.Source = sender.Source;
+		_metadata.Stream.Path = sender.Source;
 
 		try {
 			try {
@@ -68,15 +68,15 @@ public partial class WebPlayerService {
 
 				try {
 					await WebView.EnsureCoreWebView2Async();
-					sender.Value = sender.Value.Replace(" Ixrarex/", "");
-					if (sender.Value.Contains(value: " Edg/")) {
-						if (!sender.Value.Contains(value: " Firefox/"))
-							sender.Value = " Firefox/" + sender.Value;
-						if (Uri.TryCreate(sender.Value, UriKind.Absolute, out var referer)) {
+					sender.Source = sender.Source.Replace(" Ixrarex/", "");
+					if (sender.Source.Contains(value: " Edg/")) {
+						if (!sender.Source.Contains(value: " Firefox/"))
+							sender.Source = " Firefox/" + sender.Source;
+						if (Uri.TryCreate(sender.Source, UriKind.Absolute, out var referer)) {
 							if (!referer.IsLoopback) {
 								WebView.Source = referer;
 							} else {
-								LogService.Instance.AddRecent(value: sender.Value);
+								LogService.Instance.AddRecent(value: sender.Source);
 								_cancellationToken?.Cancel();
 							}
 						} else {
@@ -94,11 +94,11 @@ public partial class WebPlayerService {
 				await Task.Delay(millisecondsDelay: 196, cancellationToken: _cancellationToken.Token);
 
 				if (_metadata.Status == StatusEnum.None) {
-					if ((int)sender.Type != 33 && (int)sender.Type != 36) {
+					if ((int)sender.Service != 33 && (int)sender.Service != 36) {
 						_metadata = await _configService.ValidateIt(metadata: _metadata);
 						if (_metadata is not null) {
 							_metadata.Status = StatusEnum.Ok;
-							_metadata.Title = _videoUrl;
+							_metadata.App = _videoUrl;
 						}
 					}
 
@@ -106,14 +106,13 @@ public partial class WebPlayerService {
 						var url = ScriptService.NotFoundUrl("nolink");
 						var query = ScriptService.NotFoundUrl("q");
 						LogService.Instance.Notify(query, url);
-						LogService.Instance.AddRecent(value: sender.Value);
+						LogService.Instance.AddRecent(value: sender.Source);
 
 						try {
-							var location = new Uri(sender.Value);
+							var location = new Uri(sender.Source);
 							if (!location.IsFile) {
 								var path = string.Concat(location.Host, location.AbsolutePath, location.Query);
-								if (StorageService.Current is not null)
-									await StorageService.Current.Settings.SaveAsync("", path);
+								await new StorageHelper().Save("", path);
 							}
 						} catch (Exception) {
 						}
@@ -141,16 +140,16 @@ public partial class WebPlayerService {
 		try {
 			_metadata = await _configService.SearchIt(args.Request.Uri, _metadata);
 			_videoUrl = sender.Source ?? _videoUrl;
-			if ((int)_metadata.Stream.Type == 1) {
+			if ((int)_metadata.Stream.Service == 1) {
 				_cancellationToken.Cancel();
 				return;
 			}
-			if (_metadata.Link is not null && _metadata.Source is not null) {
+			if (_metadata.Link is not null && _metadata.VideoItemChannel is not null) {
 				_metadata.Status = StatusEnum.Ok;
-				_metadata.Stream.Type = _sender.Type;
+				_metadata.Stream.Service = _sender.Service;
 				_metadata.Stream.FileType = FileEnum.Stream;
-				_metadata.Title = _metadata.Title ?? _videoUrl;
-				var stream = StreamCatalog.Instance.Find(_metadata.Stream.Value, _sender.Type);
+				_metadata.App = _metadata.App ?? _videoUrl;
+				var stream = StreamCatalog.Instance.Find(_metadata.Stream.Source, _sender.Service);
 				_metadata.Format = stream?.Key;
 				_metadata.Arguments = new[] { stream?.Value };
 				_cancellationToken.Cancel();
@@ -223,14 +222,14 @@ public partial class WebPlayerService {
 					return;
 
 				_videoUrl = _loadedUrl ?? _videoUrl;
-				_metadata.Datum = datum;
-				_metadata.Stream.Type = _sender.Type;
-				_metadata.Stream.Value = _sender.Value;
-				_metadata.Stream.Name = _sender.Value;
+				_metadata.VideoItemChannel = datum;
+				_metadata.Stream.Service = _sender.Service;
+				_metadata.Stream.Source = _sender.Source;
+				_metadata.Stream.Path = _sender.Source;
 				_metadata.Stream.FileType = FileEnum.Link;
 				_metadata.Status = StatusEnum.Ok;
-				_metadata.Title = _videoUrl;
-				_metadata.Sources = new[] { referer };
+				_metadata.App = _videoUrl;
+				_metadata.VideoResourceUri = new[] { referer };
 				_metadata.Arguments = new[] { "", "" };
 				_cancellationToken.Cancel();
 			} else if (referer.Contains(value: "https://www.youtube.com/s/_/ytmainappweb/_/js/k=ytmainappweb.kevlar_desktop_entry_init.")) {
