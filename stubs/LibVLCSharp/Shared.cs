@@ -23,6 +23,7 @@ namespace LibVLCSharp.Shared
         public event EventHandler<MediaPlayerTimeChangedEventArgs> TimeChanged;
         public event EventHandler<EventArgs> Playing;
         public event EventHandler<EventArgs> Paused;
+        public event EventHandler<EventArgs> EndReached;
 #pragma warning restore CS0067
 
         public Media Media { get; set; }
@@ -36,6 +37,15 @@ namespace LibVLCSharp.Shared
 
         /// <summary>True when playback started: never here.</summary>
         public bool Play() => false;
+
+        /// <summary>Sets the media and plays it: never here.</summary>
+        public bool Play(Media media) { Media = media; return false; }
+
+        /// <summary>Length of the media in milliseconds, -1 when there is none.</summary>
+        public long Length => -1;
+
+        /// <summary>Volume in percent.</summary>
+        public int Volume { get; set; } = 100;
 
         public void Pause() { }
 
@@ -52,6 +62,8 @@ namespace LibVLCSharp.Shared
     /// <summary>A media; its length is not known here.</summary>
     public class Media : IDisposable
     {
+        public Media(LibVLC libVLC, Uri uri, params string[] options) { }
+
         /// <summary>Duration in milliseconds, -1 when unknown.</summary>
         public long Duration => -1;
 
@@ -62,5 +74,9 @@ namespace LibVLCSharp.Shared
     public class MediaPlayerMediaChangedEventArgs : EventArgs { }
 
     /// <summary>Carried by <see cref="MediaPlayer.TimeChanged"/>.</summary>
-    public class MediaPlayerTimeChangedEventArgs : EventArgs { }
+    public class MediaPlayerTimeChangedEventArgs : EventArgs
+    {
+        /// <summary>Position in milliseconds.</summary>
+        public readonly long Time;
+    }
 }

@@ -8,6 +8,8 @@ using rallaLio.Enums;
 using rallaLio.Models;
 using rallaLio.Services;
 using rallaLio.Utils;
+using uPlayer.Enums;
+using uPlayer.Models;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Input;
@@ -34,7 +36,7 @@ public sealed partial class PlayerPageView : Page, IUCustomPage, IDisposable
     private bool _beginPlay = false;
     private KeyValuePair<string, Uri> CurrentPlayListItemPlaying { get; set; }
     private CancellationTokenSource? _tokenPlaying;
-    private float _lastVolume = AppSettings.GetValue<float>("Volume");
+    private float _lastVolume = (float)JsonService.loadconfigjson()["Volume"];
 
     public PlayerPageView(VideoMetadataModel metadata, ICommand command)
     {
@@ -96,7 +98,7 @@ public sealed partial class PlayerPageView : Page, IUCustomPage, IDisposable
             ContentDialogCached.Closed += typedEvent;
 
             ContentDialogCached.XamlRoot = this.XamlRoot;
-            ContentDialogCached.RequestedTheme = ApplicationService.RootElement.RequestedTheme;
+            ContentDialogCached.RequestedTheme = Helpers.ThemeHelper.RootTheme;
             ContentDialogCached.Style = Application.Current.Resources["DefaultContentDialogStyle"] as Style;
             ContentDialogCached.Title = title;
             ContentDialogCached.PrimaryButtonText = "OK";
@@ -125,7 +127,7 @@ public sealed partial class PlayerPageView : Page, IUCustomPage, IDisposable
             ContentDialogCached.Closed += typedEvent;
 
             ContentDialogCached.XamlRoot = this.XamlRoot;
-            ContentDialogCached.RequestedTheme = ApplicationService.RootElement.RequestedTheme;
+            ContentDialogCached.RequestedTheme = Helpers.ThemeHelper.RootTheme;
             ContentDialogCached.Style = Application.Current.Resources["DefaultContentDialogStyle"] as Style;
             ContentDialogCached.Title = title;
             ContentDialogCached.SecondaryButtonText = negativeButtonText;
@@ -158,15 +160,15 @@ public sealed partial class PlayerPageView : Page, IUCustomPage, IDisposable
 
     private async void NavigationHandler(string? url = null)
     {
-        ServicesEnum service = METADATA.Source.Service;
+        ServicesEnum service = METADATA.VideoItemChannel.Service;
         if (service == ServicesEnum.InfoWatch)
         {
-            if (METADATA.Source.Kind != SourceKindEnum.Video)
+            if (METADATA.VideoItemChannel.Kind != SourceKindEnum.Video)
                 return;
         }
         else if (service == ServicesEnum.FileText)
         {
-            if (METADATA.VideoPathAvailable == null || METADATA.Source.Kind != SourceKindEnum.Playlist)
+            if (METADATA.VideoPathAvailable == null || METADATA.VideoItemChannel.Kind != SourceKindEnum.Playlist)
                 return;
             url = METADATA.VideoPathAvailable;
         }
@@ -178,6 +180,6 @@ public sealed partial class PlayerPageView : Page, IUCustomPage, IDisposable
         if (url == null)
             return;
 
-        await _command!.ExecuteAsync(url, METADATA.Source.Service);
+        await _command!.ExecuteAsync(url, METADATA.VideoItemChannel.Service);
     }
 }

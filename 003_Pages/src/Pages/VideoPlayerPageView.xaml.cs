@@ -27,6 +27,9 @@ using VirtualKey = global::Windows.System.VirtualKey;
 using System.Web;
 using Microsoft.Windows.ApplicationModel.Resources;
 using rallaLio.Helpers;
+using rallaLio.Services;
+using rallaLio.Classes;
+using dorvaTor;
 
 namespace rallaLio.Pages
 {
@@ -63,9 +66,9 @@ namespace rallaLio.Pages
             set
             {
                 playbackRate = value;
-                if (VLCPlayerX != null && VLCPlayerX.SourceProvider.MediaPlayer != null)
+                if (VLCPlayerX != null && VLCPlayerX.MediaPlayer != null)
                 {
-                    VLCPlayerX.SourceProvider.MediaPlayer.SetRate((float)playbackRate);
+                    VLCPlayerX.MediaPlayer.SetRate((float)playbackRate);
                 }
             }
         }
@@ -80,20 +83,20 @@ namespace rallaLio.Pages
             {
                 HideSubscribeBtn();
 
-                if (METADATA.AnimeParameter != null)
+                if (METADATA.ContentNavigatorIsVisible != null)
                 {
-                    ChangeInformationName(mainWindow.TextHelper.Truncate(METADATA.AnimeParameter.AnimeName, 75));
-                    ChangeCurrentInformation(METADATA.AnimeParameter.AnimeName);
+                    ChangeInformationName(mainWindow.TextHelper.Truncate(METADATA.ContentNavigatorIsVisible.Title, 75));
+                    ChangeCurrentInformation(METADATA.ContentNavigatorIsVisible.Title);
                 }
 
-                if (METADATA.DirectUrl != null)
+                if (METADATA.VideoResourceUri != null)
                 {
-                    ChangeInformationName(mainWindow.TextHelper.Truncate(METADATA.VideoName, 75));
-                    ChangeCurrentInformation(METADATA.VideoName);
+                    ChangeInformationName(mainWindow.TextHelper.Truncate(METADATA.App, 75));
+                    ChangeCurrentInformation(METADATA.App);
                 }
 
-                MenuAutoPlay.IsChecked = SettingsModel.IsAutoPlay;
-                VLCPlayerX.Source.MediaPlayer.EnableHardwareDecoding = SettingsModel.IsHardwareAcceleration;
+                MenuAutoPlay.IsChecked = ApplicationService.AppSettingModel.IsAutoPlay;
+                VLCPlayerX.MediaPlayer.EnableHardwareDecoding = ApplicationService.AppSettingModel.IsHardwareAcceleration;
 
                 HideVideoIfAudio();
                 PreShowControlUtility();
@@ -142,9 +145,9 @@ namespace rallaLio.Pages
             try
             {
                 var slider = (Slider)sender;
-                VLCPlayerX.SourceProvider.MediaPlayer.Time = (long)(slider.Value * 1000.0);
-                this.TotalTime = VLCPlayerX.SourceProvider.MediaPlayer.Media.Duration / 1000;
-                this.TimePerItem = TotalTime / SettingsModel.TotalThumbnails;
+                VLCPlayerX.MediaPlayer.Time = (long)(slider.Value * 1000.0);
+                this.TotalTime = VLCPlayerX.MediaPlayer.Media.Duration / 1000;
+                this.TimePerItem = TotalTime / ApplicationService.AppSettingModel.TotalThumbnails;
             }
             catch (Exception)
             {
@@ -172,7 +175,7 @@ namespace rallaLio.Pages
             var index = list.SelectedIndex;
             if (list.SelectedValue is not KeyValuePair<string, Uri> item) return;
 
-            var player = VLCPlayerX.SourceProvider.MediaPlayer;
+            var player = VLCPlayerX.MediaPlayer;
             if (player != null && player.IsPlaying)
                 player.Pause();
 
@@ -196,7 +199,7 @@ namespace rallaLio.Pages
         }
         private void Player_Tapped(object sender, TappedRoutedEventArgs e)
         {
-            switch (VLCPlayerX.SourceProvider.MediaPlayer.IsPlaying)
+            switch (VLCPlayerX.MediaPlayer.IsPlaying)
             {
                 case true: OnPause(); break;
             }
@@ -228,8 +231,8 @@ namespace rallaLio.Pages
         {
             switch (index)
             {
-                case -1 when VLCPlayerX.SourceProvider.MediaPlayer.Time < TotalTime:
-                    VLCPlayerX.SourceProvider.MediaPlayer.Time += (long)TimeSpan.FromSeconds(8).TotalMilliseconds;
+                case -1 when VLCPlayerX.MediaPlayer.Time < TotalTime:
+                    VLCPlayerX.MediaPlayer.Time += (long)TimeSpan.FromSeconds(8).TotalMilliseconds;
                     break;
             }
         }
@@ -246,7 +249,7 @@ namespace rallaLio.Pages
         }
         private void RegisterWindowEvents()
         {
-            WindowHelper.WhenWindowCreated(Name, (sender, args) =>
+            WindowExt.WhenWindowCreated(Name, (sender, args) =>
             {
                 if (sender is not Window window) return;
                 window.Activated += (s, e) =>
@@ -266,7 +269,7 @@ namespace rallaLio.Pages
         }
         private void SeekBar_PointerPressed(object sender, PointerRoutedEventArgs e)
         {
-            this.VLCPlayerX.SourceProvider.MediaPlayer.Time = (long)(e.GetCurrentPoint(this.SeekBar).Position.X * RedistributionTime(this.SeekBar.ActualWidth));
+            this.VLCPlayerX.MediaPlayer.Time = (long)(e.GetCurrentPoint(this.SeekBar).Position.X * RedistributionTime(this.SeekBar.ActualWidth));
         }
         private void SeekBar_PointerExited(object sender, PointerRoutedEventArgs e)
         {
@@ -288,7 +291,7 @@ namespace rallaLio.Pages
         }
         private void KeyboardAccelerator_Invoked(KeyboardAccelerator sender, KeyboardAcceleratorInvokedEventArgs args)
         {
-            if (!VLCPlayerX.SourceProvider.MediaPlayer.HasMedia)
+            if (VLCPlayerX.MediaPlayer?.Media is null)
                 return;
 
             args.Handled = true;
@@ -296,7 +299,7 @@ namespace rallaLio.Pages
         }
         private void OnSeekKey(VirtualKey key)
         {
-            switch (VLCPlayerX.SourceProvider.MediaPlayer.IsPlaying)
+            switch (VLCPlayerX.MediaPlayer.IsPlaying)
             {
                 case false: return;
                 default: SeekBy((int)key); break;
@@ -304,7 +307,7 @@ namespace rallaLio.Pages
         }
         private void OnVolumeKey(VirtualKey key)
         {
-            switch (VLCPlayerX.SourceProvider.MediaPlayer.IsPlaying)
+            switch (VLCPlayerX.MediaPlayer.IsPlaying)
             {
                 case false: return;
                 default: ChangeVolumeBy((int)key); break;
@@ -322,7 +325,7 @@ namespace rallaLio.Pages
 
                 switch (found)
                 {
-                    case false when METADATA.AnimeParameter is not null:
+                    case false when METADATA.ContentNavigatorIsVisible is not null:
 
                         IsImageLoading = ProgressEnum.Failed;
                         ThumbnailView.Visibility = Visibility.Collapsed;
@@ -338,7 +341,7 @@ namespace rallaLio.Pages
         }
         public void OnPlay()
         {
-            VLCPlayerX.SourceProvider.MediaPlayer.SetPause(false);
+            VLCPlayerX.MediaPlayer.SetPause(false);
             ChangeButtonIcon(false);
             VLCPlayerVol.Visibility = ControlHidden(IsPanelHidden);
             VlUS.Visibility = ControlHidden(IsPanelHidden);
@@ -347,7 +350,7 @@ namespace rallaLio.Pages
         }
         public void OnPause()
         {
-            VLCPlayerX.SourceProvider.MediaPlayer.SetPause(true);
+            VLCPlayerX.MediaPlayer.SetPause(true);
             ChangeButtonIcon(true);
             VLCPlayerVol.Visibility = Visibility.Visible;
             VlUS.Visibility = Visibility.Collapsed;
@@ -356,7 +359,7 @@ namespace rallaLio.Pages
         }
         public void OnStop()
         {
-            VLCPlayerX.SourceProvider.MediaPlayer.Stop();
+            VLCPlayerX.MediaPlayer.Stop();
             MainMediaElement_MediaEnded(null, null);
         }
         public void Dispose()
@@ -367,7 +370,7 @@ namespace rallaLio.Pages
                     return;
                 default:
                     {
-                        VLCPlayerX.Source.Dispose();
+                        VLCPlayerX.MediaPlayer?.Dispose();
                         isDisposed = true;
                         StopOperations();
                         GC.SuppressFinalize(this);

@@ -1,9 +1,14 @@
+using System;
 using System.Threading.Tasks;
 using Microsoft.UI.Xaml.Controls;
+using rallaLio.Enums;
+using rallaLio.Models;
+using rallaLio.Pages;
+using rallaLio.Requests;
 
 namespace rallaLio
 {
-    public sealed partial class PlayerWindow
+    public sealed partial class PlayerWindow : Core.ICommand
     {
         /// <summary>
         /// A player window for a media item (VideoMetadataModel) or a desktop window (WindowsModel)
@@ -19,18 +24,42 @@ namespace rallaLio
         /// </summary>
         public object Data { get; }
 
+        /// <summary>
+        /// Opens the window on the page that plays its item: the album page for an album, the stream player otherwise
+        /// </summary>
         public Task ShowAsync()
         {
             ContentFrame = new Frame();
             RootGrid.Children.Add(ContentFrame);
+            StartSession();
+            if (Data is VideoMetadataModel metadata)
+                ContentFrame.Content = metadata.IsAlbum ? new VideoPlayerPageView(metadata, App.MainWindow as dorvaTor.MainWindow) : new PlayerPageView(metadata, this);
             ContentPage();
             Activate();
             return Task.CompletedTask;
         }
 
+        /// <summary>
+        /// The session of what the window plays, when the session's part is in the build
+        /// </summary>
+        partial void StartSession();
+
+        /// <summary>
+        /// Plays another address, which the player page asked for, in this window
+        /// </summary>
+        public async Task ExecuteAsync(string url, ServicesEnum service)
+        {
+            VideoMetadataModel metadata = await new VideoRequest(url).Request();
+            if (metadata is null)
+                return;
+            (ContentFrame.Content as IDisposable)?.Dispose();
+            ContentFrame.Content = new PlayerPageView(metadata, this);
+        }
+
         public void Dispose()
         {
             WindowHelper.appWindow.Closing -= AppWindow_Closing;
+            (ContentFrame?.Content as IDisposable)?.Dispose();
             Services.ApplicationService.Players.Remove(this);
         }
     }

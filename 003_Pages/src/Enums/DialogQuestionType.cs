@@ -1,0 +1,11 @@
+namespace uPlayer.Enums
+{
+    /// <summary>
+    /// The kind of a question put to the user
+    /// </summary>
+    public enum DialogQuestionType
+    {
+        Information,
+        Question
+    }
+}
