@@ -20,7 +20,7 @@ using Windows.UI.ViewManagement;
 
 namespace rallaLio.Logic
 {
-    public sealed class VideoLogic : INotifyPropertyChanged, IVideoSession
+    public sealed partial class VideoLogic : INotifyPropertyChanged, IVideoSession
     {
         // Declare PropertyChangedEventHandler
         public event PropertyChangedEventHandler PropertyChanged;
@@ -33,8 +33,8 @@ namespace rallaLio.Logic
         private bool _hasSavedFavorite;
         private bool _hasLocked;
         private bool _isAutoPositionEnabled = false;
-        private VideoWindow _videoWindow;
-        private ChatWindow _chatWindow;
+        private VideoPlayerWindow _videoWindow;
+        private uplayer.ƍǈ _chatWindow;
         private VideoMetadataModel _video;
 
         public VideoLogic(object data, string title)
@@ -205,12 +205,12 @@ namespace rallaLio.Logic
                 _isAutoPositionEnabled = value;
             }
         }
-        public VideoWindow? VideoWindow
+        public VideoPlayerWindow? VideoWindow
         {
             get => _videoWindow;
             set => _videoWindow = value;
         }
-        public ChatWindow ChatWindow
+        public uplayer.ƍǈ ChatWindow
         {
             get => _chatWindow;
             set => _chatWindow = value;

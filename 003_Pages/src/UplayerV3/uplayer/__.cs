@@ -29,14 +29,14 @@ using Windows.UI;
 
 namespace rallaLio
 {
-    public sealed partial class VideoPlayerWindow : Window, IExtendedUserControl
+    public sealed partial class VideoPlayerWindow : Window, uplayer.src.Interfaces.IVideoPlayerHost
     {
-        readonly ApplicationContext appContext;
+        readonly Logic.VideoLogic appContext;
         ShortcutsHelper shortcutsHelper;
         SizeInt32 DefaultWindowSize;
         Page CurrentPage;
         FileEnum Type;
-        WindowHelper _windowHelper;
+        WindowExt _windowHelper;
         WindowMoveHelper _windowMoveHelper;
         FavoriteModel FavoriteSaved;
         public ChannelInfoModel ChannelInfoData;
@@ -47,16 +47,16 @@ namespace rallaLio
         bool _requestedActive;
         byte test = 0x00;
         IntPtr mHandle;
-        public VideoPlayerWindow(ApplicationContext context)
+        public VideoPlayerWindow(Logic.VideoLogic context)
         {
             InitializeComponent();
             appContext = context;
-            _windowHelper = new WindowHelper(this);
+            _windowHelper = new WindowExt(this);
             _windowMoveHelper = new WindowMoveHelper(_windowHelper, DispatcherQueue.GetForCurrentThread());
 
-            if (appContext.Session.Media.Kind == MediaKind.Video)
+            if (appContext.METADATA.VideoItemChannel.Kind == SourceKindEnum.Video)
             {
-                var scale = _windowHelper.GetScaleFactor();
+                var scale = _windowHelper.GetScaleAdjustmentHeight();
                 DefaultWindowSize = new((int)(1280 * scale), (int)(720 * scale));
             }
             else
@@ -64,21 +64,21 @@ namespace rallaLio
                 DefaultWindowSize = new(1280, 720);
             }
 
-            _windowHelper.Resize(DefaultWindowSize, false);
+            _windowHelper.SetWindowSize(DefaultWindowSize, false);
             _windowHelper.SetIsHidden(false);
             _windowHelper.SetMinSize(DefaultWindowSize);
-            _windowHelper.MoveToCenter();
+            _windowHelper.SetWindowPosition(_windowHelper.GetCenteredPosition());
 
-            _windowHelper.SetTitle("DorvaTor Player V" + (appContext.Version ?? ""));
+            _windowHelper.Title("DorvaTor Player V" + (uPlay_r.ReleaseInfo.ReleaseText ?? ""));
 
             _windowHelper.SetIcon();
-            _windowHelper.SetOpacity(1);
-            _windowHelper.AppWindow.Closing -= OnAppWindowClosing;
-            _windowHelper.AppWindow.Closing += OnAppWindowClosing;
+            _windowHelper.Opacity(100);
+            _windowHelper.appWindow.Closing -= OnAppWindowClosing;
+            _windowHelper.appWindow.Closing += OnAppWindowClosing;
 
             if (AppWindowTitleBar.IsCustomizationSupported())
             {
-                var titleBar = _windowHelper.AppWindow.TitleBar;
+                var titleBar = _windowHelper.appWindow.TitleBar;
                 titleBar.ExtendsContentIntoTitleBar = true;
                 titleBar.IconShowOptions = IconShowOptions.HideIconAndSystemMenu;
                 titleBar.ButtonBackgroundColor = Colors.Transparent;
@@ -97,7 +97,7 @@ namespace rallaLio
         {
             AppBarButton button = null;
             bool isEnabled = false;
-            bool isFullScreen = appContext.Session.WindowState == PlayerWindowState.FullScreen;
+            bool isFullScreen = appContext.WindowState == PlayerWindowState.FullScreen;
             string tag = null;
 
             if (sender is AppBarButton appBarButton)
@@ -123,12 +123,12 @@ namespace rallaLio
                     if (ChannelInfoData is not null)
                         ChannelInfoControl.Show();
                     else
-                        appContext.IsSignInRequested = true;
+                        ApplicationService.ur?.handleLoginPage(appContext.METADATA.VideoItemChannel.Service);
                     break;
                 case "Tag16941":
                     if (SettingsWindow.Current is null)
                     {
-                        SettingsWindow.Create(appContext.Settings);
+                        SettingsWindow.Create(ApplicationService.AppSettingModel);
                         SettingsWindow.Current.Activate();
                     }
                     else
@@ -139,7 +139,7 @@ namespace rallaLio
                     HideMenu();
                     break;
                 case "Tag16934":
-                    if (appContext.Session.IsStreaming && appContext.Session.Media.Service != ServicesEnum.Local) return;
+                    if (appContext.IsStreaming && appContext.METADATA.VideoItemChannel.Service != ServicesEnum.Local) return;
                     await ToggleFavoriteAsync();
                     break;
                 case "Tag18058":
@@ -155,16 +155,16 @@ namespace rallaLio
                 case "Tag16792":
                 case "Tag16787":
                 case "Tag16802":
-                    if (appContext.Session.Shell is null) return;
-                    await appContext.Session.Shell.Navigator.NavigateAsync(tag);
+                    if (appContext.Shell is null) return;
+                    await appContext.Shell.Navigator.NavigateAsync(tag);
                     break;
                 case "Tag16904":
-                    appContext.Session.ShowControls = !appContext.Session.ShowControls;
-                    var showControls = appContext.Session.ShowControls;
+                    appContext.ShowControls = !appContext.ShowControls;
+                    var showControls = appContext.ShowControls;
                     var controlsLabel = showControls ? "Str21253" : "Str21326";
                     SpeedSliderTransform.Angle = showControls ? 0 : 180;
                     if (button is null) return;
-                    button.Label = controlsLabel.GetLocalized();
+                    button.Label = StringResourceUtility.GetString(controlsLabel);
                     break;
                 case "Tag16666":
                     ResetZoom();
@@ -175,11 +175,11 @@ namespace rallaLio
                     ChatBorderChan.Visibility = onkeydown ? Visibility.Visible : Visibility.Collapsed;
                     ChatBorderChan.ManipulationMode = onkeydown ? ManipulationModes.TranslateY : ManipulationModes.None;
                     var chatLabel = onkeydown ? "Str20585" : "Str21282";
-                    AppChatButton.Label = chatLabel.GetLocalized();
+                    AppChatButton.Label = StringResourceUtility.GetString(chatLabel);
                     break;
                 case "Tag17232":
                     if (isFullScreen) OnFullScreen();
-                    _windowHelper.Presenter.Minimize();
+                    (_windowHelper.appWindow.Presenter as OverlappedPresenter)?.Minimize();
                     break;
                 case "Tag16900":
                     if (isFullScreen)
@@ -189,13 +189,13 @@ namespace rallaLio
                     }
                     KnownKey = !KnownKey;
                     if (KnownKey)
-                        _windowHelper.Resize(new SizeInt32(DefaultWindowSize.Width * 2, DefaultWindowSize.Height * 2), false);
+                        _windowHelper.SetWindowSize(new SizeInt32(DefaultWindowSize.Width * 2, DefaultWindowSize.Height * 2), false);
                     else
-                        _windowHelper.Resize(DefaultWindowSize, false);
+                        _windowHelper.SetWindowSize(DefaultWindowSize, false);
                     break;
                 case "Tag20333":
-                    var currentService = appContext.Session.Media.Service;
-                    ((App)Application.Current).OpenService(currentService);
+                    var currentService = appContext.METADATA.VideoItemChannel.Service;
+                    ApplicationService.ur?.handleLoginPage(currentService);
                     break;
                 case "Tag17249":
                     ToggleCompactOverlay();
@@ -215,27 +215,27 @@ namespace rallaLio
             }
             if (tag is null || ChannelInfoData is null) return;
 
-            var service = (ServicesEnum)ChannelInfoData.GetServiceType();
+            var service = (ServicesEnum)ChannelInfoData.ServiceType;
             switch (tag)
             {
                 case "Tag17004":
-                    await LauncherUtil.OpenAsync(ChannelInfoData.GetUrl());
+                    await LauncherHelper.OpenUrlAsync(ChannelInfoData.ChannelUrl);
                     break;
                 case "Tag17407":
                     ChangeServiceChat(service);
                     break;
                 case "Tag17512":
                     if (ServiceController is null) return;
-                    var channelId = ChannelInfoData.GetChannelId();
+                    var channelId = ChannelInfoData.ChannelId;
                     if (service == ServicesEnum.YOUTUBE)
                     {
-                        channelId = isChecked ? ChannelInfoData.GetChannelId() : ChannelInfoData.GetSubscriptionId();
+                        channelId = isChecked ? ChannelInfoData.ChannelId : ChannelInfoData.SubscribedId;
                     }
                     else if (service == ServicesEnum.TWITCH)
                     {
-                        var result = await DialogUtil.ShowExternalLinkDialogAsync();
+                        var result = await DialogUtil.TwitchInfoFollowUnfollow_Dialog();
                         if (result == ContentDialogResult.Primary)
-                            await LauncherUtil.OpenAsync(ChannelInfoData.GetUrl());
+                            await LauncherHelper.OpenUrlAsync(ChannelInfoData.ChannelUrl);
                         if (result.HasValue)
                             DialogUtil.IsSomeDialogOpened = false;
                         return;
@@ -245,12 +245,12 @@ namespace rallaLio
                     if (isChecked)
                     {
                         var channel = ChannelInfoData;
-                        channel.SetSubscriptionId(await ServiceController.SubscribeAsync(channelId));
-                        isFollowed = !string.IsNullOrEmpty(ChannelInfoData.GetSubscriptionId());
+                        channel.SubscribedId = await ServiceController.FollowChannel(channelId);
+                        isFollowed = !string.IsNullOrEmpty(ChannelInfoData.SubscribedId);
                     }
                     else
                     {
-                        isFollowed = await ServiceController.UnsubscribeAsync(channelId);
+                        isFollowed = await ServiceController.UnFollowChannel(channelId);
                     }
                     if (sender is ToggleButton followToggle)
                         followToggle.IsChecked = isChecked ? isFollowed : !isFollowed;
@@ -258,7 +258,7 @@ namespace rallaLio
                 case "Tag17450":
                 case "Tag17440":
                     if (ServiceController is null) return;
-                    var notified = await ServiceController.SetNotificationAsync(ChannelInfoData.GetId(), tag, isChecked);
+                    var notified = await ServiceController.PostRateVideo(ChannelInfoData.VideoId, tag, isChecked);
                     if (sender is ToggleButton notifyToggle)
                         notifyToggle.IsChecked = isChecked ? notified : !notified;
                     break;
@@ -286,7 +286,7 @@ namespace rallaLio
                 ZoomScale.ScaleY = Math.Max(ZoomScale.ScaleY - step, 0.1);
             }
 
-            if (CurrentPage is PlayerPage page)
+            if (CurrentPage is PlayerPageView page)
             {
                 await Task.Delay(5);
                 page.UpdateVideoLayout();
@@ -302,7 +302,7 @@ namespace rallaLio
             ZoomSliderTransform.Angle = 0;
             SpeedSlider.Value = 0;
 
-            if (CurrentPage is PlayerPage page)
+            if (CurrentPage is PlayerPageView page)
             {
                 await Task.Delay(5);
                 page.UpdateVideoLayout();
@@ -313,7 +313,7 @@ namespace rallaLio
         {
             if (AppWindowTitleBar.IsCustomizationSupported())
             {
-                await SetDragRegionAsync(_windowHelper.AppWindow);
+                await SetDragRegionAsync(_windowHelper.appWindow);
             }
         }
 
@@ -331,10 +331,10 @@ namespace rallaLio
 
                 if (!AppWindowTitleBar.IsCustomizationSupported()) return;
 
-                var titleBar = _windowHelper.AppWindow.TitleBar;
+                var titleBar = _windowHelper.appWindow.TitleBar;
                 if (titleBar?.ExtendsContentIntoTitleBar == true)
                 {
-                    await SetDragRegionAsync(_windowHelper.AppWindow);
+                    await SetDragRegionAsync(_windowHelper.appWindow);
                 }
             }
             catch (Exception)
@@ -348,7 +348,7 @@ namespace rallaLio
             if (!AppWindowTitleBar.IsCustomizationSupported()) return;
             if (!appWindow.TitleBar.ExtendsContentIntoTitleBar) return;
 
-            var scale = _windowHelper.GetScaleFactor();
+            var scale = _windowHelper.GetScaleAdjustmentHeight();
             var dragRects = new List<RectInt32>();
             var barOffset = (int)(AppTitleBar.ActualWidth / 4);
             AppBar.MaxWidth = barOffset + 48;
@@ -372,7 +372,7 @@ namespace rallaLio
 
         public async Task UpdateChannelInfo(string channelId, ServicesEnum service)
         {
-            if (!(ApplicationService.Auth?.IsAuthorized(ApplicationService.Auth.Token) ?? false))
+            if (!(ApplicationService.TokenService?.IsTokenChannelAvaiable(service switch { ServicesEnum.TWITCH => Authenticate.Enums.DomainType.Twitch, ServicesEnum.DAILYMOTION => Authenticate.Enums.DomainType.Dailymotion, _ => Authenticate.Enums.DomainType.YouTube }) ?? false))
             {
                 ChannelInfoData = null;
                 ChatText.Visibility = Visibility.Collapsed;
@@ -384,7 +384,7 @@ namespace rallaLio
             }
 
             if (ChannelInfoControl is null) return;
-            if (ChannelInfoData?.GetId() == channelId) return;
+            if (ChannelInfoData?.VideoId == channelId) return;
 
             ChannelInfoControl.ChannelInfo = null;
             ChannelInfoData = null;
@@ -401,14 +401,14 @@ namespace rallaLio
                 {
                     ServiceController = service switch
                     {
-                        ServicesEnum.YOUTUBE => new YoutubeController(ApplicationService.Credentials),
-                        ServicesEnum.TWITCH => new TwitchController(ApplicationService.Credentials),
-                        ServicesEnum.DAILYMOTION => new DailymotionController(ApplicationService.Credentials),
+                        ServicesEnum.YOUTUBE => new YoutubeController(ApplicationService.TokenService),
+                        ServicesEnum.TWITCH => new TwitchController(ApplicationService.TokenService),
+                        ServicesEnum.DAILYMOTION => new DailymotionController(ApplicationService.TokenService),
                         _ => null
                     };
                     if (ServiceController is null) return;
 
-                    ChannelInfoData = await ServiceController.GetByChannelIdAsync(channelId);
+                    ChannelInfoData = await ServiceController.GetChannelInfoAsync(channelId);
 
                     if (ChannelInfoData is null)
                     {
@@ -418,16 +418,16 @@ namespace rallaLio
                     }
                     else
                     {
-                        ChatText.Content = ChannelInfoData.GetTitle();
+                        ChatText.Content = ChannelInfoData.Title;
                         ChatText.Visibility = Visibility.Visible;
-                        if (!string.IsNullOrWhiteSpace(ChannelInfoData.GetPicture()))
+                        if (!string.IsNullOrWhiteSpace(ChannelInfoData.Thumbnail))
                         {
-                            var picture = new BitmapImage { UriSource = new Uri(ChannelInfoData.GetPicture()), DecodePixelHeight = 35, DecodePixelWidth = 35 };
+                            var picture = new BitmapImage { UriSource = new Uri(ChannelInfoData.Thumbnail), DecodePixelHeight = 35, DecodePixelWidth = 35 };
                             ChatPerson.ProfilePicture = picture;
                             ChatPerson.Visibility = Visibility.Visible;
                         }
-                        ChannelBorder.Color = ChannelInfoData.GetIsFollow() ? Colors.Red : Colors.White;
-                        ChannelInfoData.SetServiceType((int)service);
+                        ChannelBorder.Color = ChannelInfoData.HasSubscribed ? Colors.Red : Colors.White;
+                        ChannelInfoData.ServiceType = (int)service;
                         ChannelInfoControl.ChannelInfo = ChannelInfoData;
                     }
                 }
@@ -465,9 +465,9 @@ namespace rallaLio
             await Task.Delay(100);
             HideFlyouts();
 
-            if (appContext.IsFavorite)
+            if (appContext.HasSavedFavorite)
             {
-                if (FavoriteUtil.Remove(FavoriteSaved))
+                if (ApplicationService.FavoriteCollection.Remove(FavoriteSaved))
                 {
                     AppLikeButton.Icon = new FontIcon()
                     {
@@ -475,8 +475,8 @@ namespace rallaLio
                         FontFamily = (FontFamily)Application.Current.Resources["FluentIcons"]
                     };
                     FavoriteSaved = null;
-                    appContext.IsFavorite = false;
-                    FavoriteUtil.NotifyChanged();
+                    appContext.HasSavedFavorite = false;
+                    FavoritePageView.Current?.Config(ApplicationService.FavoriteCollection);
                 }
                 _requestedActive = false;
                 return;
@@ -489,7 +489,7 @@ namespace rallaLio
             }
 
             DialogUtil.IsSomeDialogOpened = true;
-            var result = await appContext.Session.Shell.CreateFavoriteDialog("Str16912").ShowAsync();
+            var result = await appContext.Shell.CreateFavoriteDialog("Str16912").ShowAsync();
             if (result.Key == ContentDialogResult.Primary && result.Value is not null)
             {
                 AppLikeButton.Icon = new FontIcon()
@@ -499,8 +499,8 @@ namespace rallaLio
                     Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 185, 0))
                 };
                 FavoriteSaved = result.Value;
-                appContext.IsFavorite = true;
-                FavoriteUtil.NotifyChanged();
+                appContext.HasSavedFavorite = true;
+                FavoritePageView.Current?.Config(ApplicationService.FavoriteCollection);
             }
             DialogUtil.IsSomeDialogOpened = false;
             _requestedActive = false;

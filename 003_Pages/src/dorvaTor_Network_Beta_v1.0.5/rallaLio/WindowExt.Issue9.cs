@@ -1,5 +1,8 @@
+using Microsoft.UI.Windowing;
 using Microsoft.UI.Xaml;
 using System;
+using System.IO;
+using Windows.Graphics;
 using rallaLio;
 
 public partial class WindowExt
@@ -10,5 +13,28 @@ public partial class WindowExt
     public static void WhenWindowCreated(string name, Action<object, EventArgs> created)
     {
         if (App.MainWindow is not null) created(App.MainWindow, EventArgs.Empty);
+    }
+
+    /// <summary>Whether the window is hidden, as its visibility changes tell</summary>
+    public bool IsHidden { get; private set; }
+
+    public void SetIsHidden(bool hidden)
+    {
+        IsHidden = hidden;
+    }
+
+    public void SetMinSize(SizeInt32 size)
+    {
+        if (appWindow.Presenter is OverlappedPresenter presenter)
+        {
+            presenter.PreferredMinimumWidth = size.Width;
+            presenter.PreferredMinimumHeight = size.Height;
+        }
+    }
+
+    /// <summary>The app's icon on the window's title bar and task bar button</summary>
+    public void SetIcon()
+    {
+        appWindow.SetIcon(Path.Combine(AppContext.BaseDirectory, "Assets", "AppIcon.ico"));
     }
 }

@@ -7,6 +7,7 @@ using rallaLio;
 using rallaLio.Enums;
 using rallaLio.Interfaces;
 using rallaLio.Models;
+using rallaLio.Utils;
 
 namespace uPlayer.LatestLibrariesCheck
 {
@@ -39,7 +40,7 @@ namespace uPlayer.LatestLibrariesCheck
 
         public async Task getlink()
         {
-            string link = WhichLib.Url.Trim();
+            string link = WhichLib.SHARE_URL.Trim();
 
             switch (WhichLib.ServiceType)
             {
@@ -103,7 +104,7 @@ namespace uPlayer.LatestLibrariesCheck
 
             if (dirS.Equals("SO"))
             {
-                Methods.OpenLink(link);
+                await LauncherHelper.OpenUrlAsync(link);
             }
             else
             {
@@ -112,7 +113,7 @@ namespace uPlayer.LatestLibrariesCheck
 
             try
             {
-                string host = WhichLib.Url;
+                string host = WhichLib.SHARE_URL;
                 host = host.Replace("<unreadable-strip-1>", "");
                 host = host.Replace("<unreadable-strip-2>", "");
                 host = host.Replace("<unreadable-strip-3>", "");
