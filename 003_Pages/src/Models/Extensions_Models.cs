@@ -41,7 +41,7 @@ namespace rallaLio.Models
 
     }
 
-    public class ExtensioPropertyModel
+    public partial class ExtensioPropertyModel
     {
         /// <summary>
         /// Gets or sets the page title.
