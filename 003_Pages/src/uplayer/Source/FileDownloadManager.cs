@@ -7,6 +7,7 @@ using rallaLio;
 using rallaLio.Enums;
 using rallaLio.Interfaces;
 using rallaLio.Models;
+using rallaLio.Pages;
 using rallaLio.Utils;
 
 namespace uPlayer.LatestLibrariesCheck

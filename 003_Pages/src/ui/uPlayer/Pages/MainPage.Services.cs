@@ -6,6 +6,11 @@ namespace rallaLio.Pages;
 
 public sealed partial class MainPage
 {
+    public static MainPage Current { get; private set; }
+
+    /// <summary>Keeps the icons of the sites that files come from</summary>
+    public FavoritesManager FavoritesManager { get; } = new FavoritesManager();
+
     /// <summary>
     /// Enables and selects the item of a service while its page is pinned, or leaves it off
     /// </summary>

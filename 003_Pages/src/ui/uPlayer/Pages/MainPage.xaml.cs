@@ -63,6 +63,7 @@ public sealed partial class MainPage : Page, uMainPageControl
         MainActivatedHelper = new WindowActivatedHandler(this);
         UriSchemeComunicator = new UriSchemeHandler();
         UriSchemeComunicator.OnMessage += OnSchemeMessage;
+        Current = this;
         ApplicationService.ur = this;
         ApplicationService.Loader = LoadingVideoRing;
         SettingPageView.SettingThemeChanged += OnThemeChanged;
