@@ -23,6 +23,18 @@ public sealed partial class MainPage
         }
     }
 
+    /// <summary>
+    /// A service's switch in the shortcuts tip shows or removes its item; switched off, its session is cleared
+    /// </summary>
+    private void ServiceToggle_Toggled(object sender, Microsoft.UI.Xaml.RoutedEventArgs e)
+    {
+        if (sender is not ToggleSwitch toggle || toggle.DataContext is not Models.ServicesAvailableModel service || service.IsEnabled == toggle.IsOn)
+            return;
+
+        service.IsEnabled = toggle.IsOn;
+        ToggleServiceNavItem(service);
+    }
+
     // the interface names the title first, the page the message first
     void uMainPageControl.handleInfoBar(string title, string message) => DispatcherQueue.TryEnqueue(() => handleInfoBar(message, title));
 }
