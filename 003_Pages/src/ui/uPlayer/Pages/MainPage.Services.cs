@@ -1,5 +1,6 @@
 using Authenticate.Enums;
 using Microsoft.UI.Xaml.Controls;
+using Microsoft.Extensions.Logging;
 using rallaLio.Interfaces;
 
 namespace rallaLio.Pages;
@@ -10,6 +11,24 @@ public sealed partial class MainPage
 
     /// <summary>Keeps the icons of the sites that files come from</summary>
     public FavoritesManager FavoritesManager { get; } = new FavoritesManager();
+
+    /// <summary>
+    /// The Store licence of the add-ons, and the partner (Bright Data) session the partner check allows
+    /// </summary>
+    private async void LoadLicence()
+    {
+        try
+        {
+            var licence = new uPlayer.Subs.Dev();
+            licence.BrightDataUpdateEventHandler += handleSchemeAvailable;
+            await licence.LoadAppLicense();
+            await licence.SetupBdSessionFromDependencyUpdater();
+        }
+        catch (System.Exception exception)
+        {
+            Services.ApplicationService.log.LogError(exception, "licence");
+        }
+    }
 
     /// <summary>
     /// Enables and selects the item of a service while its page is pinned, or leaves it off

@@ -69,6 +69,7 @@ public sealed partial class MainPage : Page, uMainPageControl
         SettingPageView.SettingThemeChanged += OnThemeChanged;
         foreach (ServicesAvailableModel service in ApplicationService.AvailableServices)
             ToggleServiceNavItem(service);
+        LoadLicence();
 
         #region window-manipullation
         if (AppWindowTitleBar.IsCustomizationSupported())
