@@ -6,7 +6,7 @@ namespace rallaLio.Extensions
 {
     public static class RestApiHelper
     {
-        private static string LastVersionFile => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "rallaLio", "lastVersion");
+        private static string LastVersionFile => Path.Combine(StorageHelper.AppDataFolderPath, "lastVersion");
 
         /// <summary>
         /// The version of the app that ran last (null the first time); the running version is kept for the next time

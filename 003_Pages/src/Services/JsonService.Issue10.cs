@@ -8,15 +8,13 @@ namespace rallaLio.Services
 {
     public static partial class JsonService
     {
-        // The app's json files stand in its folder of the local application data; the shortcuts in config/shortcut/{script}.json
-        private static string ShortcutAppFolder => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "rallaLio");
-
+        // The shortcuts stand in config/shortcut/{script}.json of the app's folder (StorageHelper's)
         /// <summary>
         /// The shortcuts by their script's name; the first time, the defaults shipped beside the app are written
         /// </summary>
         public static Dictionary<string, ExtensionModel> LoadShortcutConfiguration()
         {
-            string folder = Path.Combine(ShortcutAppFolder, "config", "shortcut");
+            string folder = Path.Combine(StorageHelper.AppDataFolderPath, "config", "shortcut");
             if (!Directory.Exists(folder))
             {
                 Directory.CreateDirectory(folder);
@@ -39,7 +37,7 @@ namespace rallaLio.Services
         /// </summary>
         public static void SaveToJson(object obj, string folder, string fileName)
         {
-            string path = Path.Combine(ShortcutAppFolder, folder, fileName);
+            string path = Path.Combine(StorageHelper.AppDataFolderPath, folder, fileName);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllText(path, JsonConvert.SerializeObject(obj, Formatting.Indented));
         }

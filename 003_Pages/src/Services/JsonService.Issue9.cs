@@ -9,7 +9,7 @@ namespace rallaLio.Services
     public static partial class JsonService
     {
         private static string PlayerJsonPath(string fileName)
-            => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "rallaLio", "config", fileName);
+            => Path.Combine(StorageHelper.AppDataFolderPath, "config", fileName);
 
         /// <summary>
         /// The players' settings (volume, transparency), from config/config.json; the defaults when it is not there

@@ -15,7 +15,7 @@ public class StorageHelper
 {
     private readonly string favoritesFileName = "bpe_fav.txt";
 
-    private string AppDataFolderPath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "rallaLio");
+    public static string AppDataFolderPath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "rallaLio");
 
     public async Task<T> Load<T>(String fileName) where T : new()
     {
