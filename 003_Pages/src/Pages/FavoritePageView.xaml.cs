@@ -33,6 +33,8 @@ public sealed partial class FavoritePageView : Page, INotifyPropertyChanged
         Current = this;
         DataSource = Services.ApplicationService.FavoriteCollection;
         debouncer = new Models.FavoriteAddModel();
+        CommandBarControl = new CommandBarControl();
+        CommandBarControl.CommandButtonClicked += OnCommandButtonClicked;
     }
 
     /// <summary>
@@ -93,6 +95,7 @@ public sealed partial class FavoritePageView : Page, INotifyPropertyChanged
     private void OnTreeViewItemRightTapped(object sender, RightTappedRoutedEventArgs e)
     {
         UIElement tag = sender as UIElement;
+        treeView.ContextFlyout = CurrentCommandBarFlyout = CommandBarControl.GetCommandBarFavoriteFlyout((sender as FrameworkElement)?.DataContext);
         if (treeView.ContextFlyout == null || tag == null) return;
         try
         {
@@ -108,13 +111,13 @@ public sealed partial class FavoritePageView : Page, INotifyPropertyChanged
 
     private void ResetSearch()
     {
-        _ = ((this.DataContext as FrameworkElement).Resources.MergedDictionaries.FirstOrDefault() as ResourceDictionary)["DataSource"] = this.DataSource;
+        treeView.ItemsSource = this.DataSource;
     }
 
     private void OnSearchTextChanged(AutoSuggestBox sender, AutoSuggestBoxTextChangedEventArgs args)
     {
         IEnumerable<Models.FavoriteModel> results = Search(sender.Text);
-        _ = ((this.DataContext as FrameworkElement).Resources.MergedDictionaries.FirstOrDefault() as ResourceDictionary)["DataSource"] = new ObservableCollection<Models.FavoriteModel>(results);
+        treeView.ItemsSource = new ObservableCollection<Models.FavoriteModel>(results);
     }
 
     private IEnumerable<Models.FavoriteModel> Search(string query)
@@ -144,6 +147,20 @@ public sealed partial class FavoritePageView : Page, INotifyPropertyChanged
         Views.Dialogs.FavoriteDialog.IsOpen = true;
         await new Views.Dialogs.FavoriteDialog(favoriteItem, tag).ShowAsync();
         Views.Dialogs.FavoriteDialog.IsOpen = false;
+    }
+
+    /// <summary>
+    /// The favourite's flyout: watch later enqueues it, a folder or a new playlist saves it through the favourite dialog
+    /// </summary>
+    private async void OnCommandButtonClicked(object sender, EventArgs e)
+    {
+        var favoriteItem = CurrentCommandBarFlyout?.Target?.DataContext as Models.FavoriteModel;
+        CurrentCommandBarFlyout?.Hide();
+
+        if ((sender as AppBarButton)?.Tag as string == StringResourceUtility.GetString("Watch_Later"))
+            await EnqueueFavoriteAsync(favoriteItem);
+        else
+            await OnSaveFavorite(favoriteItem, uPlayer.ConstantObj.LIBRARY_FILE_ADD);
     }
 
     private async Task PlayFavoriteAsync(Models.FavoriteModel favoriteItem)

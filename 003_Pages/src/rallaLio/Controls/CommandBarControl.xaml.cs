@@ -34,6 +34,7 @@ namespace rallaLio.Controls
 				Label = rallaLio.Utils.StringResourceUtility.GetString("Watch_r_Later"),
 				Tag = rallaLio.Utils.StringResourceUtility.GetString("Watch_Later")
 			};
+			val.Click += CommandButton_Click;
 
 			CommandBarFlyout commandBarFlyout = new CommandBarFlyout
 			{
@@ -50,6 +51,7 @@ namespace rallaLio.Controls
 							Label = item.Title,
 							Tag = item.PlaylistId
 						};
+						Flyout.Click += CommandButton_Click;
 					
 						commandBarFlyout.SecondaryCommands.Add(Flyout);
 						ApplicationService.log.LogInformation($"getting playlist for{item.Title}");
@@ -61,6 +63,7 @@ namespace rallaLio.Controls
 							Label = rallaLio.Utils.StringResourceUtility.GetString("Create_P_new"),
 							Tag = rallaLio.Utils.StringResourceUtility.GetString("Create_Playlist")
 						};
+						Flyout2.Click += CommandButton_Click;
 					
 						commandBarFlyout.SecondaryCommands.Add(Flyout2);
 

@@ -298,6 +298,14 @@ public sealed partial class MainPage : Page, uMainPageControl
         if (tag == null)
             return;
 
+        if (tag == "import-data")
+        {
+            var dialog = new ContentDialog { XamlRoot = XamlRoot };
+            dialog.Content = new Views.DataImport(dialog);
+            await dialog.ShowAsync();
+            return;
+        }
+
         IReadOnlyList<StorageFile> files = null;
         FileEnum fileType = default;
         ServicesEnum serviceType = default;
