@@ -72,7 +72,7 @@ namespace rallaLio.Logic
             }
 
             IsPlaying = false;
-            IsAutoPositionEnabled = false;
+            IsAutoPositionEnabled = ApplicationService.AppSettingModel?.VideoAutoPosition ?? false;
             TransparencyValue = (double)JsonService.loadconfigjson()["Transparency"]["Normal"]["Value"];
         }
 

@@ -1,4 +1,7 @@
+using System.Threading.Tasks;
 using rallaLio.Logic;
+using rallaLio.Models;
+using rallaLio.Pages;
 
 namespace rallaLio
 {
@@ -14,6 +17,16 @@ namespace rallaLio
             Session = new VideoLogic(Data, Title);
             Session.Shell = new PlayerShell(Session);
             _ = Session.InitializeTasks();
+        }
+
+        /// <summary>
+        /// A video plays in the session's video window; this window stays hidden and follows it: closing one closes the other
+        /// </summary>
+        private Task ShowVideoWindowAsync(VideoMetadataModel video)
+        {
+            Session.VideoWindow = new VideoPlayerWindow(Session);
+            Session.VideoWindow.Closed += (_, _) => Dispose();
+            return Session.VideoWindow.ShowAsync(new PlayerPageView(video, this));
         }
     }
 }

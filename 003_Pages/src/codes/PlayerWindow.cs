@@ -32,6 +32,8 @@ namespace rallaLio
             ContentFrame = new Frame();
             RootGrid.Children.Add(ContentFrame);
             StartSession();
+            if (Data is VideoMetadataModel { IsAlbum: false } video && Session is not null)
+                return ShowVideoWindowAsync(video);
             if (Data is VideoMetadataModel metadata)
                 ContentFrame.Content = metadata.IsAlbum ? new VideoPlayerPageView(metadata, App.MainWindow as dorvaTor.MainWindow) : new PlayerPageView(metadata, this);
             ContentPage();
@@ -52,6 +54,11 @@ namespace rallaLio
             VideoMetadataModel metadata = await new VideoRequest(url).Request();
             if (metadata is null)
                 return;
+            if (Session?.VideoWindow is VideoPlayerWindow window)
+            {
+                window.ShowPage(new PlayerPageView(metadata, this));
+                return;
+            }
             (ContentFrame.Content as IDisposable)?.Dispose();
             ContentFrame.Content = new PlayerPageView(metadata, this);
         }
@@ -61,6 +68,10 @@ namespace rallaLio
             WindowHelper.appWindow.Closing -= AppWindow_Closing;
             (ContentFrame?.Content as IDisposable)?.Dispose();
             Services.ApplicationService.Players.Remove(this);
+            VideoPlayerWindow window = Session?.VideoWindow;
+            if (Session is not null)
+                Session.VideoWindow = null;
+            window?.Close();
         }
     }
 

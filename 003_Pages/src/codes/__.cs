@@ -82,7 +82,7 @@ namespace rallaLio
 
         private string GetAppTitleFromSystem()
         {
-            return Windows.ApplicationModel.Package.Current.DisplayName ?? "RallaLio";
+            return (Pages.Functions.IsMESIXPackage() ? Windows.ApplicationModel.Package.Current.DisplayName : null) ?? "RallaLio";
         }
 
         private void ContentPage()

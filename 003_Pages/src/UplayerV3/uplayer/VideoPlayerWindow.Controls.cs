@@ -1,8 +1,11 @@
 using System;
+using System.Threading.Tasks;
 using Microsoft.UI.Windowing;
 using Microsoft.UI.Xaml;
+using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Media;
 using rallaLio.Enums;
+using rallaLio.Pages;
 
 namespace rallaLio
 {
@@ -11,15 +14,51 @@ namespace rallaLio
         int titleBarState;
 
         /// <summary>
-        /// Closing: the window stops moving, its chat closes, its page stops playing, and the session forgets it
+        /// Closing: the window stops moving, its chat closes, and the session forgets it
         /// </summary>
         void OnAppWindowClosing(AppWindow sender, AppWindowClosingEventArgs args)
         {
             _windowMoveHelper?.Stop();
             appContext.ChatWindow?.Close();
             appContext.ChatWindow = null;
-            (CurrentPage as IDisposable)?.Dispose();
             appContext.VideoWindow = null;
+        }
+
+        /// <summary>
+        /// Opens the window on the page that plays the item, with the item's channel, moving as the settings say
+        /// </summary>
+        public async Task ShowAsync(Page page)
+        {
+            ShowPage(page);
+            SettingPageView.SettingVideoAutoPositionChanged += OnSettingVideoAutoPosition;
+            Closed += OnWindowClosed;
+            Activate();
+            OnVideoAutoPosition(appContext.IsAutoPositionEnabled);
+            await UpdateChannelInfo(appContext.METADATA.ID, appContext.METADATA.VideoItemChannel.Service);
+        }
+
+        /// <summary>
+        /// Plays another page in the window, the one before stops
+        /// </summary>
+        public void ShowPage(Page page)
+        {
+            (CurrentPage as IDisposable)?.Dispose();
+            CurrentPage = page;
+            ContentFrame.Content = page;
+        }
+
+        void OnSettingVideoAutoPosition(object source, bool value)
+        {
+            appContext.IsAutoPositionEnabled = value;
+            OnVideoAutoPosition(value);
+        }
+
+        void OnWindowClosed(object sender, WindowEventArgs args)
+        {
+            SettingPageView.SettingVideoAutoPositionChanged -= OnSettingVideoAutoPosition;
+            _windowMoveHelper?.Stop();
+            (CurrentPage as IDisposable)?.Dispose();
+            CurrentPage = null;
         }
 
         int GetTitleBarState() => titleBarState;

@@ -11,10 +11,14 @@ public partial class WebPlayerService {
 	}
 
 	/// <summary>
-	/// The hidden web view that loads the page, so that the streams its player requests can be seen
+	/// The hidden web view that loads the page, so that the streams its player requests can be seen;
+	/// a web view starts its browser only inside a window's tree, so it joins the main page's, unseen
 	/// </summary>
 	private void EnsureAndConfigureWebView() {
-		WebView ??= new WebView2();
+		if (WebView is not null)
+			return;
+		WebView = new WebView2 { Width = 0, Height = 0 };
+		((App.MainWindow?.Content as Page)?.Content as Panel)?.Children.Add(WebView);
 	}
 
 	private void webView_CoreWebView2Initialized(WebView2 sender, CoreWebView2InitializedEventArgs args) {

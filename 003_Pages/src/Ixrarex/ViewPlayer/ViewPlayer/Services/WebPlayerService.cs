@@ -131,6 +131,7 @@ public partial class WebPlayerService {
 				_videoIdParser = null;
 				await Task.Delay(millisecondsDelay: 124);
 				WebView.Close();
+				(WebView.Parent as Panel)?.Children.Remove(WebView);
 				WebView = null;
 			}
 		}
