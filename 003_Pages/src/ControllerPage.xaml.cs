@@ -123,7 +123,7 @@ namespace rallaLio.Pages
             this.ExecuteMediaPlayerActions(actions: MediaActions.PlayPause);
         }
 
-        private void toggleFullScreen() {
+        internal void toggleFullScreen() {
             void action() {
                 isToggleFullScreen = !isToggleFullScreen;
                 if (isToggleFullScreen) {

@@ -33,7 +33,24 @@ public sealed partial class PlayerPageView
         progLoading.Visibility = Visibility.Visible;
         using Media media = new(_libVLC!, new Uri(address), options);
         _beginPlay = _mediaPlayer.Play(media);
+
+        // the main window's controller page controls the player that played last
+        if (App.MainWindow is dorvaTor.MainWindow window)
+        {
+            window.ViewLifeTime.Player = this;
+            window.ViewLifeTime.Title = METADATA.App ?? address;
+            window.ViewLifeTime.ServiceName = METADATA.VideoItemChannel?.Service ?? default;
+            window.ViewLifeTime.IsPlaying = true;
+        }
     }
+
+    public void OnPlay() => _mediaPlayer?.Play();
+
+    public void OnPause() => _mediaPlayer?.Pause();
+
+    public void OnVolume(double vol) => volumePlaybackSlider.Value = vol;
+
+    public void OnSkipTime(bool sens) => Skip(sens ? 10 : -10);
 
     private void InitializeVolumeIcon()
     {
@@ -173,6 +190,8 @@ public sealed partial class PlayerPageView
 
     public void Dispose()
     {
+        if (App.MainWindow is dorvaTor.MainWindow window && window.ViewLifeTime.Player == this)
+            window.ViewLifeTime.Player = null;
         _tokenPlaying?.Cancel();
         _tokenPlaying?.Dispose();
         _tokenPlaying = null;

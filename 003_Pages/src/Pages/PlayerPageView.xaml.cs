@@ -22,7 +22,7 @@ using Windows.Foundation;
 
 namespace rallaLio.Pages;
 
-public sealed partial class PlayerPageView : Page, IUCustomPage, IDisposable
+public sealed partial class PlayerPageView : Page, IUCustomPage, IDisposable, uplayer.src.Interfaces.IMusicPlayerDialog
 {
     private readonly ICommand? _command;
     private LibVLC? _libVLC;

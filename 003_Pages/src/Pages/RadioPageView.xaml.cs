@@ -100,12 +100,12 @@ public sealed partial class RadioPageView : Page, IMusicPlayerDialog, IDisposabl
         WebVideo.IsRightTapEnabled = false;
         WebVideo.DefaultBackgroundColor = Color.FromArgb(255, 45, 45, 45);
 
+        WebContainer.Children.Add(WebVideo);
         await WebVideo.EnsureCoreWebView2Async();
 
         if (Uri.TryCreate(_url, UriKind.Absolute, out Uri? newUri))
         {
             WebVideo.Source = newUri;
-            WebContainer.Children.Add(WebVideo);
             Focus(FocusState.Programmatic);
         }
     }

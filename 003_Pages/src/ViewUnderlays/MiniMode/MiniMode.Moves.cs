@@ -6,6 +6,21 @@ namespace rallaLio.Underlays.MiniModeView;
 
 public partial class Handler
 {
+    /// <summary>
+    /// The main window has its mini layout: where it stands now is where it comes back to
+    /// </summary>
+    public void Start()
+    {
+        DefaultPosition = mainWindow.AppWindow.Position;
+        DefaultSize = mainWindow.AppWindow.Size;
+        isenterski = true;
+    }
+
+    /// <summary>
+    /// The pointer entered or left the window
+    /// </summary>
+    public void OnPointer(bool entered, bool miniLayout) => EnterMouseMiniWindowState(entered ? 1 : 0, miniLayout ? 1 : 0);
+
     // The pointer is over the mini window, in the mini layout: it moves out of the way
     private bool IsCanExecutedAppWindow(int enterState, int miniLayout1)
     {

@@ -284,6 +284,11 @@ public sealed partial class MainPage : Page, uMainPageControl
         {
             await ApplicationService.OpenPlayerWindow();
         }
+        else if (tag == "mini-mode")
+        {
+            ShortcutsTip.IsOpen = false;
+            (App.MainWindow as dorvaTor.MainWindow)?.ShowMiniMode();
+        }
     }
 
     private async void ImportMenuItem_Click(object sender, RoutedEventArgs e)
