@@ -1,5 +1,5 @@
 // Test helper: an HTTP server on 127.0.0.1 that answers each request through the test's handler
-// and keeps every request it received.
+// and keeps every request it received; its replies can be gzip-compressed.
 using System.Collections.Concurrent;
 using System.Net;
 using System.Net.Sockets;
@@ -12,14 +12,16 @@ public sealed class LoopbackServer : IDisposable
 {
     private readonly HttpListener _listener = new();
     private readonly Func<ReceivedRequest, (int Status, string Body)> _handler;
+    private readonly bool _gzip;
 
     public ConcurrentQueue<ReceivedRequest> Requests { get; } = new();
 
     public string BaseUrl { get; }
 
-    public LoopbackServer(Func<ReceivedRequest, (int Status, string Body)> handler)
+    public LoopbackServer(Func<ReceivedRequest, (int Status, string Body)> handler, bool gzip = false)
     {
         _handler = handler;
+        _gzip = gzip;
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -46,6 +48,13 @@ public sealed class LoopbackServer : IDisposable
             context.Response.StatusCode = status;
             byte[] bytes = System.Text.Encoding.UTF8.GetBytes(reply ?? "");
             context.Response.ContentType = "application/json";
+            if (_gzip)
+            {
+                using var packed = new MemoryStream();
+                using (var zip = new System.IO.Compression.GZipStream(packed, System.IO.Compression.CompressionLevel.Optimal)) zip.Write(bytes);
+                bytes = packed.ToArray();
+                context.Response.AddHeader("Content-Encoding", "gzip");
+            }
             await context.Response.OutputStream.WriteAsync(bytes);
             context.Response.Close();
         }
