@@ -59,6 +59,42 @@ namespace Google.Apis.YouTube.v3
         }
     }
 
+    /// <summary>A request that sends a resource in its body, with the parts of it to return.</summary>
+    public abstract class BodyRequest<TBody> : ClientServiceRequest<TBody>
+    {
+        private readonly TBody body;
+        protected BodyRequest(IClientService service, TBody body, string part) : base(service) { this.body = body; Part = part; InitParameters(); }
+
+        [RequestParameter("part", RequestParameterType.Query)]
+        public virtual string Part { get; private set; }
+
+        protected override object GetBody() => body;
+
+        protected override void InitParameters()
+        {
+            base.InitParameters();
+            RequestParameters.Query("part");
+        }
+    }
+
+    /// <summary>A request that deletes the resource of an id.</summary>
+    public abstract class DeleteByIdRequest : ClientServiceRequest<string>
+    {
+        protected DeleteByIdRequest(IClientService service, string id) : base(service) { Id = id; InitParameters(); }
+
+        [RequestParameter("id", RequestParameterType.Query)]
+        public virtual string Id { get; private set; }
+
+        public override string MethodName => "delete";
+        public override string HttpMethod => "DELETE";
+
+        protected override void InitParameters()
+        {
+            base.InitParameters();
+            RequestParameters.Query("id", true);
+        }
+    }
+
     public class ChannelsResource
     {
         private readonly IClientService service;
@@ -127,43 +163,21 @@ namespace Google.Apis.YouTube.v3
         }
 
         /// <summary>POST youtube/v3/subscriptions</summary>
-        public class InsertRequest : ClientServiceRequest<Data.Subscription>
+        public class InsertRequest : BodyRequest<Data.Subscription>
         {
-            private readonly Data.Subscription body;
-            internal InsertRequest(IClientService service, Data.Subscription body, string part) : base(service) { this.body = body; Part = part; InitParameters(); }
+            internal InsertRequest(IClientService service, Data.Subscription body, string part) : base(service, body, part) { }
 
-            [RequestParameter("part", RequestParameterType.Query)]
-            public virtual string Part { get; private set; }
-
-            protected override object GetBody() => body;
             public override string MethodName => "insert";
             public override string HttpMethod => "POST";
             public override string RestPath => "youtube/v3/subscriptions";
-
-            protected override void InitParameters()
-            {
-                base.InitParameters();
-                RequestParameters.Query("part");
-            }
         }
 
         /// <summary>DELETE youtube/v3/subscriptions?id=</summary>
-        public class DeleteRequest : ClientServiceRequest<string>
+        public class DeleteRequest : DeleteByIdRequest
         {
-            internal DeleteRequest(IClientService service, string id) : base(service) { Id = id; InitParameters(); }
+            internal DeleteRequest(IClientService service, string id) : base(service, id) { }
 
-            [RequestParameter("id", RequestParameterType.Query)]
-            public virtual string Id { get; private set; }
-
-            public override string MethodName => "delete";
-            public override string HttpMethod => "DELETE";
             public override string RestPath => "youtube/v3/subscriptions";
-
-            protected override void InitParameters()
-            {
-                base.InitParameters();
-                RequestParameters.Query("id", true);
-            }
         }
     }
 
@@ -290,24 +304,13 @@ namespace Google.Apis.YouTube.v3
         }
 
         /// <summary>POST youtube/v3/commentThreads</summary>
-        public class InsertRequest : ClientServiceRequest<Data.CommentThread>
+        public class InsertRequest : BodyRequest<Data.CommentThread>
         {
-            private readonly Data.CommentThread body;
-            internal InsertRequest(IClientService service, Data.CommentThread body, string part) : base(service) { this.body = body; Part = part; InitParameters(); }
+            internal InsertRequest(IClientService service, Data.CommentThread body, string part) : base(service, body, part) { }
 
-            [RequestParameter("part", RequestParameterType.Query)]
-            public virtual string Part { get; private set; }
-
-            protected override object GetBody() => body;
             public override string MethodName => "insert";
             public override string HttpMethod => "POST";
             public override string RestPath => "youtube/v3/commentThreads";
-
-            protected override void InitParameters()
-            {
-                base.InitParameters();
-                RequestParameters.Query("part");
-            }
         }
     }
 
@@ -321,64 +324,31 @@ namespace Google.Apis.YouTube.v3
         public virtual DeleteRequest Delete(string id) => new DeleteRequest(service, id);
 
         /// <summary>POST youtube/v3/comments</summary>
-        public class InsertRequest : ClientServiceRequest<Data.Comment>
+        public class InsertRequest : BodyRequest<Data.Comment>
         {
-            private readonly Data.Comment body;
-            internal InsertRequest(IClientService service, Data.Comment body, string part) : base(service) { this.body = body; Part = part; InitParameters(); }
+            internal InsertRequest(IClientService service, Data.Comment body, string part) : base(service, body, part) { }
 
-            [RequestParameter("part", RequestParameterType.Query)]
-            public virtual string Part { get; private set; }
-
-            protected override object GetBody() => body;
             public override string MethodName => "insert";
             public override string HttpMethod => "POST";
             public override string RestPath => "youtube/v3/comments";
-
-            protected override void InitParameters()
-            {
-                base.InitParameters();
-                RequestParameters.Query("part");
-            }
         }
 
         /// <summary>PUT youtube/v3/comments</summary>
-        public class UpdateRequest : ClientServiceRequest<Data.Comment>
+        public class UpdateRequest : BodyRequest<Data.Comment>
         {
-            private readonly Data.Comment body;
-            internal UpdateRequest(IClientService service, Data.Comment body, string part) : base(service) { this.body = body; Part = part; InitParameters(); }
+            internal UpdateRequest(IClientService service, Data.Comment body, string part) : base(service, body, part) { }
 
-            [RequestParameter("part", RequestParameterType.Query)]
-            public virtual string Part { get; private set; }
-
-            protected override object GetBody() => body;
             public override string MethodName => "update";
             public override string HttpMethod => "PUT";
             public override string RestPath => "youtube/v3/comments";
-
-            protected override void InitParameters()
-            {
-                base.InitParameters();
-                RequestParameters.Query("part");
-            }
         }
 
         /// <summary>DELETE youtube/v3/comments?id=</summary>
-        public class DeleteRequest : ClientServiceRequest<string>
+        public class DeleteRequest : DeleteByIdRequest
         {
-            internal DeleteRequest(IClientService service, string id) : base(service) { Id = id; InitParameters(); }
+            internal DeleteRequest(IClientService service, string id) : base(service, id) { }
 
-            [RequestParameter("id", RequestParameterType.Query)]
-            public virtual string Id { get; private set; }
-
-            public override string MethodName => "delete";
-            public override string HttpMethod => "DELETE";
             public override string RestPath => "youtube/v3/comments";
-
-            protected override void InitParameters()
-            {
-                base.InitParameters();
-                RequestParameters.Query("id", true);
-            }
         }
     }
 }
