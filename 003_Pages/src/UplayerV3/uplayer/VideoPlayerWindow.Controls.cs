@@ -14,13 +14,10 @@ namespace rallaLio
         int titleBarState;
 
         /// <summary>
-        /// Closing: the window stops moving, its chat closes, and the session forgets it
+        /// The user closes the window: the session forgets it
         /// </summary>
         void OnAppWindowClosing(AppWindow sender, AppWindowClosingEventArgs args)
         {
-            _windowMoveHelper?.Stop();
-            appContext.ChatWindow?.Close();
-            appContext.ChatWindow = null;
             appContext.VideoWindow = null;
         }
 
@@ -53,10 +50,15 @@ namespace rallaLio
             OnVideoAutoPosition(value);
         }
 
+        /// <summary>
+        /// Closed, by the user or with its player window: the window stops moving, its chat closes, its page stops playing
+        /// </summary>
         void OnWindowClosed(object sender, WindowEventArgs args)
         {
             SettingPageView.SettingVideoAutoPositionChanged -= OnSettingVideoAutoPosition;
             _windowMoveHelper?.Stop();
+            appContext.ChatWindow?.Close();
+            appContext.ChatWindow = null;
             (CurrentPage as IDisposable)?.Dispose();
             CurrentPage = null;
         }

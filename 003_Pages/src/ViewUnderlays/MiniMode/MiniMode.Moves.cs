@@ -12,7 +12,6 @@ public partial class Handler
     public void Start()
     {
         DefaultPosition = mainWindow.AppWindow.Position;
-        DefaultSize = mainWindow.AppWindow.Size;
         isenterski = true;
     }
 

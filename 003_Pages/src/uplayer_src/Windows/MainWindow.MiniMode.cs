@@ -1,5 +1,4 @@
 using Microsoft.UI.Windowing;
-using Microsoft.UI.Xaml.Controls;
 using rallaLio.Pages;
 using rallaLio.Underlays.MiniModeView;
 
@@ -7,8 +6,6 @@ namespace dorvaTor {
     public sealed partial class MainWindow {
 
         private Handler MiniMode { get; set; }
-
-        private Page MainContent { get; set; }
 
         private int MainMinWidth { get; set; }
 
@@ -26,7 +23,6 @@ namespace dorvaTor {
                 CurrentControllerPage.PointerExited += (_, _) => MiniMode?.OnPointer(false, CurrentControllerPage.IsToggleFullScreen());
             }
 
-            MainContent = mainPage;
             MainMinWidth = WindowHelper.MinWidth;
             WindowHelper.MinWidth = 0;
             Content = CurrentControllerPage;
@@ -46,7 +42,7 @@ namespace dorvaTor {
 
             AppWindow.Changed -= MiniMode_WindowChanged;
             MiniMode = null;
-            Content = MainContent;
+            Content = MainPage.Current;
             WindowHelper.MinWidth = MainMinWidth;
         }
     }
