@@ -3,7 +3,7 @@
 // Google.Apis core library (requests, parameters, credentials, JSON) and parses the replies.
 // Base address: the environment variable YOUTUBE_API_URL (e.g. http://127.0.0.1:5123/), default
 // https://youtube.googleapis.com/ ; an Initializer.BaseUri, when given, wins. Paths: youtube/v3/<resource>.
-// `part` is sent as the caller gives it, and is not checked here.
+// `part` is required, as in the real package: a request without it is refused before it is sent.
 using System;
 using System.Collections.Generic;
 using Google.Apis.Discovery;
@@ -73,7 +73,7 @@ namespace Google.Apis.YouTube.v3
         protected override void InitParameters()
         {
             base.InitParameters();
-            RequestParameters.Query("part");
+            RequestParameters.Query("part", true);
         }
     }
 
@@ -121,7 +121,7 @@ namespace Google.Apis.YouTube.v3
             protected override void InitParameters()
             {
                 base.InitParameters();
-                RequestParameters.Query("part").Query("mine").Query("id");
+                RequestParameters.Query("part", true).Query("mine").Query("id");
             }
         }
     }
@@ -158,7 +158,7 @@ namespace Google.Apis.YouTube.v3
             protected override void InitParameters()
             {
                 base.InitParameters();
-                RequestParameters.Query("part").Query("mine").Query("maxResults").Query("pageToken").Query("forChannelId");
+                RequestParameters.Query("part", true).Query("mine").Query("maxResults").Query("pageToken").Query("forChannelId");
             }
         }
 
@@ -207,7 +207,7 @@ namespace Google.Apis.YouTube.v3
             protected override void InitParameters()
             {
                 base.InitParameters();
-                RequestParameters.Query("part").Query("id");
+                RequestParameters.Query("part", true).Query("id");
             }
         }
 
@@ -299,7 +299,7 @@ namespace Google.Apis.YouTube.v3
             protected override void InitParameters()
             {
                 base.InitParameters();
-                RequestParameters.Query("part").Query("maxResults").Query("videoId").Query("pageToken").Query("order").Query("access_token");
+                RequestParameters.Query("part", true).Query("maxResults").Query("videoId").Query("pageToken").Query("order").Query("access_token");
             }
         }
 

@@ -1,5 +1,5 @@
 // Stand-in for YouTube's sign-in (Google OAuth), compiled into 001_Obratro: no sign-in server is reached.
-// It shows the authenticate dialog unless a YouTube token is saved; the user counts as signed in when one is.
+// It shows the authenticate dialog unless a YouTube token is saved, and signs the user in once it is completed.
 using Authenticate.Dialogs;
 using Authenticate.Enums;
 using Authenticate.Services;
@@ -21,6 +21,7 @@ namespace Authenticate.Helpers
             {
                 _tokenService.AuthenticateDialog ??= new AuthenticateDialog(_tokenService.TargetPage, _tokenService.Theme);
                 await _tokenService.AuthenticateDialog.AuthenticateAsync(Strings.Youtube);
+                await _tokenService.SignInAsync(DomainType.YouTube);
             }
 
             return _tokenService.IsTokenChannelAvaiable(DomainType.YouTube);

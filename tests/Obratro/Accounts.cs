@@ -24,7 +24,7 @@ public static class Accounts
         foreach (var domain in domains)
         {
             var token = new TokenModel(domain, "token-" + domain, "bearer", 60, "refresh", DateTime.Now);
-            tokenService.AddChannelToken(domain, tokenService.SaveToken(token));
+            tokenService.AddChannelToken(domain, await tokenService.SaveToken(token));
         }
         return tokenService;
     }

@@ -10,7 +10,9 @@ public class DailymotionTests
 {
     private static LoopbackServer StartDailymotion(Func<ReceivedRequest, string?> reply)
     {
-        var server = new LoopbackServer(r => reply(r) is string body ? (200, body) : (404, """{"error":"not found"}"""));
+        // As the API does, a change made without the user's token is refused.
+        var server = new LoopbackServer(r => r.Method != "GET" && r.Headers["Authorization"] is null ? (401, """{"error":"invalid_token"}""")
+            : reply(r) is string body ? (200, body) : (404, """{"error":"not found"}"""));
         Environment.SetEnvironmentVariable("DAILYMOTION_API_URL", server.BaseUrl + "/");
         return server;
     }
@@ -67,15 +69,15 @@ public class DailymotionTests
 
         Assert.Equal("Subscribed", await controller.FollowChannel("owner1"));
         Assert.True(await controller.UnFollowChannel("owner1"));
-        Assert.True(await controller.PostRateVideo("video1", "follow", true));
-        Assert.True(await controller.PostRateVideo("video1", "follow", false));
+        Assert.True(await controller.PostRateVideo("video1", "Tag17450", true));
+        Assert.True(await controller.PostRateVideo("video1", "Tag17450", false));
         Assert.Equal(new[] { "POST /user/me/subscription?owner=owner1", "DELETE /user/me/subscription?owner=owner1", "POST /user/video1/subscriptions", "DELETE /user/video1/subscriptions" },
             dailymotion.Requests.Select(r => r.Method + " " + r.PathAndQuery.Split('&')[0].Replace("?fields=username%2Cavatar_80_url", "")));
 
         var signedOut = new DailymotionController(await Accounts.SignedInAsync());
         Assert.Null(await signedOut.FollowChannel("owner1"));
         Assert.False(await signedOut.UnFollowChannel("owner1"));
-        Assert.False(await signedOut.PostRateVideo("video1", "follow", true));
+        Assert.False(await signedOut.PostRateVideo("video1", "Tag17450", true));
         Assert.False(signedOut.UserAuthenticated());
         Assert.Equal(4, dailymotion.Requests.Count);
     }

@@ -1,7 +1,9 @@
 using Authenticate.Enums;
+using Authenticate.Helpers;
 using Authenticate.Services;
 using Microsoft.UI.Xaml;
 using Newtonsoft.Json.Linq;
+using Program.Tests.Support;
 using Xunit;
 
 namespace Program.Tests.Obratro;
@@ -36,6 +38,24 @@ public class TokenServiceTests
         Assert.False(tokenService.IsTokenChannelAvaiable(DomainType.Twitch));
         var saved = JArray.Parse(File.ReadAllText(Path.Combine(folder, "tokens.json")));
         Assert.Equal(new[] { "g", "f" }, saved.Select(t => (string)t["UserID"]!));
+    }
+
+    [Fact]
+    public async Task SignedInUserIsStillSignedInAfterARestart()
+    {
+        Accounts.UseFreshDataFolder();
+        var tokenService = new TokenService(null, ElementTheme.Default);
+        await tokenService.GetTokenAsync();
+        await tokenService.SignInAsync(DomainType.Twitch);
+        using var helix = new LoopbackServer(r => (200, r.PathAndQuery == "/helix/users" ? """{ "data": [ { "id": "me" } ] }""" : """{ "total": 0, "data": [] }"""));
+        Environment.SetEnvironmentVariable("TWITCH_API_URL", helix.BaseUrl + "/helix/");
+
+        var restarted = new TokenService(null, ElementTheme.Default);
+        await restarted.GetTokenAsync();
+        await new SubscribeSourceHelper(DomainType.Twitch, restarted).GetPagedItemsAsync(1, 20, DomainType.Twitch);
+
+        Assert.True(restarted.IsTokenChannelAvaiable(DomainType.Twitch));
+        Assert.Equal("Bearer " + tokenService.ChannelToken[DomainType.Twitch].AccessToken, helix.Requests.First().Headers["Authorization"]);
     }
 
     [Fact]

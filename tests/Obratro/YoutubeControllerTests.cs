@@ -4,16 +4,21 @@ using Authenticate.Helpers;
 using Authenticate.Models;
 using Newtonsoft.Json.Linq;
 using Program.Tests.Support;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Program.Tests.Obratro;
 
 public class YoutubeControllerTests
 {
-    // A loopback YouTube Data API: each path answers with what the test gives it.
+    // A loopback YouTube Data API: each path answers with what the test gives it. As the API does, it refuses a request
+    // without `part` (all but the rating calls and the deletes), and a request for the user's own data without a token.
     private static LoopbackServer StartYouTube(Func<ReceivedRequest, string?> reply)
     {
-        var server = new LoopbackServer(r => reply(r) is string body ? (200, body) : (404, """{"error":{"code":404,"message":"not found"}}"""));
+        var server = new LoopbackServer(r =>
+            r.Method != "DELETE" && !Path(r).StartsWith("/youtube/v3/videos/") && !Regex.IsMatch(r.PathAndQuery, "[?&]part=[^&]") ? (400, """{"error":{"code":400,"message":"Required parameter: part"}}""")
+            : (r.Method != "GET" || r.PathAndQuery.Contains("mine=true") || Path(r).EndsWith("getRating")) && (r.Headers["Authorization"]?.Length ?? 0) <= "Bearer ".Length ? (401, """{"error":{"code":401}}""")
+            : reply(r) is string body ? (200, body) : (404, """{"error":{"code":404,"message":"not found"}}"""));
         Environment.SetEnvironmentVariable("YOUTUBE_API_URL", server.BaseUrl + "/");
         return server;
     }
@@ -56,7 +61,7 @@ public class YoutubeControllerTests
             ("GET", "/youtube/v3/videos") => """{ "items": [ { "id": "v1", "snippet": { "title": "A video", "channelId": "c1", "liveBroadcastContent": "none" }, "statistics": { "viewCount": "1234" } } ] }""",
             ("GET", "/youtube/v3/channels") => """{ "items": [ { "id": "c1", "snippet": { "title": "A channel", "customUrl": "@a", "thumbnails": { "default": { "url": "https://img/c1.jpg" } } }, "statistics": { "subscriberCount": "50", "videoCount": "7", "viewCount": "9000" } } ] }""",
             ("GET", "/youtube/v3/subscriptions") => """{ "items": [ { "id": "sub-1" } ] }""",
-            ("GET", "/youtube/v3/videos/getRating") => """{ "items": [ { "videoId": "v1", "rating": "none" } ] }""",
+            ("GET", "/youtube/v3/videos/getRating") => """{ "items": [ { "videoId": "v1", "rating": "like" } ] }""",
             ("POST", "/youtube/v3/subscriptions") => """{ "id": "sub-2" }""",
             ("DELETE", "/youtube/v3/subscriptions") => "",
             ("POST", "/youtube/v3/videos/rate") => "",
@@ -67,18 +72,22 @@ public class YoutubeControllerTests
         var info = await controller.GetChannelInfoAsync("v1");
         string subscription = await controller.FollowChannel("c2");
         bool unsubscribed = await controller.UnFollowChannel(subscription);
-        bool rated = await controller.PostRateVideo("v1", "", true);
+        bool rated = await controller.PostRateVideo("v1", "Tag17450", true) & await controller.PostRateVideo("v1", "Tag17440", true) & await controller.PostRateVideo("v1", "Tag17440", false);
 
         Assert.Equal(("A video", "A channel", "c1", 1234UL, 50UL, 7UL, 9000UL), (info.Title, info.Name, info.ChannelId, info.ViewsCount!.Value, info.FollowsCount!.Value, info.VideoCount, info.ChannelViewCount));
         Assert.True(info.TokenAvailable);
         Assert.True(info.HasSubscribed);
+        Assert.True(info.IsLiked);
+        Assert.False(info.IsLive);
+        Assert.Equal("https://www.youtube.com/@a", info.ChannelUrl);
         Assert.Equal("sub-1", info.SubscribedId);
         Assert.Equal("sub-2", subscription);
         Assert.True(unsubscribed);
         Assert.True(rated);
         Assert.Contains(youtube.Requests, r => r.Method == "DELETE" && r.PathAndQuery.Contains("id=sub-2"));
-        Assert.Contains(youtube.Requests, r => r.Method == "POST" && r.PathAndQuery.Contains("id=v1") && r.PathAndQuery.Contains("rating=like"));
-        Assert.Equal("c2", (string)JObject.Parse(youtube.Requests.Single(r => r.Method == "POST" && Path(r) == "/youtube/v3/subscriptions").Body)["snippet"]!["resourceId"]!["channelId"]!);
+        Assert.Equal(new[] { "like", "dislike", "none" }, youtube.Requests.Where(r => Path(r) == "/youtube/v3/videos/rate").Select(r => Regex.Match(r.PathAndQuery, "rating=(\\w+)").Groups[1].Value));
+        var resource = JObject.Parse(youtube.Requests.Single(r => r.Method == "POST" && Path(r) == "/youtube/v3/subscriptions").Body)["snippet"]!["resourceId"]!;
+        Assert.Equal(("c2", "youtube#channel"), ((string)resource["channelId"]!, (string)resource["kind"]!));
     }
 
     [Fact]

@@ -17,9 +17,9 @@ namespace Obratro
         private string _feedUrl = "";
         private string _clientId = "";
         private string _clientSecret = "";
-        private string _channelUrl = "";
+        private string _channelUrl = "https://www.youtube.com/";
         private string _userAgent = "";
-        private string _liveBroadcastNone = "";
+        private string _liveBroadcastNone = "none";
         private string _redirectUri = "";
         private string _scope = "";
         private string _applicationName = "";
@@ -33,7 +33,7 @@ namespace Obratro
         public async Task<string?> GetChannelId()
         {
             if (!IsApiReady()) return null;
-            var channelsRequest = GetService(_tokenService.ChannelToken[DomainType.YouTube]).Channels.List("");
+            var channelsRequest = GetService(_tokenService.ChannelToken[DomainType.YouTube]).Channels.List("id");
             channelsRequest.Mine = true;
 
             var channelsResponse = await channelsRequest.ExecuteAsync();
@@ -83,7 +83,7 @@ namespace Obratro
                 var feed = await client.RetrieveFeedAsync(new Uri(feedUrl));
 
                 var videoIds = ReadFeedVideoIds(feed);
-                var videosRequest = GetService().Videos.List("");
+                var videosRequest = GetService().Videos.List("snippet");
                 var videosResponse = await PrepareVideoRequest(videosRequest, videoIds, true).ExecuteAsync();
 
                 return SelectVideoId(videosResponse);
@@ -102,7 +102,7 @@ namespace Obratro
             channelInfo.CanRateVideo = true;
             try
             {
-                var videosRequest = GetService().Videos.List("");
+                var videosRequest = GetService().Videos.List("snippet,statistics");
                 videosRequest.Id = videoId;
                 var videosResponse = await videosRequest.ExecuteAsync();
                 if (videosResponse == null) return channelInfo;
@@ -114,7 +114,7 @@ namespace Obratro
                 channelInfo.IsLive = video.Snippet?.LiveBroadcastContent != _liveBroadcastNone;
                 channelInfo.ViewsCount = video.Statistics.ViewCount.GetValueOrDefault();
 
-                var channelsRequest = GetService().Channels.List("");
+                var channelsRequest = GetService().Channels.List("snippet,statistics");
                 channelsRequest.Id = channelInfo.ChannelId;
                 var channelsResponse = await channelsRequest.ExecuteAsync();
                 if (channelsResponse == null) return channelInfo;
@@ -154,11 +154,11 @@ namespace Obratro
                 if (rating != null)
                 {
                     var ratingValue = rating.Rating;
-                    if (ratingValue == "")
+                    if (ratingValue == "like")
                     {
                         channelInfo.IsLiked = true;
                     }
-                    else if (ratingValue == "")
+                    else if (ratingValue == "dislike")
                     {
                         channelInfo.IsDisliked = true;
                     }
@@ -193,9 +193,9 @@ namespace Obratro
                 subscription.Snippet = new SubscriptionSnippet();
                 subscription.Snippet.ResourceId = new ResourceId();
                 subscription.Snippet.ResourceId.ChannelId = channelId;
-                subscription.Snippet.ResourceId.Kind = "";
+                subscription.Snippet.ResourceId.Kind = "youtube#channel";
 
-                var subscriptionResponse = await youtubeService.Subscriptions.Insert(subscription, "").ExecuteAsync();
+                var subscriptionResponse = await youtubeService.Subscriptions.Insert(subscription, "snippet").ExecuteAsync();
                 return subscriptionResponse.Id;
             }
             catch (Exception)
@@ -231,11 +231,11 @@ namespace Obratro
                 var youtubeService = GetService(_tokenService.ChannelToken[DomainType.YouTube]);
 
                 var ratingValue = VideosResource.RateRequest.RatingEnum.None;
-                if (rating == "")
+                if (rating == "Tag17450")
                 {
                     ratingValue = VideosResource.RateRequest.RatingEnum.Like;
                 }
-                else if (rating == "")
+                else if (rating == "Tag17440")
                 {
                     ratingValue = VideosResource.RateRequest.RatingEnum.Dislike;
                 }
@@ -402,7 +402,7 @@ namespace Obratro
                 commentSnippet.TextOriginal = commentText;
                 comment.Snippet = commentSnippet;
 
-                var ytResponse = await youtubeService.Comments.Update(comment, "").ExecuteAsync();
+                var ytResponse = await youtubeService.Comments.Update(comment, "snippet").ExecuteAsync();
 
                 var commentThreadSnippet = new Google.Apis.YouTube.v3.Data.CommentThreadSnippet();
                 commentThreadSnippet.TopLevelComment = ytResponse;

@@ -133,7 +133,7 @@ namespace ApiHelperExample
 
                 var url = String.Format(ApiIsFollowingChannelUrl, followingUrl);
 
-                if (username == "follow" && follow)
+                if (username == "Tag17450" && follow)
                     return await NormalPostAsync(url, DomainType.Dailymotion, _tokenService.ChannelToken[DomainType.Dailymotion]);
 
                 return await DeleteAsync(url, DomainType.Dailymotion, _tokenService.ChannelToken[DomainType.Dailymotion]);

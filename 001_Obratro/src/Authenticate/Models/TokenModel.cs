@@ -12,7 +12,6 @@ namespace Authenticate.Models
         public DomainType DomainType { get; private set; }
 
         [JsonProperty("AccessToken")]
-        [JsonIgnore]
         public String AccessToken { get; set; }
 
         [JsonProperty("TokenType")]
@@ -22,7 +21,6 @@ namespace Authenticate.Models
         public Int32 ExpiresIn { get; private set; }
 
         [JsonProperty("RefreshToken")]
-        [JsonIgnore]
         public String RefreshToken { get; private set; }
 
         [JsonProperty("TokenDate")]

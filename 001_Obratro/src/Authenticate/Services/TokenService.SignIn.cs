@@ -1,3 +1,4 @@
+using Authenticate.Enums;
 using Authenticate.Helpers;
 using Authenticate.Models;
 
@@ -11,9 +12,17 @@ namespace Authenticate.Services {
         internal SignInService DailymotionService => new SignInService(this);
 
         /// <summary>
+        /// Signs the user in to the domain once the authenticate dialog is completed, and keeps the token
+        /// </summary>
+        public async Task SignInAsync(DomainType domainType) {
+            TokenModel token = await new SignInService(this).SignInAsync(domainType);
+            ChannelToken[domainType] = await SaveToken(token);
+        }
+
+        /// <summary>
         /// Keeps the token of its domain in the saved tokens, replacing the older one, and rewrites the file
         /// </summary>
-        internal TokenModel SaveToken(TokenModel token) {
+        internal async Task<TokenModel> SaveToken(TokenModel token) {
             TokenResource ??= new List<TokenModel>();
             int index = TokenResource.FindIndex(t => t.DomainType == token.DomainType);
             if (index < 0) {
@@ -22,7 +31,7 @@ namespace Authenticate.Services {
                 TokenResource[index] = token;
             }
 
-            _ = JsonFileHelper.Instance.WriteDataToJsonAsync<List<TokenModel>>(tokenUriPath, TokenResource);
+            await JsonFileHelper.Instance.WriteDataToJsonAsync<List<TokenModel>>(tokenUriPath, TokenResource);
             return token;
         }
     }

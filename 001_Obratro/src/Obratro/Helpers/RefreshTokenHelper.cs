@@ -40,7 +40,7 @@ public class RefreshTokenHelper
                     if (expireTime.TotalMinutes > _tokenService.TokenResource[index].ExpiresIn)
                     {
                         var token = await _tokenService.YoutubeService.RefreshTokenAsync(index);
-                        _tokenService.ChannelToken[DomainType.YouTube] = _tokenService.SaveToken(token);
+                        _tokenService.ChannelToken[DomainType.YouTube] = await _tokenService.SaveToken(token);
                     }
                 };
                 RefreshYoutube.Start();
@@ -61,7 +61,7 @@ public class RefreshTokenHelper
                     if (expireTime.TotalMinutes > _tokenService.TokenResource[index].ExpiresIn)
                     {
                         var token = await _tokenService.DailymotionService.RefreshTokenAsync(index);
-                        _tokenService.ChannelToken[Enums.DomainType.Dailymotion] = _tokenService.SaveToken(token);
+                        _tokenService.ChannelToken[Enums.DomainType.Dailymotion] = await _tokenService.SaveToken(token);
                     }
                 };
                 RefreshDailymotion.Start();

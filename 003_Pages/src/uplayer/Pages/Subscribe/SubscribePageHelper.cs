@@ -26,13 +26,14 @@ public static class SubscribePageHelper
         return Tokens.IsTokenChannelAvaiable(domain);
     }
 
-    // Show the authenticate dialog unless the user is signed in, then tell whether the user is.
+    // Show the authenticate dialog unless the user is signed in, sign in once it is completed, then tell whether the user is.
     public static async Task<bool> AuthenticateAsync(DomainType domain)
     {
         if (!SignedIn(domain))
         {
             Tokens.AuthenticateDialog ??= new AuthenticateDialog(Tokens.TargetPage, Tokens.Theme);
             await Tokens.AuthenticateDialog.AuthenticateAsync(domain.ToString());
+            await Tokens.SignInAsync(domain);
         }
 
         return SignedIn(domain);
