@@ -1,5 +1,7 @@
 using GAAnalytics.Controllers;
 using GAAnalytics.Models;
+using GAAnalytics.Services;
+using rallaLio.Services;
 using Newtonsoft.Json.Linq;
 using Program.Tests.Support;
 using Xunit;
@@ -42,30 +44,46 @@ public class EventControllerTests
     }
 
     [Fact]
-    public async Task AppEventsReachTheCollector()
+    public async Task SessionEventsReachTheCollectorWithTheServiceIds()
     {
         using var collector = StartCollector();
-        var model = new GoogleAnalitycsModel { ClientId = "client-1", GACookies = "cookie", User = "user-1" };
-        var controller = new EventController(model, new Version(1, 2, 3), "Windows");
+        var session = new AnalyticsService("m-1", "s-1").CreateSession(new GoogleAnalitycsModel { ClientId = "client-1" });
+        await session.StartSessionTrack();
 
-        await controller.OnPageViewEvent("Favorites");
-        await controller.OnShareEvent("copy", "video-9");
-        await controller.GetOSVersionEvent();
+        await session.EventController.OnPageViewEvent("Favorites");
+        await session.EventController.OnShareEvent("copy", "video-9");
+        await session.EventController.GetOSVersionEvent();
 
         var events = Events(collector);
-        Assert.Equal(new[] { "page_view", "share", "os_version", "app_version" }, events.Select(e => (string)e["name"]!));
+        Assert.Equal(new[] { "session_start", "page_view", "share", "os_version", "app_version" }, events.Select(e => (string)e["name"]!));
         Assert.All(events, e => Assert.Equal("client-1", (string)e["client_id"]!));
-        Assert.Equal("Favorites", (string)events[0]["params"]!["page_title"]!);
-        Assert.Equal("user-1", (string)events[0]["params"]!["user_id"]!);
-        Assert.Equal("video-9", (string)events[1]["params"]!["content_id"]!);
-        Assert.Equal("1.2.3 Windows", (string)events[3]["params"]!["title_app_version"]!);
+        Assert.All(collector.Requests, r => Assert.StartsWith("/mp/collect?measurement_id=m-1&api_secret=s-1", r.PathAndQuery));
+        Assert.Equal("Favorites", (string)events[1]["params"]!["page_title"]!);
+        Assert.Equal("video-9", (string)events[2]["params"]!["content_id"]!);
+        Assert.EndsWith(session.Platform, (string)events[4]["params"]!["title_app_version"]!);
+    }
+
+    [Fact]
+    public async Task AppStartsKeepTheClientId()
+    {
+        using var collector = StartCollector();
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateTempSubdirectory().FullName);
+
+        await ApplicationService.StartAnalyticsAsync();
+        await ApplicationService.PersistAllAsync();
+        await ApplicationService.StartAnalyticsAsync();
+
+        var events = Events(collector);
+        Assert.Equal(2, events.Count);
+        Assert.Equal((string)events[0]["client_id"]!, (string)events[1]["client_id"]!);
     }
 
     [Fact]
     public async Task UserEventsNeedTheCookiesButTheSessionDoesNot()
     {
         using var collector = StartCollector();
-        var controller = new EventController(new global::GAAnalytics.Events.SessionEvents("client-2", "session-2", 3), new Version(1, 0), "Windows");
+        var model = new GoogleAnalitycsModel { ClientId = "client-2", SessionId = "session-2" };
+        var controller = new EventController(model, new Version(1, 0), "Windows");
 
         await controller.OnPageViewEvent("Home");
         await controller.OnCustomEvent("search", "Home");
@@ -74,6 +92,6 @@ public class EventControllerTests
         var ev = Assert.Single(Events(collector));
         Assert.Equal("session_start", (string)ev["name"]!);
         Assert.Equal("session-2", (string)ev["params"]!["session_id"]!);
-        Assert.Equal(3, (int)ev["params"]!["ga_session_number"]!);
+        Assert.Equal(1, (int)ev["params"]!["ga_session_number"]!);
     }
 }

@@ -52,6 +52,25 @@ public class FavoritesTests
     }
 
     [Fact]
+    public async Task QuickSuccessiveSavesLeaveTheFileWhole()
+    {
+        UseFreshDataFolder();
+        var storage = new StorageHelper();
+        for (int round = 0; round < 5; round++)
+        {
+            var favorites = new ObservableCollection<FavoriteModel>(Enumerable.Range(0, 21).Select(i => Video("Video " + i, "https://example.org/" + new string('v', 10000))));
+
+            await Task.WhenAll(Enumerable.Range(1, 20).Select(i =>
+            {
+                favorites.RemoveAt(0);
+                return storage.Save("myFavorites", favorites);
+            }).ToList());
+
+            Assert.Equal("Video 20", Assert.Single(await storage.Load<ObservableCollection<FavoriteModel>>("myFavorites")).Title);
+        }
+    }
+
+    [Fact]
     public async Task NothingSavedLoadsEmpty()
     {
         UseFreshDataFolder();

@@ -3,6 +3,7 @@ using System;
 using System.Diagnostics;
 using System.Collections.ObjectModel;
 using System.IO;
+using System.Threading;
 using System.Threading.Tasks;
 using Windows.Storage;
 using rallaLio.Models;
@@ -14,6 +15,9 @@ using rallaLio.Services;
 public class StorageHelper
 {
     private readonly string favoritesFileName = "bpe_fav.txt";
+
+    // one save at a time, so that a file is always written whole
+    private static readonly SemaphoreSlim saving = new SemaphoreSlim(1, 1);
 
     public static string AppDataFolderPath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "rallaLio");
 
@@ -60,7 +64,15 @@ public class StorageHelper
 
             string json = JsonConvert.SerializeObject(value);
 
-            await File.WriteAllTextAsync(filePath, json, default);
+            await saving.WaitAsync();
+            try
+            {
+                await File.WriteAllTextAsync(filePath, json, default);
+            }
+            finally
+            {
+                saving.Release();
+            }
         }
         catch (Exception e)
         {

@@ -14,6 +14,9 @@ namespace GAAnalytics.Events
             this.ClientId = clientId;
             this.SessionId = sessionId;
             this.SessionCount = sessionCount;
+
+            // the analytics cookie of this client (_ga), which the user's events are sent under
+            this.GACookies = "GA1.1." + clientId;
         }
     }
 }

@@ -23,7 +23,11 @@ namespace GAAnalytics.Services
         /// </summary>
         public AnalyticsSession CreateSession(GoogleAnalitycsModel session)
         {
-            this.Session = new AnalyticsSession(session, Assembly.GetEntryAssembly()?.GetName().Version, Environment.OSVersion.Platform.ToString());
+            this.Session = new AnalyticsSession(session, Assembly.GetEntryAssembly()?.GetName().Version, Environment.OSVersion.Platform.ToString())
+            {
+                MeasurementId = this.MeasurementId,
+                ApiSecret = this.ApiSecret,
+            };
             return this.Session;
         }
     }

@@ -40,6 +40,13 @@ namespace GAAnalytics.Services
             set { _sessionCount = value; }
         }
 
+        /// <summary>
+        /// The collector's ids that the session's events are sent with
+        /// </summary>
+        internal string MeasurementId { get; set; }
+
+        internal string ApiSecret { get; set; }
+
         private Version _appVersion;
 
         protected Version AppVersion
@@ -84,7 +91,11 @@ namespace GAAnalytics.Services
         public async Task StartSessionTrack()
         {
             EventController = new EventController(
-                new Events.SessionEvents(ClientId, SessionId, SessionCount), AppVersion, Platform);
+                new Events.SessionEvents(ClientId, SessionId, SessionCount), AppVersion, Platform)
+            {
+                MEASUREMENT_ID = MeasurementId,
+                API_SECRET = ApiSecret,
+            };
 
             if (EventController != null)
             {

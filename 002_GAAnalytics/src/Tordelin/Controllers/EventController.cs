@@ -25,8 +25,8 @@ namespace GAAnalytics.Controllers
         private readonly Version appVersion;
 
         private string GENERAL_URL = (Environment.GetEnvironmentVariable("GAANALYTICS_COLLECTOR") ?? "https://analytics.example") + "/mp/collect?measurement_id={0}&api_secret={1}";
-        private string API_SECRET = "YOUR_API_SECRET";
-        private string MEASUREMENT_ID = "YOUR_MEASUREMENT_ID";
+        internal string API_SECRET = "YOUR_API_SECRET";
+        internal string MEASUREMENT_ID = "YOUR_MEASUREMENT_ID";
 
 	    public EventController(
             GoogleAnalitycsModel GoogleAnalitycs,

@@ -19,6 +19,7 @@ using rallaLio.Controls.InfoBar;
 using rallaLio.Pages.Subscribe;
 using rallaLio.Utils;
 using dorvaTor.Extensions;
+using DependencyUpdater.Models;
 using Windows.Graphics;
 using Windows.Storage;
 
@@ -143,6 +144,7 @@ public sealed partial class MainPage : Page, uMainPageControl
             }
 
             await ApplicationService.ReconnectExtensions();
+            await ApplicationService.PersistAllAsync();
             _closing = true;
         }
 
@@ -578,6 +580,9 @@ public sealed partial class MainPage : Page, uMainPageControl
         // a second start hands over the address it was started with: the hub opens it
         if (Uri.TryCreate(message, UriKind.Absolute, out Uri uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
             ((uMainPageControl)this).handleNewVideo(message);
+        // a dependency command (dependencyupdater?install?… or …?backend?…) goes to the dependency updater
+        else if (message.Trim().StartsWith(CommandModel.Scheme + "?", StringComparison.OrdinalIgnoreCase))
+            DispatcherQueue.TryEnqueue(() => _ = ApplicationService.DependencyUpdater.ExecuteUserCommand(message));
         else
             DispatcherQueue.TryEnqueue(() => handleInfoBar(message));
     }
