@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using Microsoft.UI.Xaml;
 using rallaLio.Handlers;
 using rallaLio.Pages;
@@ -19,8 +21,9 @@ public partial class App : Application
 
     protected override async void OnLaunched(LaunchActivatedEventArgs args)
     {
-        // a second start hands what it was started with to the running app
-        if (!string.IsNullOrEmpty(args.Arguments) && await UriSchemeHandler.SendAsync(args.Arguments))
+        // a second start hands what it was started with (its command line) to the running app
+        string arguments = string.Join(" ", Environment.GetCommandLineArgs().Skip(1));
+        if (!string.IsNullOrEmpty(arguments) && await UriSchemeHandler.SendAsync(arguments))
         {
             Exit();
             return;
@@ -31,5 +34,8 @@ public partial class App : Application
         MainWindow.Activate();
 
         await ApplicationService.FetchStartupSettings();
+
+        MainPage.Current.ApplySettings();
+        MainPage.Current.LoadArguments(arguments);
     }
 }

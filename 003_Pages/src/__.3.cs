@@ -81,10 +81,12 @@ namespace rallaLio.Logic
 
         private async void SetDarkMode()
         {
+            SettingPageView.ChangeTheme(Microsoft.UI.Xaml.ElementTheme.Dark);
         }
 
         private async void SetLightMode()
         {
+            SettingPageView.ChangeTheme(Microsoft.UI.Xaml.ElementTheme.Light);
         }
 
         private async void ReloadWithDevTools()

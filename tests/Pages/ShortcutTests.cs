@@ -1,3 +1,4 @@
+using Microsoft.UI.Xaml;
 using Newtonsoft.Json.Linq;
 using rallaLio.Logic;
 using rallaLio.Services;
@@ -54,6 +55,10 @@ public class ShortcutTests
         Assert.False(checker.IsShortcutValid("Ctrl+Q"));
 
         checker.InvokeAction("Ctrl+Q", null!);         // unknown keys: nothing
+        checker.InvokeAction("Ctrl+Shift+D", null!);
+        Assert.Equal(ElementTheme.Dark, ApplicationService.AppSettingModel.Theme);
+        checker.InvokeAction("Ctrl+Shift+L", null!);
+        Assert.Equal(ElementTheme.Light, ApplicationService.AppSettingModel.Theme);
         checker.InvokeAction("Ctrl+Shift+W", null!);   // close all: no home page is open
         // minimise reaches the main window, which does not exist off Windows
         var noWindow = Assert.ThrowsAny<Exception>(() => checker.InvokeAction("Ctrl+M", null!));

@@ -4,8 +4,6 @@ namespace rallaLio.Models
     {
         public bool VideoAutoPosition { get; set; }
 
-        public bool AutoPlay { get; set; }
-
         /// <summary>The page the app opens on (Option1 … Option4)</summary>
         public string StartPage { get; set; }
 

@@ -42,6 +42,7 @@ public sealed partial class HomePageView : Page, IDisposable
     {
         TabControl = MainTabHomeView;
         ApplicationService.TabManager ??= new TabsPageView(MainTabHomeView);
+        ApplicationService.Shortcuts ??= new Logic.ShortcutChecker(MainTabHomeView);
         if (ApplicationService.TabManager != null)
         {
             await ApplicationService.TabManager.LoadTabParameters(TITLE_TEXT, isHomeListDeviceTab: true);
@@ -90,15 +91,13 @@ public sealed partial class HomePageView : Page, IDisposable
     {
         // Mark the keyboard accelerator as handled.
         args.Handled = true;
-        if (ApplicationService.TabManager != null)
+        if (TabControl?.SelectedItem is TabViewItem { Content: WebView2 { Source: not null } webView })
         {
-            _ = ApplicationService.TabManager.LoadTabParameters(TabControl?.SelectedItem is TabViewItem { Content: WebView2 { Source: not null } webView }
-                            ? webView.Source.AbsoluteUri
-                            : SOURCE_URL, isHomeListDeviceTab: false);
+            webView.Reload();
         }
     }
     /// Displays the InputTextDialog to get the search URL.
-    private void ShowUrlSearchDialogKeyboardAccelerator_Invoked(KeyboardAccelerator sender, KeyboardAcceleratorInvokedEventArgs args)
+    private async void ShowUrlSearchDialogKeyboardAccelerator_Invoked(KeyboardAccelerator sender, KeyboardAcceleratorInvokedEventArgs args)
     {
         // Mark the keyboard accelerator as handled.
         args.Handled = true;
@@ -118,8 +117,11 @@ public sealed partial class HomePageView : Page, IDisposable
             DefaultButton = ContentDialogButton.Primary,
             Style = (Style)Application.Current.Resources["DefaultContentDialogStyle"]
         };
-        // Shows up the dialog window.
-        _ = search_dialog.ShowAsync();
+        // Shows up the dialog window; the hub opens what was typed.
+        if (await search_dialog.ShowAsync() == ContentDialogResult.Primary && inptuTextDialog.Content is TextBox { Text.Length: > 0 } searchBox)
+        {
+            await OnCreateNewTab(searchBox.Text);
+        }
     }
     /// Replaces the whole current tab content with HomePage.
     private async void ReturnHomeKeyboardAccelerator_Invoked(KeyboardAccelerator sender, KeyboardAcceleratorInvokedEventArgs args)
@@ -128,7 +130,7 @@ public sealed partial class HomePageView : Page, IDisposable
         args.Handled = true;
         if (ApplicationService.TabManager != null)
         {
-            await ApplicationService.TabManager.LoadTabParameters(this.URL_CATALOG_TEXT, isHomeListDeviceTab: false);
+            await ApplicationService.TabManager.ReplaceTab(this.URL_CATALOG_TEXT);
         }
     }
     /// Releases resources associated with this control.

@@ -15,6 +15,18 @@ namespace rallaLio.Utils
             return (keyState & CoreVirtualKeyStates.Down) == CoreVirtualKeyStates.Down;
         }
 
+        /// <summary>
+        /// The key with the modifiers held, as the shortcuts name them (Ctrl+Shift+D)
+        /// </summary>
+        public static string KeyString(VirtualKey key)
+        {
+            string keys = key.ToString();
+            if (IsKeyDown(VirtualKey.Menu)) keys = "Alt+" + keys;
+            if (IsKeyDown(VirtualKey.Shift)) keys = "Shift+" + keys;
+            if (IsKeyDown(VirtualKey.Control)) keys = "Ctrl+" + keys;
+            return keys;
+        }
+
         public static void CopyTitleToClipboard(string title)
         {
             Windows.ApplicationModel.DataTransfer.DataPackage dataPackage = new Windows.ApplicationModel.DataTransfer.DataPackage();

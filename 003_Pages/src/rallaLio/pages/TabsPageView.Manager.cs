@@ -21,8 +21,23 @@ namespace rallaLio.Pages
         /// </summary>
         public Task LoadTabParameters(String text, bool isHomeListDeviceTab)
         {
-            return AddPage(Uri.TryCreate(text, UriKind.Absolute, out _) ? text : YouTubeAddress + text, isHomeListDeviceTab);
+            return AddPage(Address(text), isHomeListDeviceTab);
         }
+
+        /// <summary>
+        /// Shows an address or a name in the selected tab instead of its page, or in a new tab when none is selected
+        /// </summary>
+        public Task ReplaceTab(String text)
+        {
+            if (CurrentTab?.SelectedItem is TabViewItem { Content: NuitkaAudioPlayerPageView page })
+            {
+                return page.NavigateAsync(Address(text));
+            }
+
+            return LoadTabParameters(text, false);
+        }
+
+        private static string Address(String text) => Uri.TryCreate(text, UriKind.Absolute, out _) ? text : YouTubeAddress + text;
 
         private object CreatePage(CustomTabViewItem sticker, bool AddLocal)
         {

@@ -24,7 +24,7 @@ namespace rallaLio.Pages
             cmbLanguage.ItemsSource = Languages;
             cmbLanguage.SelectedItem = Settings.Language ?? "";
             tglVideoAutoPosition.IsOn = Settings.VideoAutoPosition;
-            tglAutoPlay.IsOn = Settings.AutoPlay;
+            tglAutoPlay.IsOn = Settings.IsAutoPlay;
             tglBrightData.IsOn = DataStore.HasActiveSession(DataStore.CurrentSession);
         }
 
@@ -32,8 +32,16 @@ namespace rallaLio.Pages
         {
             if (cmbTheme.SelectedItem is not ElementTheme theme || theme == Settings.Theme) return;
 
-            Settings.Theme = theme;
-            SettingThemeChanged?.Invoke(this, theme);
+            ChangeTheme(theme);
+        }
+
+        /// <summary>
+        /// Keeps the theme and shows it
+        /// </summary>
+        public static void ChangeTheme(ElementTheme theme)
+        {
+            (ApplicationService.AppSettingModel ??= new AppSettingModel()).Theme = theme;
+            SettingThemeChanged?.Invoke(null, theme);
         }
 
         private void cmbLanguage_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -50,7 +58,7 @@ namespace rallaLio.Pages
             SettingVideoAutoPositionChanged?.Invoke(this, tglVideoAutoPosition.IsOn);
         }
 
-        private void tglAutoPlay_Toggled(object sender, RoutedEventArgs e) => Settings.AutoPlay = tglAutoPlay.IsOn;
+        private void tglAutoPlay_Toggled(object sender, RoutedEventArgs e) => Settings.IsAutoPlay = tglAutoPlay.IsOn;
 
         /// <summary>
         /// Keeps the start page chosen

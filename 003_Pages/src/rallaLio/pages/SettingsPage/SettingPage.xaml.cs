@@ -162,6 +162,7 @@ namespace rallaLio.Pages
                     return;
 
                 DataStore.InitBrightData();
+                Settings.BrightData = toggle.IsOn;
                 if (toggle.IsOn)
                     DataStore.BrightData?.Start();
                 else

@@ -31,15 +31,26 @@ public sealed partial class MainPage
     }
 
     /// <summary>
-    /// Enables and selects the item of a service while its page is pinned, or leaves it off
+    /// Selects the item of a service while its page is pinned
     /// </summary>
     private void UpdateServiceNavigation(DomainType domain, bool isPinned)
     {
         if (ApplicationNav.FindName("ServiceNavItem" + domain) is NavigationViewItem item)
-        {
-            item.IsEnabled = isPinned;
             item.IsSelected = isPinned;
-        }
+    }
+
+    /// <summary>
+    /// Once the settings are loaded: the saved theme, and the start page chosen in the settings
+    /// (Option1 … Option4: the pages of the menu, in their order)
+    /// </summary>
+    public void ApplySettings()
+    {
+        ChangeAppTheme = Services.ApplicationService.AppSettingModel?.Theme ?? Microsoft.UI.Xaml.ElementTheme.Default;
+
+        NavigationViewItem[] pages = { WindowNavItem, RadioNavItem, FavoriteNavItem, HistoryNavItem };
+        int index = System.Array.IndexOf(new[] { "Option1", "Option2", "Option3", "Option4" }, Services.ApplicationService.AppSettingModel?.StartPage);
+        if (index >= 0)
+            NavigateTo(pages[index].Content.ToString(), pages[index], false);
     }
 
     /// <summary>

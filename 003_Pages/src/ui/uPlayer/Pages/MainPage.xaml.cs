@@ -104,6 +104,8 @@ public sealed partial class MainPage : Page, uMainPageControl
 
     public void LoadArguments(object args)
     {
+        if (args is string message && !string.IsNullOrWhiteSpace(message))
+            OnSchemeMessage(message);
     }
     #endregion
 
@@ -355,7 +357,7 @@ public sealed partial class MainPage : Page, uMainPageControl
             var icon = new PathIcon();
 
             newFooter.Name = "ServiceNavItem" + name;
-            newFooter.Content = name;
+            newFooter.Content = "${navigation.page." + name.ToLower() + "}";
             AutomationProperties.SetName(newFooter, name);
             newFooter.Tag = service;
             toolTip.Content = name;
@@ -478,22 +480,18 @@ public sealed partial class MainPage : Page, uMainPageControl
 
         if (targetType == typeof(WindowPageView))
         {
-            WindowNavItem.IsEnabled = !isFooter;
             WindowNavItem.IsSelected = !isFooter;
         }
         else if (targetType == typeof(RadioPageView))
         {
-            RadioNavItem.IsEnabled = !isFooter;
             RadioNavItem.IsSelected = !isFooter;
         }
         else if (targetType == typeof(FavoritePageView))
         {
-            FavoriteNavItem.IsEnabled = !isFooter;
             FavoriteNavItem.IsSelected = !isFooter;
         }
         else if (targetType == typeof(HistoryPageView))
         {
-            HistoryNavItem.IsEnabled = !isFooter;
             HistoryNavItem.IsSelected = !isFooter;
         }
         else if (targetType == typeof(Subscribe.YoutubePageView))
@@ -532,6 +530,16 @@ public sealed partial class MainPage : Page, uMainPageControl
     {
         args.Handled = true;
         await ApplicationService.ExecuteShortcut();
+    }
+
+    private void MainPage_PreviewKeyDown(object sender, KeyRoutedEventArgs e)
+    {
+        string keys = ShortcutsUtil.KeyString(e.Key);
+        if (ApplicationService.Shortcuts?.IsShortcutValid(keys) == true)
+        {
+            e.Handled = true;
+            ApplicationService.Shortcuts.InvokeAction(keys, e);
+        }
     }
 
     private void OnThemeChanged(object sender, ElementTheme theme)
