@@ -3,6 +3,7 @@ using GAAnalytics.Models;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using rallaLio.Enums;
+using rallaLio.Helpers;
 using rallaLio.Models;
 using rallaLio.Pages;
 using rallaLio.PagesViewModel;
@@ -71,6 +72,27 @@ public class FavoritesTests
     }
 
     [Fact]
+    public async Task FolderChangesAreKeptAndATappedChildPlaysItsOwnStreamAfterARestart()
+    {
+        UseFreshDataFolder();
+        var storage = new StorageHelper();
+        await storage.Save("myFavorites", new[] { new FavoriteModel { Title = "Music", Children = new() { Video("One", "https://example.org/one.mp3", ServicesEnum.URL) } } });
+        try { await ApplicationService.LoadCollectionsAsync(); }
+        catch (Exception) { } // off Windows its save timers can't be made; the favourites are loaded and followed before
+
+        ApplicationService.FavoriteCollection.Single().Children!.Add(Video("Two", "https://example.org/two.mp3", ServicesEnum.URL));
+        await new SubscriptionImporter(null).ImportAsync("someone\n", ServicesEnum.DAILYMOTION);
+        await storage.Save("probe", 0); // saves run one at a time: those started before it are done
+
+        var saved = await storage.Load<ObservableCollection<FavoriteModel>>("myFavorites");
+        Assert.Single(saved.Single(f => f.Title == "DAILYMOTION subscriptions").Children!);
+        var two = saved.Single(f => f.Title == "Music").Children!.Last();
+        var metadata = await Themes.FromFolder(two.Parent, two).GetMetadataAsync();
+        Assert.Equal(new[] { "https://example.org/two.mp3" }, metadata.VideoResourceUri);
+        Assert.False(metadata.IsAlbum);
+    }
+
+    [Fact]
     public async Task NothingSavedLoadsEmpty()
     {
         UseFreshDataFolder();
@@ -115,12 +137,13 @@ public class FavoritesTests
             await ItemActionHelper.ExecuteAsync(video.URL, "AddPlayListFolder");
             await ItemActionHelper.ExecuteAsync(video.URL, "Remove");
             await ItemActionHelper.ExecuteAsync("https://example.org/unknown", "Remove");
+            await ItemActionHelper.ExecuteAsync("https://radio.example/stream", "AddPlayListFolder", "A station");
 
             string json = File.ReadAllText(Directory.GetFiles(ItemActionHelper.ExportFolder, "*.json").Single());
             Assert.Equal("https://example.org/v1", (string)JObject.Parse(json)["URL"]!);
             string csv = File.ReadAllLines(Directory.GetFiles(ItemActionHelper.ExportFolder, "*.csv").Single())[1];
             Assert.StartsWith("\"A \"\"quoted\"\" video\",\"https://example.org/v1\"", csv);
-            Assert.Equal("https://example.org/v1", Assert.Single(ApplicationService.FavoriteCollection).URL);
+            Assert.Equal(new[] { "https://example.org/v1", "https://radio.example/stream" }, ApplicationService.FavoriteCollection.Select(f => f.URL));
             Assert.Empty(ApplicationService.Recents);
         }
         finally

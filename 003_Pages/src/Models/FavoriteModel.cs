@@ -10,6 +10,13 @@ namespace rallaLio.Models
         [JsonIgnore]
         public FavoriteModel Parent { get; set; }
 
+        [System.Runtime.Serialization.OnDeserialized]
+        private void OnDeserialized(System.Runtime.Serialization.StreamingContext context)
+        {
+            foreach (FavoriteModel child in Children ?? new())
+                child.Parent = this;
+        }
+
         /// <summary>
         /// The id of the video or playlist in its URL
         /// </summary>

@@ -87,7 +87,7 @@ public sealed partial class FavoritePageView : Page, INotifyPropertyChanged
         var favoriteModelItem = (Models.FavoriteModel)treeViewItem.DataContext;
         if (favoriteModelItem == null) return;
 
-        await new FavoriteHelper(Themes.FromFolder(favoriteModelItem?.Parent)).TrackFavoriteAsync(favoriteModelItem, null);
+        await new FavoriteHelper(Themes.FromFolder(favoriteModelItem?.Parent, favoriteModelItem)).TrackFavoriteAsync(favoriteModelItem, null);
     }
 
     #endregion
@@ -168,7 +168,7 @@ public sealed partial class FavoritePageView : Page, INotifyPropertyChanged
         if (favoriteItem == null)
             return;
 
-        await new FavoriteHelper(Themes.FromFolder(favoriteItem.Parent)).TrackFavoriteAsync(favoriteItem, null);
+        await new FavoriteHelper(Themes.FromFolder(favoriteItem.Parent, favoriteItem)).TrackFavoriteAsync(favoriteItem, null);
     }
 
     private async Task EnqueueFavoriteAsync(Models.FavoriteModel favoriteItem)

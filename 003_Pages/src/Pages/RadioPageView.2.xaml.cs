@@ -105,7 +105,17 @@ public sealed partial class RadioPageView : Page, IDisposable
     private void LVRadios_RightTapped(object sender, RightTappedRoutedEventArgs e)
     {
         if (e.OriginalSource is FrameworkElement element && element.DataContext is RadioModel)
+        {
+            // the station's commands: listen, search the web, its homepage, keep it in the favourites
+            this.CurrentCommandBarFlyout = new CommandBarFlyout();
+            foreach (var (label, command) in new[] { (LocalizedStringsProvider.CommandBarListen, LocalizedStringsProvider.CommandBarListen), (LocalizedStringsProvider.CommandBarSearch, LocalizedStringsProvider.CommandBarSearch), (LocalizedStringsProvider.CommandBarDiscover, LocalizedStringsProvider.CommandBarDiscover), ("Add to favorites", "AddPlayListFolder") })
+            {
+                var button = new AppBarButton { Label = label, Tag = command, DataContext = element.DataContext };
+                button.Click += Button_Click;
+                this.CurrentCommandBarFlyout.SecondaryCommands.Add(button);
+            }
             this.CurrentCommandBarFlyout?.ShowAt(element, new FlyoutShowOptions { Position = e.GetPosition(element) });
+        }
     }
 
     private void Refresh()
@@ -189,7 +199,7 @@ public sealed partial class RadioPageView : Page, IDisposable
                         ServiceType = Enums.ServicesEnum.YOUTUBE
                     };
 
-                    await ItemActionHelper.ExecuteAsync(metadata.SHARE_URL, command);
+                    await ItemActionHelper.ExecuteAsync(metadata.SHARE_URL, command, metadata.Title);
 
                     break;
                 }

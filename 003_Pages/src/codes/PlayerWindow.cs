@@ -68,6 +68,7 @@ namespace rallaLio
             WindowHelper.appWindow.Closing -= AppWindow_Closing;
             (ContentFrame?.Content as IDisposable)?.Dispose();
             Services.ApplicationService.Players.Remove(this);
+            Services.ApplicationService.OpenedPaths.Remove(Title);
             VideoPlayerWindow window = Session?.VideoWindow;
             if (Session is not null)
                 Session.VideoWindow = null;

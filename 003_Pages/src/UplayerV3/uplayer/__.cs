@@ -489,7 +489,7 @@ namespace rallaLio
             }
 
             DialogUtil.IsSomeDialogOpened = true;
-            var result = await appContext.Shell.CreateFavoriteDialog("Str16912").ShowAsync();
+            var result = await appContext.Shell.CreateFavoriteDialog(uPlayer.ConstantObj.LIBRARY_FILE_ADD).ShowAsync();
             if (result.Key == ContentDialogResult.Primary && result.Value is not null)
             {
                 AppLikeButton.Icon = new FontIcon()

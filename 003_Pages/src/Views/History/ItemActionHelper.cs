@@ -20,9 +20,12 @@ namespace rallaLio.Pages
         /// </summary>
         public static string ExportFolder => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "rallaLio");
 
-        public static async Task ExecuteAsync(string url, string actionId)
+        /// <summary>
+        /// Acts on the video of the recents at the address, or on the one of that title (a station)
+        /// </summary>
+        public static async Task ExecuteAsync(string url, string actionId, string title = null)
         {
-            FavoriteModel video = ApplicationService.Recents?.FirstOrDefault(item => item.URL == url);
+            FavoriteModel video = ApplicationService.Recents?.FirstOrDefault(item => item.URL == url) ?? (title is null ? null : new FavoriteModel { Title = title, URL = url, Date = DateTime.Now });
             if (video == null)
                 return;
 

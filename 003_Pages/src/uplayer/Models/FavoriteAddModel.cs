@@ -85,8 +85,6 @@ public class FavoriteAddModel
         };
 
         await DoImportM3U(data.Urls, folder);
-
-        ApplicationService.Recents.Insert(0, folder);
     }
 
     private async System.Threading.Tasks.Task DoImportM3U(List<string> urls, FavoriteModel? data = null)
@@ -120,7 +118,7 @@ public class FavoriteAddModel
                 service = Enums.ServicesEnum.Other;
             }
 
-            f.PlaylistId = Tools.HashPassword(urls[0], null);
+            f.PlaylistId ??= Tools.HashPassword(urls[0], null);
 
             f.ShareDatum = new()
             {

@@ -3,6 +3,7 @@ using GAAnalytics.Services;
 using Microsoft.UI.Xaml;
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Threading.Tasks;
 using rallaLio.Models;
 
@@ -24,6 +25,7 @@ public partial class ApplicationService
 		Recents = await storage.Load<ObservableCollection<FavoriteModel>>(_recentsKey);
 
 		FavoriteCollection.CollectionChanged += Favorite_CollectionChanged;
+		FollowFolders(FavoriteCollection);
 		Recents.CollectionChanged += Recents_CollectionChanged;
 
 		_dispatcherFavoritesTimer = new DispatcherTimer { Interval = TimeSpan.FromSeconds(30) };
@@ -33,6 +35,19 @@ public partial class ApplicationService
 		_dispatcherRecentsTimer = new DispatcherTimer { Interval = TimeSpan.FromSeconds(30) };
 		_dispatcherRecentsTimer.Tick += RecentsTimer_Tick;
 		_dispatcherRecentsTimer.Start();
+	}
+
+	/// <summary>
+	/// A change inside a folder saves the favourites as a change of the top ones does
+	/// </summary>
+	private static void FollowFolders(ObservableCollection<FavoriteModel> favorites)
+	{
+		foreach (FavoriteModel folder in favorites.Where(favorite => favorite.IsFolder))
+		{
+			folder.Children.CollectionChanged -= Favorite_CollectionChanged;
+			folder.Children.CollectionChanged += Favorite_CollectionChanged;
+			FollowFolders(folder.Children);
+		}
 	}
 
 	/// <summary>

@@ -134,6 +134,7 @@ public partial class ApplicationService
 
 	private static void Favorite_CollectionChanged(object? sender, NotifyCollectionChangedEventArgs e)
 	{
+		FollowFolders(FavoriteCollection);
 		FavoriteSaveOnTick();
 	}
 

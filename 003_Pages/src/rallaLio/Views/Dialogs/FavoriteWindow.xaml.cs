@@ -79,6 +79,7 @@ namespace rallaLio.Views.Dialogs
         private void OnWindowClosed(object sender, WindowEventArgs args)
         {
             _cancellationTokenSource.Cancel();
+            _completion.TrySetCanceled();
         }
 
         private void NavigateBack()

@@ -87,7 +87,7 @@ namespace rallaLio.Helpers
 					metadata.Status = StatusEnum.Ready;
 					metadata.MetadataWebSite = url;
 					metadata.VideoItemChannel = new ServiceDatumModel();
-					metadata.VideoItemChannel.Source = string.Concat("<unreadable-source-prefix>", path);
+					metadata.VideoItemChannel.Source = path;
 					metadata.VideoItemChannel.Path = path;
 					metadata.VideoItemChannel.FileType = FileEnum.Websites;
 					metadata.VideoItemChannel.Service = ServicesEnum.File;
