@@ -8,6 +8,7 @@ using Microsoft.UI.Xaml.Controls.Primitives;
 using Microsoft.UI.Xaml.Media;
 using Microsoft.UI.Xaml.Media.Imaging;
 using rallaLio.Enums;
+using rallaLio.Models;
 using rallaLio.Services;
 using rallaLio.Utils;
 using Windows.Foundation;
@@ -348,6 +349,18 @@ namespace rallaLio.Pages
             SetAutoHideActive(false);
             if (MenuAutoPlay.IsChecked && RelatedList.SelectedIndex + 1 < RelatedList.Items.Count)
                 RelatedList.SelectedIndex++;
+        }
+
+        /// <summary>
+        /// Downloads the item's audio, else the stream it plays, into the user's downloads
+        /// </summary>
+        private async void DownloadAudio_Click(object sender, RoutedEventArgs e)
+        {
+            string address = METADATA.AudioResourceUri?.FirstOrDefault(uri => !string.IsNullOrEmpty(uri)) ?? METADATA.VideoResourceUri?.FirstOrDefault(uri => !string.IsNullOrEmpty(uri));
+            if (address is null)
+                return;
+            string folder = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Downloads");
+            await new uPlayer.LatestLibrariesCheck.FileDownloadManager(new FavoriteShareDatumModel { Title = METADATA.App, SHARE_URL = address, ServiceType = ServicesEnum.None }, folder).getlink();
         }
 
         private void StopOperations()

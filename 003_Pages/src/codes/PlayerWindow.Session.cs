@@ -1,4 +1,6 @@
+using System.Linq;
 using System.Threading.Tasks;
+using rallaLio.Enums;
 using rallaLio.Logic;
 using rallaLio.Models;
 using rallaLio.Pages;
@@ -20,13 +22,19 @@ namespace rallaLio
         }
 
         /// <summary>
-        /// A video plays in the session's video window; this window stays hidden and follows it: closing one closes the other
+        /// A video plays in the session's video window; this window stays hidden and follows it: closing one closes the other.
+        /// An address that is no media file (a web page) plays what it resolves to
         /// </summary>
-        private Task ShowVideoWindowAsync(VideoMetadataModel video)
+        private async Task ShowVideoWindowAsync(VideoMetadataModel video)
         {
             Session.VideoWindow = new VideoPlayerWindow(Session);
             Session.VideoWindow.Closed += (_, _) => Dispose();
-            return Session.VideoWindow.ShowAsync(new PlayerPageView(video, this));
+            await Session.VideoWindow.ShowAsync(new PlayerPageView(video, this));
+
+            string address = video.VideoResourceUri?.FirstOrDefault();
+            ServicesEnum service = video.VideoItemChannel?.Service ?? default;
+            if (address is not null && Services.StreamCatalog.Instance.Find(address, service) is null)
+                await ExecuteAsync(address, service);
         }
     }
 }

@@ -94,17 +94,22 @@ namespace rallaLio
         /// </summary>
         void ChangeServiceChat(ServicesEnum service)
         {
-            string chatUrl = service switch
-            {
-                ServicesEnum.YOUTUBE => "https://www.youtube.com/live_chat?is_popout=1&v=" + appContext.ID,
-                ServicesEnum.TWITCH => "https://www.twitch.tv/popout/" + ChannelInfoData.UserLogin + "/chat",
-                _ => null
-            };
+            string chatUrl = ChatUrl(service);
             if (chatUrl is null) return;
 
             appContext.ChatWindow?.Close();
             appContext.ChatWindow = new uplayer.ƍǈ(chatUrl);
             appContext.ChatWindow.Activate();
         }
+
+        /// <summary>
+        /// The address of the live chat of the item's channel
+        /// </summary>
+        string ChatUrl(ServicesEnum service) => service switch
+        {
+            ServicesEnum.YOUTUBE => "https://www.youtube.com/live_chat?is_popout=1&v=" + appContext.ID,
+            ServicesEnum.TWITCH => "https://www.twitch.tv/popout/" + ChannelInfoData?.UserLogin + "/chat",
+            _ => null
+        };
     }
 }

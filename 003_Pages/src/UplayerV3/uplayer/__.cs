@@ -172,6 +172,8 @@ namespace rallaLio
                 case "Tag17243":
                     if (!isEnabled) return;
                     onkeydown = !onkeydown;
+                    if (onkeydown && ChatBorderChan.Child is not uplayer.ChatPage)
+                        ChatBorderChan.Child = new uplayer.ChatPage(ChatUrl(appContext.METADATA.VideoItemChannel.Service), null);
                     ChatBorderChan.Visibility = onkeydown ? Visibility.Visible : Visibility.Collapsed;
                     ChatBorderChan.ManipulationMode = onkeydown ? ManipulationModes.TranslateY : ManipulationModes.None;
                     var chatLabel = onkeydown ? "Str20585" : "Str21282";
@@ -223,6 +225,12 @@ namespace rallaLio
                     break;
                 case "Tag17407":
                     ChangeServiceChat(service);
+                    break;
+                case "Tag17421":
+                    if (service != ServicesEnum.YOUTUBE) return;
+                    ChatBorderChan.Child = new CommentThread(new YoutubeController(ApplicationService.TokenService), ChannelInfoData.VideoId);
+                    ChatBorderChan.Visibility = Visibility.Visible;
+                    onkeydown = true;
                     break;
                 case "Tag17512":
                     if (ServiceController is null) return;

@@ -41,6 +41,8 @@ public partial class WebPlayerService {
 
 	public async Task<VideoMetadataModel?> GetMetadata(ServiceDatumModel sender) {
 		EnsureAndConfigureWebView();
+		_videoResolver = new VideoResolverService();
+		_videoIdParser = new VideoIdParser();
 		_sender = sender;
 		_videoUrl = sender.Source;
 		_metadata = new VideoMetadataModel();

@@ -34,7 +34,9 @@ public sealed partial class ChatPage : Microsoft.UI.Xaml.Controls.Page, IDisposa
         
         MessageWeb = new WebView2();
         MessageWeb.CoreWebView2Initialized += MessageWeb_CoreWebView2Initialized;
-        
+
+        // a web view starts its browser only inside a window's tree
+        this.OnlineChat.Children.Add(MessageWeb);
         await MessageWeb.EnsureCoreWebView2Async();
         
         MessageWeb.DefaultBackgroundColor = Color.FromArgb(1, 255, 0, 0);
@@ -43,7 +45,6 @@ public sealed partial class ChatPage : Microsoft.UI.Xaml.Controls.Page, IDisposa
         if(Uri.TryCreate(ChatUrl_Endpoint, UriKind.Absolute, out chat_url))
         {
             MessageWeb.Source = chat_url;
-            this.OnlineChat.Children.Add(MessageWeb);
         }
     }
 
