@@ -1,13 +1,18 @@
+using Microsoft.Extensions.Logging;
+using Microsoft.UI.Xaml.Input;
 using Microsoft.UI.Xaml.Media;
 using Microsoft.UI.Xaml.Media.Imaging;
 using System;
 using System.Linq;
+using rallaLio;
 using rallaLio.Enums;
 using rallaLio.ExtensionMethods;
+using rallaLio.Extensions;
 using rallaLio.Helpers;
 using rallaLio.Models;
 using rallaLio.Services;
 using rallaLio.Utils;
+using Windows.System;
 
 namespace dorvaTor {
     public sealed partial class MainWindow {
@@ -36,6 +41,18 @@ namespace dorvaTor {
                 AudioResourceUri = new string[0],
                 VideoItemChannel = new ServiceDatumModel(recent?.ServiceType ?? ServiceUtil.Type(url), FileEnum.Link, url, url, url),
             };
+        }
+
+        /// <summary>
+        /// The main window's keys, for the views that keep the keyboard (a web view): space plays or pauses the player
+        /// </summary>
+        public static void Window_KeyDown(object sender, KeyRoutedEventArgs e) {
+            if (e.Key == VirtualKey.Space && App.MainWindow is MainWindow window)
+                window.CurrentControllerPage?.ExecuteMediaPlayerActions(MediaActions.PlayPause);
+        }
+
+        public static void Log(string message) {
+            ApplicationService.log.LogError(message);
         }
 
         /// <summary>

@@ -23,6 +23,13 @@ public partial class WindowExt
         IsHidden = hidden;
     }
 
+    /// <summary>The narrowest the user can make the window</summary>
+    public int MinWidth
+    {
+        get => (appWindow.Presenter as OverlappedPresenter)?.PreferredMinimumWidth ?? 0;
+        set { if (appWindow.Presenter is OverlappedPresenter presenter) presenter.PreferredMinimumWidth = value; }
+    }
+
     public void SetMinSize(SizeInt32 size)
     {
         if (appWindow.Presenter is OverlappedPresenter presenter)
