@@ -108,9 +108,9 @@ public sealed partial class RadioPageView : Page, IDisposable
         {
             // the station's commands: listen, search the web, its homepage, keep it in the favourites
             this.CurrentCommandBarFlyout = new CommandBarFlyout();
-            foreach (var (label, command) in new[] { (LocalizedStringsProvider.CommandBarListen, LocalizedStringsProvider.CommandBarListen), (LocalizedStringsProvider.CommandBarSearch, LocalizedStringsProvider.CommandBarSearch), (LocalizedStringsProvider.CommandBarDiscover, LocalizedStringsProvider.CommandBarDiscover), ("Add to favorites", "AddPlayListFolder") })
+            foreach (string command in new[] { LocalizedStringsProvider.CommandBarListen, LocalizedStringsProvider.CommandBarSearch, LocalizedStringsProvider.CommandBarDiscover, "AddPlayListFolder" })
             {
-                var button = new AppBarButton { Label = label, Tag = command, DataContext = element.DataContext };
+                var button = new AppBarButton { Label = command == "AddPlayListFolder" ? "Add to favorites" : command, Tag = command, DataContext = element.DataContext };
                 button.Click += Button_Click;
                 this.CurrentCommandBarFlyout.SecondaryCommands.Add(button);
             }

@@ -12,7 +12,7 @@ namespace rallaLio.Pages
     {
         private static readonly string[] Languages = { "", "en-US", "ru-RU" };
 
-        private AppSettingModel Settings => ApplicationService.AppSettingModel ??= new AppSettingModel();
+        private static AppSettingModel Settings => ApplicationService.AppSettingModel ??= new AppSettingModel();
 
         /// <summary>
         /// Shows the settings as they are
@@ -40,7 +40,7 @@ namespace rallaLio.Pages
         /// </summary>
         public static void ChangeTheme(ElementTheme theme)
         {
-            (ApplicationService.AppSettingModel ??= new AppSettingModel()).Theme = theme;
+            Settings.Theme = theme;
             SettingThemeChanged?.Invoke(null, theme);
         }
 

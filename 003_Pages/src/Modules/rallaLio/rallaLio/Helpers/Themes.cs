@@ -35,9 +35,10 @@ namespace rallaLio.Helpers
 		/// </summary>
 		public Task<VideoMetadataModel> GetMetadataAsync()
 		{
-			IEnumerable<FavoriteModel> items = (_folder?.Children ?? ApplicationService.FavoriteCollection ?? new ObservableCollection<FavoriteModel>())
+			List<FavoriteModel> items = (_folder?.Children ?? ApplicationService.FavoriteCollection ?? new ObservableCollection<FavoriteModel>())
 				.Where(item => item.IsNotFolder && Uri.IsWellFormedUriString(item.URL, UriKind.Absolute))
-				.SkipWhile(item => _first != null && item != _first);
+				.SkipWhile(item => _first != null && item != _first)
+				.ToList();
 
 			var metadata = new VideoMetadataModel
 			{
