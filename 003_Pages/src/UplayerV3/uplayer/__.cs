@@ -205,7 +205,7 @@ namespace rallaLio
             }
         }
 
-        private async void OnChannelButtonClick(object sender, EventArgs e)
+        private async void OnChannelButtonClick(object sender, RoutedEventArgs e)
         {
             bool isChecked = false;
             string tag = null;
