@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using System.Reflection;
 using GAAnalytics.Models;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -90,6 +91,28 @@ public class FavoritesTests
         var metadata = await Themes.FromFolder(two.Parent, two).GetMetadataAsync();
         Assert.Equal(new[] { "https://example.org/two.mp3" }, metadata.VideoResourceUri);
         Assert.False(metadata.IsAlbum);
+        Assert.Equal(two.URL, metadata.VideoItemChannel.Source); // favourited again from its video window
+        Assert.NotEqual(Themes.FromFolder(two.Parent, two.Parent!.Children![0]).Thumbnail_Url, Themes.FromFolder(two.Parent, two).Thumbnail_Url);
+    }
+
+    [Fact]
+    public async Task EachDroppedM3uMakesAFolderOfAllItsAddresses()
+    {
+        ApplicationService.FavoriteCollection = new();
+        var dropTarget = new FavoriteAddModel();
+        async Task Drop(string text)
+        {
+            object data = typeof(FavoriteAddModel).GetMethod("ParseM3U", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(dropTarget, new object[] { text })!;
+            await (Task)typeof(FavoriteAddModel).GetMethod("DoImportM3U", BindingFlags.NonPublic | BindingFlags.Instance, new[] { data.GetType() })!.Invoke(dropTarget, new[] { data })!;
+        }
+
+        await Drop("#EXTM3U\nhttp://one.test/stream\nhttp://two.test/stream\n");
+        await Drop("#EXTM3U\nhttp://three.test/stream\n");
+        await Drop("#EXTM3U\nhttp://one.test/stream\nhttp://two.test/stream\n");
+
+        Assert.Equal(2, ApplicationService.FavoriteCollection.Count);
+        Assert.Equal(new[] { "http://one.test/stream", "http://two.test/stream" }, ApplicationService.FavoriteCollection[0].Children!.Select(f => f.URL));
+        Assert.Equal("http://three.test/stream", Assert.Single(ApplicationService.FavoriteCollection[1].Children!).URL);
     }
 
     [Fact]

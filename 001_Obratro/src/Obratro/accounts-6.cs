@@ -14,11 +14,11 @@ namespace Obratro
     {
         private readonly Authenticate.Services.TokenService _tokenService;
         private int _retryCount;
-        private string _feedUrl = "";
+        private string _feedUrl = "https://www.youtube.com/feeds/videos.xml?channel_id=";
         private string _clientId = "";
         private string _clientSecret = "";
         private string _channelUrl = "https://www.youtube.com/";
-        private string _userAgent = "";
+        private string _userAgent = "Mozilla/5.0";
         private string _liveBroadcastNone = "none";
         private string _redirectUri = "";
         private string _scope = "";
@@ -79,7 +79,7 @@ namespace Obratro
                 var feedUrl = _feedUrl + channelId;
                 var client = new SyndicationClient();
                 client.BypassCacheOnRetrieve = true;
-                client.SetRequestHeader("", _userAgent);
+                client.SetRequestHeader("User-Agent", _userAgent);
                 var feed = await client.RetrieveFeedAsync(new Uri(feedUrl));
 
                 var videoIds = ReadFeedVideoIds(feed);

@@ -15,7 +15,7 @@ namespace rallaLio.Models
             if (lines.Count == 0 || !lines[0].StartsWith("#EXTM3U"))
                 return null;
 
-            string name = lines.FirstOrDefault(line => line.StartsWith("#PLAYLIST:"))?.Substring("#PLAYLIST:".Length).Trim() ?? "M3U";
+            string name = lines.FirstOrDefault(line => line.StartsWith("#PLAYLIST:"))?.Substring("#PLAYLIST:".Length).Trim();
             List<string> urls = lines.Where(line => !line.StartsWith("#")).ToList();
             return urls.Count == 0 ? null : new PlaylistImportData(name, urls);
         }

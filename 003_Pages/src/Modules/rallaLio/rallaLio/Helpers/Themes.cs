@@ -28,7 +28,7 @@ namespace rallaLio.Helpers
 		/// <summary>
 		/// The key the player window of this playlist is known by
 		/// </summary>
-		public string Thumbnail_Url => _folder?.URL ?? _folder?.Title ?? nameof(ApplicationService.FavoriteCollection);
+		public string Thumbnail_Url => _first?.URL ?? _folder?.URL ?? _folder?.Title ?? nameof(ApplicationService.FavoriteCollection);
 
 		/// <summary>
 		/// The playlist's items to play, the tapped one first: the player plays the first and lists the others
@@ -48,7 +48,8 @@ namespace rallaLio.Helpers
 				AudioResourceUri = new string[0],
 				Status = items.Any() ? StatusEnum.Ready : StatusEnum.None,
 			};
-			metadata.VideoItemChannel = new ServiceDatumModel { Path = metadata.Thumbnails.FirstOrDefault().Value?.AbsoluteUri };
+			string address = items.FirstOrDefault()?.URL;
+			metadata.VideoItemChannel = new ServiceDatumModel { Source = address, Path = address };
 			metadata.WebSite = metadata.VideoItemChannel.Path;
 			return Task.FromResult(metadata);
 		}
