@@ -1,7 +1,9 @@
 using Authenticate.Controllers;
 using Authenticate.Enums;
 using Authenticate.Helpers;
+using Newtonsoft.Json.Linq;
 using Program.Tests.Support;
+using System.Web;
 using Xunit;
 
 namespace Program.Tests.Obratro;
@@ -38,15 +40,21 @@ public class DailymotionTests
         Assert.All(dailymotion.Requests, r => Assert.Equal("Bearer token-Dailymotion", r.Headers["Authorization"]));
     }
 
+    // As the API does, a user request answers only the fields it asks for.
+    private static string UserFields(string query, JObject user) =>
+        new JObject(HttpUtility.ParseQueryString(query)["fields"]!.Split(',').Where(f => user[f] is not null).Select(f => new JProperty(f, user[f]))).ToString();
+
     [Fact]
     public async Task ChannelInfoWithFollowAndRating()
     {
-        using var dailymotion = StartDailymotion(r => r.PathAndQuery switch
+        var owner = JObject.Parse("""{ "id": "owner1", "avatar_480_url": "https://img/big", "username": "owner1", "screenname": "Owner One", "status": "verified", "description": "Films", "followers_total": 77, "views_total": 9000 }""");
+        bool liked = false;
+        using var dailymotion = StartDailymotion(r => r.PathAndQuery.Split('?') switch
         {
-            "/user/owner1?fields=avatar_480_url" => """{ "id": "owner1", "avatar_480_url": "https://img/big", "username": "owner1", "screenname": "Owner One", "status": "verified" }""",
-            "/user/owner1?fields=username" => """{ "id": "owner1", "username": "owner1", "description": "Films", "followers_total": 77, "views_total": 9000 }""",
-            "/user/me?fields=id%2Cusername%2Cscreenname%2Cavatar_480_url" => """{ "id": "me1", "username": "me" }""",
-            "/user/me1/subscription/following?owner=owner1&fields=owner" => """{ "list": [ { "id": "owner1", "owner": "owner1" } ] }""",
+            ["/user/owner1", var query] => UserFields(query, owner),
+            ["/user/me", _] => """{ "id": "me1", "username": "me" }""",
+            ["/user/me1/subscription/following", "owner=owner1&fields=owner"] => """{ "list": [ { "id": "owner1", "owner": "owner1" } ] }""",
+            ["/user/owner1/subscriptions", _] => (liked |= r.Method == "POST") ? """{ "list": [ { "id": "video1" } ] }""" : """{ "list": [] }""",
             _ => null,
         });
         var controller = new DailymotionController(await Accounts.SignedInAsync(DomainType.Dailymotion));
@@ -57,8 +65,12 @@ public class DailymotionTests
         Assert.True(info.IsVerified);
         Assert.True(info.TokenAvailable);
         Assert.True(info.HasSubscribed);
-        Assert.True(info.IsLiked);
+        Assert.False(info.IsLiked);
         Assert.True(controller.UserAuthenticated());
+
+        // the window's like button acts on the video it was given, and the channel reads as liked after it
+        Assert.True(await controller.PostRateVideo(info.VideoId, "Tag17450", true));
+        Assert.True((await controller.GetChannelInfoAsync("owner1")).IsLiked);
     }
 
     [Fact]
@@ -80,5 +92,21 @@ public class DailymotionTests
         Assert.False(await signedOut.PostRateVideo("video1", "Tag17450", true));
         Assert.False(signedOut.UserAuthenticated());
         Assert.Equal(4, dailymotion.Requests.Count);
+    }
+
+    [Fact]
+    public async Task RefusedOrUnreachableServerIsAFailure()
+    {
+        var refusing = StartDailymotion(r => null);
+        var controller = new DailymotionController(await Accounts.SignedInAsync(DomainType.Dailymotion));
+        using (refusing)
+        {
+            Assert.Null(await controller.FollowChannel("owner1"));
+            Assert.False(await controller.UnFollowChannel("owner1"));
+        }
+
+        // the server is gone: the channel keeps the owner it was asked for
+        var info = await controller.GetChannelInfoAsync("owner1");
+        Assert.Equal("owner1", info.Name);
     }
 }

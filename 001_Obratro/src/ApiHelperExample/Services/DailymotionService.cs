@@ -14,8 +14,8 @@ namespace ApiHelperExample
 
         private string ApiFollowingFields = "id%2Cscreenname%2Cusername%2Cavatar_80_url%2Cviews_total";
         private string ApiFollowingList = HttpClientWrapper.DailyMotionBaseUri + "me/following?fields={0}&page={1}&limit={2}&sort=alpha";
-        private string ApiAvatarUrl = HttpClientWrapper.DailyMotionBaseUri + "user/{0}?fields=avatar_480_url";
-        private string ApiUsernameUrl = HttpClientWrapper.DailyMotionBaseUri + "user/{0}?fields=username";
+        private string ApiAvatarUrl = HttpClientWrapper.DailyMotionBaseUri + "user/{0}?fields=avatar_480_url%2Cusername%2Cscreenname%2Cstatus";
+        private string ApiUsernameUrl = HttpClientWrapper.DailyMotionBaseUri + "user/{0}?fields=id%2Cusername%2Cdescription%2Cfollowers_total%2Cviews_total";
         private string ApiLoginUrl = HttpClientWrapper.DailyMotionBaseUri + "user/me/subscription?owner={0}&fields=id%2Cscreenname%2Cviews_total";
         private string ApiIsFollowingChannelUrl = HttpClientWrapper.DailyMotionBaseUri + "user/{0}/subscriptions?fields=username%2Cavatar_80_url&sort=alpha";
         private string ApiProfileUrl = HttpClientWrapper.DailyMotionBaseUri + "user/me?fields=id%2Cusername%2Cscreenname%2Cavatar_480_url";
@@ -56,6 +56,7 @@ namespace ApiHelperExample
             ChannelInfoModel channel = new ChannelInfoModel
             {
                 Name = ownerId,
+                VideoId = ownerId,
                 IsAvailable = true,
                 IsLive = false,
                 IsVerified = false
@@ -103,7 +104,7 @@ namespace ApiHelperExample
                 var existingChannel = isFollowingdata?.List.FirstOrDefault();
                 channel.HasSubscribed = existingChannel != null;
 
-                DailymotionRateVideo isRatingdata = await GetAsync<DailymotionRateVideo>(url, DomainType.Dailymotion, _tokenService.ChannelToken[DomainType.Dailymotion]);
+                DailymotionRateVideo isRatingdata = await GetAsync<DailymotionRateVideo>(String.Format(ApiIsFollowingChannelUrl, ownerId), DomainType.Dailymotion, _tokenService.ChannelToken[DomainType.Dailymotion]);
                 if (isRatingdata == null)
                     return channel;
 
@@ -157,7 +158,8 @@ namespace ApiHelperExample
 
                 string url = String.Format(ApiLoginUrl, followingUrl);
 
-                await NormalPostAsync(url, DomainType.Dailymotion, _tokenService.ChannelToken[DomainType.Dailymotion]);
+                if (!await NormalPostAsync(url, DomainType.Dailymotion, _tokenService.ChannelToken[DomainType.Dailymotion]))
+                    return null;
 
                 return "Subscribed";
             }
@@ -177,7 +179,8 @@ namespace ApiHelperExample
                     return false;
 
                 var url = String.Format(ApiLoginUrl, profuleUrl);
-                await DeleteAsync(url, DomainType.Dailymotion, _tokenService.ChannelToken[DomainType.Dailymotion]);
+                if (!await DeleteAsync(url, DomainType.Dailymotion, _tokenService.ChannelToken[DomainType.Dailymotion]))
+                    return false;
 
                 return true;
             }

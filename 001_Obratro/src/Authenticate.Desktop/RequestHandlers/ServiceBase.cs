@@ -56,7 +56,7 @@ namespace Authenticate.RequestHandlers
         {
             var httpResult = await GetAsync(requestUri, domainType, token);
 
-            return await DeserializeContent<T>(httpResult);
+            return httpResult is null ? default : await DeserializeContent<T>(httpResult);
         }
 
         protected async Task<HttpResponseMessage> GetAsync(string requestUri, DomainType domainType, TokenModel token = null)
