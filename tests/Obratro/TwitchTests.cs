@@ -29,7 +29,7 @@ public class TwitchTests
             "/helix/users?id=b1,b2" => Users("b1", "b2"),
             "/helix/users?id=b3" => Users("b3"),
             "/helix/streams?user_id=b1,b2" => """{ "data": [ { "user_id": "b2", "type": "live", "title": "Live now", "game_id": "33" } ] }""",
-            "/helix/streams?user_id=b3" => """{ "data": [] }""",
+            "/helix/streams?user_id=b3" => null, // the stream info request fails: the channel still comes, not live
             _ => null,
         });
         var source = new SubscribeSourceHelper(DomainType.Twitch, await Accounts.SignedInAsync(DomainType.Twitch));
@@ -40,7 +40,7 @@ public class TwitchTests
 
         Assert.Equal(new[] { "loginb1", "loginb2" }, first.Select(c => c.ChannelLogin));
         Assert.Equal(new[] { false, true }, first.Select(c => c.IsStreamLive));
-        Assert.Equal("https://www.twitch.tv/loginb3", Assert.Single(second).UrlChannelPage);
+        Assert.Equal(("https://www.twitch.tv/loginb3", false), (Assert.Single(second).UrlChannelPage, second[0].IsStreamLive));
         Assert.Empty(third);
         Assert.Equal(2, helix.Requests.Count(r => r.PathAndQuery.StartsWith("/helix/channels/followed")));
         Assert.All(helix.Requests, r => Assert.Equal("Bearer token-Twitch", r.Headers["Authorization"]));
@@ -66,6 +66,8 @@ public class TwitchTests
             "/helix/users?login=somebody" => Users("42"),
             "/helix/streams?user_login=somebody" => """{ "data": [ { "user_id": "42", "type": "live", "title": "Speedrun", "game_id": "509658", "started_at": "2026-12-10T08:00:00Z" } ] }""",
             "/helix/channels/followers?broadcaster_id=42" => """{ "total": 1500, "data": [] }""",
+            "/helix/users?login=quiet" => Users("7"),
+            "/helix/streams?user_login=quiet" => """{ "data": [] }""",
             _ => null,
         });
         var controller = new TwitchController(await Accounts.SignedInAsync(DomainType.Twitch));
@@ -75,6 +77,10 @@ public class TwitchTests
         Assert.Equal(("somebody", "42", "Name 42", "Speedrun", 509658UL, 1500UL), (info.UserLogin, info.ChannelId, info.Name, info.Title, info.GameId, info.FollowsCount!.Value));
         Assert.True(info.IsLive);
         Assert.Equal("https://www.twitch.tv/somebody", info.ChannelUrl);
+
+        var offline = await controller.GetChannelInfoAsync("quiet");
+        Assert.False(offline.IsLive);
+        Assert.False(offline.HasSubscribed);
     }
 
     [Fact]

@@ -83,12 +83,12 @@ namespace Authenticate.Controllers
                     TwitchHelixStreamsModel? streamsModel =
                         await _twitchService.StreamInfo(followingIds);
 
-                    foreach (TwitchHelixDataStreamsModel stream in streamsModel!.Data)
+                    foreach (TwitchHelixDataStreamsModel stream in streamsModel?.Data ?? [])
                     {
-                        userModel.Data.Where(item => item.Id == stream.UserId)
+                        userModel?.Data?.Where(item => item.Id == stream.UserId)
                             .ToList().ForEach(item => item.Live = true);
                     }
-                    foreach (var item in userModel.Data)
+                    foreach (var item in userModel?.Data ?? [])
                     {
                         SubscribeDatumModel channel = new();
                         channel = _mapper.UserSubscribe(item);

@@ -160,8 +160,8 @@ namespace Authenticate.Services
                 UserLogin = loginId,
                 Name = loginId,
                 IsYouTube = false,
-                IsLive = true,
-                HasSubscribed = true,
+                IsLive = false,
+                HasSubscribed = false,
                 ChannelUrl = string.Format(UrlChannel, loginId)
             };
 
