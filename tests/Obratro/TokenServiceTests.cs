@@ -18,7 +18,8 @@ public class TokenServiceTests
         DateTime fresh = DateTime.UtcNow.AddMinutes(-10), stale = DateTime.UtcNow.AddHours(-3);
         File.WriteAllText(Path.Combine(folder, "tokens.json"), $$"""
             [
-              { "DomainType": {{(int)DomainType.Google}}, "TokenType": "bearer", "ExpiresIn": 60, "TokenDate": "{{fresh:O}}", "UserID": "g" },
+              { "DomainType": {{(int)DomainType.YouTube}}, "TokenType": "bearer", "ExpiresIn": 60, "TokenDate": "{{fresh:O}}", "UserID": "y" },
+              { "DomainType": {{(int)DomainType.Google}}, "TokenType": "bearer", "ExpiresIn": 60, "TokenDate": "{{stale:O}}", "UserID": "g" },
               { "DomainType": {{(int)DomainType.Twitch}}, "TokenType": "bearer", "ExpiresIn": 60, "TokenDate": "{{stale:O}}", "UserID": "t" },
               { "DomainType": {{(int)DomainType.Facebook}}, "TokenType": "bearer", "ExpiresIn": 60, "TokenDate": "{{fresh:O}}", "UserID": "f" }
             ]
@@ -27,17 +28,19 @@ public class TokenServiceTests
 
         await tokenService.GetTokenAsync();
 
-        Assert.Equal(new[] { DomainType.Google, DomainType.Twitch, DomainType.Facebook }, tokenService.ChannelToken.Keys);
+        // YouTube's refresh timer (a WinUI timer) cannot start off Windows: the tokens after it still load
+        Assert.Equal(new[] { DomainType.YouTube, DomainType.Google, DomainType.Twitch, DomainType.Facebook }, tokenService.ChannelToken.Keys);
         Assert.Equal("t", tokenService.ChannelToken[DomainType.Twitch].UserID);
-        // the stale token was refreshed, the fresh ones kept as they were
+        // the stale Twitch token was refreshed, the fresh ones kept as they were; the stale Google one, which nothing refreshes, stays stale
         Assert.True(DateTime.UtcNow - tokenService.ChannelToken[DomainType.Twitch].TokenDate.ToUniversalTime() < TimeSpan.FromMinutes(1));
         Assert.Equal(fresh, tokenService.ChannelToken[DomainType.Facebook].TokenDate.ToUniversalTime());
+        Assert.Equal(stale, tokenService.ChannelToken[DomainType.Google].TokenDate.ToUniversalTime());
 
         await tokenService.Logout(DomainType.Twitch);
 
         Assert.False(tokenService.IsTokenChannelAvaiable(DomainType.Twitch));
         var saved = JArray.Parse(File.ReadAllText(Path.Combine(folder, "tokens.json")));
-        Assert.Equal(new[] { "g", "f" }, saved.Select(t => (string)t["UserID"]!));
+        Assert.Equal(new[] { "y", "g", "f" }, saved.Select(t => (string)t["UserID"]!));
     }
 
     [Fact]

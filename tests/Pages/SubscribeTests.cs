@@ -81,7 +81,7 @@ public class SubscribeTests
     {
         string folder = Accounts.UseFreshDataFolder();
         Directory.CreateDirectory(folder);
-        // YouTube comes last: its refresh timer (a WinUI timer) cannot start off Windows and ends the loading there
+        // YouTube's refresh timer (a WinUI timer) cannot start off Windows; its token loads all the same
         File.WriteAllText(Path.Combine(folder, "tokens.json"), $$"""
             [
               { "DomainType": {{(int)DomainType.Twitch}}, "ExpiresIn": 60, "TokenDate": "{{DateTime.UtcNow:O}}", "UserID": "t" },

@@ -40,61 +40,65 @@ namespace Authenticate.Services {
                 }
 
                 for (int i = 0; i < TokenResource.Count; i++) {
-                    var channelData = TokenResource[i];
-                    var domainType = channelData.DomainType;
+                    try {
+                        var channelData = TokenResource[i];
+                        var domainType = channelData.DomainType;
 
-                    // check if now - token.value <= tokenDue then
-                    TimeSpan diff = DateTime.Now.ToUniversalTime() - channelData.TokenDate.ToUniversalTime();
-                    int diffMinutes = (int)Math.Floor(diff.TotalMinutes);
-                    int remainingMinutes = channelData.ExpiresIn - diffMinutes;
-                    bool isTokenTimeExpired = diffMinutes > channelData.ExpiresIn;
-                    channelData = RefreshToken(channelData);
+                        // check if now - token.value <= tokenDue then
+                        TimeSpan diff = DateTime.Now.ToUniversalTime() - channelData.TokenDate.ToUniversalTime();
+                        int diffMinutes = (int)Math.Floor(diff.TotalMinutes);
+                        int remainingMinutes = channelData.ExpiresIn - diffMinutes;
+                        bool isTokenTimeExpired = diffMinutes > channelData.ExpiresIn;
+                        channelData = RefreshToken(channelData);
 
-                    /// 
-                    /// Fetch for Twitch channel data
-                    /// 
-                    if (domainType == DomainType.Twitch) {
-                        ChannelToken.Add(DomainType.Twitch, channelData);
+                        /// 
+                        /// Fetch for Twitch channel data
+                        /// 
+                        if (domainType == DomainType.Twitch) {
+                            ChannelToken.Add(DomainType.Twitch, channelData);
 
-                        if (!isTokenTimeExpired) {
-                            refreshTokenHelper.Register("Twitch", remainingMinutes);
-                            continue;
+                            if (!isTokenTimeExpired) {
+                                refreshTokenHelper.Register("Twitch", remainingMinutes);
+                                continue;
+                            }
+
+                            TokenModel tokenModel = await TwitchAuth.RefreshTokenAsync(i);
+                            ChannelToken[DomainType.Twitch] = RefreshToken(tokenModel);
+                            refreshTokenHelper.Register("Twitch", tokenModel.ExpiresIn);
                         }
 
-                        TokenModel tokenModel = await TwitchAuth.RefreshTokenAsync(i);
-                        ChannelToken[DomainType.Twitch] = RefreshToken(tokenModel);
-                        refreshTokenHelper.Register("Twitch", tokenModel.ExpiresIn);
-                    }
-
-                    /// 
-                    /// Fetch for Google channel data
-                    /// 
-                    if (domainType == DomainType.Google) {
-                        ChannelToken.Add(DomainType.Google, channelData);
-                    }
-
-                    /// 
-                    /// Fetch for Facebook channel data
-                    /// 
-                    if (domainType == DomainType.Facebook) {
-                        ChannelToken.Add(DomainType.Facebook, channelData);
-
-                        if (!isTokenTimeExpired) {
-                            refreshTokenHelper.Register("Facebook", remainingMinutes);
-                            continue;
+                        /// 
+                        /// Fetch for Google channel data
+                        /// 
+                        if (domainType == DomainType.Google) {
+                            ChannelToken.Add(DomainType.Google, channelData);
                         }
 
-                        TokenModel tokenModel = await FacebookAuth.RefreshTokenAsync(i);
-                        ChannelToken[DomainType.Facebook] = RefreshToken(tokenModel);
-                        refreshTokenHelper.Register("Facebook", tokenModel.ExpiresIn);
-                    }
+                        /// 
+                        /// Fetch for Facebook channel data
+                        /// 
+                        if (domainType == DomainType.Facebook) {
+                            ChannelToken.Add(DomainType.Facebook, channelData);
 
-                    /// 
-                    /// Fetch for YouTube and Dailymotion channel data
-                    /// 
-                    if (domainType == DomainType.YouTube || domainType == DomainType.Dailymotion) {
-                        ChannelToken.Add(domainType, channelData);
-                        refreshTokenHelper.Register(domainType == DomainType.YouTube ? Strings.Youtube : Strings.Dailymotion, remainingMinutes);
+                            if (!isTokenTimeExpired) {
+                                refreshTokenHelper.Register("Facebook", remainingMinutes);
+                                continue;
+                            }
+
+                            TokenModel tokenModel = await FacebookAuth.RefreshTokenAsync(i);
+                            ChannelToken[DomainType.Facebook] = RefreshToken(tokenModel);
+                            refreshTokenHelper.Register("Facebook", tokenModel.ExpiresIn);
+                        }
+
+                        /// 
+                        /// Fetch for YouTube and Dailymotion channel data
+                        /// 
+                        if (domainType == DomainType.YouTube || domainType == DomainType.Dailymotion) {
+                            ChannelToken.Add(domainType, channelData);
+                            refreshTokenHelper.Register(domainType == DomainType.YouTube ? Strings.Youtube : Strings.Dailymotion, remainingMinutes);
+                        }
+                    }
+                    catch (Exception) {
                     }
                 }
             }
@@ -107,9 +111,6 @@ namespace Authenticate.Services {
             bool isChannelTokenValid = diffMinutes <= channelData.ExpiresIn;
 
             if (!isChannelTokenValid) {
-                DateTimeOffset dateTimeOffset = new DateTimeOffset(DateTime.Now.ToUniversalTime());
-                channelData.TokenDate = dateTimeOffset.UtcDateTime;
-
                 var twitch = TokenResource.Where(t => t.DomainType == channelData.DomainType).FirstOrDefault();
                 channelData.AccessToken = twitch.AccessToken;
             }
