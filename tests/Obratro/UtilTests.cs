@@ -54,4 +54,11 @@ public class UtilTests
         Assert.DoesNotContain('=', encoded);
         Assert.Equal(text, SecurityUtil.Base64UrlDencode(encoded));
     }
+
+    [Fact]
+    public void Md5IsThirtyTwoHexDigits()
+    {
+        // the digest of "" holds the bytes 00, 04 and 09
+        Assert.Equal("d41d8cd98f00b204e9800998ecf8427e", SecurityUtil.md5UrlEncode(""));
+    }
 }

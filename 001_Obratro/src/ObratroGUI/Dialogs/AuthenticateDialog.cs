@@ -59,7 +59,7 @@ namespace Authenticate.Dialogs
                 Content = stackPanel,
                 CloseButtonText = "Complete",
                 RequestedTheme = _theme,
-                Style = Application.Current.Resources["BaseTextBlockStyle"] as Style,
+                Style = Application.Current.Resources["DefaultContentDialogStyle"] as Style,
                 Margin = new Thickness(12),
             };
 

@@ -69,7 +69,7 @@ namespace Authenticate.Utils
             StringBuilder sb = new StringBuilder();
             for (int i = 0; i < outBytes.Length; i++)
             {
-                sb.Append(Convert.ToString(outBytes[i], 16));
+                sb.Append(outBytes[i].ToString("x2"));
             }
             return sb.ToString();
         }
