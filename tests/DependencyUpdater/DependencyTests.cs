@@ -56,7 +56,9 @@ public class DependencyTests
         Assert.Equal("https://aka.ms/vs/17/release/vc_redist.x64.exe", controller.Enum2Url(DependencyEnum.VisualStudioRuntime));
         Assert.EndsWith("windowsappruntimeinstall-x64.exe", controller.Enum2Url(DependencyEnum.WindowsAppRuntime));
         Assert.Equal("%temp%\\windowsappruntimeinstall-x64.exe", info.FilePath(DependencyEnum.WindowsAppRuntime));
-        Assert.Equal("%temp%\\aspnetcore-runtime-win-x64.exe", info.FilePath(DependencyEnum.DotNet_Desktop_7_0_Preview));
+        Assert.Equal("%temp%\\windowsdesktop-runtime-win-x64.exe", info.FilePath(DependencyEnum.DotNet_Desktop_7_0_Preview));
+        Assert.EndsWith("/windowsdesktop-runtime-6.0.10-win-x64.exe", controller.Enum2Url(DependencyEnum.DotNet_Desktop_6_0));
+        Assert.Contains("/windowsdesktop-runtime-7.0.0-preview.", controller.Enum2Url(DependencyEnum.DotNet_Desktop_7_0_Preview));
         Assert.Null(controller.Enum2Url(DependencyEnum.WebView2));
         Assert.Throws<ArgumentOutOfRangeException>(() => info.FilePath(DependencyEnum.DotNet));
     }

@@ -17,7 +17,7 @@ namespace DependencyUpdater.Models
 
                 case DependencyEnum.DotNet_Desktop_6_0:
                 case DependencyEnum.DotNet_Desktop_7_0_Preview:
-                    return "%temp%\\aspnetcore-runtime-win-x64.exe";
+                    return "%temp%\\windowsdesktop-runtime-win-x64.exe";
 
                 case DependencyEnum.WindowsAppRuntime:
                     return RuntimePath();
@@ -37,10 +37,10 @@ namespace DependencyUpdater.Models
                     return "https://aka.ms/vs/17/release/vc_redist.x64.exe";
 
                 case DependencyEnum.DotNet_Desktop_6_0:
-                    return "https://dotnetcli.azureedge.net/dotnet/Runtime/6.0.10/dotnet-runtime-6.0.10-win-x64.exe";
+                    return "https://dotnetcli.azureedge.net/dotnet/WindowsDesktop/6.0.10/windowsdesktop-runtime-6.0.10-win-x64.exe";
 
                 case DependencyEnum.DotNet_Desktop_7_0_Preview:
-                    return "https://download.visualstudio.microsoft.com/download/pr/010728d6-7c7c-4917-918f-77187eeda012/59ad31bb641bc1e39c05b3f37abb6488/aspnetcore-runtime-7.0.0-preview.5.22301.12-win-x64.exe";
+                    return "https://download.visualstudio.microsoft.com/download/pr/0673b837-370e-4a07-968e-02c0f0e00fe1/a16408258a59c12fda9f64604911857d/windowsdesktop-runtime-7.0.0-preview.5.22302.5-win-x64.exe";
 
                 case DependencyEnum.WindowsAppRuntime:
                     return RuntimeUrl();
