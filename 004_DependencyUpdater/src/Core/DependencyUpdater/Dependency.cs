@@ -170,12 +170,12 @@ namespace DependencyUpdater
             dialog.DefaultButton = ContentDialogButton.Primary;
             if (!string.IsNullOrEmpty(title))
             {
-                dialog.Title = "New version available!";
+                dialog.Title = "Error";
                 dialog.SecondaryButtonText = "Learn More";
             }
             else
             {
-                dialog.Title = "New version available!";
+                dialog.Title = "Error";
             }
 
             var result = await dialog.ShowAsync();
