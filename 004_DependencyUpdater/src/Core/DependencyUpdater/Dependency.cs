@@ -121,6 +121,7 @@ namespace DependencyUpdater
                         catch (Exception)
                         {
                             ShowContentDialog($"{DependencyErrorMessageModel.InstallFailedPrefix}{dependency}{DependencyErrorMessageModel.InstallFailedSuffix}", infoUrl);
+                            File.Delete(filePath);
                         }
                     }
                     else
