@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.Web.WebView2.Core;
+using Newtonsoft.Json;
 using rallaLio.Models;
 
 using Windows.UI;
@@ -248,7 +249,7 @@ public sealed partial class RadioPageView : Page, IMusicPlayerDialog, IDisposabl
             {
                 try
                 {
-                    string redirection = await WebVideo.ExecuteScriptAsync("document.activeElement.href");
+                    string redirection = JsonConvert.DeserializeObject<string>(await WebVideo.ExecuteScriptAsync("document.activeElement.href"));
                     if (redirection != null && Uri.TryCreate(redirection, UriKind.Absolute, out Uri? newUri))
                     {
                         WebVideo.CoreWebView2.Navigate(newUri.ToString());

@@ -231,7 +231,7 @@ namespace rallaLio.Pages
         {
             switch (index)
             {
-                case -1 when VLCPlayerX.MediaPlayer.Time < TotalTime:
+                case -1 when VLCPlayerX.MediaPlayer.Time < TotalTime * 1000:
                     VLCPlayerX.MediaPlayer.Time += (long)TimeSpan.FromSeconds(8).TotalMilliseconds;
                     break;
             }
@@ -291,7 +291,7 @@ namespace rallaLio.Pages
         }
         private void KeyboardAccelerator_Invoked(KeyboardAccelerator sender, KeyboardAcceleratorInvokedEventArgs args)
         {
-            if (VLCPlayerX.MediaPlayer?.Media is null)
+            if (VLCPlayerX.MediaPlayer?.Media is null || args is null)
                 return;
 
             args.Handled = true;

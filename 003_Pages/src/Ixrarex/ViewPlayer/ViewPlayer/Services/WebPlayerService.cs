@@ -70,10 +70,11 @@ public partial class WebPlayerService {
 
 				try {
 					await WebView.EnsureCoreWebView2Async();
-					sender.Source = sender.Source.Replace(" Ixrarex/", "");
-					if (sender.Source.Contains(value: " Edg/")) {
-						if (!sender.Source.Contains(value: " Firefox/"))
-							sender.Source = " Firefox/" + sender.Source;
+					var settings = WebView.CoreWebView2.Settings;
+					settings.UserAgent = settings.UserAgent.Replace(" Ixrarex/", "");
+					if (settings.UserAgent.Contains(value: " Edg/")) {
+						if (!settings.UserAgent.Contains(value: " Firefox/"))
+							settings.UserAgent += " Firefox/";
 						if (Uri.TryCreate(sender.Source, UriKind.Absolute, out var referer)) {
 							if (!referer.IsLoopback) {
 								WebView.Source = referer;
