@@ -46,6 +46,8 @@ public class VideoRequestTests
 
         Assert.Null(await new VideoRequest(site.BaseUrl + "/missing").Request());
         Assert.Null(await new VideoRequest("not a web address").GetPlayableUri("not a web address", ServicesEnum.None));
+        var pathless = new VideoMetadataModel { App = "clip", VideoItemChannel = new ServiceDatumModel(ServicesEnum.YOUTUBE, FileEnum.EMBED, null!, "https://www.youtube.com/watch?v=x", null!) };
+        Assert.Null(await new VideoRequest("https://www.youtube.com/watch?v=x").Request(pathless));
     }
 
     [Fact]
@@ -57,6 +59,7 @@ public class VideoRequestTests
         var direct = await request.RequestFromUri("http://127.0.0.1/<s146>/clip.mp4", new VideoMetadataModel());
         var streams = await request.RequestFromUri(blogger.BaseUrl + "/video.g?<s162>", new VideoMetadataModel());
         var kept = await request.RequestFromUri("http://127.0.0.1/other", new VideoMetadataModel { VideoResourceUri = new[] { "a" }, Thumbnail = "t" });
+        var missing = await request.RequestFromUri(blogger.BaseUrl + "/missing?<s162>", new VideoMetadataModel { Thumbnail = "t" });
 
         Assert.Equal(new[] { "http://127.0.0.1/<s146>/clip.mp4" }, direct.VideoResourceUri);
         Assert.Equal(new[] { "" }, direct.AudioResourceUri);
@@ -64,5 +67,6 @@ public class VideoRequestTests
         Assert.Equal(ApplicationService.DefaultThumbnail, streams.Thumbnail);
         Assert.Equal(new[] { "a" }, kept.VideoResourceUri);
         Assert.Equal("t", kept.Thumbnail);
+        Assert.Equal("t", missing.Thumbnail);
     }
 }

@@ -495,7 +495,7 @@ namespace rallaLio.Requests
                     {
                         string listId = string.Empty;
 
-                        NameValueCollection query = HttpUtility.ParseQueryString(cleanUri);
+                        NameValueCollection query = cleanUri == null ? null : HttpUtility.ParseQueryString(cleanUri);
 
                         if (query != null)
                         {
@@ -945,7 +945,7 @@ namespace rallaLio.Requests
             {
                 string response = await new WebRequestController().GetUrlFromWebPageContents(uri, "<s163>");
 
-                BloggerDatumModel blogger = JsonConvert.DeserializeObject<BloggerDatumModel>(response);
+                BloggerDatumModel blogger = JsonConvert.DeserializeObject<BloggerDatumModel>(response ?? string.Empty);
 
                 if (blogger == null)
                 {
