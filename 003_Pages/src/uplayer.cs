@@ -24,7 +24,7 @@ namespace rallaLio.Utils
                         {
                             return false;
                         }
-                        else if (androidVersion[i].Equals(ReleaseText[^1]))
+                        else if (i == ReleaseText.Length - 1 && i == androidVersion.Length - 1)
                         {
                             return true;
                         }
@@ -35,7 +35,7 @@ namespace rallaLio.Utils
                         {
                             return false;
                         }
-                        else if (androidVersion[i].Equals(ReleaseInfo.ReleaseText[^1]))
+                        else if (i == ReleaseInfo.ReleaseText.Length - 1 && i == androidVersion.Length - 1)
                         {
                             return true;
                         }

@@ -55,6 +55,7 @@ public class UtilityTests
         Assert.False(util.ContainsHTMLTag("plain text"));
         Assert.True(util.ContainsBreakLine("one <br> two"));
         Assert.False(util.ContainsBreakLine("one two"));
+        Assert.True(util.ContainsBreakLine("line one\r\nline two"));
     }
 
     [Theory]
@@ -90,6 +91,12 @@ public class UtilityTests
     }
 
     [Fact]
+    public async Task RadioStreamIsReadOnlyFromItsOwnHosts()
+    {
+        Assert.Null(await FileUtil.GetRadioStream("https://tube.com/live"));
+    }
+
+    [Fact]
     public async Task TitlesWithoutAnEmbedEndpointFallBack()
     {
         var util = new MediaDataHandlingUtil();
@@ -106,6 +113,7 @@ public class UtilityTests
 
         Assert.True(CheckVersionUtil.CheckVersion(Version(uPlay_r.ReleaseInfo.ReleaseText)));
         Assert.False(CheckVersionUtil.CheckVersion(Version("9.9.9")));
+        Assert.False(CheckVersionUtil.CheckVersion(Version("1.0.1")));
         Assert.False(CheckVersionUtil.CheckVersion(new NewVersionModel()));
     }
 }

@@ -96,14 +96,15 @@ namespace rallaLio.Utils
                 return path;
             }
 
-            var host = string.Join("", new[]
+            var hosts = new[]
             {
                 "youtube.com",
                 "www.youtube.com",
                 "youtu.be"
-            });
+            };
+            var host = uri.Host.ToLower();
 
-            if (!host.Contains(uri.Host.ToLower()))
+            if (!Array.Exists(hosts, name => host == name || host.EndsWith("." + name)))
             {
                 return path;
             }

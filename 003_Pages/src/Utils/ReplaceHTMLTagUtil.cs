@@ -68,7 +68,7 @@ public class ReplaceHTMLTagUtil
         string[] array2 = array;
         foreach (string text2 in array2)
         {
-            if (text2.ToLower().Contains("<br>") || text2.ToLower().Contains("\r\n ") || text2.ToLower().Contains("/n"))
+            if (text2.ToLower().Contains("<br>") || text2.ToLower().Contains("\r\n") || text2.ToLower().Contains("\n"))
             {
                 return true;
             }
@@ -79,6 +79,6 @@ public class ReplaceHTMLTagUtil
 
     public string[] SplitSpace(string val)
     {
-        return val.Split(' ', '\r', '\n');
+        return val.Split(' ');
     }
 }
