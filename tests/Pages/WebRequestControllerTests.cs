@@ -1,5 +1,6 @@
 using Program.Tests.Support;
 using rallaLio.Controllers;
+using rallaLio.Utils.RequestHandlers;
 using Xunit;
 
 namespace Program.Tests.Pages;
@@ -28,5 +29,21 @@ public class WebRequestControllerTests
         await Assert.ThrowsAsync<Exception>(() => controller.GetJsonFromEndpoint<Dictionary<string, string>>(failing.BaseUrl + "/oembed"));
         await Assert.ThrowsAsync<Exception>(() => controller.GetJsonFromEndpoint<Dictionary<string, string>>(broken.BaseUrl + "/oembed"));
         Assert.Null(await controller.GetWebResponseAsync(failing.BaseUrl + "/catalog"));
+    }
+
+    private class Proxy : HttpClientProxy
+    {
+        public Task<T> Get<T>(string endpoint, string handler) => ExecuteGetResponseHandle<T>(endpoint, handler);
+
+        public Task Post(string endpoint, string handler) => ModificationPost(endpoint, handler, new StringContent("{}"));
+    }
+
+    [Fact]
+    public async Task ProxyRequestsFailWhereTheCallerSeesIt()
+    {
+        using var missing = new LoopbackServer(_ => (404, "not found"));
+
+        Assert.Null(await new Proxy().Get<Dictionary<string, string>>(missing.BaseUrl, "/item"));
+        await Assert.ThrowsAsync<HttpRequestException>(() => new Proxy().Post("http://127.0.0.1:9/", "/item"));
     }
 }

@@ -18,7 +18,7 @@ namespace rallaLio.Utils.RequestHandlers
             {
                 return await response.Content.ReadAsStringAsync();
             }
-            return "UNREADABLE_RESPONSE";
+            return string.Empty;
         }
         private static async Task<T> GetExecuteWrapper<T>(HttpResponseMessage response)
         {
@@ -81,7 +81,7 @@ namespace rallaLio.Utils.RequestHandlers
             return await GetExecuteWrapper<T>(response);
         }
 
-        protected async void ModificationPost(string endpointUrl, string handlerName, HttpContent content)
+        protected async Task ModificationPost(string endpointUrl, string handlerName, HttpContent content)
         {
             using HttpClientWrapper httpClient = CreateHttp(endpointUrl);
             var handlerMessage = new HttpRequestMessage(HttpMethod.Post, handlerName)
