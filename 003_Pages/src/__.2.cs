@@ -153,6 +153,7 @@ namespace rallaLio.Logic
                 if (_isPlaying != value)
                 {
                     _isPlaying = value;
+                    PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(IsPlaying)));
                 }
             }
         }
@@ -171,6 +172,7 @@ namespace rallaLio.Logic
                 if (_hasSavedFavorite != value)
                 {
                     _hasSavedFavorite = value;
+                    PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(HasSavedFavorite)));
                 }
             }
         }
@@ -188,6 +190,7 @@ namespace rallaLio.Logic
                 if(_hasLocked != value)
                 {
                     _hasLocked = value;
+                    PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(HasLocked)));
                 }
             }
         }

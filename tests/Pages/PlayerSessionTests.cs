@@ -24,7 +24,10 @@ public class PlayerSessionTests
         File.WriteAllText(Path.Combine(config, "playlist.json"), """{"Playlist":[{"Id":"v1"}],"Model":{"Groups":[{"Items":[{"Id":"f","Items":[{"Id":"v1"}]}]}]}}""");
         File.WriteAllText(Path.Combine(config, "config.json"), """{"Volume":55,"Transparency":{"Normal":{"Value":40}}}""");
         var saved = new VideoLogic(new VideoMetadataModel { ID = "v1" }, "title");
+        var changed = new List<string?>();
+        saved.PropertyChanged += (_, e) => changed.Add(e.PropertyName);
         await saved.InitializeTasks();
+        Assert.Equal(new[] { "HasSavedFavorite", "HasLocked" }, changed);
         Assert.True(saved.HasSavedFavorite);
         Assert.True(saved.HasLocked);
         Assert.Equal(40, saved.TransparencyValue);
