@@ -74,6 +74,7 @@ namespace rallaLio.Pages
             {
                 ApplicationService.AppSettingModel = new AppSettingModel { Resolution = Settings.Resolution };
                 LoadSettings();
+                ChangeTheme(Settings.Theme);
             }
 
             await new StorageHelper().Save(ApplicationService.AppSettingKey, Settings);

@@ -83,7 +83,7 @@ namespace rallaLio.Pages
             }
             else if (sender is Hyperlink link)
             {
-                tag = link.Name ?? "LinkDefault";
+                tag = string.IsNullOrEmpty(link.Name) ? "LinkDefault" : link.Name;
                 url = link.NavigateUri?.ToString();
             }
             else if (sender is Button button)
@@ -188,17 +188,22 @@ namespace rallaLio.Pages
             prgClearData.IsActive = true;
 
             var wv = new WebView2();
-            await wv.EnsureCoreWebView2Async();
+            try
+            {
+                await wv.EnsureCoreWebView2Async();
 
-            if (kind == "DownloadListPage")
-                await wv.CoreWebView2.CallDevToolsProtocolMethodAsync("ClearDataMethod", "{}");
-            else
-                await wv.CoreWebView2.CallDevToolsProtocolMethodAsync("navigator.userAgent", "{}");
+                if (kind == "ClearData1")
+                    await wv.CoreWebView2.CallDevToolsProtocolMethodAsync("Network.clearBrowserCache", "{}");
+                else
+                    await wv.CoreWebView2.CallDevToolsProtocolMethodAsync("Network.clearBrowserCookies", "{}");
+            }
+            finally
+            {
+                wv.Close();
+                wv = null;
 
-            wv.Close();
-            wv = null;
-
-            prgClearData.IsActive = false;
+                prgClearData.IsActive = false;
+            }
         }
     }
 }
