@@ -89,6 +89,7 @@ namespace rallaLio.Controls
 				Label = rallaLio.Utils.StringResourceUtility.GetString("History_Subscribe"),
 				Tag = rallaLio.Utils.StringResourceUtility.GetString("History")
 			};
+			val.Click += CommandButton_Click;
 		
 			return new CommandBarFlyout
 			{
@@ -102,6 +103,7 @@ namespace rallaLio.Controls
 				Label = rallaLio.Utils.StringResourceUtility.GetString("History"),
 				Tag = rallaLio.Utils.StringResourceUtility.GetString("History")
 			};
+			val.Click += CommandButton_Click;
 			return new CommandBarFlyout
 			{
 				SecondaryCommands = { val }
@@ -114,6 +116,7 @@ namespace rallaLio.Controls
 				Label = rallaLio.Utils.StringResourceUtility.GetString("Unsubscribe"),
 				Tag = rallaLio.Utils.StringResourceUtility.GetString("Subscribe")
 			};
+			val.Click += CommandButton_Click;
 
 			return new CommandBarFlyout
 			{		SecondaryCommands = { val }
