@@ -74,7 +74,7 @@ namespace rallaLio.Controls
 				case "a1ShowChannel":
 					ApplicationService.ur?.handleNewVideo(sdm.UrlChannelPage);
 					break;
-				case "Ƃa3ShowRecentVideos":
+				case "a3ShowRecentVideos":
 					await LauncherHelper.OpenUrlAsync(sdm.UrlChannelVideos);
 					break;
 				case "MenuAction02":

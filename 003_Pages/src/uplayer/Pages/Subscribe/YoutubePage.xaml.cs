@@ -133,7 +133,7 @@ public sealed partial class YoutubePageView : Page, ProviderType
                 case "a2ShowPlaylist":
                     ShowPlaylist(sdm);
                     break;
-                case "Ƃa3ShowRecentVideos":
+                case "a3ShowRecentVideos":
                     ShowRecentVideos(sdm);
                     break;
                 case "MenuAction02":
