@@ -39,7 +39,7 @@ public sealed partial class ChatPage : Microsoft.UI.Xaml.Controls.Page, IDisposa
         this.OnlineChat.Children.Add(MessageWeb);
         await MessageWeb.EnsureCoreWebView2Async();
         
-        MessageWeb.DefaultBackgroundColor = Color.FromArgb(1, 255, 0, 0);
+        MessageWeb.DefaultBackgroundColor = Color.FromArgb(0, 255, 0, 0);
         
         Uri chat_url;
         if(Uri.TryCreate(ChatUrl_Endpoint, UriKind.Absolute, out chat_url))
