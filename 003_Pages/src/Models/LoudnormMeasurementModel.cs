@@ -30,7 +30,7 @@ namespace rallaLio.Models
 
         /// <value>The measured threshold.</value>
         [JsonProperty("measured_threshold")]
-        public global::System.Int64 MeasuredThreshold
+        public global::System.Double MeasuredThreshold
         {
             get;
             set;
@@ -38,7 +38,7 @@ namespace rallaLio.Models
 
         /// <value>The target offset.</value>
         [JsonProperty("target_offset")]
-        public global::System.Int64 TargetOffset
+        public global::System.Double TargetOffset
         {
             get;
             set;
