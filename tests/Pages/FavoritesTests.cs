@@ -113,6 +113,12 @@ public class FavoritesTests
         Assert.Equal(2, ApplicationService.FavoriteCollection.Count);
         Assert.Equal(new[] { "http://one.test/stream", "http://two.test/stream" }, ApplicationService.FavoriteCollection[0].Children!.Select(f => f.URL));
         Assert.Equal("http://three.test/stream", Assert.Single(ApplicationService.FavoriteCollection[1].Children!).URL);
+
+        // a playlist of several addresses keeps them all, and imported again replaces them
+        var playlist = new PlaylistImportData("list", new() { "http://one.test/a", "http://two.test/b" });
+        await new fa().ImportAndRelacePlaylist(playlist, ServicesEnum.URL, "list-id", "http://list.test/p.m3u");
+        await new fa().ImportAndRelacePlaylist(playlist, ServicesEnum.URL, "list-id", "http://list.test/p.m3u");
+        Assert.Equal(playlist.Urls, ApplicationService.FavoriteCollection[2].Children!.Select(f => f.URL));
     }
 
     [Fact]

@@ -7,7 +7,7 @@ using rallaLio.Services;
 namespace rallaLio.Models
 {
     /// <summary>
-    /// Imports a playlist into the favourites: the folder of its id, whose video of the same id and address it replaces
+    /// Imports a playlist into the favourites: the folder of its id, whose videos of the same id and address it replaces
     /// </summary>
     internal class fa
     {
@@ -20,11 +20,11 @@ namespace rallaLio.Models
                 ApplicationService.FavoriteCollection.Add(folder);
             }
 
+            foreach (FavoriteModel old in folder.Children.Where(favorite => favorite.VideoUrlId == videoUrlId && favorite.ORIGIN_URL == url).ToList())
+                folder.Children.Remove(old);
+
             foreach (string address in data.Urls)
             {
-                FavoriteModel old = folder.Children.FirstOrDefault(favorite => favorite.VideoUrlId == videoUrlId && favorite.ORIGIN_URL == url);
-                if (old != null) folder.Children.Remove(old);
-
                 folder.Children.Add(new FavoriteModel { Title = url, URL = address, ORIGIN_URL = url, ServiceType = service, VideoUrlId = videoUrlId, Date = DateTime.Now, Parent = folder });
             }
 
