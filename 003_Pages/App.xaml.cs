@@ -30,6 +30,7 @@ public partial class App : Application
         }
 
         MainWindow = new dorvaTor.MainWindow(new ViewLifeTime());
+        WindowExt.OnWindowCreated();
         MainWindow.Content = new MainPage();
         MainWindow.Activate();
 

@@ -13,6 +13,16 @@ public partial class WindowExt
     public static void WhenWindowCreated(string name, Action<object, EventArgs> created)
     {
         if (App.MainWindow is not null) created(App.MainWindow, EventArgs.Empty);
+        else WindowCreated += created;
+    }
+
+    private static event Action<object, EventArgs> WindowCreated;
+
+    /// <summary>Calls back those that waited for the main window, now that it exists</summary>
+    public static void OnWindowCreated()
+    {
+        WindowCreated?.Invoke(App.MainWindow, EventArgs.Empty);
+        WindowCreated = null;
     }
 
     /// <summary>Whether the window is hidden, as its visibility changes tell</summary>
