@@ -3,9 +3,9 @@ namespace Start
     /// <summary>
     /// The program's string table: Twitch Helix endpoints, relative to HttpClientWrapper's Twitch base address
     /// </summary>
-    public static class Ɓɀ
+    public static class StringTable
     {
-        public static string ƀ(int id)
+        public static string Get(int id)
         {
             switch (id)
             {

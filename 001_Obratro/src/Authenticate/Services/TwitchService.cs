@@ -8,42 +8,42 @@ namespace Authenticate.Services
         /// <summary>
         /// URL used to receive channels followed
         /// </summary>
-        private readonly string UrlGetChannelsFollowedId = Start.Ɓɀ.ƀ(16871);
+        private readonly string UrlGetChannelsFollowedId = Start.StringTable.Get(16871);
 
         /// <summary>
         /// URL used to receive channel information
         /// </summary>
-        private readonly string UrlGetChannelInfo = Start.Ɓɀ.ƀ(16809);
+        private readonly string UrlGetChannelInfo = Start.StringTable.Get(16809);
 
         /// <summary>
         /// URL used to receive user information for a login
         /// </summary>
-        private readonly string UrlGetUserInfo = Start.Ɓɀ.ƀ(16806);
+        private readonly string UrlGetUserInfo = Start.StringTable.Get(16806);
 
         /// <summary>
         /// URL used to receive information for channels supplied in list
         /// </summary>
-        private readonly string UrlGetStreamersInfo = Start.Ɓɀ.ƀ(16982);
+        private readonly string UrlGetStreamersInfo = Start.StringTable.Get(16982);
 
         /// <summary>
         /// URL used to receive the authenticated user information
         /// </summary>
-        private readonly string UrlGetAuthenticatedUserInfo = Start.Ɓɀ.ƀ(16962);
+        private readonly string UrlGetAuthenticatedUserInfo = Start.StringTable.Get(16962);
 
         /// <summary>
         /// URL used to receive the stream of a channel
         /// </summary>
-        private readonly string UrlGetChannelStream = Start.Ɓɀ.ƀ(17016);
+        private readonly string UrlGetChannelStream = Start.StringTable.Get(17016);
 
         /// <summary>
         /// URL used to receive the follow count for a channel
         /// </summary>
-        private readonly string UrlGetFollowerCount = Start.Ɓɀ.ƀ(17007);
+        private readonly string UrlGetFollowerCount = Start.StringTable.Get(17007);
 
         /// <summary>
         /// URL of a channel, formatted with its login
         /// </summary>
-        private readonly string UrlChannel = Start.Ɓɀ.ƀ(16901);
+        private readonly string UrlChannel = Start.StringTable.Get(16901);
 
         /// <summary>
         /// Token service for fetching access tokens
@@ -79,8 +79,7 @@ namespace Authenticate.Services
         {
             try
             {
-                var response = await GetAsync<Models.TwitchHelixUserModel>(UrlGetAuthenticatedUserInfo, Enums.DomainType.Twitch, TokenService.ChannelToken[Enums.DomainType.Twitch]);
-                return response;
+                return await GetAsync<Models.TwitchHelixUserModel>(UrlGetAuthenticatedUserInfo, Enums.DomainType.Twitch, TokenService.ChannelToken[Enums.DomainType.Twitch]);
             }
             catch
             {
