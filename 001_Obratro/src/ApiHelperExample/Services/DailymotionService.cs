@@ -16,10 +16,10 @@ namespace ApiHelperExample
         private string ApiFollowingList = HttpClientWrapper.DailyMotionBaseUri + "me/following?fields={0}&page={1}&limit={2}&sort=alpha";
         private string ApiAvatarUrl = HttpClientWrapper.DailyMotionBaseUri + "user/{0}?fields=avatar_480_url%2Cusername%2Cscreenname%2Cstatus";
         private string ApiUsernameUrl = HttpClientWrapper.DailyMotionBaseUri + "user/{0}?fields=id%2Cusername%2Cdescription%2Cfollowers_total%2Cviews_total";
-        private string ApiLoginUrl = HttpClientWrapper.DailyMotionBaseUri + "user/me/subscription?owner={0}&fields=id%2Cscreenname%2Cviews_total";
+        private string ApiFollowUrl = HttpClientWrapper.DailyMotionBaseUri + "user/me/subscription?owner={0}&fields=id%2Cscreenname%2Cviews_total";
         private string ApiIsFollowingChannelUrl = HttpClientWrapper.DailyMotionBaseUri + "user/{0}/subscriptions?fields=username%2Cavatar_80_url&sort=alpha";
         private string ApiProfileUrl = HttpClientWrapper.DailyMotionBaseUri + "user/me?fields=id%2Cusername%2Cscreenname%2Cavatar_480_url";
-        private string ApiIsfollowingAvatarUrl = HttpClientWrapper.DailyMotionBaseUri + "user/{0}/subscription/following?owner={1}&fields=owner";
+        private string ApiIsFollowingUrl = HttpClientWrapper.DailyMotionBaseUri + "user/{0}/subscription/following?owner={1}&fields=owner";
         private string ApiChannelInfoUrl = HttpClientWrapper.DailyMotionBaseUri + "user/{0}/subscriptions?fields=username%2Cavatar_80_url&sort=alpha";
 
         public DailymotionService(TokenService ts)
@@ -95,7 +95,7 @@ namespace ApiHelperExample
                 if (profiledata == null)
                     return channel;
 
-                url = String.Format(ApiIsfollowingAvatarUrl, profiledata.Id, channel.Name);
+                url = String.Format(ApiIsFollowingUrl, profiledata.Id, channel.Name);
 
                 DailymotionUserFollowing isFollowingdata = await GetAsync<DailymotionUserFollowing>(url, DomainType.Dailymotion, _tokenService.ChannelToken[DomainType.Dailymotion]);
                 if (isFollowingdata == null)
@@ -122,9 +122,9 @@ namespace ApiHelperExample
         /// Follows or unfollows the channel.
         /// </summary>
         /// <param name="followingUrl">The url of the channel/user to apply the operation. It is the 'owner' in the dailymotion API</param>
-        /// <param name="username">The url owner name/username</param>
+        /// <param name="ratingTag">The tag of the rating button: only the like tag follows</param>
         /// <param name="follow">Whether the channel should be followed.</param>
-        public async Task<bool> ApplyFollow(string followingUrl, string username, bool follow)
+        public async Task<bool> ApplyFollow(string followingUrl, string ratingTag, bool follow)
         {
             try
             {
@@ -134,7 +134,7 @@ namespace ApiHelperExample
 
                 var url = String.Format(ApiIsFollowingChannelUrl, followingUrl);
 
-                if (username == "Tag17450" && follow)
+                if (ratingTag == "Tag17450" && follow)
                     return await NormalPostAsync(url, DomainType.Dailymotion, _tokenService.ChannelToken[DomainType.Dailymotion]);
 
                 return await DeleteAsync(url, DomainType.Dailymotion, _tokenService.ChannelToken[DomainType.Dailymotion]);
@@ -146,7 +146,7 @@ namespace ApiHelperExample
             return false;
         }
 
-        public async Task<string> Login(string followingUrl)
+        public async Task<string> Follow(string followingUrl)
         {
             if(String.IsNullOrEmpty(followingUrl)){ return null; }
 
@@ -156,7 +156,7 @@ namespace ApiHelperExample
                 if (!(_tokenService.ChannelToken?.ContainsKey(DomainType.Dailymotion) ?? false))
                     return null;
 
-                string url = String.Format(ApiLoginUrl, followingUrl);
+                string url = String.Format(ApiFollowUrl, followingUrl);
 
                 if (!await NormalPostAsync(url, DomainType.Dailymotion, _tokenService.ChannelToken[DomainType.Dailymotion]))
                     return null;
@@ -170,7 +170,7 @@ namespace ApiHelperExample
             return null;
         }
 
-        public async Task<bool> LogoutAsync(string profuleUrl)
+        public async Task<bool> UnfollowAsync(string followingUrl)
         {
             try
             {
@@ -178,7 +178,7 @@ namespace ApiHelperExample
                 if (!(_tokenService.ChannelToken?.ContainsKey(DomainType.Dailymotion) ?? false))
                     return false;
 
-                var url = String.Format(ApiLoginUrl, profuleUrl);
+                var url = String.Format(ApiFollowUrl, followingUrl);
                 if (!await DeleteAsync(url, DomainType.Dailymotion, _tokenService.ChannelToken[DomainType.Dailymotion]))
                     return false;
 

@@ -66,9 +66,7 @@ namespace Authenticate.Controllers
                 }
             }
 
-            var newModel = this._MapResults(pageIndex, pageSize);
-
-            return newModel;
+            return this._MapResults(pageIndex, pageSize);
         }
 
         public async Task<ChannelInfoModel> GetChannelInfoAsync(string videoId)
@@ -78,7 +76,7 @@ namespace Authenticate.Controllers
 
         public async Task<string> FollowChannel(string channelId)
         {
-            return await dailymotionService.Login(channelId);
+            return await dailymotionService.Follow(channelId);
         }
 
         public async Task<bool> UnFollowChannel(SubscribeDatumModel? channel)
@@ -98,7 +96,7 @@ namespace Authenticate.Controllers
                 return false;
             }
 
-            return await dailymotionService.LogoutAsync(channelId);
+            return await dailymotionService.UnfollowAsync(channelId);
         }
 
         public async Task<bool> PostRateVideo(string videoId, string ratingTag, bool isChecked)
