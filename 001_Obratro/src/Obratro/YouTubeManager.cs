@@ -262,9 +262,7 @@ namespace Obratro
         /// <returns></returns>
         public async Task<Google.Apis.YouTube.v3.Data.CommentThreadListResponse> CommentList(YoutubeCommentModel model, bool latest = false)
         {
-            var page = model.PageToken;
-            var videoId = model.VideoId;
-            return await YoutubeApiCall(latest, videoId, page);
+            return await YoutubeApiCall(latest, model.VideoId, model.PageToken);
         }
 
         private async Task<Google.Apis.YouTube.v3.Data.CommentThreadListResponse> YoutubeApiCall(bool latest, string videoId, string page)

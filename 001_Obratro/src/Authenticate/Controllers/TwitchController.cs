@@ -90,8 +90,7 @@ namespace Authenticate.Controllers
                     }
                     foreach (var item in userModel?.Data ?? [])
                     {
-                        SubscribeDatumModel channel = new();
-                        channel = _mapper.UserSubscribe(item);
+                        SubscribeDatumModel channel = _mapper.UserSubscribe(item);
                         Subscriptions.Current_Index++;
                         Subscriptions.List.Add(channel);
                     }

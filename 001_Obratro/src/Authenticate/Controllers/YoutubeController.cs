@@ -122,25 +122,25 @@ namespace Authenticate.Controllers
                 commentList.ItemTotal = 0;
             }
 
-            var commentThreadListRequest = await _Youtube.CommentList(commentList, orderByTime);
+            var commentThreadListResponse = await _Youtube.CommentList(commentList, orderByTime);
 
-            if (commentThreadListRequest == null)
+            if (commentThreadListResponse == null)
                 return commentList;
 
-            commentList.PageToken = commentThreadListRequest.NextPageToken;
+            commentList.PageToken = commentThreadListResponse.NextPageToken;
 
-            var pageInfo = commentThreadListRequest.PageInfo;
+            var pageInfo = commentThreadListResponse.PageInfo;
             commentList.ItemTotal += (ulong) (pageInfo.ResultsPerPage ?? 0);
 
             var total = commentList.Items.Count;
 
-            foreach (var commentlist in commentThreadListRequest.Items)
+            foreach (var commentThread in commentThreadListResponse.Items)
             {
                 var scopeId = await GetUserChannelIdAsync() ?? string.Empty;
-                var repliesComments = commentlist.Replies != null ? await CommentRepliesByIdAsync(commentlist.Replies, total) : null;
-                var commentId = commentlist.Id;
+                var repliesComments = commentThread.Replies != null ? await CommentRepliesByIdAsync(commentThread.Replies, total) : null;
+                var commentId = commentThread.Id;
 
-                commentList.Items.Add(_YoutubeMapper.Comments(commentId, commentlist, scopeId, repliesComments, total));
+                commentList.Items.Add(_YoutubeMapper.Comments(commentId, commentThread, scopeId, repliesComments, total));
                 total += 1;
             }
 

@@ -29,9 +29,7 @@ namespace Authenticate.RequestHandlers
         protected async Task<HttpResponseMessage> PutAsync(string requestUri, HttpContent content, DomainType domainType, TokenModel? token = null)
         {
             using var http = CreateHttp(domainType, token);
-            var httpResult = await http.PutAsync(requestUri, content);
-
-            return httpResult;
+            return await http.PutAsync(requestUri, content);
         }
 
         protected async Task<bool> DeleteAsync(string requestUri, DomainType domainType, TokenModel? token = null)
@@ -49,7 +47,7 @@ namespace Authenticate.RequestHandlers
             var massege = new HttpRequestMessage(HttpMethod.Delete, requestUri);
             massege.Content = content;
 
-            var res = await http.SendAsync(massege);
+            await http.SendAsync(massege);
         }
 
         protected async Task<T> GetAsync<T>(string requestUri, DomainType domainType, TokenModel? token = null)
@@ -64,9 +62,7 @@ namespace Authenticate.RequestHandlers
             try
             {
                 using var http = CreateHttp(domainType, token);
-                var httpResult = await http.GetAsync(requestUri);
-
-                return httpResult;
+                return await http.GetAsync(requestUri);
             }
             catch
             {
@@ -94,8 +90,7 @@ namespace Authenticate.RequestHandlers
         {
             using var http = CreateHttp(domainType, token);
             await content.ReadAsStringAsync();
-            var httpResult = await http.PostAsync(requestUri, content);
-            return httpResult;
+            return await http.PostAsync(requestUri, content);
         }
 
         private async Task<T> DeserializeContent<T>(HttpResponseMessage httpResult)

@@ -111,8 +111,8 @@ namespace Authenticate.Services {
             bool isChannelTokenValid = diffMinutes <= channelData.ExpiresIn;
 
             if (!isChannelTokenValid) {
-                var twitch = TokenResource.Where(t => t.DomainType == channelData.DomainType).FirstOrDefault();
-                channelData.AccessToken = twitch.AccessToken;
+                var savedToken = TokenResource.Where(t => t.DomainType == channelData.DomainType).FirstOrDefault();
+                channelData.AccessToken = savedToken.AccessToken;
             }
 
             return channelData;
