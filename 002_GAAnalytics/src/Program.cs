@@ -1,4 +1,4 @@
-internal class Module1
+internal class Program
 {
     static async System.Threading.Tasks.Task Main()
     {

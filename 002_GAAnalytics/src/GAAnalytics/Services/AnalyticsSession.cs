@@ -7,13 +7,13 @@ namespace GAAnalytics.Services
 {
     public class AnalyticsSession
     {
-        private EventController _event;
+        private EventController _eventController;
         
 
         public EventController EventController
         {
-            get { return _event; }
-            set { _event = value; }
+            get { return _eventController; }
+            set { _eventController = value; }
         }
 
         private string _clientId;
