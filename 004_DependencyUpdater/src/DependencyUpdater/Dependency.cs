@@ -160,7 +160,7 @@ namespace DependencyUpdater
             }
         }
 
-        private async void ShowContentDialog(string text, string? title = null)
+        private async void ShowContentDialog(string text, string? infoUrl = null)
         {
             ContentDialog dialog = new ContentDialog();
             dialog.XamlRoot = Page2XamlRootConv.Page2XamlRoot(TargetPage);
@@ -169,7 +169,7 @@ namespace DependencyUpdater
             dialog.CloseButtonText = "Ok";
             dialog.Content = text;
             dialog.DefaultButton = ContentDialogButton.Primary;
-            if (!string.IsNullOrEmpty(title))
+            if (!string.IsNullOrEmpty(infoUrl))
             {
                 dialog.Title = "Error";
                 dialog.SecondaryButtonText = "Learn More";
@@ -182,7 +182,7 @@ namespace DependencyUpdater
             var result = await dialog.ShowAsync();
             if (result == ContentDialogResult.Secondary)
             {
-                if (Uri.TryCreate(title, UriKind.Absolute, out Uri uri))
+                if (Uri.TryCreate(infoUrl, UriKind.Absolute, out Uri uri))
                 {
                     await Launcher.LaunchUriAsync(uri);
                 }

@@ -30,7 +30,7 @@ public class AppVersionController
 
     #region Http Client Field
 
-    private readonly DordatiaHttp _httpClient;
+    private readonly RestService _httpClient;
 
     #endregion
 
@@ -39,8 +39,8 @@ public class AppVersionController
     private static string UpdateHost => Environment.GetEnvironmentVariable("DEPENDENCYUPDATER_HOST") ?? "https://updates.example";
 
     private readonly string _versionJson = UpdateHost + "/DependencyUpdater/versions.json";
-    private readonly string _allocAppJson = UpdateHost + "/AppsDataJson/AppsData.json";
-    private readonly string _statusAppJson = UpdateHost + "/GoogleAd/PartnerStatus.json";
+    private readonly string _appsDataJson = UpdateHost + "/AppsDataJson/AppsData.json";
+    private readonly string _partnerStatusJson = UpdateHost + "/GoogleAd/PartnerStatus.json";
 
     #endregion
 
@@ -48,16 +48,14 @@ public class AppVersionController
 
     #region [-> Methods <-]
 
-    public async Task OnCheckVersion(Action<NewVersionModel> newVersionModel,
+    public async Task OnCheckVersion(Action<NewVersionModel> newVersionCallback,
         Action<OthersAppModel[]> ourAppsCallback)
     {
         try
         {
             if (CheckUpdateModel is null)
             {
-                var httpRequest = await this._httpClient.GetAsync<CheckUpdateModel>(this._versionJson, this._allocAppJson);
-                
-                CheckUpdateModel = httpRequest;
+                CheckUpdateModel = await this._httpClient.GetAsync<CheckUpdateModel>(this._versionJson, this._appsDataJson);
             }
         }
         catch (Exception)
@@ -70,8 +68,8 @@ public class AppVersionController
                 ourAppsCallback(CheckUpdateModel.OthersApp);
         
         if (CheckUpdateModel is not null)
-            if (newVersionModel != null)
-                newVersionModel(CheckUpdateModel.NewVersion);
+            if (newVersionCallback != null)
+                newVersionCallback(CheckUpdateModel.NewVersion);
     }
     
     public async Task<OthersAppCheck?> OnCheckPartnerStatus(string partnerId)
@@ -80,9 +78,7 @@ public class AppVersionController
         {
             if (PartnerStatus is null)
             {
-                var httpRequest = await this._httpClient.GetAsync<List<OthersAppCheck>>(this._versionJson, this._statusAppJson);
-                
-                PartnerStatus = httpRequest;
+                PartnerStatus = await this._httpClient.GetAsync<List<OthersAppCheck>>(this._versionJson, this._partnerStatusJson);
             }
         }
         catch (Exception)

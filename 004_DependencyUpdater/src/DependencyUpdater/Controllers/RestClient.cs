@@ -13,12 +13,12 @@ class RestClient : HttpClient
     }
 }
 
-partial class DordatiaHttp
+partial class RestService
 {
     public async Task<T> GetAsync<T>(String token, String url)
     {
         HttpResponseMessage response = await this.Download(token, url);
-        return await this.ToDeSerilization<T>(response);
+        return await this.Deserialize<T>(response);
     }
 
     private RestClient CreateClient(String token) => new RestClient(token);
@@ -36,7 +36,7 @@ partial class DordatiaHttp
         }
     }
 
-    private async Task<string> ToDeSerilization(HttpResponseMessage message)
+    private async Task<string> ReadBody(HttpResponseMessage message)
     {
         if (message?.StatusCode == System.Net.HttpStatusCode.OK)
         {
@@ -49,9 +49,9 @@ partial class DordatiaHttp
         return "";
     }
 
-    private async Task<T> ToDeSerilization<T>(HttpResponseMessage message)
+    private async Task<T> Deserialize<T>(HttpResponseMessage message)
     {
-        String r = await this.ToDeSerilization(message);
-        return JsonConvert.DeserializeObject<T>(r);
+        String body = await this.ReadBody(message);
+        return JsonConvert.DeserializeObject<T>(body);
     }
 }
