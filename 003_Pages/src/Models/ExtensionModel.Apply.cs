@@ -35,7 +35,7 @@ namespace rallaLio.Models
         }
     }
 
-    public partial class ExtensioPropertyModel
+    public partial class ExtensionPropertyModel
     {
         /// <value>The thumbnail.</value>
         [JsonProperty("thumbnail")]

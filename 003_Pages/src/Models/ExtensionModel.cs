@@ -33,7 +33,7 @@ namespace rallaLio.Models
 
         /// <value>The property.</value>
         [JsonProperty("property")]
-        public global::rallaLio.Models.ExtensioPropertyModel Property
+        public global::rallaLio.Models.ExtensionPropertyModel Property
         {
             get;
             set;
@@ -41,7 +41,7 @@ namespace rallaLio.Models
 
     }
 
-    public partial class ExtensioPropertyModel
+    public partial class ExtensionPropertyModel
     {
         /// <summary>
         /// Gets or sets the page title.
