@@ -9,7 +9,7 @@ namespace uplayer;
 
 public sealed partial class ChatPage : Microsoft.UI.Xaml.Controls.Page, IDisposable
 {
-    private readonly ƍǈ bmbPage;
+    private readonly ChatWindow chatWindow;
 
     private WebView2 MessageWeb { get; set; }
 
@@ -17,11 +17,11 @@ public sealed partial class ChatPage : Microsoft.UI.Xaml.Controls.Page, IDisposa
 
     private string ChatUrl_Endpoint { get; set; }
 
-    public ChatPage(string chatUrlEndpoint, ƍǈ bmbPage)
+    public ChatPage(string chatUrlEndpoint, ChatWindow chatWindow)
     {
         this.InitializeComponent();
 
-        this.bmbPage = bmbPage;
+        this.chatWindow = chatWindow;
         this.ChatUrl_Endpoint = chatUrlEndpoint;
     }
 
@@ -50,7 +50,7 @@ public sealed partial class ChatPage : Microsoft.UI.Xaml.Controls.Page, IDisposa
 
     private void MessageWeb_CoreWebView2Initialized(WebView2 sender, CoreWebView2InitializedEventArgs args)
     {
-        sender.CoreWebView2.Settings.UserAgent = Libagana.ٲ.Ȫ;
+        sender.CoreWebView2.Settings.UserAgent = rallaLio.Services.ApplicationService.UserAgentFireFox;
 
         sender.CoreWebView2.Settings.AreDefaultScriptDialogsEnabled = true;
         sender.CoreWebView2.Settings.IsScriptEnabled = true;

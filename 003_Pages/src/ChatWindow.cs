@@ -5,11 +5,11 @@ namespace uplayer;
 /// <summary>
 /// The window of a live chat: it shows the chat's page until it is closed
 /// </summary>
-public sealed class ƍǈ : Window
+public sealed class ChatWindow : Window
 {
     private readonly ChatPage chatPage;
 
-    public ƍǈ(string chatUrlEndpoint)
+    public ChatWindow(string chatUrlEndpoint)
     {
         this.chatPage = new ChatPage(chatUrlEndpoint, this);
         this.Content = this.chatPage;

@@ -98,7 +98,7 @@ namespace rallaLio
             if (chatUrl is null) return;
 
             appContext.ChatWindow?.Close();
-            appContext.ChatWindow = new uplayer.ƍǈ(chatUrl);
+            appContext.ChatWindow = new uplayer.ChatWindow(chatUrl);
             appContext.ChatWindow.Activate();
         }
 

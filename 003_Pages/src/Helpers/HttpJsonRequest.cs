@@ -7,11 +7,11 @@ namespace rallaLio.Helpers
     /// <summary>
     /// The program's base of the services that read a JSON reply: GET baseUrl + path, parsed into T (default when the server refuses)
     /// </summary>
-    internal abstract class Ƌƈ
+    internal abstract class HttpJsonRequest
     {
         private static readonly HttpClient Client = new HttpClient();
 
-        protected static async Task<T> ƀ<T>(string baseUrl, string path)
+        protected static async Task<T> GetAsync<T>(string baseUrl, string path)
         {
             using HttpResponseMessage response = await Client.GetAsync(baseUrl + path);
             if (!response.IsSuccessStatusCode)

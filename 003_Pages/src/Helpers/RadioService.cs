@@ -5,7 +5,7 @@ using rallaLio.Models;
 
 namespace rallaLio.Helpers
 {
-    internal sealed class RadioService : Ƌƈ
+    internal sealed class RadioService : HttpJsonRequest
     {
         private string statusMessage = "";
         private string baseUrl => Environment.GetEnvironmentVariable("RADIO_API_URL") ?? "https://all.api.radio-browser.info/";
@@ -18,41 +18,41 @@ namespace rallaLio.Helpers
 
         internal async Task<List<RadioFilterModel>> GetCountriesAsync()
         {
-            return await Ƌƈ.ƀ<List<RadioFilterModel>>(baseUrl, countriesPath);
+            return await HttpJsonRequest.GetAsync<List<RadioFilterModel>>(baseUrl, countriesPath);
         }
 
         internal async Task<List<RadioFilterModel>> GetLanguagesAsync()
         {
-            return await Ƌƈ.ƀ<List<RadioFilterModel>>(baseUrl, languagesPath);
+            return await HttpJsonRequest.GetAsync<List<RadioFilterModel>>(baseUrl, languagesPath);
         }
 
         internal async Task<List<RadioModel>> GetTopStationsAsync()
         {
-            return await Ƌƈ.ƀ<List<RadioModel>>(baseUrl, topStationsPath);
+            return await HttpJsonRequest.GetAsync<List<RadioModel>>(baseUrl, topStationsPath);
         }
 
         internal async Task<List<RadioModel>> SearchStationsAsync(string name, string country, string language, string flags)
         {
-            return await Ƌƈ.ƀ<List<RadioModel>>(baseUrl, string.Format(searchPath, name, country, language, flags));
+            return await HttpJsonRequest.GetAsync<List<RadioModel>>(baseUrl, string.Format(searchPath, name, country, language, flags));
         }
 
         internal async Task<RadioModel> GetStationLinkAsync(long stationId, int index)
         {
-            RadioModel station = await Ƌƈ.ƀ<RadioModel>(baseUrl, string.Format(clickPath, stationId));
+            RadioModel station = await HttpJsonRequest.GetAsync<RadioModel>(baseUrl, string.Format(clickPath, stationId));
             if (station != null)
                 return station;
 
-            ƈƩ.ƀ(statusMessage, Array.Empty<object>());
+            Log.Write(statusMessage, Array.Empty<object>());
             return null;
         }
 
         internal async Task<RadioModel> GetStationDetailsAsync(long stationId, int index)
         {
-            List<RadioModel> stations = await Ƌƈ.ƀ<List<RadioModel>>(baseUrl, string.Format(detailsPath, stationId));
+            List<RadioModel> stations = await HttpJsonRequest.GetAsync<List<RadioModel>>(baseUrl, string.Format(detailsPath, stationId));
             if (stations != null && index < stations.Count)
                 return stations[index];
 
-            ƈƩ.ƀ(statusMessage, Array.Empty<object>());
+            Log.Write(statusMessage, Array.Empty<object>());
             return null;
         }
     }

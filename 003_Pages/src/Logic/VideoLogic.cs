@@ -34,7 +34,7 @@ namespace rallaLio.Logic
         private bool _hasLocked;
         private bool _isAutoPositionEnabled = false;
         private VideoPlayerWindow _videoWindow;
-        private uplayer.ƍǈ _chatWindow;
+        private uplayer.ChatWindow _chatWindow;
         private VideoMetadataModel _video;
 
         public VideoLogic(object data, string title)
@@ -213,7 +213,7 @@ namespace rallaLio.Logic
             get => _videoWindow;
             set => _videoWindow = value;
         }
-        public uplayer.ƍǈ ChatWindow
+        public uplayer.ChatWindow ChatWindow
         {
             get => _chatWindow;
             set => _chatWindow = value;
