@@ -123,7 +123,7 @@ namespace rallaLio
                     if (ChannelInfoData is not null)
                         ChannelInfoControl.Show();
                     else
-                        ApplicationService.ur?.handleLoginPage(appContext.METADATA.VideoItemChannel.Service);
+                        ApplicationService.MainPageControl?.handleLoginPage(appContext.METADATA.VideoItemChannel.Service);
                     break;
                 case "Tag16941":
                     if (SettingsWindow.Current is null)
@@ -197,7 +197,7 @@ namespace rallaLio
                     break;
                 case "Tag20333":
                     var currentService = appContext.METADATA.VideoItemChannel.Service;
-                    ApplicationService.ur?.handleLoginPage(currentService);
+                    ApplicationService.MainPageControl?.handleLoginPage(currentService);
                     break;
                 case "Tag17249":
                     ToggleCompactOverlay();

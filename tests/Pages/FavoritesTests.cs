@@ -116,8 +116,8 @@ public class FavoritesTests
 
         // a playlist of several addresses keeps them all, and imported again replaces them
         var playlist = new PlaylistImportData("list", new() { "http://one.test/a", "http://two.test/b" });
-        await new fa().ImportAndRelacePlaylist(playlist, ServicesEnum.URL, "list-id", "http://list.test/p.m3u");
-        await new fa().ImportAndRelacePlaylist(playlist, ServicesEnum.URL, "list-id", "http://list.test/p.m3u");
+        await new PlaylistImporter().ImportAndReplacePlaylist(playlist, ServicesEnum.URL, "list-id", "http://list.test/p.m3u");
+        await new PlaylistImporter().ImportAndReplacePlaylist(playlist, ServicesEnum.URL, "list-id", "http://list.test/p.m3u");
         Assert.Equal(playlist.Urls, ApplicationService.FavoriteCollection[2].Children!.Select(f => f.URL));
     }
 

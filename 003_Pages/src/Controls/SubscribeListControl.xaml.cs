@@ -72,7 +72,7 @@ namespace rallaLio.Controls
 					SetSettings();
 					break;
 				case "a1ShowChannel":
-					ApplicationService.ur?.handleNewVideo(sdm.UrlChannelPage);
+					ApplicationService.MainPageControl?.handleNewVideo(sdm.UrlChannelPage);
 					break;
 				case "a3ShowRecentVideos":
 					await LauncherHelper.OpenUrlAsync(sdm.UrlChannelVideos);
@@ -84,7 +84,7 @@ namespace rallaLio.Controls
 					}
 					catch (Exception)
 					{
-						ApplicationService.ur?.handleInfoBar("ErrorTitle", StringResourceUtility.GetString("ErrorMessageKey"));
+						ApplicationService.MainPageControl?.handleInfoBar("ErrorTitle", StringResourceUtility.GetString("ErrorMessageKey"));
 					}
 					break;
 			}

@@ -35,7 +35,7 @@ namespace rallaLio.Logic
     {
         public Task NavigateAsync(string tag)
         {
-            ApplicationService.ur?.handleWindowFocus();
+            ApplicationService.MainPageControl?.handleWindowFocus();
             return Task.CompletedTask;
         }
     }

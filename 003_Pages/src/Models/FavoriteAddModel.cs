@@ -64,7 +64,7 @@ public class FavoriteAddModel
             return new PlaylistImportData(result?.Value, new List<string> { result?.Key });
         }
 
-        return m.Parse(text);
+        return M3UParser.Parse(text);
     }
 
     private async System.Threading.Tasks.Task DoImportM3U(PlaylistImportData data)
@@ -91,7 +91,7 @@ public class FavoriteAddModel
     {
         FavoriteModel f = data == null ? new() : data;
 
-        var i = new fa();
+        var i = new PlaylistImporter();
 
         foreach (var url in urls)
         {
@@ -109,7 +109,7 @@ public class FavoriteAddModel
 
                 if (finalUrl == null)
                 {
-                    ApplicationService.ur?.handleInfoBar("404", $"Failed to connect device: {devId}");
+                    ApplicationService.MainPageControl?.handleInfoBar("404", $"Failed to connect device: {devId}");
                     continue;
                 }
 
@@ -126,7 +126,7 @@ public class FavoriteAddModel
                 VideoId = Tools.HashPassword(url, null)
             };
 
-            await i.ImportAndRelacePlaylist(new PlaylistImportData(f.PlaylistId ?? "null_data", new List<string> { toAdd }), service, videoUrlId.Trim(), url);
+            await i.ImportAndReplacePlaylist(new PlaylistImportData(f.PlaylistId ?? "null_data", new List<string> { toAdd }), service, videoUrlId.Trim(), url);
         }
     }
 }

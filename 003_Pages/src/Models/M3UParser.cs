@@ -7,7 +7,7 @@ namespace rallaLio.Models
     /// <summary>
     /// Reads a playlist in the M3U format: its addresses, and its name (#PLAYLIST)
     /// </summary>
-    internal static class m
+    internal static class M3UParser
     {
         public static PlaylistImportData Parse(string text)
         {

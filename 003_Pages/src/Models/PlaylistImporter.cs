@@ -9,9 +9,9 @@ namespace rallaLio.Models
     /// <summary>
     /// Imports a playlist into the favourites: the folder of its id, whose videos of the same id and address it replaces
     /// </summary>
-    internal class fa
+    internal class PlaylistImporter
     {
-        public Task ImportAndRelacePlaylist(PlaylistImportData data, ServicesEnum service, string videoUrlId, string url)
+        public Task ImportAndReplacePlaylist(PlaylistImportData data, ServicesEnum service, string videoUrlId, string url)
         {
             FavoriteModel folder = ApplicationService.FavoriteCollection.FirstOrDefault(favorite => favorite.IsFolder && favorite.PlaylistId == data.FolderName);
             if (folder == null)

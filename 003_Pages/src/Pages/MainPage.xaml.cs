@@ -65,7 +65,7 @@ public sealed partial class MainPage : Page, uMainPageControl
         UriSchemeComunicator = new UriSchemeHandler();
         UriSchemeComunicator.OnMessage += OnSchemeMessage;
         Current = this;
-        ApplicationService.ur = this;
+        ApplicationService.MainPageControl = this;
         ApplicationService.Loader = LoadingVideoRing;
         SettingPageView.SettingThemeChanged += OnThemeChanged;
         foreach (ServicesAvailableModel service in ApplicationService.AvailableServices)

@@ -204,7 +204,7 @@ public sealed partial class RadioPageView : Page, IMusicPlayerDialog, IDisposabl
 
             if (METADATA.VideoItemChannel.Service == Enums.ServicesEnum.YOUTUBE)
             {
-                favorite = ApplicationService.fy.GetValueOrDefault(url.GetPlaylistIdFromFullUrl());
+                favorite = ApplicationService.YouTubeFavorites.GetValueOrDefault(url.GetPlaylistIdFromFullUrl());
             }
 
             if (string.Equals(source, url))

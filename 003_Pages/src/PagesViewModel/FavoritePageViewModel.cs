@@ -14,45 +14,45 @@ public class FavoritePageViewModel
         switch (service)
         {
             case ServicesEnum.Openload:
-                favsList = ApplicationService.fo;
+                favsList = ApplicationService.OpenloadFavorites;
                 break;
             case ServicesEnum.YOUTUBE:
-                favsList = ApplicationService.fy;
+                favsList = ApplicationService.YouTubeFavorites;
                 break;
             case ServicesEnum.Aparat:
-                favsList = ApplicationService.fa;
+                favsList = ApplicationService.AparatFavorites;
                 break;
             case ServicesEnum.Telewebion:
-                favsList = ApplicationService.ft;
+                favsList = ApplicationService.TelewebionFavorites;
                 break;
             case ServicesEnum.Rubika:
-                favsList = ApplicationService.fr;
+                favsList = ApplicationService.RubikaFavorites;
                 break;
             case ServicesEnum.File:
-                favsList = ApplicationService.ff;
+                favsList = ApplicationService.FileFavorites;
                 break;
             case ServicesEnum.Nasimu:
-                favsList = ApplicationService.fn;
+                favsList = ApplicationService.NasimuFavorites;
                 break;
             case ServicesEnum.WebTv:
-                favsList = ApplicationService.fw;
+                favsList = ApplicationService.WebTvFavorites;
                 break;
             case ServicesEnum.WEB:
-                favsList = ApplicationService.fwb;
+                favsList = ApplicationService.WebFavorites;
                 break;
             case ServicesEnum.Other:
-                favsList = ApplicationService.fotr;
+                favsList = ApplicationService.OtherFavorites;
                 break;
         }
         if (favsList == null)
         {
             return null;
         }
-        foreach (KeyValuePair<string, FavoriteModel> ooo in favsList)
+        foreach (KeyValuePair<string, FavoriteModel> favorite in favsList)
         {
-            if (ooo.Value.VideoUrlId.Contains(id))
+            if (favorite.Value.VideoUrlId.Contains(id))
             {
-                return new(ooo.Key, ooo.Value.URL);
+                return new(favorite.Key, favorite.Value.URL);
             }
         }
 

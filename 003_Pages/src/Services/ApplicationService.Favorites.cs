@@ -15,7 +15,7 @@ public partial class ApplicationService
 	public static ProgressRing Loader { get; set; }
 
 	/// <summary>The main page, which shows the app's messages</summary>
-	public static uMainPageControl ur { get; set; }
+	public static uMainPageControl MainPageControl { get; set; }
 
 	public static readonly ILogger log = LoggerFactory.Create(builder => builder.AddDebug()).CreateLogger("rallaLio");
 
@@ -43,16 +43,16 @@ public partial class ApplicationService
 	}
 
 	// The favourites of each service, by the id of their video
-	public static Dictionary<string, FavoriteModel> fo => FavoritesOf(ServicesEnum.Openload);
-	public static Dictionary<string, FavoriteModel> fy => FavoritesOf(ServicesEnum.YOUTUBE);
-	public static Dictionary<string, FavoriteModel> fa => FavoritesOf(ServicesEnum.Aparat);
-	public static Dictionary<string, FavoriteModel> ft => FavoritesOf(ServicesEnum.Telewebion);
-	public static Dictionary<string, FavoriteModel> fr => FavoritesOf(ServicesEnum.Rubika);
-	public static Dictionary<string, FavoriteModel> ff => FavoritesOf(ServicesEnum.File);
-	public static Dictionary<string, FavoriteModel> fn => FavoritesOf(ServicesEnum.Nasimu);
-	public static Dictionary<string, FavoriteModel> fw => FavoritesOf(ServicesEnum.WebTv);
-	public static Dictionary<string, FavoriteModel> fwb => FavoritesOf(ServicesEnum.WEB);
-	public static Dictionary<string, FavoriteModel> fotr => FavoritesOf(ServicesEnum.Other);
+	public static Dictionary<string, FavoriteModel> OpenloadFavorites => FavoritesOf(ServicesEnum.Openload);
+	public static Dictionary<string, FavoriteModel> YouTubeFavorites => FavoritesOf(ServicesEnum.YOUTUBE);
+	public static Dictionary<string, FavoriteModel> AparatFavorites => FavoritesOf(ServicesEnum.Aparat);
+	public static Dictionary<string, FavoriteModel> TelewebionFavorites => FavoritesOf(ServicesEnum.Telewebion);
+	public static Dictionary<string, FavoriteModel> RubikaFavorites => FavoritesOf(ServicesEnum.Rubika);
+	public static Dictionary<string, FavoriteModel> FileFavorites => FavoritesOf(ServicesEnum.File);
+	public static Dictionary<string, FavoriteModel> NasimuFavorites => FavoritesOf(ServicesEnum.Nasimu);
+	public static Dictionary<string, FavoriteModel> WebTvFavorites => FavoritesOf(ServicesEnum.WebTv);
+	public static Dictionary<string, FavoriteModel> WebFavorites => FavoritesOf(ServicesEnum.WEB);
+	public static Dictionary<string, FavoriteModel> OtherFavorites => FavoritesOf(ServicesEnum.Other);
 
 	private static Dictionary<string, FavoriteModel> FavoritesOf(ServicesEnum service)
 	{

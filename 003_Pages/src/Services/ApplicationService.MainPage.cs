@@ -55,7 +55,7 @@ public partial class ApplicationService
 	public static Task ExecuteShortcut()
 	{
 		string keys = string.Join(", ", JsonService.LoadShortcutConfiguration().Values.Select(shortcut => $"{shortcut.Keys} {shortcut.Name}"));
-		ur?.handleInfoBar("Shortcuts", keys);
+		MainPageControl?.handleInfoBar("Shortcuts", keys);
 		return Task.CompletedTask;
 	}
 }

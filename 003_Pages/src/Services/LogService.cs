@@ -16,6 +16,6 @@ public class LogService {
 	}
 
 	public void Notify(string title, string message) {
-		ApplicationService.ur?.handleInfoBar(title, message);
+		ApplicationService.MainPageControl?.handleInfoBar(title, message);
 	}
 }

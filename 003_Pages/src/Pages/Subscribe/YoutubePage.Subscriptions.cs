@@ -27,7 +27,7 @@ public sealed partial class YoutubePageView
             return;
         }
 
-        ApplicationService.ur?.handleNewVideo(model.UrlLiveVideo);
+        ApplicationService.MainPageControl?.handleNewVideo(model.UrlLiveVideo);
     }
 
     public void ClearSession(bool keepSession)

@@ -174,7 +174,7 @@ public sealed partial class YoutubePageView : Page, ProviderType
             return;
         }
 
-        ApplicationService.ur?.handleNewVideo(model.UrlChannelPage);
+        ApplicationService.MainPageControl?.handleNewVideo(model.UrlChannelPage);
     }
 
     // Open the recent videos of the subscribed channel.
@@ -209,7 +209,7 @@ public sealed partial class YoutubePageView : Page, ProviderType
 
             removed = false;
 
-            ApplicationService.ur?.handleInfoBar(
+            ApplicationService.MainPageControl?.handleInfoBar(
                 "ErrorTitle",
                 message
             );
