@@ -82,7 +82,7 @@ namespace rallaLio
 
         private string GetAppTitleFromSystem()
         {
-            return (Pages.Functions.IsMESIXPackage() ? Windows.ApplicationModel.Package.Current.DisplayName : null) ?? "RallaLio";
+            return (Pages.Functions.IsMSIXPackage() ? Windows.ApplicationModel.Package.Current.DisplayName : null) ?? "RallaLio";
         }
 
         private void ContentPage()

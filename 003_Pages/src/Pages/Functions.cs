@@ -16,7 +16,7 @@ namespace rallaLio.Pages
         /// <summary>
         /// Whether the app runs from its MSIX package
         /// </summary>
-        public static bool IsMESIXPackage()
+        public static bool IsMSIXPackage()
         {
             try
             {

@@ -111,10 +111,10 @@ namespace rallaLio.Pages
                     await ApplySetting(tag);
                     break;
                 case "Link1":
-                    await Functions.LaunchBrowser(Functions.IsMESIXPackage() ? "ms-windows-store://pdp/?productid=app-id-placeholder" : "https://www.app.example/download");
+                    await Functions.LaunchBrowser(Functions.IsMSIXPackage() ? "ms-windows-store://pdp/?productid=app-id-placeholder" : "https://www.app.example/download");
                     break;
                 case "Link2":
-                    await Functions.LaunchBrowser(Functions.IsMESIXPackage() ? "ms-windows-store://pdp/?productid=app-id-placeholder" : "https://www.app.example/apps");
+                    await Functions.LaunchBrowser(Functions.IsMSIXPackage() ? "ms-windows-store://pdp/?productid=app-id-placeholder" : "https://www.app.example/apps");
                     break;
                 case "Link3":
                     await Functions.LaunchBrowser("https://www.app.example/support");
@@ -122,7 +122,7 @@ namespace rallaLio.Pages
                 case "Doc1":
                 case "Doc2":
                 case "Doc3":
-                    if (Functions.IsMESIXPackage())
+                    if (Functions.IsMSIXPackage())
                     {
                         url = "app-docs:" + tag;
                         await Functions.LaunchUri(url);

@@ -1,5 +1,4 @@
 using Microsoft.UI.Xaml.Controls;
-using Microsoft.UI.Xaml.Media;
 using System;
 
 namespace rallaLio.Utils
@@ -7,8 +6,6 @@ namespace rallaLio.Utils
     sealed partial class FontFamilyUtil
     {
         private const string NullIcon = "";
-
-        public static FontFamily GoblinIcons => SegoeFluentIcon;
 
         public static FontIcon GetFontIcon(string glyph)
         {
@@ -19,7 +16,7 @@ namespace rallaLio.Utils
                 fontIcon = new FontIcon()
                 {
                     FontSize = 24,
-                    FontFamily = GoblinIcons,
+                    FontFamily = SegoeFluentIcon,
                     Glyph = glyph
                 };
             }
@@ -28,7 +25,7 @@ namespace rallaLio.Utils
                 fontIcon = new FontIcon()
                 {
                     FontSize = 24,
-                    FontFamily = GoblinIcons,
+                    FontFamily = SegoeFluentIcon,
                     Glyph = glyph
                 };
             }
