@@ -29,16 +29,16 @@ namespace rallaLio.Controls
 
 		public CommandBarFlyout GetCommandBarFavoriteFlyout(object dataContext)
 		{
-			AppBarButton val = new AppBarButton
+			AppBarButton button = new AppBarButton
 			{
 				Label = rallaLio.Utils.StringResourceUtility.GetString("Watch_r_Later"),
 				Tag = rallaLio.Utils.StringResourceUtility.GetString("Watch_Later")
 			};
-			val.Click += CommandButton_Click;
+			button.Click += CommandButton_Click;
 
 			CommandBarFlyout commandBarFlyout = new CommandBarFlyout
 			{
-				SecondaryCommands = { val }
+				SecondaryCommands = { button }
 			};
 			Task task = Task.Factory.StartNew(delegate
 			{
@@ -46,26 +46,26 @@ namespace rallaLio.Controls
 				{
 					foreach(var item in ApplicationService.FavoriteCollection.Where(favorite => favorite.IsFolder)){
 						
-						AppBarButton Flyout = new AppBarButton
+						AppBarButton folderButton = new AppBarButton
 						{
 							Label = item.Title,
 							Tag = item.PlaylistId
 						};
-						Flyout.Click += CommandButton_Click;
+						folderButton.Click += CommandButton_Click;
 					
-						commandBarFlyout.SecondaryCommands.Add(Flyout);
+						commandBarFlyout.SecondaryCommands.Add(folderButton);
 						ApplicationService.log.LogInformation($"getting playlist for{item.Title}");
 						
 					};
 					
-						AppBarButton Flyout2 = new AppBarButton
+						AppBarButton createPlaylistButton = new AppBarButton
 						{
 							Label = rallaLio.Utils.StringResourceUtility.GetString("Create_P_new"),
 							Tag = rallaLio.Utils.StringResourceUtility.GetString("Create_Playlist")
 						};
-						Flyout2.Click += CommandButton_Click;
+						createPlaylistButton.Click += CommandButton_Click;
 					
-						commandBarFlyout.SecondaryCommands.Add(Flyout2);
+						commandBarFlyout.SecondaryCommands.Add(createPlaylistButton);
 
 				}
 
@@ -84,42 +84,42 @@ namespace rallaLio.Controls
 		}
 		public CommandBarFlyout GetCommandBarHistoryFlyout(object dataContext)
 		{
-			AppBarButton val = new AppBarButton
+			AppBarButton button = new AppBarButton
 			{
 				Label = rallaLio.Utils.StringResourceUtility.GetString("History_Subscribe"),
 				Tag = rallaLio.Utils.StringResourceUtility.GetString("History")
 			};
-			val.Click += CommandButton_Click;
+			button.Click += CommandButton_Click;
 		
 			return new CommandBarFlyout
 			{
-				SecondaryCommands = { val }
+				SecondaryCommands = { button }
 			};
 		}
 		public CommandBarFlyout GetCommandBarRadiosFlyout(object dataContext)
 		{
-			AppBarButton val = new AppBarButton
+			AppBarButton button = new AppBarButton
 			{
 				Label = rallaLio.Utils.StringResourceUtility.GetString("History"),
 				Tag = rallaLio.Utils.StringResourceUtility.GetString("History")
 			};
-			val.Click += CommandButton_Click;
+			button.Click += CommandButton_Click;
 			return new CommandBarFlyout
 			{
-				SecondaryCommands = { val }
+				SecondaryCommands = { button }
 			};
 		}
 		public CommandBarFlyout GetCommandBarSusbcribeFlyout(object dataContext)
 		{
-			AppBarButton val = new AppBarButton
+			AppBarButton button = new AppBarButton
 			{
 				Label = rallaLio.Utils.StringResourceUtility.GetString("Unsubscribe"),
 				Tag = rallaLio.Utils.StringResourceUtility.GetString("Subscribe")
 			};
-			val.Click += CommandButton_Click;
+			button.Click += CommandButton_Click;
 
 			return new CommandBarFlyout
-			{		SecondaryCommands = { val }
+			{		SecondaryCommands = { button }
 			};
 		}
 		public CommandBarControl()

@@ -8,7 +8,7 @@ namespace rallaLio.Controls
 		private Action _pictureInPictureClicked;
 
 
-		public bool IsPictureInPictueEnabled;
+		public bool IsPictureInPictureEnabled;
 
 		public event Action PictureInPictureClick
 		{

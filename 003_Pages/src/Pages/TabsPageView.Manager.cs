@@ -51,7 +51,7 @@ namespace rallaLio.Pages
         private void InitializeEvents()
         {
             CurrentTab.AddTabButtonClick += OnAddTabButtonClick;
-            CurrentTab.TabItemsChanged += OnTablCollectionChanged;
+            CurrentTab.TabItemsChanged += OnTabCollectionChanged;
             CurrentTab.TabCloseRequested += (sender, args) =>
             {
                 Profile.Remove(args.Tab);

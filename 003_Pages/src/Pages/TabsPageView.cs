@@ -12,15 +12,15 @@ namespace rallaLio.Pages
     public partial class TabsPageView
     {
         public readonly BrowserPageView Radio_Browser;
-        private TabView controlTableAudios;
+        private TabView _currentTab;
 
-        public TabView CurrentTab { set { controlTableAudios = value; } get { return controlTableAudios; } }
+        public TabView CurrentTab { set { _currentTab = value; } get { return _currentTab; } }
 
-        public TabsPageView(TabView o_MusicTab)
+        public TabsPageView(TabView tabView)
         {
-            Radio_Browser = new BrowserPageView(o_MusicTab);
+            Radio_Browser = new BrowserPageView(tabView);
 
-            CurrentTab = o_MusicTab;
+            CurrentTab = tabView;
 
             InitializeEvents();
 
@@ -58,7 +58,7 @@ namespace rallaLio.Pages
 
                 sticker.IsClosable = AddLocal == false;
 
-                sticker.IsPictureInPictueEnabled = AddLocal == false;
+                sticker.IsPictureInPictureEnabled = AddLocal == false;
 
                 Stickerunit.SetIconSource(sticker, UrlUtilModel.GetIconSource(""));
 
@@ -125,7 +125,7 @@ namespace rallaLio.Pages
             await AddPage("about:blank", false);
         }
 
-        private async void OnTablCollectionChanged(TabView sender, IVectorChangedEventArgs e)
+        private async void OnTabCollectionChanged(TabView sender, IVectorChangedEventArgs e)
         {
             if (sender.TabItems.Count == 1)
             {
