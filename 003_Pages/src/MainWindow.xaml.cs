@@ -51,14 +51,14 @@ namespace dorvaTor {
             if (!AppWindowTitleBar.IsCustomizationSupported())
                 return;
 
-            AppWindowTitleBar t = WindowHelper.appWindow.TitleBar;
-            t.ExtendsContentIntoTitleBar = true;
-            t.IconShowOptions = IconShowOptions.HideIconAndSystemMenu;
-            t.ButtonBackgroundColor = TitleBarButtonColors.ExtraExtraLightGray;
-            t.ButtonInactiveBackgroundColor = TitleBarButtonColors.ExtraExtraLightGray;
-            t.ButtonForegroundColor = TitleBarButtonColors.ExtraDarkGray;
-            t.ButtonInactiveForegroundColor = TitleBarButtonColors.ExtraDarkGray;
-            t.ButtonHoverBackgroundColor = TitleBarButtonColors.LightBlue;
+            AppWindowTitleBar titleBar = WindowHelper.appWindow.TitleBar;
+            titleBar.ExtendsContentIntoTitleBar = true;
+            titleBar.IconShowOptions = IconShowOptions.HideIconAndSystemMenu;
+            titleBar.ButtonBackgroundColor = TitleBarButtonColors.ExtraExtraLightGray;
+            titleBar.ButtonInactiveBackgroundColor = TitleBarButtonColors.ExtraExtraLightGray;
+            titleBar.ButtonForegroundColor = TitleBarButtonColors.ExtraDarkGray;
+            titleBar.ButtonInactiveForegroundColor = TitleBarButtonColors.ExtraDarkGray;
+            titleBar.ButtonHoverBackgroundColor = TitleBarButtonColors.LightBlue;
         }
 
         private void Appwindow_Closing(AppWindow sender, AppWindowClosingEventArgs args) {

@@ -32,13 +32,12 @@ namespace rallaLio
             winConfigs = winc;
 
             WindowHelper = new WindowExt(this);
-            var dmid = (Item1: 1000, Item2: 800);
-            WindowHelper.SetWindowSize(new Windows.Graphics.SizeInt32(dmid.Item1, dmid.Item2), false);
+            WindowHelper.SetWindowSize(new Windows.Graphics.SizeInt32(1000, 800), false);
 
             string appTitle = GetAppTitleFromSystem();
             WindowHelper.Title(appTitle);
             WindowHelper.Title("PlayerTest");
-            WindowHelper.Maximize();
+            WindowHelper.CenterOnScreen();
 
             var titleBar = WindowHelper.appWindow.TitleBar;
             titleBar.ExtendsContentIntoTitleBar = true;

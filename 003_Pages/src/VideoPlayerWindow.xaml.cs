@@ -42,7 +42,7 @@ namespace rallaLio
         public ChannelInfoModel ChannelInfoData;
         IController ServiceController;
         public DispatcherTimer AutoHideControl;
-        bool IsPanelHidden, onkeydown = false, KnownKey = false;
+        bool IsPanelHidden, isChatPanelShown = false, isDoubleSize = false;
         DisplayRequest _displayRequest;
         bool _requestedActive;
         byte test = 0x00;
@@ -171,12 +171,12 @@ namespace rallaLio
                     break;
                 case "Tag17243":
                     if (!isEnabled) return;
-                    onkeydown = !onkeydown;
-                    if (onkeydown && ChatBorderChan.Child is not uplayer.ChatPage)
+                    isChatPanelShown = !isChatPanelShown;
+                    if (isChatPanelShown && ChatBorderChan.Child is not uplayer.ChatPage)
                         ChatBorderChan.Child = new uplayer.ChatPage(ChatUrl(appContext.METADATA.VideoItemChannel.Service), null);
-                    ChatBorderChan.Visibility = onkeydown ? Visibility.Visible : Visibility.Collapsed;
-                    ChatBorderChan.ManipulationMode = onkeydown ? ManipulationModes.TranslateY : ManipulationModes.None;
-                    var chatLabel = onkeydown ? "Str20585" : "Str21282";
+                    ChatBorderChan.Visibility = isChatPanelShown ? Visibility.Visible : Visibility.Collapsed;
+                    ChatBorderChan.ManipulationMode = isChatPanelShown ? ManipulationModes.TranslateY : ManipulationModes.None;
+                    var chatLabel = isChatPanelShown ? "Str20585" : "Str21282";
                     AppChatButton.Label = StringResourceUtility.GetString(chatLabel);
                     break;
                 case "Tag17232":
@@ -189,8 +189,8 @@ namespace rallaLio
                         OnFullScreen();
                         break;
                     }
-                    KnownKey = !KnownKey;
-                    if (KnownKey)
+                    isDoubleSize = !isDoubleSize;
+                    if (isDoubleSize)
                         _windowHelper.SetWindowSize(new SizeInt32(DefaultWindowSize.Width * 2, DefaultWindowSize.Height * 2), false);
                     else
                         _windowHelper.SetWindowSize(DefaultWindowSize, false);
@@ -230,7 +230,7 @@ namespace rallaLio
                     if (service != ServicesEnum.YOUTUBE) return;
                     ChatBorderChan.Child = new CommentThread(new YoutubeController(ApplicationService.TokenService), ChannelInfoData.VideoId);
                     ChatBorderChan.Visibility = Visibility.Visible;
-                    onkeydown = true;
+                    isChatPanelShown = true;
                     break;
                 case "Tag17512":
                     if (ServiceController is null) return;

@@ -83,17 +83,16 @@ public partial class WindowExt
     }
     public void Opacity(double opacity)
     {
-        byte value = Convert.ToByte((double)opacity / 100 * 255);
+        byte value = Convert.ToByte(opacity / 100 * 255);
 
         SetLayeredWindowAttributes(hWnd, 0x00FF00FF, value, 0x02);
     }
     async public void SwitchToWindow()
     {
         var size = appWindow.Size;
-        int cy = size.Height;
         await Task.Delay(1);
         appWindow.Resize(new SizeInt32(size.Width - 1, size.Height - 1));
-        appWindow.Resize(new SizeInt32(size.Width, cy));
+        appWindow.Resize(new SizeInt32(size.Width, size.Height));
         appWindow.SetPresenter(AppWindowPresenterKind.Overlapped);
     }
     public void SetWindowSize(SizeInt32 size)
@@ -106,7 +105,7 @@ public partial class WindowExt
         appWindow.Resize(size);
     }
 
-    public void Maximize()
+    public void CenterOnScreen()
     {
         DisplayArea displayArea = DisplayArea.GetFromWindowId(windowId, DisplayAreaFallback.Nearest);
         if (displayArea is not null)

@@ -59,7 +59,7 @@ namespace rallaLio.Views.Dialogs
             WindowHelper.SetIsResizable(false);
             WindowHelper.RemoveMaximizeButton();
             WindowHelper.SetWindowSize(new Windows.Graphics.SizeInt32(183, 208), true);
-            WindowHelper.Maximize();
+            WindowHelper.CenterOnScreen();
             Windows.Foundation.Point position = WindowHelper.GetWindowPosition();
             WindowHelper.SetWindowPosition(position);
 
