@@ -14,11 +14,11 @@ namespace rallaLio.Helpers
 {
 	public class FavoriteHelper
 	{
-		private readonly Themes tw;
-		private string tx = "<img src=\"{0}\" width=\"1\"/><img src=\"{1}\" width=\"1\"/>";
+		private readonly Themes _theme;
+		private string _imagesHtmlFormat = "<img src=\"{0}\" width=\"1\"/><img src=\"{1}\" width=\"1\"/>";
 		public FavoriteHelper(Themes theme)
 		{
-			tw = theme;
+			_theme = theme;
 		}
 
 		public async Task TrackFavoriteAsync(FavoriteModel favorite = null, string url = null)
@@ -28,16 +28,16 @@ namespace rallaLio.Helpers
 				try
 				{
 					ApplicationService.Loader.IsActive = true;
-					if (tw == null)
+					if (_theme == null)
 					{
 						return;
 					}
-					var thumbnail = tw.Thumbnail_Url;
+					var thumbnail = _theme.Thumbnail_Url;
 					if (ApplicationService.OpenedPaths.Contains(thumbnail))
 					{
 						return;
 					}
-					var metadata = await tw.GetMetadataAsync();
+					var metadata = await _theme.GetMetadataAsync();
 					if (metadata == null || metadata.Status == StatusEnum.None)
 					{
 						return;
@@ -140,12 +140,12 @@ namespace rallaLio.Helpers
 					metadata.VideoItemChannel = new ServiceDatumModel();
 					metadata.VideoItemChannel.Service = serviceType;
 					metadata.VideoItemChannel.FileType = fileType;
-					var ipv = false;
+					var isAlbum = false;
 					if (storageItems.Count() > 1)
 					{
-						ipv = true;
+						isAlbum = true;
 					}
-					if (ipv)
+					if (isAlbum)
 					{
 						var thumbnails = new ObservableCollection<KeyValuePair<string, Uri>>();
 						foreach (var item in storageItems)
@@ -160,7 +160,7 @@ namespace rallaLio.Helpers
 						metadata.VideoResourceUri = new[] { FileService.UriGet(storageItems[0]) };
 						metadata.VideoItemChannel.Source = FileService.UriGet(storageItems[0]);
 					}
-					metadata.IsAlbum = ipv;
+					metadata.IsAlbum = isAlbum;
 					metadata.Status = StatusEnum.Ready;
 					if (ApplicationService.OpenedPaths.Contains(url))
 					{
@@ -224,7 +224,7 @@ namespace rallaLio.Helpers
 							count++;
 						}
 					}
-					resources = new[] { string.Concat(tx, extraPath) };
+					resources = new[] { string.Concat(_imagesHtmlFormat, extraPath) };
 					break;
 				case ServicesEnum.MediaAudio:
 				case ServicesEnum.Images:

@@ -12,7 +12,7 @@ public partial class Handler
     public void Start()
     {
         DefaultPosition = mainWindow.AppWindow.Position;
-        isenterski = true;
+        isAtDefaultPosition = true;
     }
 
     /// <summary>
@@ -21,13 +21,13 @@ public partial class Handler
     public void OnPointer(bool entered, bool miniLayout) => EnterMouseMiniWindowState(entered ? 1 : 0, miniLayout ? 1 : 0);
 
     // The pointer is over the mini window, in the mini layout: it moves out of the way
-    private bool IsCanExecutedAppWindow(int enterState, int miniLayout1)
+    private bool IsCanExecutedAppWindow(int enterState, int miniLayout)
     {
-        return enterState != 0 && miniLayout1 != 0;
+        return enterState != 0 && miniLayout != 0;
     }
 
     // Beside its mini position, by its width
-    private PointInt32 GetMoveAwayPosition(int enterState, int miniLayout1)
+    private PointInt32 GetMoveAwayPosition(int enterState, int miniLayout)
     {
         AppWindow appWindow = mainWindow.AppWindow;
         return new PointInt32(DefaultPosition.X + appWindow.Size.Width, DefaultPosition.Y);
@@ -41,7 +41,7 @@ public partial class Handler
 
     private void CancelAppWindowMove()
     {
-        enterminiskiAppWindowCancelSource?.Cancel();
+        moveCancelSource?.Cancel();
     }
 
     // From start to end, fast first then slower

@@ -13,11 +13,11 @@ public partial class Handler
 {
     private readonly MainWindow mainWindow;
     private readonly MainPage mainPage;
-    private SizeInt32 __miniDefSize;
-    private PointInt32 __miniDefPosition;
+    private SizeInt32 _defaultSize;
+    private PointInt32 _defaultPosition;
     private bool IsAppWindowResized;
-    private bool isenterski;
-    private CancellationTokenSource enterminiskiAppWindowCancelSource;
+    private bool isAtDefaultPosition;
+    private CancellationTokenSource moveCancelSource;
     #nullable disable
 
     public Handler(MainWindow mainWindow, MainPage mainPage)
@@ -26,62 +26,62 @@ public partial class Handler
         this.mainPage = mainPage;
     }
 
-    private async void EnterMouseMiniWindowState(int enterState, int miniLayout1)
+    private async void EnterMouseMiniWindowState(int enterState, int miniLayout)
     {
         try
         {
-            if (IsCanExecutedAppWindow(enterState, miniLayout1))
+            if (IsCanExecutedAppWindow(enterState, miniLayout))
             {
-                if (IsAppWindowResized || !isenterski)
+                if (IsAppWindowResized || !isAtDefaultPosition)
                     return;
-                isenterski = false;
-                PointInt32 target = GetMoveAwayPosition(enterState, miniLayout1);
-                int round_pos_default = GetMoveDuration(target.X);
-                await MoveAppWindowTo(target.X, target.Y, round_pos_default);
+                isAtDefaultPosition = false;
+                PointInt32 target = GetMoveAwayPosition(enterState, miniLayout);
+                int duration = GetMoveDuration(target.X);
+                await MoveAppWindowTo(target.X, target.Y, duration);
             }
             else
             {
-                if (IsAppWindowResized || isenterski)
+                if (IsAppWindowResized || isAtDefaultPosition)
                     return;
-                isenterski = true;
+                isAtDefaultPosition = true;
                 await ReturnMiniToDefaultPosition();
             }
         }
         catch (Exception) { }
     }
 
-    private async Task MoveAppWindowTo(int x, int y, int rounded)
+    private async Task MoveAppWindowTo(int x, int y, int duration)
     {
         CancelAppWindowMove();
-        enterminiskiAppWindowCancelSource = new CancellationTokenSource();
-        await UpdateAppWindowPosition(x, y, rounded, enterminiskiAppWindowCancelSource.Token);
+        moveCancelSource = new CancellationTokenSource();
+        await UpdateAppWindowPosition(x, y, duration, moveCancelSource.Token);
     }
 
     private async Task ReturnMiniToDefaultPosition()
     {
         CancelAppWindowMove();
-        enterminiskiAppWindowCancelSource = new CancellationTokenSource();
-        int rounded = GetMoveDuration(DefaultPosition.X);
-        await UpdateAppWindowPosition(DefaultPosition.X, DefaultPosition.Y, rounded, enterminiskiAppWindowCancelSource.Token);
+        moveCancelSource = new CancellationTokenSource();
+        int duration = GetMoveDuration(DefaultPosition.X);
+        await UpdateAppWindowPosition(DefaultPosition.X, DefaultPosition.Y, duration, moveCancelSource.Token);
     }
 
-    private async Task UpdateAppWindowPosition(int x, int y, int rounded, CancellationToken cancellationToken)
+    private async Task UpdateAppWindowPosition(int x, int y, int duration, CancellationToken cancellationToken)
     {
         IsAppWindowResized = true;
         AppWindow appWindow = mainWindow.AppWindow;
         int startX = appWindow.Position.X;
         int startY = appWindow.Position.Y;
-        int steps = Math.Max(1, rounded / 10);
-        for (int loop_rounded = 1; loop_rounded <= steps; loop_rounded++)
+        int steps = Math.Max(1, duration / 10);
+        for (int step = 1; step <= steps; step++)
         {
             if (cancellationToken.IsCancellationRequested)
             {
                 IsAppWindowResized = false;
                 break;
             }
-            int add_param_refYX = (int)Math.Round(InversedDouble(startX, x, loop_rounded, steps));
-            int add_param_refXY = (int)Math.Round(InversedDouble(startY, y, loop_rounded, steps));
-            appWindow.Move(new PointInt32(add_param_refYX, add_param_refXY));
+            int stepX = (int)Math.Round(InversedDouble(startX, x, step, steps));
+            int stepY = (int)Math.Round(InversedDouble(startY, y, step, steps));
+            appWindow.Move(new PointInt32(stepX, stepY));
             await Task.Delay(10);
         }
         appWindow.Move(new PointInt32(x, y));
@@ -90,18 +90,18 @@ public partial class Handler
 
     private SizeInt32 DefaultSize
     {
-        get => __miniDefSize;
+        get => _defaultSize;
         set
         {
-            __miniDefSize = value;
+            _defaultSize = value;
         }
     }
     private PointInt32 DefaultPosition
     {
-        get => __miniDefPosition;
+        get => _defaultPosition;
         set
         {
-            __miniDefPosition = value;
+            _defaultPosition = value;
         }
     }
 }
