@@ -26,8 +26,8 @@ public class ShortcutTests
         string folder = UseShortcutFolder();
         var logic = new ShortcutLogic();
 
-        Assert.Equal("Ctrl+Shift+I", logic.script(logic.ShortcutName("toggleDevTools")));
-        Assert.Equal("Ctrl+M", logic.script(logic.ShortcutName("Minimize_dorvaTor")));
+        Assert.Equal("Ctrl+Shift+I", logic.ShortcutKeys(logic.ShortcutName("toggleDevTools")));
+        Assert.Equal("Ctrl+M", logic.ShortcutKeys(logic.ShortcutName("Minimize_dorvaTor")));
         Assert.Equal(6, Directory.GetFiles(folder, "*.json").Length);
     }
 

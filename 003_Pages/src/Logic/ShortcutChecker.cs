@@ -23,32 +23,32 @@ namespace rallaLio.Logic
         }
         private void InitializeShortcut()
         {
-            var script = new ShortcutLogic();
+            var shortcuts = new ShortcutLogic();
 
             _invokes = new Dictionary<string, Action<object>>
             {
                 {
-                    script.script(script.ShortcutName("toggleDevTools")), 
+                    shortcuts.ShortcutKeys(shortcuts.ShortcutName("toggleDevTools")), 
                     args => ReloadWithDevTools()
                 },
                 {
-                    script.script(script.ShortcutName("Switch_DarkMode_dorvaTor")), 
+                    shortcuts.ShortcutKeys(shortcuts.ShortcutName("Switch_DarkMode_dorvaTor")), 
                     args => SetDarkMode()
                 },
                 {
-                    script.script(script.ShortcutName("Switch_LightMode_dorvaTor")), 
+                    shortcuts.ShortcutKeys(shortcuts.ShortcutName("Switch_LightMode_dorvaTor")), 
                     args => SetLightMode()
                 },
                 {
-                    script.script(script.ShortcutName("deleteCookie_and_Data_dorvaTor")), 
+                    shortcuts.ShortcutKeys(shortcuts.ShortcutName("deleteCookie_and_Data_dorvaTor")), 
                     args => DeleteCookiesAndLocalStorage()
                 },
                 {
-                    script.script(script.ShortcutName("CloseAll_dorvaTor")), 
+                    shortcuts.ShortcutKeys(shortcuts.ShortcutName("CloseAll_dorvaTor")), 
                     args => CloseAll()
                 },
                 {
-                    script.script(script.ShortcutName("Minimize_dorvaTor")),
+                    shortcuts.ShortcutKeys(shortcuts.ShortcutName("Minimize_dorvaTor")),
                     args => MinimizeWindow()
                 }
             };
@@ -99,13 +99,13 @@ namespace rallaLio.Logic
 
                     while (true)
                     {
-                        var id = webview.CoreWebView2.Settings.UserAgent;
+                        var userAgent = webview.CoreWebView2.Settings.UserAgent;
 
                         webview.Reload();
 
                         await webview.EnsureCoreWebView2Async();
 
-                        if(_userAgent == id)
+                        if(_userAgent == userAgent)
                         {
                             webview.CoreWebView2.OpenDevToolsWindow();
                             return;

@@ -14,7 +14,7 @@ namespace rallaLio.Logic
 {
     public class ShortcutLogic
     {
-        public string script(string scriptname)
+        public string ShortcutKeys(string scriptname)
         {
             return JsonService.LoadShortcutConfiguration()[scriptname].Keys;
         }

@@ -64,7 +64,7 @@ namespace rallaLio.Logic
             {
                 ID = METADATA.ID;
                 CheckIfHasSaved();
-                CheckIfLockedAsync();
+                CheckIfLocked();
             }
             else
             {
@@ -76,7 +76,7 @@ namespace rallaLio.Logic
             TransparencyValue = (double)JsonService.loadconfigjson()["Transparency"]["Normal"]["Value"];
         }
 
-        private void CheckIfLockedAsync()
+        private void CheckIfLocked()
         {
             var obj = JsonService.LoadPlaylistModel().Model;
             var groups = obj.Groups;
@@ -109,9 +109,9 @@ namespace rallaLio.Logic
         {
             var obj = JsonService.LoadPlaylistModel();
 
-            foreach(var xs in obj.Playlist)
+            foreach(var item in obj.Playlist)
             {
-                if (xs.Id == ID)
+                if (item.Id == ID)
                 {
                     HasSavedFavorite = true;
                     break;

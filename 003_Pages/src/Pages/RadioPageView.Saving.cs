@@ -25,7 +25,7 @@ namespace rallaLio.Pages
             {
                 Title = this.TextChannel.Text.Trim(),
                 URL = this.UrlChannel.Text.Trim(),
-                ServiceType = this.ServicesEnum ?? Enums.ServicesEnum.RADIO,
+                ServiceType = this.PickedService ?? Enums.ServicesEnum.RADIO,
                 Date = DateTime.Now,
                 Parent = this.TreeViewContainer.SelectedItem as FavoriteModel,
             };
@@ -51,8 +51,8 @@ namespace rallaLio.Pages
         {
             var folder = new FavoriteModel
             {
-                Title = this.ServicesEnum.ToString(),
-                ServiceType = this.ServicesEnum ?? Enums.ServicesEnum.RADIO,
+                Title = this.PickedService.ToString(),
+                ServiceType = this.PickedService ?? Enums.ServicesEnum.RADIO,
                 Date = DateTime.Now,
                 Parent = selected,
                 Children = new ObservableCollection<FavoriteModel>(),

@@ -26,14 +26,14 @@ namespace rallaLio.Pages
         private readonly MainEvent MainEvent;
         private readonly MainView MainView;
         private readonly FavoriteModel FavoriteModel;
-        private readonly string xnew;
+        private readonly string editMode;
         private readonly CancellationTokenSource CancelToken;
 
-        private bool FilePickeIsOpened { get; set; }
+        private bool IsPickingFiles { get; set; }
 
-        private IReadOnlyList<StorageFile> FilePicke;
+        private IReadOnlyList<StorageFile> PickedFiles;
 
-        private Enums.ServicesEnum? ServicesEnum;
+        private Enums.ServicesEnum? PickedService;
 
         private Uri WebURL { get; set; }
 
@@ -78,7 +78,7 @@ namespace rallaLio.Pages
 
                     FavoriteModel favoriteModel = null;
                     this.ProgressEditRadio.IsActive = true;
-                    string mode = this.xnew;
+                    string mode = this.editMode;
 
                     if (mode == "new")
                     {
@@ -86,7 +86,7 @@ namespace rallaLio.Pages
                     }
                     else if (mode == "embed" || mode == "edit")
                     {
-                        if (this.FilePicke != null && this.FilePicke.Count != 1)
+                        if (this.PickedFiles != null && this.PickedFiles.Count != 1)
                             favoriteModel = await this.GetInfoStreamURL();
                         else
                             favoriteModel = this.EditFavorite();
@@ -101,7 +101,7 @@ namespace rallaLio.Pages
                 }
                 else if (tag == "Cancel")
                 {
-                    if (this.FilePickeIsOpened)
+                    if (this.IsPickingFiles)
                         return;
 
                     this.MainEvent.CloseRadioPage();
@@ -119,12 +119,12 @@ namespace rallaLio.Pages
             if (menuItem == null)
                 return;
 
-            if (this.FilePickeIsOpened)
+            if (this.IsPickingFiles)
                 return;
 
-            this.FilePickeIsOpened = true;
-            this.FilePicke = null;
-            this.ServicesEnum = null;
+            this.IsPickingFiles = true;
+            this.PickedFiles = null;
+            this.PickedService = null;
             this.WebURL = null;
             this.UrlChannel.TextChanged -= this.Url_TextChanged;
             this.TextChannel.TextChanged -= this.Url_TextChanged;
@@ -133,25 +133,25 @@ namespace rallaLio.Pages
 
             if (tag == "nts")
             {
-                this.FilePicke = await picker.PickNtsFilesAsync();
-                this.ServicesEnum = Enums.ServicesEnum.NTS;
+                this.PickedFiles = await picker.PickNtsFilesAsync();
+                this.PickedService = Enums.ServicesEnum.NTS;
             }
             else if (tag == "somafm")
             {
-                this.FilePicke = await picker.PickSomaFmFilesAsync();
-                this.ServicesEnum = Enums.ServicesEnum.SomaFM;
+                this.PickedFiles = await picker.PickSomaFmFilesAsync();
+                this.PickedService = Enums.ServicesEnum.SomaFM;
             }
             else if (tag == "xiph")
             {
-                this.FilePicke = await picker.PickXiphFilesAsync();
-                this.ServicesEnum = Enums.ServicesEnum.XIPH;
+                this.PickedFiles = await picker.PickXiphFilesAsync();
+                this.PickedService = Enums.ServicesEnum.XIPH;
             }
 
-            if (this.FilePicke == null)
+            if (this.PickedFiles == null)
             {
                 this.UrlChannel.Text = string.Empty;
                 this.TextChannel.Text = string.Empty;
-                this.FilePickeIsOpened = false;
+                this.IsPickingFiles = false;
                 return;
             }
 
@@ -161,7 +161,7 @@ namespace rallaLio.Pages
 
             await Task.Run(new Action(() =>
             {
-                foreach (StorageFile file in this.FilePicke)
+                foreach (StorageFile file in this.PickedFiles)
                 {
                     paths.AppendLine(file.Path);
                     names.AppendLine(file.DisplayName);
@@ -175,7 +175,7 @@ namespace rallaLio.Pages
             this.TextChannel.Text = nameText;
             this.UrlChannel.TextChanged += this.Url_TextChanged;
             this.TextChannel.TextChanged += this.Url_TextChanged;
-            this.FilePickeIsOpened = false;
+            this.IsPickingFiles = false;
         }
     }
 }

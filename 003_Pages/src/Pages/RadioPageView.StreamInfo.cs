@@ -16,7 +16,7 @@ namespace rallaLio.Pages
     {
         private async Task<FavoriteModel> GetInfoStreamURL()
         {
-            if (this.FilePicke == null)
+            if (this.PickedFiles == null)
                 return null;
 
             string url = this.UrlChannel.Text;

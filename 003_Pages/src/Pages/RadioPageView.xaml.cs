@@ -59,7 +59,7 @@ public sealed partial class RadioPageView : Page, IMusicPlayerDialog, IDisposabl
 
     public static RadioPageView Current { get; private set; }
 
-    public RadioPageView(VideoMetadataModel _data, IParentPage _parentPage, FavoriteModel FavoriteModel, string xnew, MainView MainView, CancellationTokenSource _cancelToken, MainEvent _playEvent)
+    public RadioPageView(VideoMetadataModel _data, IParentPage _parentPage, FavoriteModel FavoriteModel, string editMode, MainView MainView, CancellationTokenSource _cancelToken, MainEvent _playEvent)
     {
         InitializeComponent();
         Current = this;
@@ -77,7 +77,7 @@ public sealed partial class RadioPageView : Page, IMusicPlayerDialog, IDisposabl
         this.LVFilters.ItemsSource = this.SelectedFilters;
 
         this.FavoriteModel = FavoriteModel;
-        this.xnew = xnew;
+        this.editMode = editMode;
         this.MainEvent = _playEvent;
         this.MainView = MainView;
         this.CancelToken = _cancelToken;
