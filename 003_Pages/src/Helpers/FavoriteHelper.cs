@@ -44,7 +44,7 @@ namespace rallaLio.Helpers
 					}
 					if (favorite != null)
 					{
-						metadata.ContentNavigatorIsVisible = favorite;
+						metadata.NavigatorFavorite = favorite;
 						metadata.ActiveLinkNavigator = true;
 					}
 					if (metadata.WebSite == null || metadata.WebSite.Contains("youtube.com"))

@@ -32,7 +32,7 @@ namespace rallaLio.Models
         public bool IsAlbum { get; set; }
 
         /// <summary>The favourite the player shows in its navigator</summary>
-        public FavoriteModel ContentNavigatorIsVisible { get; set; }
+        public FavoriteModel NavigatorFavorite { get; set; }
 
         public bool ActiveLinkNavigator { get; set; }
 
@@ -67,7 +67,7 @@ namespace rallaLio.Models
         public string[] Arguments { get; set; }
 
         /// <summary>The address of the next item of a playlist, when there is one</summary>
-        public string VideoPathAvailable { get; set; }
+        public string NextItemUrl { get; set; }
 
         /// <summary>The desktop window the player shows, instead of a media item</summary>
         public WindowsModel Window { get; set; }

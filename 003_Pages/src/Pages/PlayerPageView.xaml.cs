@@ -168,9 +168,9 @@ public sealed partial class PlayerPageView : Page, IUCustomPage, IDisposable, up
         }
         else if (service == ServicesEnum.FileText)
         {
-            if (METADATA.VideoPathAvailable == null || METADATA.VideoItemChannel.Kind != SourceKindEnum.Playlist)
+            if (METADATA.NextItemUrl == null || METADATA.VideoItemChannel.Kind != SourceKindEnum.Playlist)
                 return;
-            url = METADATA.VideoPathAvailable;
+            url = METADATA.NextItemUrl;
         }
         else
         {

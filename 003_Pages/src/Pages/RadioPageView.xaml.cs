@@ -218,7 +218,7 @@ public sealed partial class RadioPageView : Page, IMusicPlayerDialog, IDisposabl
                 return;
             }
 
-            METADATA.ContentNavigatorIsVisible = favorite;
+            METADATA.NavigatorFavorite = favorite;
             _parentPage.RefreshFavorites();
             _webSearch(url);
         };

@@ -83,10 +83,10 @@ namespace rallaLio.Pages
             {
                 HideSubscribeBtn();
 
-                if (METADATA.ContentNavigatorIsVisible != null)
+                if (METADATA.NavigatorFavorite != null)
                 {
-                    ChangeInformationName(mainWindow.TextHelper.Truncate(METADATA.ContentNavigatorIsVisible.Title, 75));
-                    ChangeCurrentInformation(METADATA.ContentNavigatorIsVisible.Title);
+                    ChangeInformationName(mainWindow.TextHelper.Truncate(METADATA.NavigatorFavorite.Title, 75));
+                    ChangeCurrentInformation(METADATA.NavigatorFavorite.Title);
                 }
 
                 if (METADATA.VideoResourceUri != null)
@@ -325,7 +325,7 @@ namespace rallaLio.Pages
 
                 switch (found)
                 {
-                    case false when METADATA.ContentNavigatorIsVisible is not null:
+                    case false when METADATA.NavigatorFavorite is not null:
 
                         IsImageLoading = ProgressEnum.Failed;
                         ThumbnailView.Visibility = Visibility.Collapsed;

@@ -105,7 +105,7 @@ public partial class WebPlayerService {
 						}
 					}
 
-					if (_metadata is not null && (int)(_metadata.PlayerService) == 0) {
+					if (_metadata is not null && _metadata.PlayerService == 0) {
 						var url = ScriptService.NotFoundUrl("nolink");
 						var query = ScriptService.NotFoundUrl("q");
 						LogService.Instance.Notify(query, url);

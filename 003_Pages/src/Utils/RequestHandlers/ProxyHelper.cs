@@ -10,11 +10,11 @@ namespace rallaLio.Utils.RequestHandlers
     {
         private static async Task<string> GetExecuteWrapper(HttpResponseMessage response)
         {
-            if (response != null && (int)response.StatusCode == 200)
+            if (response != null && response.StatusCode == System.Net.HttpStatusCode.OK)
             {
                 return await response.Content.ReadAsStringAsync();
             }
-            if (response != null && (int)response.StatusCode == 201)
+            if (response != null && response.StatusCode == System.Net.HttpStatusCode.Created)
             {
                 return await response.Content.ReadAsStringAsync();
             }
@@ -30,7 +30,7 @@ namespace rallaLio.Utils.RequestHandlers
             Task<HttpResponseMessage> responseBuffer = httpClient.DeleteAsync(handlerName);
 
             HttpResponseMessage response = await responseBuffer;
-            return (int)response.StatusCode == 200;
+            return response.StatusCode == System.Net.HttpStatusCode.OK;
         }
         protected static async Task<HttpResponseMessage> ExecuteGetResponseHandle(string endpointUrl, string handlerName)
         {
@@ -53,7 +53,7 @@ namespace rallaLio.Utils.RequestHandlers
         {
             using HttpClientWrapper httpClient = CreateHttp(endpointUrl);
             var response = await httpClient.PostAsync(handlerName, null);
-            return (int)response.StatusCode == 200;
+            return response.StatusCode == System.Net.HttpStatusCode.OK;
         }
         protected static async Task<HttpResponseMessage> ExecutePostResponseHandle(string endpointUrl, string handlerName, HttpContent content)
         {
