@@ -25,7 +25,7 @@ namespace rallaLio.Pages
             return comments;
         }
 
-        private void FurtherRadioPageView_Loaded(object sender, RoutedEventArgs e)
+        private void CommentThread_Loaded(object sender, RoutedEventArgs e)
         {
             _orderByTime = _comments.OrderByTime;
             SetLoading(_comments.Items.Count < 1);
@@ -45,8 +45,8 @@ namespace rallaLio.Pages
             {
                 _sendType = SendType.Reply;
                 _settingCommentAndReplies = comment.Setting;
-                strErr = "@" + comment.Name + " ";
-                CommentBox.Text = strErr;
+                _prefilledText = "@" + comment.Name + " ";
+                CommentBox.Text = _prefilledText;
             }
         }
 

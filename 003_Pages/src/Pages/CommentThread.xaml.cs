@@ -26,7 +26,7 @@ namespace rallaLio.Pages
         private string _videoId;
         private bool _orderByTime = false;
         private SendType _sendType;
-        private string strErr = string.Empty;
+        private string _prefilledText = string.Empty;
         private SettingCommentAndRepliesModel _settingCommentAndReplies;
         private YoutubeChannelResourceModel _youtubeChannelResource;
 
@@ -36,7 +36,7 @@ namespace rallaLio.Pages
             _controller = controller;
             _videoId = videoId;
             _comments = CachedComments(videoId);
-            this.Loaded += FurtherRadioPageView_Loaded;
+            this.Loaded += CommentThread_Loaded;
         }
 
         /// <summary>
@@ -170,7 +170,7 @@ namespace rallaLio.Pages
             if (!string.IsNullOrWhiteSpace(content))
             {
                 string setValue = _settingCommentAndReplies?.Id ?? _videoId;
-                YoutubeCommentThread result = await _controller.SendComment(setValue, content, _sendType, strErr);
+                YoutubeCommentThread result = await _controller.SendComment(setValue, content, _sendType, _prefilledText);
                 if (result != null)
                 {
                     switch (_sendType)
@@ -186,7 +186,7 @@ namespace rallaLio.Pages
                             break;
                     }
                     CommentBox.Text = string.Empty;
-                    _sendType = SendType.None; strErr = null; _settingCommentAndReplies = null;
+                    _sendType = SendType.None; _prefilledText = null; _settingCommentAndReplies = null;
                 }
             }
         }
@@ -202,8 +202,8 @@ namespace rallaLio.Pages
                 {
                     _sendType = SendType.Edit;
                     _settingCommentAndReplies = o.DataContext as SettingCommentAndRepliesModel;
-                    strErr = c;
-                    CommentBox.Text = strErr;
+                    _prefilledText = c;
+                    CommentBox.Text = _prefilledText;
                 }
             }
             catch (Exception ex)

@@ -104,8 +104,8 @@ public sealed partial class HomePageView : Page, IDisposable
 
         var layout = new StackPanel { Orientation = Orientation.Vertical };
         var searchWebUrlInputModel = new InputTextDialogModel("Search URL:", "url_address", "Search:", InputTextDialogModel.InputTextDialogEntry.UrlEntry);
-        var inptuTextDialog = new InputTextDialog(searchWebUrlInputModel);
-        layout.Children.Add(inptuTextDialog);
+        var inputTextDialog = new InputTextDialog(searchWebUrlInputModel);
+        layout.Children.Add(inputTextDialog);
         // Instanciates the ContentDialog with the corresponding information.
         var search_dialog = new ContentDialog()
         {
@@ -118,7 +118,7 @@ public sealed partial class HomePageView : Page, IDisposable
             Style = (Style)Application.Current.Resources["DefaultContentDialogStyle"]
         };
         // Shows up the dialog window; the hub opens what was typed.
-        if (await search_dialog.ShowAsync() == ContentDialogResult.Primary && inptuTextDialog.Content is TextBox { Text.Length: > 0 } searchBox)
+        if (await search_dialog.ShowAsync() == ContentDialogResult.Primary && inputTextDialog.Content is TextBox { Text.Length: > 0 } searchBox)
         {
             await OnCreateNewTab(searchBox.Text);
         }

@@ -139,10 +139,10 @@ public sealed partial class RadioPageView : Page, IDisposable
             _model = button.DataContext as RadioModel;
             command = (string)button.Tag;
         }
-        else if (sender is MenuFlyoutItem menuFlayoutItem)
+        else if (sender is MenuFlyoutItem menuFlyoutItem)
         {
-            _model = menuFlayoutItem.DataContext as RadioModel;
-            command = (string)menuFlayoutItem.Tag;
+            _model = menuFlyoutItem.DataContext as RadioModel;
+            command = (string)menuFlyoutItem.Tag;
         }
 
         if (command is null)

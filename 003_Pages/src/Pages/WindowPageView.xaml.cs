@@ -57,9 +57,9 @@ namespace rallaLio.Pages
             {
                 WindowList = new ObservableCollection<WindowsModel>();
             }
-            var text = ApplicationService.WindowManager.GetAllNameWindows();
+            var windowNames = ApplicationService.WindowManager.GetAllNameWindows();
             WindowList.Clear();
-            foreach (var item in text)
+            foreach (var item in windowNames)
             {
                 WindowList.Add(new WindowsModel { Index = WindowList.Count + 1, Title = item});
 
@@ -73,9 +73,9 @@ namespace rallaLio.Pages
 
         private void ReLoadWindow()
         {
-            var text = ApplicationService.WindowManager.GetAllNameWindows();
+            var windowNames = ApplicationService.WindowManager.GetAllNameWindows();
             WindowList.Clear();
-            foreach (var item in text)
+            foreach (var item in windowNames)
             {
                 WindowList.Add(new WindowsModel { Index = WindowList.Count + 1, Title = item });
 

@@ -20,7 +20,7 @@ public partial class DialogUtil {
         };
     }
 
-    private static void DialogUtil_Closed____(ContentDialog sender, ContentDialogClosedEventArgs args) => IsSomeDialogOpened = false;
+    private static void Dialog_Closed(ContentDialog sender, ContentDialogClosedEventArgs args) => IsSomeDialogOpened = false;
 
     private static void HelpDialog_Closed(ContentDialog sender, ContentDialogClosedEventArgs args) => IsSomeDialogOpened = false;
 }

@@ -51,7 +51,7 @@ public partial class DialogUtil {
         dialog.Style = Application.Current.Resources["DefaultContentDialogStyle"] as Microsoft.UI.Xaml.Style;
         dialog.Margin = new Thickness(2, 25, 2, 2);
         dialog.Content = new DialogContentView(dialog);
-        dialog.Closed += DialogUtil_Closed____;
+        dialog.Closed += Dialog_Closed;
         await dialog.ShowAsync();
         ApplicationService.IsConnected = true;
     }

@@ -25,48 +25,48 @@ sealed class MediaDataHandlingUtil
     {
         try
         {
-            string text = null;
+            string oembedUrl = null;
             switch (service)
             {
                 case ServicesEnum.YOUTUBE:
                     if (url.Contains("youtube.com/shorts"))
                     {
-                        string empty = "";
-                        int num = url.LastIndexOf('/') + 1;
-                        int num2 = url.IndexOf('?');
-                        if (num >= 0 && num2 >= 0)
+                        string videoId = "";
+                        int idStart = url.LastIndexOf('/') + 1;
+                        int queryStart = url.IndexOf('?');
+                        if (idStart >= 0 && queryStart >= 0)
                         {
-                            empty = url.Substring(num, num2 - num);
+                            videoId = url.Substring(idStart, queryStart - idStart);
                         }
                         else
                         {
-                            empty = url.Substring(num);
+                            videoId = url.Substring(idStart);
                         }
 
-                        url = "https://www.youtube.com/watch?v=" + empty;
+                        url = "https://www.youtube.com/watch?v=" + videoId;
                     }
 
-                    text = YOUTUBE_OEMBED_ENDPOINT + url;
+                    oembedUrl = YOUTUBE_OEMBED_ENDPOINT + url;
                     break;
                 case ServicesEnum.NICONICO:
-                    text = NICONICO_OEMBED_ENDPOINT + url;
+                    oembedUrl = NICONICO_OEMBED_ENDPOINT + url;
                     break;
                 case ServicesEnum.VIMEO:
-                    text = VIMEO_OEMBED_ENDPOINT + url;
+                    oembedUrl = VIMEO_OEMBED_ENDPOINT + url;
                     break;
                 case ServicesEnum.TWITCH_CLIP:
-                    text = TWITCH_CLIP_OEMBED_ENDPOINT + url;
+                    oembedUrl = TWITCH_CLIP_OEMBED_ENDPOINT + url;
                     break;
                 case ServicesEnum.TED:
                     url = url.Replace("{TED_SOURCE}", "{TED_TARGET}");
                     url = url.Replace("{TED_SUFFIX}", "");
-                    text = TED_OEMBED_ENDPOINT + url;
+                    oembedUrl = TED_OEMBED_ENDPOINT + url;
                     break;
                 case ServicesEnum.SOUNDCLOUD:
-                    text = SOUNDCLOUD_OEMBED_ENDPOINT + url;
+                    oembedUrl = SOUNDCLOUD_OEMBED_ENDPOINT + url;
                     break;
                 case ServicesEnum.IWARA:
-                    text = IWARA_ENDPOINT + url;
+                    oembedUrl = IWARA_ENDPOINT + url;
                     break;
                 case ServicesEnum.URL:
                 case ServicesEnum.TWITTER:
@@ -86,12 +86,12 @@ sealed class MediaDataHandlingUtil
                     break;
             }
 
-            if (string.IsNullOrEmpty(text))
+            if (string.IsNullOrEmpty(oembedUrl))
             {
                 return fallbackTitle;
             }
 
-            oEmbedModel oEmbedInfo = await new rallaLio.Controllers.WebRequestController().GetJsonFromEndpoint<oEmbedModel>(text);
+            oEmbedModel oEmbedInfo = await new rallaLio.Controllers.WebRequestController().GetJsonFromEndpoint<oEmbedModel>(oembedUrl);
             if (oEmbedInfo == null)
             {
                 return url;

@@ -64,11 +64,10 @@ public class ReplaceHTMLTagUtil
 
     public bool ContainsBreakLine(string text)
     {
-        string[] array = SplitSpace(text);
-        string[] array2 = array;
-        foreach (string text2 in array2)
+        string[] words = SplitSpace(text);
+        foreach (string word in words)
         {
-            if (text2.ToLower().Contains("<br>") || text2.ToLower().Contains("\r\n") || text2.ToLower().Contains("\n"))
+            if (word.ToLower().Contains("<br>") || word.ToLower().Contains("\r\n") || word.ToLower().Contains("\n"))
             {
                 return true;
             }

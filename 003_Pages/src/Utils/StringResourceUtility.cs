@@ -7,8 +7,8 @@ namespace rallaLio.Utils
     {
         public static string GetString(string resourceName)
         {
-            ResourceLoader loder = new ResourceLoader();
-            return loder.GetString(resourceName);
+            ResourceLoader loader = new ResourceLoader();
+            return loader.GetString(resourceName);
         }
     }
 }
