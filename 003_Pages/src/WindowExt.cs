@@ -92,7 +92,7 @@ public partial class WindowExt
         var size = appWindow.Size;
         await Task.Delay(1);
         appWindow.Resize(new SizeInt32(size.Width - 1, size.Height - 1));
-        appWindow.Resize(new SizeInt32(size.Width, size.Height));
+        appWindow.Resize(size);
         appWindow.SetPresenter(AppWindowPresenterKind.Overlapped);
     }
     public void SetWindowSize(SizeInt32 size)
