@@ -30,7 +30,7 @@ namespace Authenticate.Mappers
 		public YoutubeCommentDatumModel Comments(string commentId, CommentThread item, string userId, ObservableCollection<YoutubeCommentRepliesModel> replies, int indexComment)
         {
 			bool isMine = false;
-			if (item.Snippet.TopLevelComment.Snippet.PublishedAtDateTimeOffset != null) isMine = userId == item.Snippet.TopLevelComment.Snippet.AuthorChannelId.Value;
+			if (item.Snippet.TopLevelComment.Snippet.AuthorChannelId != null) isMine = userId == item.Snippet.TopLevelComment.Snippet.AuthorChannelId.Value;
 			return new YoutubeCommentDatumModel()
 			{
 				CommentId = commentId,
@@ -55,7 +55,7 @@ namespace Authenticate.Mappers
 
 		public YoutubeCommentRepliesModel CommentReplies(Comment items, string userId, int indexComment, int indexReplie)
         {
-			bool isMine = userId == items.Snippet.AuthorChannelId.Value;
+			bool isMine = userId == items.Snippet.AuthorChannelId?.Value;
 			return new YoutubeCommentRepliesModel()
 			{
 				ParentId = items.Snippet.ParentId,

@@ -16,19 +16,19 @@ namespace Authenticate.Models
         public String UrlChannelPage { get; set; }
         public String UrlChannelVideos { get; set; }
         public String UrlLiveVideo { get; set; }
-        public Boolean IsStreamLive { get; set; }
+        Boolean _isStreamLive;
         public String Title2 { get; set; }
         public String UpdateChannel { get; set; }
         public String VideoliveId { get; set; }
         #endregion
 
         #region
-        Boolean isStreamLive
+        public Boolean IsStreamLive
         {
-            get { return IsStreamLive; }
+            get { return _isStreamLive; }
             set
             {
-                IsStreamLive = value;
+                _isStreamLive = value;
                 RaisePropertyChanged("IsStreamLive");
             }
         }

@@ -40,14 +40,14 @@ namespace Authenticate.RequestHandlers
             return res.IsSuccessStatusCode;
         }
 
-        protected async void DeleteAsyncWithContent(string requestUri, HttpContent content, DomainType domainType, TokenModel? token = null)
+        protected async Task<bool> DeleteAsyncWithContent(string requestUri, HttpContent content, DomainType domainType, TokenModel? token = null)
         {
             using var http = CreateHttp(domainType, token);
 
             var massege = new HttpRequestMessage(HttpMethod.Delete, requestUri);
             massege.Content = content;
 
-            await http.SendAsync(massege);
+            return (await http.SendAsync(massege)).IsSuccessStatusCode;
         }
 
         protected async Task<T> GetAsync<T>(string requestUri, DomainType domainType, TokenModel? token = null)
