@@ -11,7 +11,7 @@ namespace GAAnalytics.Controllers
 {
     public class EventController : ServiceBase
     {
-        private TimeSpan StartApplicationTime
+        private DateTime StartApplicationTime
         {
             get; set;
         }
@@ -36,7 +36,7 @@ namespace GAAnalytics.Controllers
         {
             this.GoogleAnalitycs = GoogleAnalitycs;
             this.appVersion = appVersion;
-            this.StartApplicationTime = DateTime.Now.TimeOfDay;
+            this.StartApplicationTime = DateTime.Now;
             this.Platform = platform;
         }
 
@@ -100,7 +100,7 @@ namespace GAAnalytics.Controllers
                 pageViewParams.user_id = this.GoogleAnalitycs.User;
 
                 //engagement time since the application started
-                TimeSpan engagementTime = DateTime.Now.TimeOfDay - this.StartApplicationTime;
+                TimeSpan engagementTime = DateTime.Now - this.StartApplicationTime;
                 long engagementTimeMsec = (long)engagementTime.TotalMilliseconds;
                 pageViewParams.engagement_time_msec = engagementTimeMsec.ToString();
                 pageViewParams.debug_mode = false;
@@ -179,7 +179,7 @@ namespace GAAnalytics.Controllers
                 measurementProtocol.SetAdsClicked(true);
 
                 //engagement time since the application started
-                TimeSpan engagementTime = DateTime.Now.TimeOfDay - this.StartApplicationTime;
+                TimeSpan engagementTime = DateTime.Now - this.StartApplicationTime;
                 long engagementTimeMsec = (long)engagementTime.TotalMilliseconds;
 
                 @event.name = eventName;

@@ -46,6 +46,7 @@ public partial class ServiceBase
             return await httpResponse.Content.ReadAsStringAsync();
         }
 
+        httpResponse?.EnsureSuccessStatusCode();
         return string.Empty;
     }
 }
