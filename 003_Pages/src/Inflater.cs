@@ -356,8 +356,8 @@ internal sealed class Inflater
 
 		internal void ReadBytes(byte[] buffer, int offset, int count)
 		{
-			int read = stream.Read(buffer, offset, count);
-			Position += read << 3;
+			stream.ReadExactly(buffer, offset, count);
+			Position += count << 3;
 		}
 	}
 

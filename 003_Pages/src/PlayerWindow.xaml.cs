@@ -36,7 +36,6 @@ namespace rallaLio
 
             string appTitle = GetAppTitleFromSystem();
             WindowHelper.Title(appTitle);
-            WindowHelper.Title("PlayerTest");
             WindowHelper.CenterOnScreen();
 
             var titleBar = WindowHelper.appWindow.TitleBar;

@@ -111,8 +111,8 @@ public partial class WindowExt
         if (displayArea is not null)
         {
             var CenteredPosition = appWindow.Position;
-            CenteredPosition.X = (displayArea.WorkArea.Width - appWindow.Size.Width) / 2;
-            CenteredPosition.Y = (displayArea.WorkArea.Height - appWindow.Size.Height) / 2;
+            CenteredPosition.X = displayArea.WorkArea.X + (displayArea.WorkArea.Width - appWindow.Size.Width) / 2;
+            CenteredPosition.Y = displayArea.WorkArea.Y + (displayArea.WorkArea.Height - appWindow.Size.Height) / 2;
             appWindow.Move(CenteredPosition);
         }
     }
@@ -153,7 +153,7 @@ public partial class WindowExt
     }
     public void FullScreen(bool fullscreen)
     {
-        Opacity(50);
+        Opacity(100);
         if (fullscreen)
         {
             overlappedPreset = appWindow.Presenter as OverlappedPresenter;
@@ -166,8 +166,8 @@ public partial class WindowExt
         {
             var size = new SizeInt32(displayArea.WorkArea.Width, displayArea.WorkArea.Height);
             var CenteredPosition = appWindow.Position;
-            CenteredPosition.X = (size.Width - appWindow.Size.Width) / 2;
-            CenteredPosition.Y = (size.Height - appWindow.Size.Height) / 2;
+            CenteredPosition.X = displayArea.WorkArea.X + (size.Width - appWindow.Size.Width) / 2;
+            CenteredPosition.Y = displayArea.WorkArea.Y + (size.Height - appWindow.Size.Height) / 2;
             appWindow.Move(CenteredPosition);
         }
     }

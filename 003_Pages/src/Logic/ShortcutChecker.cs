@@ -123,13 +123,13 @@ namespace rallaLio.Logic
                 {
                     await webview.EnsureCoreWebView2Async();
 
-                    webview.Reload();
-
                     webview.CoreWebView2.CookieManager.DeleteAllCookies();
 
                     await webview.CoreWebView2.ExecuteScriptAsync("localStorage.clear();");
                     await webview.CoreWebView2.ExecuteScriptAsync("document.cookie.split(';').forEach(c => document.cookie = c.trim().split('=')[0] + '=;expires=Thu, 01 Jan 1970 00:00:00 UTC;path=/');");
                     await webview.CoreWebView2.ExecuteScriptAsync("var cookies = document.cookie.split(';'); for (var i = 0; i < cookies.length; i++) { var cookie = cookies[i]; var eqPos = cookie.indexOf('='); var name = eqPos > -1 ? cookie.substr(0, eqPos) : cookie; document.cookie = name + '=;expires=Thu, 01 Jan 1970 00:00:00 UTC;path=/'; }");
+
+                    webview.Reload();
                 }
             }
         }

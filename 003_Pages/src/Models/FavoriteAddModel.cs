@@ -22,7 +22,7 @@ public class FavoriteAddModel
         {
             e.AcceptedOperation = Windows.ApplicationModel.DataTransfer.DataPackageOperation.Copy;
             e.DragUIOverride.Caption = "";
-            var data = e.DataView.GetTextAsync().GetAwaiter().GetResult();
+            var data = await e.DataView.GetTextAsync();
             if (string.IsNullOrEmpty(data))
             {
                 return;

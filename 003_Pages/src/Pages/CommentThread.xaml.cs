@@ -74,6 +74,7 @@ namespace rallaLio.Pages
             if (sender is HyperlinkButton o && o.Tag != null)
             {
                 SetLoading(true);
+                SettingCommentAndRepliesModel sendTarget = _settingCommentAndReplies;
                 _settingCommentAndReplies = o.Tag as SettingCommentAndRepliesModel;
                 bool result = await _controller.DeleteComment(_settingCommentAndReplies.Id);
                 if (result)
@@ -92,7 +93,7 @@ namespace rallaLio.Pages
                         // Do nothing
                     }
                 }
-                _settingCommentAndReplies = null;
+                _settingCommentAndReplies = sendTarget;
                 SetLoading(false);
             }
         }
@@ -134,7 +135,9 @@ namespace rallaLio.Pages
             }
             catch (Exception)
             {
-                // Do nothing
+                CommentsGrid.Visibility = Visibility.Collapsed;
+                ServerMessage.Visibility = Visibility.Visible;
+                ServerMessage.Text = " Parsing Errors is Occurring ";
             }
             SetLoading(false);
         }

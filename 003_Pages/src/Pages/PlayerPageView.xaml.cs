@@ -83,6 +83,7 @@ public sealed partial class PlayerPageView : Page, IUCustomPage, IDisposable, up
             _libVLC?.Dispose();
             _mediaPlayer = null;
             _libVLC = null;
+            await ShowErrorDialog("Error", "The media could not be played.");
         }
     }
 

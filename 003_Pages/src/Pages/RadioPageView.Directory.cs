@@ -174,7 +174,7 @@ public sealed partial class RadioPageView : Page, IDisposable
                 {
                     var title = _model.Title;
 
-                    await LauncherHelper.OpenUrlAsync(string.Concat(LocalizedStringsProvider.SearchUrl, title));
+                    await LauncherHelper.OpenUrlAsync(string.Concat(LocalizedStringsProvider.SearchUrl, Uri.EscapeDataString(title ?? string.Empty)));
 
                     break;
                 }

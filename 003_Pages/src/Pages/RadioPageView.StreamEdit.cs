@@ -151,6 +151,8 @@ namespace rallaLio.Pages
             {
                 this.UrlChannel.Text = string.Empty;
                 this.TextChannel.Text = string.Empty;
+                this.UrlChannel.TextChanged += this.Url_TextChanged;
+                this.TextChannel.TextChanged += this.Url_TextChanged;
                 this.IsPickingFiles = false;
                 return;
             }

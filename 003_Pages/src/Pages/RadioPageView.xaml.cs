@@ -356,6 +356,11 @@ public sealed partial class RadioPageView : Page, IMusicPlayerDialog, IDisposabl
 
     private void _webDispose()
     {
+        if (WebVideo == null)
+        {
+            return;
+        }
+
         WebVideo.KeyDown -= MainWindow.Window_KeyDown;
 
         if (_webContextMenu != null) {

@@ -33,13 +33,12 @@ namespace rallaLio.Pages
             AppVersion = Assembly.GetExecutingAssembly().GetName().Version;
             txtAppInfo.Text = string.Format("{0} | {1}", AppVersion, Environment.OSVersion);
             txtUpdateStatus.Text = "Checking for updates...";
+            CheckUpdateExecuting = true;
 
             await new DependencyUpdater.Controllers.AppVersionController().OnCheckVersion(
                 ShowUpdate,
                 LoadOtherApps
                 );
-
-            CheckUpdateExecuting = true;
         }
 
         private async void NavigationViewItem_Click(NavigationView sender, NavigationViewItemInvokedEventArgs args)

@@ -848,7 +848,7 @@ namespace rallaLio.Requests
 
             model.VideoItemChannel.Source = source;
 
-            IdentifyData.Status = StatusEnum.Ready;
+            model.Status = StatusEnum.Ready;
 
             return model;
         }

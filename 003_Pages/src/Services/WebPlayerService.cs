@@ -128,7 +128,7 @@ public partial class WebPlayerService {
 		} finally {
 			if (WebView is not null) {
 				RemoveWebViewHandlers();
-				WebView.CoreWebView2.Stop();
+				WebView.CoreWebView2?.Stop();
 				WebView.Source = null;
 				_videoResolver = null;
 				_videoIdParser = null;

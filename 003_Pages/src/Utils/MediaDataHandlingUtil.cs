@@ -46,27 +46,27 @@ sealed class MediaDataHandlingUtil
                         url = "https://www.youtube.com/watch?v=" + videoId;
                     }
 
-                    oembedUrl = YOUTUBE_OEMBED_ENDPOINT + url;
+                    oembedUrl = YOUTUBE_OEMBED_ENDPOINT + Uri.EscapeDataString(url);
                     break;
                 case ServicesEnum.NICONICO:
-                    oembedUrl = NICONICO_OEMBED_ENDPOINT + url;
+                    oembedUrl = NICONICO_OEMBED_ENDPOINT + Uri.EscapeDataString(url);
                     break;
                 case ServicesEnum.VIMEO:
-                    oembedUrl = VIMEO_OEMBED_ENDPOINT + url;
+                    oembedUrl = VIMEO_OEMBED_ENDPOINT + Uri.EscapeDataString(url);
                     break;
                 case ServicesEnum.TWITCH_CLIP:
-                    oembedUrl = TWITCH_CLIP_OEMBED_ENDPOINT + url;
+                    oembedUrl = TWITCH_CLIP_OEMBED_ENDPOINT + Uri.EscapeDataString(url);
                     break;
                 case ServicesEnum.TED:
                     url = url.Replace("{TED_SOURCE}", "{TED_TARGET}");
                     url = url.Replace("{TED_SUFFIX}", "");
-                    oembedUrl = TED_OEMBED_ENDPOINT + url;
+                    oembedUrl = TED_OEMBED_ENDPOINT + Uri.EscapeDataString(url);
                     break;
                 case ServicesEnum.SOUNDCLOUD:
-                    oembedUrl = SOUNDCLOUD_OEMBED_ENDPOINT + url;
+                    oembedUrl = SOUNDCLOUD_OEMBED_ENDPOINT + Uri.EscapeDataString(url);
                     break;
                 case ServicesEnum.IWARA:
-                    oembedUrl = IWARA_ENDPOINT + url;
+                    oembedUrl = IWARA_ENDPOINT + Uri.EscapeDataString(url);
                     break;
                 case ServicesEnum.URL:
                 case ServicesEnum.TWITTER:
@@ -94,7 +94,7 @@ sealed class MediaDataHandlingUtil
             oEmbedModel oEmbedInfo = await new rallaLio.Controllers.WebRequestController().GetJsonFromEndpoint<oEmbedModel>(oembedUrl);
             if (oEmbedInfo == null)
             {
-                return url;
+                return fallbackTitle ?? url;
             }
 
             return oEmbedInfo.Title ?? fallbackTitle;

@@ -76,8 +76,7 @@ public partial class Handler
         {
             if (cancellationToken.IsCancellationRequested)
             {
-                IsAppWindowResized = false;
-                break;
+                return;
             }
             int stepX = (int)Math.Round(InversedDouble(startX, x, step, steps));
             int stepY = (int)Math.Round(InversedDouble(startY, y, step, steps));

@@ -84,8 +84,8 @@ namespace rallaLio.Views.Dialogs
 
         private void NavigateBack()
         {
-            FrameDialog.BackStack.Clear();
             FrameDialog.GoBack();
+            FrameDialog.BackStack.Clear();
         }
 
         public void HandleShowFolders(bool showFolders)
