@@ -134,9 +134,10 @@ namespace DependencyUpdater
 
         private async Task ExecuteBackendCommand(DependencyEnum dependency)
         {
+            WebView2? webView = null;
             try
             {
-                WebView2 webView = new WebView2();
+                webView = new WebView2();
                 await webView.EnsureCoreWebView2Async();
 
                 if (dependency == DependencyEnum.WebView2)
@@ -157,6 +158,8 @@ namespace DependencyUpdater
             }
             catch (Exception)
             {
+                webView?.Close();
+                ShowContentDialog($"{DependencyErrorMessageModel.BackendPrefix}{dependency}{DependencyErrorMessageModel.BackendSuffix}");
             }
         }
 
